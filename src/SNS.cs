@@ -1,0 +1,5 @@
+public enum SNS {
+    Kakao,
+    Facebook,
+    BAND
+};

@@ -1,0 +1,8 @@
+/*
+ * Unity component with no fields or behaviour of its own.
+ */
+using UnityEngine;
+
+public class ShopSetting : MonoBehaviour
+{
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+/// <summary>
+/// Has no members; it does nothing on its own.
+/// </summary>
+public class WeaponList : MonoBehaviour {
+    
+}

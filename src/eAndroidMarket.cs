@@ -1,0 +1,6 @@
+public enum eAndroidMarket {
+    PlayStore,
+    NStore,
+    Samsung,
+    Amazon
+};
