@@ -10,6 +10,7 @@ public class BaseEquipment
 
 		Purchased,
 		Equiped,
+		Normal = None,
 	};
 
 	public enum EquipGrade
@@ -22,6 +23,7 @@ public class BaseEquipment
 		A,
 		S,
 		SS,	SS1,	SS2,	SS3,
+		SSS = SS,
 	}
 
 	public string	_Name = "BaseBody";

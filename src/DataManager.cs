@@ -6,6 +6,7 @@ using System.Text;
 using System;
 
 public class DataManager : MonoBehaviour {
+	public enum EtcEquipType { eAccessory_Item_1 = 2 }
 
 	private static DataManager _instance = null;
 	public static DataManager Instance

@@ -276,3 +276,4 @@ public class FriendHangar : MonoBehaviour {
 			m_objUIEquip.SetActive(false);
 	}
 }
+namespace DataTable { }

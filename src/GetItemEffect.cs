@@ -128,3 +128,4 @@ public class GetItemEffect : MonoBehaviour
 	
 	
 }
+namespace AssemblyCSharp { }

@@ -3,6 +3,7 @@ using UnityEngine;
 
 public class ItemManager : MonoBehaviour
 {
+	public enum ItemType { NitroItem, SkillItem, CoinDouble, ExpDouble }
 	private static ItemManager instance;
 	public EffectItem[] items;
 	public List<EffectItem> SelectedItem;

@@ -17,7 +17,7 @@ public partial class LoginManager : MonoBehaviour
 		{
 			if(!isTest && !isLogin)
 			{
-				if (isConnect)
+				if (!isConnect)
 				{
 					Connect();
 				}

@@ -60,10 +60,10 @@ public partial class LoginManager : MonoBehaviour
 	form.AddField("recv_on", "1"); // 1 : ON, 2 : OFF
 	string _url = string.Empty;
 	if (isIndoVersion) {
-	    _url = "http://203.0.113.10:8001/Register"; // Indo Production
+	    _url = "http://" + g_strPushHost + ":8001/Register"; // Indo Production
 	}
 	else {
-	    _url = "http://203.0.113.10:7001/Register";
+	    _url = "http://" + g_strPushHost + ":7001/Register";
 	}
 	WWW _www = new WWW(_url, form);
 

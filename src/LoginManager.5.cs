@@ -111,7 +111,7 @@ public partial class LoginManager : MonoBehaviour
 				// Runs after every experience value is written so that levels are worked out from
 				// the server values.
 				MyCharacterManager.Instance.CheckLevel();
-				MyCharacterManager.Instance.m_recordInfo._nEnemyKill = _connectACK.m_sKillCount;
+				MyCharacterManager.Instance.m_recordInfo._nEnemyKill = (int)_connectACK.m_sKillCount;
 				MyCharacterManager.Instance.m_recordInfo._nExplosionMeteo = _connectACK.m_sStoneCount;
 				MyCharacterManager.Instance.m_recordInfo._nTotalHighScore = (int)_connectACK.m_nMaxScore;
 				MyCharacterManager.Instance.m_recordInfo._nGetTreasure = _connectACK.m_sTDiceCount;

@@ -22,6 +22,7 @@ public enum MissionType
 	BossAll,					//전체 보스 격추 달성 횟수
 	VisitFriend,				//친구 방문횟수
 	SendWing,					//날개 보내기 횟수
+	FlyDistance = Distance,
 }
 
 public enum MissionClearType
@@ -30,6 +31,7 @@ public enum MissionClearType
 	Accumulate,						//누적
 	Daily,							//일일
 	Weekly,							//주간
+	None,
 }
 
 public enum RewardType
@@ -41,4 +43,5 @@ public enum RewardType
 	RandomCard,						//일반 랜덤카드
 	RandomCardA,					//고급 랜덤카드
 	etc,							//나머지 받을 수 없는보상들 
+	Money = Coin,
 }

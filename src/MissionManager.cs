@@ -19,6 +19,7 @@ using System.IO;
 
 public class MissionManager : MonoBehaviour
 {
+    public enum MissionType { ReachCount = 8, EliminateEnemy = 30, EliminateEnemyCount = 35 }
     /// <summary>
     /// The one live manager; Instance and the static save and load methods read it, so they need
     /// Awake to have run first.
@@ -522,7 +523,7 @@ public class MissionManager : MonoBehaviour
 		        {
 					bool _isComplete = false;
 
-					if(_mission._type == MissionType.PlayCount)
+					if(_mission._type == global::MissionType.PlayCount)
 					{
 						if(m_nDayPlayCount >= _mission._value)
 						{
@@ -530,7 +531,7 @@ public class MissionManager : MonoBehaviour
 	              	  		_isComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.VisitFriend)
+					else if(_mission._type == global::MissionType.VisitFriend)
 					{
 						if(m_nDayVisitFriend >= _mission._value)
 						{
@@ -538,7 +539,7 @@ public class MissionManager : MonoBehaviour
 							_isComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.SendWing)
+					else if(_mission._type == global::MissionType.SendWing)
 					{
 						if(m_nDaySendWing >= _mission._value)
 					    {
@@ -566,7 +567,7 @@ public class MissionManager : MonoBehaviour
 		        {
 					bool _isComplete = false;
 
-					if(_mission._type == MissionType.PlayCount)
+					if(_mission._type == global::MissionType.PlayCount)
 					{
 						if(m_nWeekPlayCount >= _mission._value)
 						{
@@ -574,7 +575,7 @@ public class MissionManager : MonoBehaviour
 	              	  		_isComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.VisitFriend)
+					else if(_mission._type == global::MissionType.VisitFriend)
 					{
 						if(m_nWeekVisitFirend >= _mission._value)
 						{
@@ -582,7 +583,7 @@ public class MissionManager : MonoBehaviour
 							_isComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.SendWing)
+					else if(_mission._type == global::MissionType.SendWing)
 					{
 						if(m_nWeekSendWing >= _mission._value)
 					    {
@@ -590,7 +591,7 @@ public class MissionManager : MonoBehaviour
 							_isComplete = true;
 							}
 					}						
-					else if(_mission._type == MissionType.EnemyKill)
+					else if(_mission._type == global::MissionType.EnemyKill)
 					{
 						if(m_nWeekKillEnemy >= _mission._value)
 					    {
@@ -648,7 +649,7 @@ public class MissionManager : MonoBehaviour
 
 				foreach (Mission _mission in m_listDaily)
 				{
-					if(_mission._type == MissionType.PlayCount)
+					if(_mission._type == global::MissionType.PlayCount)
 					{
 						if(m_nDayPlayCount >= _mission._value)
 						{
@@ -656,7 +657,7 @@ public class MissionManager : MonoBehaviour
 	              	  		_mission._bComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.VisitFriend)
+					else if(_mission._type == global::MissionType.VisitFriend)
 					{
 						if(m_nDayVisitFriend >= _mission._value)
 						{
@@ -664,7 +665,7 @@ public class MissionManager : MonoBehaviour
 	              	  		_mission._bComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.SendWing)
+					else if(_mission._type == global::MissionType.SendWing)
 					{
 						if(m_nDaySendWing >= _mission._value)
 					    {
@@ -682,7 +683,7 @@ public class MissionManager : MonoBehaviour
 			{
 				foreach (Mission _mission in m_listWeekly)
 				{
-					if(_mission._type == MissionType.PlayCount)
+					if(_mission._type == global::MissionType.PlayCount)
 					{
 						if(m_nWeekPlayCount >= _mission._value)
 						{
@@ -690,7 +691,7 @@ public class MissionManager : MonoBehaviour
 	              	  		_mission._bComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.VisitFriend)
+					else if(_mission._type == global::MissionType.VisitFriend)
 					{
 						if(m_nWeekVisitFirend >= _mission._value)
 						{
@@ -698,7 +699,7 @@ public class MissionManager : MonoBehaviour
 	              	  		_mission._bComplete = true;
 						}
 					}
-					else if(_mission._type == MissionType.SendWing)
+					else if(_mission._type == global::MissionType.SendWing)
 					{
 						if(m_nWeekSendWing >= _mission._value)
 					    {
@@ -706,7 +707,7 @@ public class MissionManager : MonoBehaviour
 	              	  		_mission._bComplete = true;
 							}
 					}						
-					else if(_mission._type == MissionType.EnemyKill)
+					else if(_mission._type == global::MissionType.EnemyKill)
 					{
 						if(m_nWeekKillEnemy >= _mission._value)
 					    {
@@ -725,7 +726,7 @@ public class MissionManager : MonoBehaviour
 			int _nOver = 0;
 			foreach (Mission _mission in m_listDaily)
 			{
-				if(_mission._type == MissionType.PlayCount)
+				if(_mission._type == global::MissionType.PlayCount)
 				{
 					if(m_nDayPlayCount < _mission._value)
 					{
@@ -739,7 +740,7 @@ public class MissionManager : MonoBehaviour
               	  		_mission._bComplete = true;
 					}
 				}
-				else if(_mission._type == MissionType.VisitFriend)
+				else if(_mission._type == global::MissionType.VisitFriend)
 				{
 					if(m_nDayVisitFriend < _mission._value)
 					{
@@ -753,7 +754,7 @@ public class MissionManager : MonoBehaviour
               	  		_mission._bComplete = true;
 					}
 				}
-				else if(_mission._type == MissionType.SendWing)
+				else if(_mission._type == global::MissionType.SendWing)
 				{
 					if(m_nDaySendWing < _mission._value)
 					{
@@ -782,7 +783,7 @@ public class MissionManager : MonoBehaviour
 			int _nOver = 0;
 			foreach (Mission _mission in m_listWeekly)
 			{
-				if(_mission._type == MissionType.PlayCount)
+				if(_mission._type == global::MissionType.PlayCount)
 				{
 					if(m_nWeekPlayCount < _mission._value)
 					{
@@ -796,7 +797,7 @@ public class MissionManager : MonoBehaviour
               	  		_mission._bComplete = true;
 					}
 				}
-				else if(_mission._type == MissionType.VisitFriend)
+				else if(_mission._type == global::MissionType.VisitFriend)
 				{
 					if(m_nWeekVisitFirend < _mission._value)
 					{
@@ -810,7 +811,7 @@ public class MissionManager : MonoBehaviour
               	  		_mission._bComplete = true;
 					}
 				}
-				else if(_mission._type == MissionType.SendWing)
+				else if(_mission._type == global::MissionType.SendWing)
 				{
 					if(m_nWeekSendWing < _mission._value)
 					{
@@ -824,7 +825,7 @@ public class MissionManager : MonoBehaviour
               	  		_mission._bComplete = true;
 					}
 				}
-				else if(_mission._type == MissionType.EnemyKill)
+				else if(_mission._type == global::MissionType.EnemyKill)
 				{
 					if(m_nWeekKillEnemy < _mission._value)
 					{

@@ -810,7 +810,7 @@ public class MyEquipListItem : MyInfiniteItem
 	{
 		if (DataManager.Instance != null)
 		{
-			DataManager.Instance.EquipItem(m_EquipInfo, true, true, isHangar);
+			DataManager.Instance.EquipItem(m_EquipInfo, true, true, isHangar, 0);
 
 			if (_equipList != null) _equipList.ListButtonReset();
 

@@ -13,7 +13,7 @@ public class MyErrorPopupInfo
 
 	// error 코드에 따른 정보 내리기
 
-	public MyPopupDialog SetInfo(GameObject parent, MyPopupDialog.delegateDialogResult _delegateOK, MyPopupDialog.delegateDialogResult _delegateCancel = null) {
+	public MyPopupDialog SetInfo(GameObject parent, MyPopupDialog.delegateDialogResult _delegateOK = null, MyPopupDialog.delegateDialogResult _delegateCancel = null) {
 		return SetInfo(parent.transform, _delegateOK, _delegateCancel);
 	}
 	

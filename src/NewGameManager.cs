@@ -819,7 +819,7 @@ public class NewGameManager : MonoBehaviour {
 		}
 	}
 
-	private void OnDestory(){
+	private void OnDestroy(){
 		instance = null;
 	}
 }

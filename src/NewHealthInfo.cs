@@ -32,7 +32,7 @@ public class NewHealthInfo : MonoBehaviour
 
     public string m_strDieAnimation;
     public ItemCreator _ItemCreator;
-    public NewBossItem _BossItemCreator;
+    public BossItem _BossItemCreator;
 
     private bool isDie;
     private bool isBlink;

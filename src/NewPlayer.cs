@@ -67,13 +67,13 @@ public class NewPlayer : NewHealthInfo
     {
         if (isCheckCollision)
         {
-            NewBullet _bullet = null;
+            BaseBullet _bullet = null;
 
             foreach (ContactPoint _contact in _col.contacts)
             {
                 if (_contact.otherCollider.tag.Equals("Bullet"))
                 {
-                    _bullet = _contact.otherCollider.GetComponentInChildren<NewBullet>();
+                    _bullet = _contact.otherCollider.GetComponentInChildren<BaseBullet>();
 
                     // Only bullets marked as enemy bullets hurt the player. The hit effect and the
                     // bullet removal still happen when isNeverDie is set.
@@ -120,7 +120,7 @@ public class NewPlayer : NewHealthInfo
     {
         if (_obj != null && _obj.tag.Equals("Bullet"))
         {
-            NewBullet _bullet = _obj.GetComponent<NewBullet>();
+            BaseBullet _bullet = _obj.GetComponent<BaseBullet>();
 
             if (_bullet != null)
             {

@@ -257,3 +257,4 @@ public class RankList : MonoBehaviour
         }
     }
 }
+namespace Template { }

@@ -37,7 +37,7 @@ public class ResultManager : MonoBehaviour {
    #region Public 변수
    public UILabel m_uiAddExp; //경험치
 
-   public string m_strMainMenuName; //메인메뉴 Scene 이름
+   public string m_strMainMenuName = "Scene_home"; //메인메뉴 Scene 이름
 
    public GameObject m_objBox_01;
    public GameObject m_objBox_02;

@@ -146,7 +146,7 @@ public class TanMapInfoPopup : MonoBehaviour
 
 		if ( RewardHelpLabel != null )
 		{
-			if(mapInfo.StageType == SpecialMapInfo.eStageType.Middle)
+			if(mapInfo.StageType == eTanStageType.MiddleBoss)
 			{
 				if((_index / 2) < 14)
 				{
@@ -468,7 +468,7 @@ public class TanMapInfoPopup : MonoBehaviour
 
 		if ( BossSprite != null )
 		{
-			if(mapInfo.StageType == SpecialMapInfo.eStageType.Middle)
+			if(mapInfo.StageType == eTanStageType.MiddleBoss)
 			{
 				BossSprite.spriteName = string.Format(BossNameFormat, (Index/2)+1, "");
 			}

@@ -84,7 +84,7 @@ public class TanMapLockPopup : MonoBehaviour
 			{
 				RewardHelpButton.gameObject.SetActive(true);
 
-				if(mapInfo.StageType == SpecialMapInfo.eStageType.Middle)
+				if(mapInfo.StageType == eTanStageType.MiddleBoss)
 				{
 					RewardHelpButton.strDescription = MiddleRewardHelp;
 				}

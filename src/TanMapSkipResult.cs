@@ -133,7 +133,7 @@ public class TanMapSkipResult : NewResultManager
     IEnumerator SkipResult() {
         isMove = true;
 
-        if (mapInfo.StageType == eStageType.NORMAL) {
+        if (mapInfo.StageType == eTanStageType.Normal) {
             Init (false);
         } else {
             Init (true);
@@ -199,7 +199,7 @@ public class TanMapSkipResult : NewResultManager
 
     public override void CheckUI () {
         if (_MapNameLabel != null)
-            _MapNameLabel.text = Localization.instance.Get (NewGameManager.Instance.GetMapName);
+            _MapNameLabel.text = Localization.instance.Get (mapInfo.Name);
 
         if (_DefaultRewardLabel != null)
             _DefaultRewardLabel.text = enchantCount.ToString ();

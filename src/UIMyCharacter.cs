@@ -1,7 +1,7 @@
 using System;
 using UnityEngine;
 
-public enum ePayType
+public enum eStorePayType
 {
     Gold,
     Diamond,
@@ -28,7 +28,7 @@ public class MyCharacterInfo
     public int _exp = 0;
 
     public bool _Purchase = false;
-    public ePayType _payType = ePayType.Diamond;
+    public eStorePayType _payType = eStorePayType.Diamond;
     public int _price = 0;
 
     public GameObject _objThumb;

@@ -25,7 +25,7 @@ public class WebTest : MonoBehaviour
     public string m_strTableName = "test";
     public string m_strUserName = "id123213";
 
-    public string m_strURL = "http://203.0.113.10/test_3.php";
+    public string m_strURL = "http://" + LoginManager.g_strPushHost + "/test_3.php";
 
     public List<SQLField> m_Fields = new List<SQLField>();
 

@@ -1,0 +1,6 @@
+// Kind of a dungeon (Tan) stage.
+public enum eTanStageType
+{
+	Normal,
+	MiddleBoss,
+}

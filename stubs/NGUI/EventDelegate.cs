@@ -1,0 +1,28 @@
+// Replacement for NGUI's EventDelegate, written from its callers in src/: a callback, or a method name sent to a target, run by Execute.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class EventDelegate
+{
+	public delegate void Callback();
+
+	Callback mCallback;
+	MonoBehaviour mTarget;
+	string mMethodName;
+
+	public EventDelegate(Callback call) { mCallback = call; }
+
+	public EventDelegate(MonoBehaviour target, string methodName) { mTarget = target; mMethodName = methodName; }
+
+	public void Execute()
+	{
+		if (mCallback != null) mCallback();
+		else if (mTarget != null && !string.IsNullOrEmpty(mMethodName)) mTarget.SendMessage(mMethodName, SendMessageOptions.DontRequireReceiver);
+	}
+
+	public static void Execute(List<EventDelegate> list)
+	{
+		if (list == null) return;
+		for (int i = 0; i < list.Count; i++) if (list[i] != null) list[i].Execute();
+	}
+}

@@ -1,0 +1,41 @@
+// Stand-in for the Unity engine: Input (no device: nothing is pressed; a host may set touches and the mouse position).
+namespace UnityEngine
+{
+	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
+
+	public struct Touch
+	{
+		public int fingerId { get; set; }
+		public Vector2 position { get; set; }
+		public Vector2 deltaPosition { get; set; }
+		public float deltaTime { get; set; }
+		public int tapCount { get; set; }
+		public TouchPhase phase { get; set; }
+	}
+
+	public static class Input
+	{
+		static Touch[] s_touches = new Touch[0];
+
+		public static bool multiTouchEnabled { get; set; } = true;
+		public static Vector3 mousePosition { get; set; }
+		public static Vector3 acceleration { get; set; }
+
+		// Host: the touches of the coming frames.
+		public static void SetTouches(params Touch[] touches) { s_touches = touches ?? new Touch[0]; }
+
+		public static int touchCount { get { return s_touches.Length; } }
+		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
+		public static Touch GetTouch(int index) { return s_touches[index]; }
+
+		public static bool GetMouseButton(int button) { return false; }
+		public static bool GetMouseButtonDown(int button) { return false; }
+		public static bool GetMouseButtonUp(int button) { return false; }
+		public static bool GetKey(KeyCode key) { return false; }
+		public static bool GetKeyDown(KeyCode key) { return false; }
+		public static bool GetKeyUp(KeyCode key) { return false; }
+		public static float GetAxis(string name) { return 0f; }
+	}
+
+	public enum KeyCode { None = 0, Escape = 27 }
+}

@@ -1,0 +1,193 @@
+// Stand-in for the Unity engine: the scene table, level loading and the placeholder rule for scene content.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Reflection;
+using System.Runtime.Serialization;
+
+namespace UnityEngine
+{
+	internal static class Scenes
+	{
+		class Scene { public string m_Name; public int m_Index; public Type[] m_Roots; }
+
+		static readonly List<Scene> s_Scenes = new List<Scene>();
+		static Scene s_Pending;
+		static readonly List<AsyncOperation> s_PendingOps = new List<AsyncOperation>();
+		static Dictionary<Type, Object> s_Placeholders = new Dictionary<Type, Object>();
+		static GameObject s_PlaceholderRoot, s_KeptRoot;
+		static List<Component> s_SceneRoots = new List<Component>();
+		static List<GameObject> s_ToAwake;
+		static bool s_Loading;
+		internal static int LoadedLevel;
+		internal static string LoadedLevelName = "";
+
+		internal static int LevelCount { get { int n = 0; foreach (Scene s in s_Scenes) n = Math.Max(n, s.m_Index + 1); return n; } }
+
+		internal static void Register(string name, int index, Type[] roots)
+		{
+			s_Scenes.RemoveAll(s => s.m_Name == name || s.m_Index == index);
+			s_Scenes.Add(new Scene { m_Name = name, m_Index = index, m_Roots = roots ?? Type.EmptyTypes });
+		}
+
+		internal static AsyncOperation Request(string name, int index)
+		{
+			Scene scene = s_Scenes.Find(s => name != null ? s.m_Name == name : s.m_Index == index);
+			if (scene == null)
+			{
+				Debug.LogError("Level '" + (name ?? index.ToString()) + "' couldn't be loaded because it has not been added to the build settings.");
+				return null;
+			}
+			AsyncOperation op = new AsyncOperation();
+			if (Engine.InFrame || s_Loading)
+			{
+				s_Pending = scene;
+				s_PendingOps.Add(op);
+			}
+			else
+			{
+				Load(scene);
+				op.isDone = true;
+				RunPendingLoad();
+			}
+			return op;
+		}
+
+		internal static void RunPendingLoad()
+		{
+			Scene scene = s_Pending;
+			if (scene == null) return;
+			s_Pending = null;
+			AsyncOperation[] ops = s_PendingOps.ToArray();
+			s_PendingOps.Clear();
+			Load(scene);
+			foreach (AsyncOperation op in ops) op.isDone = true;
+		}
+
+		static void Load(Scene scene)
+		{
+			KeepReferencedPlaceholders();
+			Engine.DestroyAll(g => !Engine.IsDontDestroy(g));
+			LoadedLevel = scene.m_Index;
+			LoadedLevelName = scene.m_Name;
+			s_Placeholders = new Dictionary<Type, Object>();
+			s_PlaceholderRoot = null;
+			s_SceneRoots = new List<Component>();
+			s_ToAwake = new List<GameObject>();
+			foreach (Type t in scene.m_Roots)
+			{
+				GameObject go = new GameObject(t.Name);
+				Component c = Engine.AddComponent(go, t, false);
+				if (c != null) s_SceneRoots.Add(c);
+				s_ToAwake.Add(go);
+			}
+			foreach (Component c in s_SceneRoots) Fill(c, 0);
+			List<GameObject> toAwake = s_ToAwake;
+			s_ToAwake = null;
+			s_Loading = true;
+			try { foreach (GameObject go in toAwake) foreach (Component c in go.m_Components.ToArray()) Engine.Activate(c); }
+			finally { s_Loading = false; }
+		}
+
+		// Null serialized fields get blank content: strings "", empty arrays and lists, the scene's shared placeholder for engine objects.
+		static void Fill(object target, int depth)
+		{
+			if (target.GetType().Assembly == typeof(Object).Assembly) return;
+			foreach (FieldInfo f in Engine.SerializedFields(target.GetType()))
+			{
+				Type ft = f.FieldType;
+				object v = f.GetValue(target);
+				bool nested = ft.IsClass && ft != typeof(string) && !ft.IsArray && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft);
+				if (v != null) { if (nested && depth < 7) Fill(v, depth + 1); continue; }
+				if (ft == typeof(string)) v = "";
+				else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
+				else if (ft.IsGenericType) v = Activator.CreateInstance(ft);
+				else if (typeof(Object).IsAssignableFrom(ft)) v = Placeholder(ft);
+				else if (nested && depth < 7) { v = Engine.NewInstance(ft); Fill(v, depth + 1); }
+				if (v != null) f.SetValue(target, v);
+			}
+		}
+
+		static Object Placeholder(Type t)
+		{
+			Object p;
+			if (t.IsAbstract || t.ContainsGenericParameters || s_ToAwake == null) return null;
+			if (s_Placeholders.TryGetValue(t, out p)) return p;
+			bool script = typeof(Component).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly;
+			if (script) foreach (Component c in s_SceneRoots) if (t.IsInstanceOfType(c)) return c;
+			if (script)
+				foreach (GameObject go in Engine.Objects)
+					if (!go.m_Destroyed && go.m_Transform.m_Parent == null && Engine.IsDontDestroy(go) && go.GetComponent(t) != null) return go.GetComponent(t);
+			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
+			{
+				if (s_PlaceholderRoot == null) s_PlaceholderRoot = new GameObject("placeholders:" + LoadedLevelName);
+				GameObject go = new GameObject("placeholder:" + t.Name);
+				go.m_Transform.m_Parent = s_PlaceholderRoot.m_Transform;
+				s_PlaceholderRoot.m_Transform.m_Children.Add(go.m_Transform);
+				s_ToAwake.Add(go);
+				if (t == typeof(GameObject)) p = go;
+				else if (t == typeof(Transform)) p = go.m_Transform;
+				else if (typeof(Transform).IsAssignableFrom(t)) p = null;
+				else
+				{
+					Component c = Engine.AddComponent(go, t, false);
+					s_Placeholders[t] = c;
+					if (c != null) Fill(c, 0);
+					return c;
+				}
+			}
+			else
+			{
+				try { p = (Object)Activator.CreateInstance(t, true); }
+				catch (Exception) { p = (Object)FormatterServices.GetUninitializedObject(t); }
+				p.m_Name = "placeholder:" + t.Name;
+			}
+			s_Placeholders[t] = p;
+			return p;
+		}
+
+		// Placeholders that objects kept by DontDestroyOnLoad refer to stay with them, as the children and assets of such an object would.
+		static void KeepReferencedPlaceholders()
+		{
+			if (s_PlaceholderRoot == null || s_PlaceholderRoot.m_Destroyed) return;
+			Queue<GameObject> queue = new Queue<GameObject>();
+			foreach (GameObject go in Engine.Objects) if (!go.m_Destroyed && Engine.IsDontDestroy(go.m_Transform.root.m_GameObject)) queue.Enqueue(go);
+			List<GameObject> keep = new List<GameObject>();
+			while (queue.Count > 0)
+			{
+				GameObject go = queue.Dequeue();
+				foreach (Component c in go.m_Components)
+					foreach (FieldInfo f in Engine.SerializedFields(c.GetType()))
+					{
+						object v = f.GetValue(c);
+						IEnumerable list = v is IList ? (IEnumerable)v : new object[] { v };
+						foreach (object o in list)
+						{
+							GameObject t = o as GameObject ?? (o is Component ? ((Component)o).m_GameObject : null);
+							if (t != null && !t.m_Destroyed && t.m_Transform.m_Parent == s_PlaceholderRoot.m_Transform && !keep.Contains(t)) { keep.Add(t); queue.Enqueue(t); }
+						}
+					}
+			}
+			if (keep.Count == 0) return;
+			if (s_KeptRoot == null || s_KeptRoot.m_Destroyed) { s_KeptRoot = new GameObject("placeholders:kept"); Engine.DontDestroyOnLoad(s_KeptRoot); }
+			foreach (GameObject go in keep)
+			{
+				s_PlaceholderRoot.m_Transform.m_Children.Remove(go.m_Transform);
+				go.m_Transform.m_Parent = s_KeptRoot.m_Transform;
+				s_KeptRoot.m_Transform.m_Children.Add(go.m_Transform);
+			}
+		}
+
+		internal static void Reset()
+		{
+			s_Scenes.Clear();
+			s_Pending = null;
+			s_PendingOps.Clear();
+			s_Placeholders = new Dictionary<Type, Object>();
+			s_PlaceholderRoot = s_KeptRoot = null;
+			s_SceneRoots = new List<Component>();
+			LoadedLevel = 0;
+			LoadedLevelName = "";
+		}
+	}
+}
