@@ -28,6 +28,7 @@ public class Account
 	public List<_GIFT_INFO> m_Gifts = new List<_GIFT_INFO>();
 	public List<string> m_Friends = new List<string>(), m_GameFriends = new List<string>(), m_Requests = new List<string>(), m_Invites = new List<string>();
 	public List<string> m_Coupons = new List<string>();
+	public List<string> m_Visited = new List<string>();
 
 	public Account(string _strID)
 	{

@@ -188,8 +188,8 @@ public class GameServer
 		case PROTOCOL.REQ_RECEIVE_ALL: me.m_Gifts.Clear(); return eProtocol.PID_RCVALLWH_ACK;
 		case PROTOCOL.REQ_FRIENDS_INFO: WriteUserInfo(w, Find(ReadID(br)) ?? new Account(string.Empty)); return eProtocol.PID_GETFRINFO_ACK;
 		case PROTOCOL.REQ_CARD_VISIT_GET: return eProtocol.PID_RECORDVISIT_ACK;
-		case PROTOCOL.REQ_CARD_VISIT_SET: ReadID(br); return eProtocol.PID_SETGETUSERINFO_ACK;
-		case PROTOCOL.REQ_CARD_VISIT_OFF_SET: ReadID(br); return eProtocol.PID_SETGETUSERINFO2_ACK;
+		case PROTOCOL.REQ_CARD_VISIT_SET: me.m_Visited.Add(ReadID(br)); return eProtocol.PID_SETGETUSERINFO_ACK;
+		case PROTOCOL.REQ_CARD_VISIT_OFF_SET: me.m_Visited.Remove(ReadID(br)); return eProtocol.PID_SETGETUSERINFO2_ACK;
 		case PROTOCOL.REQ_CUR_CHAR: me.m_sCurChar = br.ReadUInt16(); return eProtocol.PID_SET_CHARACTER_ACK;
 		case PROTOCOL.REQ_CHAR_BUY:
 		{
@@ -250,8 +250,9 @@ public class GameServer
 			WriteGameEnd(w, me);
 			return _id == PROTOCOL.REQ_GAME_END ? eProtocol.PID_GAMEENDA_ACK : eProtocol.PID_GAMEENDA2_ACK;
 		case PROTOCOL.REQ_GIVEUP_GAME: me.m_sWing = br.ReadUInt16(); WriteGameEnd(w, me); return eProtocol.PID_GIVEUPG_ACK;
-		case PROTOCOL.REQ_SHMUP_START: me.m_sWing = br.ReadUInt16(); WriteWing(w, me); return eProtocol.PID_SHMUP_GAMESTART_ACK;
-		case PROTOCOL.REQ_SHMUP_SKIP: me.m_sWing = br.ReadUInt16(); me.m_nGold = br.ReadUInt32(); WriteWing(w, me); return eProtocol.PID_SHMUP_GAMESTART2_ACK;
+		//	던전은 소모할 날개 수를 보낸다 (TanMapInfoPopup.StartShmup): 남은 수를 돌려준다
+		case PROTOCOL.REQ_SHMUP_START: me.m_sWing = SpendWing(me.m_sWing, br.ReadUInt16()); WriteWing(w, me); return eProtocol.PID_SHMUP_GAMESTART_ACK;
+		case PROTOCOL.REQ_SHMUP_SKIP: me.m_sWing = SpendWing(me.m_sWing, br.ReadUInt16()); me.m_nGold = br.ReadUInt32(); WriteWing(w, me); return eProtocol.PID_SHMUP_GAMESTART2_ACK;
 		case PROTOCOL.REQ_SHMUP_END:
 		{
 			br.ReadBoolean();
@@ -364,7 +365,7 @@ public class GameServer
 			{
 				other = Get(id);
 				WriteFixed(w, id, U); w.Write(Account.Code(other.m_nMaxScore, ProtocolConst.SCORE_KEY));
-				w.Write(!other.m_bReceiveOn); w.Write(false); w.Write(other.m_sCurMap); w.Write(false);
+				w.Write(!other.m_bReceiveOn); w.Write(false); w.Write(other.m_sCurMap); w.Write(me.m_Visited.Contains(id));
 				WriteString(w, other.m_strNick); WriteString(w, other.m_strImage); w.Write(short.Parse(other.m_strShow));
 			}
 			return eProtocol.PID_RECOMMEND_EN_ACK;
@@ -447,7 +448,7 @@ public class GameServer
 			string id = ReadString(br);
 			bool isNew = !m_ChinaIDs.ContainsKey(id);
 			if (isNew) m_ChinaIDs[id] = ReadString(br);
-			w.Write((short)(isNew ? 1 : 0));
+			w.Write((short)(isNew ? 1 : 2));
 			return eProtocol.PID_REGISTER_CID_ACK3;
 		}
 		case PROTOCOL.REQ_QA_LOG: Console.WriteLine("[GameServer] QA log from '" + ReadID(br) + "'"); return 0;
@@ -620,10 +621,16 @@ public class GameServer
 		WriteFixed(w, _strError, ProtocolConst.ERROR_MSG_SIZE);
 	}
 
+	static ushort SpendWing(ushort _have, ushort _spend)
+	{
+		int left = Account.Code(_have, ProtocolConst.WING_KEY) - Account.Code(_spend, ProtocolConst.WING_KEY);
+		return Account.Code((ushort)Math.Max(left, 0), ProtocolConst.WING_KEY);
+	}
+
 	static void WriteWing(BinaryWriter w, Account me)
 	{
 		w.Write(me.m_sWing);
-		w.Write((ushort)0);
+		w.Write((ushort)(Account.Code(me.m_sWing, ProtocolConst.WING_KEY) < 5 ? 480 : 0));	// seconds to the next wing
 	}
 
 	static void WriteGifts(BinaryWriter w, Account me)
@@ -648,7 +655,7 @@ public class GameServer
 		{
 			WriteFixed(w, a.m_strID, U);
 			w.Write(Account.Code(a.m_nMaxScore, ProtocolConst.SCORE_KEY));
-			w.Write(a.m_bReceiveOn); w.Write(false); w.Write(a.m_sCurMap); w.Write(false);
+			w.Write(a.m_bReceiveOn); w.Write(false); w.Write(a.m_sCurMap); w.Write(me.m_Visited.Contains(a.m_strID));
 		}
 	}
 
@@ -700,6 +707,7 @@ public class GameServer
 	{
 		bool isFirstToday = me.m_strLoginDate != Today();
 		me.m_strLoginDate = Today();
+		if (isFirstToday) me.m_Visited.Clear();
 
 		w.Write((ushort)0); w.Write((short)0);		// notice
 		w.Write((ushort)0);							// events

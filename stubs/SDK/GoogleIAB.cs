@@ -1,5 +1,5 @@
 // Stand-in for the Prime31 Google billing plugin (GoogleIAB, GoogleIABManager, GooglePurchase, GoogleSkuInfo, Prime31.Utils).
-// The store answers unpaid: billing is supported, nothing is owned, every purchase fails and a consume finds nothing.
+// The store answers unpaid: billing is supported, every purchase fails, and only what a store message fed to the manager's purchaseSucceeded reports is owned (until consumed).
 // The manager's receiver methods take the store's JSON messages, as the native plugin would send them.
 using System;
 using System.Collections;
@@ -23,10 +23,16 @@ public static class GoogleIAB
 		GoogleIABManager.instance.purchaseFailed("{\"result\":\"purchase of " + sku + " not paid\",\"response\":1}");
 	}
 
+	internal static readonly Dictionary<string, string> s_Owned = new Dictionary<string, string>();
+
 	public static void consumeProduct(string sku)
 	{
 		Debug.Log("GoogleIAB.consumeProduct " + sku);
-		GoogleIABManager.instance.consumePurchaseFailed("item not owned: " + sku);
+		string json;
+		if (s_Owned.TryGetValue(sku, out json) && s_Owned.Remove(sku))
+			GoogleIABManager.instance.consumePurchaseSucceeded(json);
+		else
+			GoogleIABManager.instance.consumePurchaseFailed("item not owned: " + sku);
 	}
 }
 
@@ -80,7 +86,12 @@ public class GoogleIABManager : MonoBehaviour
 		if (purchaseCompleteAwaitingVerificationEvent != null) purchaseCompleteAwaitingVerificationEvent(GooglePurchase.Str(data, "purchaseData"), GooglePurchase.Str(data, "signature"));
 	}
 
-	public void purchaseSucceeded(string json) { if (purchaseSucceededEvent != null) purchaseSucceededEvent(new GooglePurchase(JsonMapper.ToObject(json))); }
+	public void purchaseSucceeded(string json)
+	{
+		GooglePurchase purchase = new GooglePurchase(JsonMapper.ToObject(json));
+		GoogleIAB.s_Owned[purchase.productId] = json;
+		if (purchaseSucceededEvent != null) purchaseSucceededEvent(purchase);
+	}
 
 	// {"result":..,"response":..}
 	public void purchaseFailed(string json)

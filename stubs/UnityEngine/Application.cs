@@ -9,7 +9,7 @@ namespace UnityEngine
 		public static RuntimePlatform platform { get { return RuntimePlatform.Android; } }
 		public static bool isEditor { get { return false; } }
 		public static bool isPlaying { get { return true; } }
-		public static NetworkReachability internetReachability { get { return NetworkReachability.ReachableViaLocalAreaNetwork; } }
+		public static NetworkReachability internetReachability { get { return EngineHost.InternetReachability; } }
 		public static SystemLanguage systemLanguage { get { return EngineHost.SystemLanguage; } }
 		public static int loadedLevel { get { return Scenes.LoadedLevel; } }
 		public static string loadedLevelName { get { return Scenes.LoadedLevelName; } }

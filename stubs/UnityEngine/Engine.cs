@@ -85,7 +85,7 @@ namespace UnityEngine
 			if (go.m_Destroyed) return null;
 			foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
 				foreach (Type t in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
-					if (t != null && go.GetComponent(t) == null) AddComponent(go, t, awake);
+					if (t != null && go.Own(t) == null) AddComponent(go, t, awake);
 			GameObject prev = s_Constructing;
 			s_Constructing = go;
 			Component c;
@@ -517,6 +517,7 @@ namespace UnityEngine
 		{
 			GameObject g = new GameObject(src.m_Name) { layer = src.layer, tag = src.tag };
 			g.m_ActiveSelf = src.m_ActiveSelf;
+			g.m_Placeholder = src.m_Placeholder;
 			map[src] = g;
 			map[src.m_Transform] = g.m_Transform;
 			made.Add(g);

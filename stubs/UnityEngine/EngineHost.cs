@@ -20,7 +20,10 @@ namespace UnityEngine
 		public static bool RealTimePacing { get; set; } = true;
 		// Folder that Resources.Load reads text assets from ("<path>.txt" etc.); null: none.
 		public static string ResourcesPath { get; set; } = Environment.GetEnvironmentVariable("UNITY_RESOURCES_PATH");
+		// Folder of the inspector data: "<TypeName>.json" is applied to a scene root script of that type before Awake; null: none.
+		public static string SceneDataPath { get; set; } = Environment.GetEnvironmentVariable("UNITY_SCENE_DATA_PATH") ?? (Directory.Exists(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data")) ? Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "Data") : null);
 		public static SystemLanguage SystemLanguage { get; set; } = SystemLanguage.English;
+		public static NetworkReachability InternetReachability { get; set; } = NetworkReachability.ReachableViaLocalAreaNetwork;
 		// Set by Application.Quit.
 		public static bool QuitRequested { get; set; }
 		// Receives every Debug.Log* line instead of the console, when set.

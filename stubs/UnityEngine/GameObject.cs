@@ -10,6 +10,7 @@ namespace UnityEngine
 		internal Transform m_Transform;
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
+		internal bool m_Placeholder;
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }
@@ -48,10 +49,16 @@ namespace UnityEngine
 		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType, true); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
-		public Component GetComponent(Type type)
+		public Component GetComponent(Type type) { return Own(type) ?? OnDemand(type); }
+		internal Component Own(Type type)
 		{
 			foreach (Component c in m_Components) if (type.IsInstanceOfType(c)) return c;
 			return null;
+		}
+		// A placeholder (scene content not written) answers for a concrete component type with a blank one added on demand.
+		Component OnDemand(Type type)
+		{
+			return m_Placeholder && !m_Destroyed && typeof(Component).IsAssignableFrom(type) && !type.IsAbstract && !typeof(Transform).IsAssignableFrom(type) ? Scenes.AddOnDemand(this, type) : null;
 		}
 		public T GetComponent<T>() { return (T)(object)GetComponent(typeof(T)); }
 		public Component[] GetComponents(Type type) { List<Component> l = new List<Component>(); Collect(type, l, false, true); return l.ToArray(); }
@@ -61,9 +68,14 @@ namespace UnityEngine
 		public Component GetComponentInChildren(Type type, bool includeInactive)
 		{
 			if (!includeInactive && !activeInHierarchy) return null;
-			Component c = GetComponent(type);
+			return InChildren(type, includeInactive) ?? OnDemand(type);
+		}
+		Component InChildren(Type type, bool includeInactive)
+		{
+			if (!includeInactive && !activeInHierarchy) return null;
+			Component c = Own(type);
 			if (c != null) return c;
-			foreach (Transform t in m_Transform.m_Children) if ((c = t.m_GameObject.GetComponentInChildren(type, includeInactive)) != null) return c;
+			foreach (Transform t in m_Transform.m_Children) if ((c = t.m_GameObject.InChildren(type, includeInactive)) != null) return c;
 			return null;
 		}
 		public T GetComponentInChildren<T>() { return (T)(object)GetComponentInChildren(typeof(T), false); }
@@ -78,7 +90,7 @@ namespace UnityEngine
 			for (Transform t = m_Transform; t != null; t = t.m_Parent)
 			{
 				if (!t.m_GameObject.activeInHierarchy) continue;
-				Component c = t.m_GameObject.GetComponent(type);
+				Component c = t.m_GameObject.Own(type);
 				if (c != null) return c;
 			}
 			return null;

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (no device: nothing is pressed; a host may set touches and the mouse position).
+// Stand-in for the Unity engine: Input (no device: nothing is pressed; a host may set touches, the mouse position and a key press).
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -31,8 +31,12 @@ namespace UnityEngine
 		public static bool GetMouseButton(int button) { return false; }
 		public static bool GetMouseButtonDown(int button) { return false; }
 		public static bool GetMouseButtonUp(int button) { return false; }
-		public static bool GetKey(KeyCode key) { return false; }
-		public static bool GetKeyDown(KeyCode key) { return false; }
+		static KeyCode s_key;
+		static int s_keyFrame = -1;
+		// Host: the key is pressed in the coming frame (GetKey/GetKeyDown true during it).
+		public static void PressKey(KeyCode key) { s_key = key; s_keyFrame = Time.frameCount + 1; }
+		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
+		public static bool GetKeyDown(KeyCode key) { return key == s_key && Time.frameCount == s_keyFrame; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		public static float GetAxis(string name) { return 0f; }
 	}

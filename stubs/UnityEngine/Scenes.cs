@@ -2,6 +2,7 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.IO;
 using System.Reflection;
 using System.Runtime.Serialization;
 
@@ -81,6 +82,8 @@ namespace UnityEngine
 				if (c != null) s_SceneRoots.Add(c);
 				s_ToAwake.Add(go);
 			}
+			// The inspector data once every root exists, so that the objects it makes refer to the roots.
+			foreach (Component c in s_SceneRoots) ApplyData(c);
 			foreach (Component c in s_SceneRoots) Fill(c, 0);
 			List<GameObject> toAwake = s_ToAwake;
 			s_ToAwake = null;
@@ -89,7 +92,7 @@ namespace UnityEngine
 			finally { s_Loading = false; }
 		}
 
-		// Null serialized fields get blank content: strings "", empty arrays and lists, the scene's shared placeholder for engine objects.
+		// Null serialized fields get blank content: strings "", empty arrays and lists, a GameObject of its own per field (code destroys and replaces them), the scene's shared placeholder for other engine objects.
 		static void Fill(object target, int depth)
 		{
 			if (target.GetType().Assembly == typeof(Object).Assembly) return;
@@ -98,30 +101,52 @@ namespace UnityEngine
 				Type ft = f.FieldType;
 				object v = f.GetValue(target);
 				bool nested = ft.IsClass && ft != typeof(string) && !ft.IsArray && !ft.IsGenericType && !typeof(Object).IsAssignableFrom(ft);
-				if (v != null) { if (nested && depth < 7) Fill(v, depth + 1); continue; }
+				if (v != null)
+				{
+					if (nested && depth < 7) Fill(v, depth + 1);
+					else if (v is IList && depth < 7) foreach (object e in (IList)v) if (e != null && !(e is string) && e.GetType().IsClass && !(e is Object)) Fill(e, depth + 1);
+					continue;
+				}
 				if (ft == typeof(string)) v = "";
 				else if (ft.IsArray) v = Array.CreateInstance(ft.GetElementType(), 0);
 				else if (ft.IsGenericType) v = Activator.CreateInstance(ft);
-				else if (typeof(Object).IsAssignableFrom(ft)) v = Placeholder(ft);
+				else if (typeof(Object).IsAssignableFrom(ft)) v = ft == typeof(GameObject) ? Make(ft, false) : Placeholder(ft);
 				else if (nested && depth < 7) { v = Engine.NewInstance(ft); Fill(v, depth + 1); }
 				if (v != null) f.SetValue(target, v);
 			}
+		}
+
+		// The inspector data of a script type, "<TypeName>.json": for the scene's roots and for the blank copies of its prefabs.
+		static void ApplyData(Component c)
+		{
+			string data = EngineHost.SceneDataPath == null ? null : Path.Combine(EngineHost.SceneDataPath, c.GetType().Name + ".json");
+			if (data != null && File.Exists(data))
+				try { JsonUtility.FromJsonOverwrite(File.ReadAllText(data), c); }
+				catch (Exception ex) { Debug.LogError(data + ": " + ex.Message); }
 		}
 
 		static Object Placeholder(Type t)
 		{
 			Object p;
 			if (t.IsAbstract || t.ContainsGenericParameters || s_ToAwake == null) return null;
-			if (s_Placeholders.TryGetValue(t, out p)) return p;
 			bool script = typeof(Component).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly;
 			if (script) foreach (Component c in s_SceneRoots) if (t.IsInstanceOfType(c)) return c;
+			if (s_Placeholders.TryGetValue(t, out p)) return p;
 			if (script)
 				foreach (GameObject go in Engine.Objects)
-					if (!go.m_Destroyed && go.m_Transform.m_Parent == null && Engine.IsDontDestroy(go) && go.GetComponent(t) != null) return go.GetComponent(t);
+					if (!go.m_Destroyed && go.m_Transform.m_Parent == null && Engine.IsDontDestroy(go) && go.Own(t) != null) return go.Own(t);
+			return Make(t, true);
+		}
+
+		// A new blank placeholder of an engine object type (shared: the scene's one for that type); only while a scene is built.
+		internal static Object Make(Type t, bool shared)
+		{
+			Object p;
+			if (t.IsAbstract || t.ContainsGenericParameters || s_ToAwake == null) return null;
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
-				if (s_PlaceholderRoot == null) s_PlaceholderRoot = new GameObject("placeholders:" + LoadedLevelName);
-				GameObject go = new GameObject("placeholder:" + t.Name);
+				if (s_PlaceholderRoot == null || s_PlaceholderRoot.m_Destroyed) s_PlaceholderRoot = new GameObject("placeholders:" + LoadedLevelName);
+				GameObject go = new GameObject("placeholder:" + t.Name) { m_Placeholder = true };
 				go.m_Transform.m_Parent = s_PlaceholderRoot.m_Transform;
 				s_PlaceholderRoot.m_Transform.m_Children.Add(go.m_Transform);
 				s_ToAwake.Add(go);
@@ -131,8 +156,8 @@ namespace UnityEngine
 				else
 				{
 					Component c = Engine.AddComponent(go, t, false);
-					s_Placeholders[t] = c;
-					if (c != null) Fill(c, 0);
+					if (shared) s_Placeholders[t] = c;
+					if (c != null) { ApplyData(c); Fill(c, 0); }
 					return c;
 				}
 			}
@@ -142,8 +167,23 @@ namespace UnityEngine
 				catch (Exception) { p = (Object)FormatterServices.GetUninitializedObject(t); }
 				p.m_Name = "placeholder:" + t.Name;
 			}
-			s_Placeholders[t] = p;
+			if (shared) s_Placeholders[t] = p;
 			return p;
+		}
+
+		// Adds a blank component to a placeholder GameObject: its null fields filled, then awoken (with the placeholders it made).
+		internal static Component AddOnDemand(GameObject go, Type t)
+		{
+			List<GameObject> outer = s_ToAwake;
+			if (outer == null) s_ToAwake = new List<GameObject>();
+			Component c = Engine.AddComponent(go, t, false);
+			if (c != null) { ApplyData(c); Fill(c, 0); }
+			if (outer != null) return c;
+			List<GameObject> made = s_ToAwake;
+			s_ToAwake = null;
+			if (c != null) Engine.Activate(c);
+			foreach (GameObject g in made) foreach (Component x in g.m_Components.ToArray()) Engine.Activate(x);
+			return c;
 		}
 
 		// Placeholders that objects kept by DontDestroyOnLoad refer to stay with them, as the children and assets of such an object would.
