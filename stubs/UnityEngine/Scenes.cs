@@ -135,6 +135,8 @@ namespace UnityEngine
 			if (script)
 				foreach (GameObject go in Engine.Objects)
 					if (!go.m_Destroyed && go.m_Transform.m_Parent == null && Engine.IsDontDestroy(go) && go.Own(t) != null) return go.Own(t);
+			// Another scene's root script is that scene's own object, not content of this one: it stays unset.
+			if (script && s_Scenes.Exists(s => Array.IndexOf(s.m_Roots, t) >= 0)) return null;
 			return Make(t, true);
 		}
 
