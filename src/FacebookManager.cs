@@ -147,14 +147,13 @@ public class FacebookManager : MonoBehaviour {
 	public void CallFBLogin (FBCallback _callback) {
 		Debug.Log ("FacebookManager CallFBLogin -> " + FB.IsLoggedIn);
 
-		// Without initialization, this defers to CallFBInit. That callback carries FB.IsLoggedIn,
-		// so this method re-enters only when a session already exists; otherwise _callback
-		// receives false.
+		// Without initialization, this defers to CallFBInit and re-enters once the SDK is
+		// initialized.
 		if (!FB.IsInitialized) {
 			Debug.Log ("FacebookManager CallFBLogin -> No Init");
 			CallFBInit (
 				(bool _isSuccess) => {
-					if (_isSuccess) {
+					if (FB.IsInitialized) {
 						CallFBLogin (_callback);
 					} else {
 						if (_callback != null) {

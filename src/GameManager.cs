@@ -448,9 +448,4 @@ public class GameManager : MonoBehaviour {
 		Debug.Log("Replay : Stop Recording");
 	}
 	#endregion
-
-	void OnDestroy() {
-		if(instance == this)
-			instance = null;
-	}
 }

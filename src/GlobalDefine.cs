@@ -14,6 +14,7 @@ public class GlobalDefine
 	public static void GameInit()
 	{
 		g_bGameControl = false;
+		Ani_Player.g_bCrash = false;
 		BossManager.g_bShowBoss = false;
 		Time.timeScale = 1f;
 	}

@@ -1,0 +1,94 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+public class FriendHangarTests
+{
+	[Fact]
+	public void VisitShowsTheFriendsHangarAndItsGiftBoxPaysOnceADay()
+	{
+		using (Game game = new Game())
+		{
+			FriendHangar hangar = Friend.Visit(game);
+			Assert.Equal("Ace", FriendHangarInfo.Instance.m_strUserName);
+			Assert.Equal(4321, FriendHangarInfo.Instance.m_nMaxScore);
+			Assert.Equal("my_cha_03", hangar.m_uiCharacter.spriteName);
+			Assert.Equal("3", hangar.m_uiCharacterLevel.text);	// 300 exp
+			PanelAction profile = hangar.m_objProfilePanel.GetComponent<PanelAction>();
+			profile.m_vShowPosition = new Vector3(0, 100, 0);	// the scene's panel positions
+			hangar.ProfileButton();
+			EngineHost.RunSeconds(0.5f);
+			Assert.Equal(100f, profile.transform.localPosition.y);
+			hangar.ProfileButton();
+			EngineHost.RunSeconds(0.5f);
+			Assert.Equal(0f, profile.transform.localPosition.y);
+			hangar.EquipButton();
+			Assert.True(hangar.m_objUIEquip.activeSelf);
+			hangar.BackButton();
+			Assert.False(hangar.m_objUIEquip.activeSelf);
+
+			GiftBox box = Object.FindObjectOfType<GiftBox>();
+			Transform center = box.m_objCenter.transform;
+			int wealth = Friend.Wealth(), gifts = MissionManager.Instance._DailyManager.GiftBox;
+			box.StartCoroutine(box.GetGiftBox());	// the tap on the box (the host's raycast hits nothing)
+			MyPopupDialog popup = null;	// shown when the server has saved the reward
+			Assert.True(game.RunUntil(() => (popup = Object.FindObjectsOfType<MyPopupDialog>().FirstOrDefault(d => d.transform.parent == center)) != null, 5f), "no result popup");
+			Assert.True(Friend.Wealth() > wealth, "no reward");
+			Assert.Equal(gifts + 1, MissionManager.Instance._DailyManager.GiftBox);
+			popup.OK();
+			EngineHost.RunFrames(2);
+			Assert.True(box == null, "box stays");
+
+			hangar.GoMyHangar();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f), "not home");
+			Friend.Fetch(game);
+			Friend.Click("friend1");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Friends", 5f));
+			EngineHost.RunFrames(2);
+			Assert.Null(Object.FindObjectOfType<GiftBox>());	// visited today: no second box
+		}
+	}
+}
+
+static class Friend
+{
+	// The game server holds a game friend of the player (test data), the home's friend list shows it, a click visits it.
+	public static FriendHangar Visit(Game game)
+	{
+		game.GuestLogin();
+		Account friend = new Account("friend1") { m_strNick = "Ace", m_nMaxScore = 4321, m_sCurChar = 2 };
+		friend.m_sExp[2] = 300;
+		Accounts(game)["friend1"] = friend;
+		Me(game).m_GameFriends.Add("friend1");
+		Fetch(game);
+		Click("friend1");
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Friends", 5f), "Scene_Friends not loaded");
+		EngineHost.RunFrames(2);
+		return Object.FindObjectOfType<FriendHangar>();
+	}
+
+	public static Dictionary<string, Account> Accounts(Game game) { return (Dictionary<string, Account>)typeof(GameServer).GetField("m_Accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server); }
+
+	// The player's record on the game server.
+	public static Account Me(Game game) { return Accounts(game)[LoginManager.Instance.m_strMyId]; }
+
+	// Coins, diamonds, enchants, cards and items: a gift box pays one of them.
+	public static int Wealth() { return CashManager.GameCoin + CashManager.GameDiamond + CashManager.GameEnchant + CashManager.Instance.GetAllCardCount().Sum(c => c) + ItemManager.Instance.items.Sum(i => i.value); }
+
+	// The home's friend list (RankList) asks the server for the game friends.
+	public static void Fetch(Game game)
+	{
+		bool got = false;
+		LoginManager.Instance.GetGameFriends(list => { FriendManager.Instance.GetTotalFriend(list); got = true; });
+		Assert.True(game.RunUntil(() => got, 5f), "no game friends");
+	}
+
+	public static void Click(string id)
+	{
+		VisitButton v = new GameObject("Visit").AddComponent<VisitButton>();
+		v._info = FriendManager.Instance.m_listGameFriends.Find(a => a._strID.StartsWith(id));
+		v.OnClick();
+	}
+}

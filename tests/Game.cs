@@ -1,0 +1,43 @@
+// Test helper: the game as the player starts it, against the game server stand-in on this machine.
+using System;
+using System.IO;
+using UnityEngine;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+public class Game : IDisposable
+{
+	public readonly GameServer Server;
+
+	public Game()
+	{
+		EngineHost.Reset();
+		LoginManager.isLogin = LoginManager.isSingle = LoginManager.isAccount = LoginManager.isFirst = false;
+		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineHost.PersistentDataPath);
+		Server = GameServer.Start(0);
+		SceneTable.Register();
+		SceneTable.PointAtThisMachine(Server.Port);
+		Application.LoadLevel(0);
+		EngineHost.RunFrames(2);
+	}
+
+	public bool RunUntil(Func<bool> done, float seconds = 20f) { return EngineHost.RunUntil(done, seconds); }
+
+	// The guest login of the title scene: GuestLogin, its confirm (SingleLogin), then Scene_home.
+	public void GuestLogin()
+	{
+		LoginManager.Instance.GuestLogin();
+		EngineHost.RunFrames(2);
+		if (!LoginManager.isLogin) LoginManager.Instance.SingleLogin();
+		Assert.True(RunUntil(() => Application.loadedLevelName == "Scene_home"), "login did not reach Scene_home");
+		EngineHost.RunSeconds(1f);
+	}
+
+	public void Dispose()
+	{
+		EngineHost.Reset();
+		Server.Stop();
+	}
+}

@@ -1,0 +1,290 @@
+using System.Collections.Generic;
+using UnityEngine;
+using Xunit;
+
+public class RaceTests
+{
+	[Fact]
+	public void StartButtonLaunchesTheRaceAndTheDistanceGrows()
+	{
+		using (Game game = new Game())
+		{
+			Race.Start(game);
+			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nPlayCount);
+			Assert.True(Controller.instance.CameraState);
+			Assert.True(game.RunUntil(() => GameManager.GetDistance > 10f, 5f));
+		}
+	}
+
+	[Fact]
+	public void ASuperNitroBoosterBoughtAtHomeFliesTheLaunchAtBoostSpeed()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			int idx = System.Array.FindIndex(ItemManager.Instance.items, i => i._type == eItemType.Nitro_3000);
+			Assert.True(ItemManager.Instance.PurchaseItem(idx));
+			Ani_Player ani = Race.Start(game, false);
+			ani.m_objSuperNitroE_1 = ani.m_objSuperNitroE_2 = ani.m_objSuperNitroPanel = new GameObject[3];	// the fighter prefab's effects
+			ani.m_dwSuperNitroDuration = new float[3];
+			Assert.True(game.RunUntil(() => ani.GetSuperNitroState, 2f), "no super nitro");
+			Assert.Equal(2f, Time.timeScale);
+			Assert.Equal(0, ItemManager.Instance.items[idx].value);
+		}
+	}
+
+	[Fact]
+	public void DraggingSteersTheFighterAndASwipeRollsIt()
+	{
+		using (Game game = new Game())
+		{
+			Race.Start(game);
+			Controller.instance.MainCamera.transform.position = new Vector3(0, 300, 0);	// the scene's camera looks down on the field
+			Controller.instance.MainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+			Transform ctrl = Controller.instance.transform;
+			float x = ctrl.position.x, y = ctrl.position.y;
+			Race.Touch(TouchPhase.Began, 400); Race.Touch(TouchPhase.Moved, 500); Race.Touch(TouchPhase.Moved, 600);
+			Assert.True(ctrl.position.x > x, "drag did not steer");
+			Race.Touch(TouchPhase.Moved, 720); Race.Touch(TouchPhase.Ended, 720);
+			Input.SetTouches();
+			EngineHost.RunFrames(5);
+			Assert.True(ctrl.position.y > y, "swipe did not roll");
+			EngineHost.RunSeconds(1.5f);
+			Assert.Equal(y, ctrl.position.y, 3);
+		}
+	}
+
+	[Fact]
+	public void ShotEnemiesDieForScoreKillsAndCombo()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			GameObject enemy = Race.Make<EnemyInfo>("Untagged");
+			GameObject bullet = Race.Make<BulletInfo>("Bullet");
+			bullet.GetComponent<BulletInfo>().m_eType = eBulletType.Speed;
+			bullet.GetComponent<BulletInfo>().m_dwPower = 100;
+			Race.Hit(enemy, bullet);
+			EngineHost.RunFrames(2);
+			Assert.True(enemy == null);
+			// a kill pays in every physics step until the destroy at the frame's end
+			int kills = MyCharacterManager.Instance.m_recordInfo._nEnemyKill;
+			Assert.InRange(kills, 1, 2);
+			Assert.Equal(10 * kills, GameManager.GetScore);
+			Race.Crash(ani);
+			Assert.True(game.RunUntil(() => MissionManager.Instance._DailyManager.Enemy == kills, 10f), "kills not counted at the end");
+			Assert.Equal(kills, MissionManager.Instance._DailyManager.Combo);
+		}
+	}
+
+	[Fact]
+	public void ANitroItemSpeedsTheRaceUpForItsTime()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			Race.Pick(ItemInfo.eItemType.HyperFlight, 2);
+			EngineHost.RunFrames(2);
+			Assert.Equal(2f, Time.timeScale);
+			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nGetNitroItem);
+			Assert.True(game.RunUntil(() => Time.timeScale == 1f, 4f));
+		}
+	}
+
+	[Fact]
+	public void MagnetAndLaserItemsRunTheirTimers()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			GameObject magnet = new GameObject("Magnet");	// the fighter's parts
+			magnet.AddComponent<Magnetic>();
+			magnet.transform.parent = ani.transform;
+			ani.m_objMainShooter = new GameObject("MainShooter");
+			ani.m_objMainShooter.AddComponent<ShootLevelBullet>();
+			EngineHost.RunFrame();
+			Race.Pick(ItemInfo.eItemType.Magnetic, 2);
+			Assert.Equal(1, GameManager.Instance.GetMagnetCount());
+			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nGetMagnetItem);
+			Assert.True(game.RunUntil(() => GameManager.Instance.GetMagnetCount() == 0, 4f), "magnet never ran out");
+			Race.Pick(ItemInfo.eItemType.PowerShot, 1);
+			Assert.Equal(1, GameManager.Instance.GetLaserCount());
+			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nGetLaserItem);
+		}
+	}
+
+	[Fact]
+	public void TheBossDiesOfTwoPowerHitsOnItsWeakSpotForItsScoreAndTheMapsClear()
+	{
+		using (Game game = new Game())
+		{
+			Race.Start(game);
+			GameObject boss = Race.Make<MeshRenderer>("BossWeak");	// the boss prefab: weak-spot collider, material, intro clip, paths
+			boss.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+			BossInfo info = boss.AddComponent<BossInfo>();
+			BossPath[] path = { new BossPath { path = new[] { Vector3.zero, Vector3.right }, time = 1f } };
+			info.pathList = info.endPathList = new List<LevelPath> { new LevelPath { bossPath = path } };
+			info.m_aniStartClips = new List<AnimationClip> { new AnimationClip { name = "intro", length = 0.5f } };
+			EngineHost.RunSeconds(1f);
+			Race.Hit(boss, Race.Make<BoxCollider>("AxePower"));
+			Assert.False(MapManager.Instance.m_bBossState[0]);
+			Race.Hit(boss, Race.Make<BoxCollider>("AxePower"));
+			Assert.True(MapManager.Instance.m_bBossState[0]);
+			GameManager.Instance.m_objBossUI.SendMessage("AddScore");	// the boss UI's score tween event
+			Assert.Equal(1000, GameManager.GetScore);
+			Assert.True(game.RunUntil(() => boss == null, 3f));
+		}
+	}
+
+	[Fact]
+	public void ACrashIsRevivedAfterWatchingAnAd()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			UnityADsButton ad = GameManager.Instance.m_objAssassineButton.GetComponent<UnityADsButton>();	// the revive popup's ad button
+			Race.Crash(ani);
+			EngineHost.RunSeconds(0.5f);
+			ad.ShowAdsAssassin(2, 0);
+			Assert.True(game.RunUntil(() => GameManager.Instance.GetAssassineUsed && !GameManager.Instance.GetGameOverState(), 4f), "no revive");
+			Assert.Equal(1f, Time.timeScale);
+		}
+	}
+
+	[Fact]
+	public void FeverAndMapCheckpointsCountWhenTheFighterPasses()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			Race.Make<FeverTrigger>("Untagged").SendMessage("OnTriggerEnter", ani.collider);
+			Assert.True(GameManager.Instance.m_objFeverEffect.activeSelf);
+			Race.Make<MapCheckPoint>("Untagged").SendMessage("OnTriggerEnter", ani.collider);
+			Assert.Equal(1, MapManager.Instance.m_Maps[0]._nCount);
+		}
+	}
+
+	[Fact]
+	public void TheSpecialSkillButtonSpendsTheSkillItemOnTheFightersSkill()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			int idx = System.Array.FindIndex(ItemManager.Instance.items, i => i._type == eItemType.SpecialSkill);
+			Assert.True(ItemManager.Instance.PurchaseItem(idx));
+			Ani_Player ani = Race.Start(game, false);
+			ani.m_SpecialSkill = new SpecialSkillInfo[0];
+			EngineHost.RunSeconds(0.5f);
+			GameManager.Instance.m_objSpecialSkillButton.SendMessage("OnClick");
+			Assert.True(ani.GetSpecialSkillState());
+			Assert.Equal(0, ItemManager.Instance.items[idx].value);
+			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nUsedSpecialSkill);
+			Assert.True(MissionManager.Instance.m_listTotal.Exists(m => m._type == MissionType.UseSpecialSkill && m._clearType == MissionClearType.OneTime && m._bComplete));
+		}
+	}
+
+	[Fact]
+	public void PauseStopsTheRaceAndResumeCountsItBackIn()
+	{
+		using (Game game = new Game())
+		{
+			Race.Start(game);
+			PauseButton pause = UnityEngine.Object.FindObjectOfType<PauseButton>();
+			pause.GamePause();
+			float d = GameManager.GetDistance;
+			EngineHost.RunSeconds(0.5f);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.Equal(d, GameManager.GetDistance);
+			pause.GameResume();
+			pause.SendMessage("CountEnd");
+			Assert.Equal(1f, Time.timeScale);
+			Assert.True(game.RunUntil(() => GameManager.GetDistance > d, 2f));
+		}
+	}
+
+	[Fact]
+	public void GivingUpReportsToTheServerAndGoesHome()
+	{
+		using (Game game = new Game())
+		{
+			Race.Start(game);
+			UnityEngine.Object.FindObjectOfType<PauseButton>().SendMessage("GoMainMenu");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f));
+		}
+	}
+
+	[Fact]
+	public void ACrashWithAStoredRevivalItemRevivesTheFighter()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			int idx = System.Array.FindIndex(ItemManager.Instance.items, i => i._type == eItemType.Assassine);
+			Assert.True(ItemManager.Instance.PurchaseItem(idx));
+			Ani_Player ani = Race.Start(game, false);
+			Race.Crash(ani);
+			Assert.True(GameManager.Instance.GetGameOverState());
+			Assert.True(game.RunUntil(() => GameManager.Instance.GetAssassineUsed && !GameManager.Instance.GetGameOverState(), 3f));
+			Assert.Equal(0, ItemManager.Instance.items[idx].value);
+			Assert.False(Ani_Player.g_bCrash);
+			float d = GameManager.GetDistance;
+			Assert.True(game.RunUntil(() => GameManager.GetDistance > d, 2f));
+		}
+	}
+}
+
+static class Race
+{
+	// Home's start button, Scene_game, then the fighter (its prefab is not written) and its launch animation's event.
+	public static Ani_Player Start(Game game, bool login = true)
+	{
+		if (login) game.GuestLogin();
+		MainMenu menu = MainMenu.Instance;
+		int plays = MissionManager.Instance.m_nDayPlayCount;
+		menu.StartButton();
+		Assert.True(game.RunUntil(() => MissionManager.Instance.m_nDayPlayCount > plays || Application.loadedLevelName == "Scene_game", 5f), "start refused");
+		// the home camera's launch animation (CamControl.StartRotation, scene objects not written) ends in this load
+		if (Application.loadedLevelName != "Scene_game") Application.LoadLevelAsync(menu.m_strGameScene);
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_game"), "Scene_game not loaded");
+		EngineHost.RunFrames(2);
+		Ani_Player ani = Make<Ani_Player>("Player").GetComponent<Ani_Player>();
+		ani.transform.parent = Controller.instance.transform;
+		EngineHost.RunSeconds(3.2f);
+		Assert.False(Controller.instance.CameraState, "launched before the launch animation");
+		ani.SendMessage("ControllerOn");
+		Assert.True(game.RunUntil(() => Controller.instance.CameraState, 3f), "no launch");
+		return ani;
+	}
+
+	public static GameObject Make<T>(string tag) where T : Component
+	{
+		GameObject o = new GameObject(typeof(T).Name);
+		o.tag = tag;
+		o.AddComponent<Rigidbody>();
+		o.AddComponent<BoxCollider>();
+		if (o.GetComponent<T>() == null) o.AddComponent<T>();
+		return o;
+	}
+
+	// The host's collision of `target` with `other`.
+	public static void Hit(GameObject target, GameObject other) { target.SendMessage("OnCollisionEnter", new Collision(target.GetComponent<Collider>(), other.GetComponent<Collider>())); }
+
+	public static void Crash(Ani_Player ani) { Hit(Make<CrashWall>("Wall"), ani.gameObject); }
+
+	public static void Pick(ItemInfo.eItemType type, int value)
+	{
+		GameObject o = new GameObject("Item");
+		o.AddComponent<Rigidbody>();
+		ItemInfo item = o.AddComponent<ItemInfo>();
+		item.m_eType = type;
+		item.m_nValue = value;
+		EngineHost.RunFrame();
+		o.SendMessage("OnTriggerEnter", Ani_Player.Instance.collider);
+	}
+
+	public static void Touch(TouchPhase phase, float x)
+	{
+		Input.SetTouches(new Touch { phase = phase, position = new Vector2(x, 10) });
+		EngineHost.RunFrame();
+	}
+}
