@@ -22,8 +22,28 @@ public static class SceneTable
 		EngineHost.RegisterScene("Scene_result", 4, typeof(ResultManager), typeof(BonusManager), typeof(CashManager));
 		EngineHost.RegisterScene("Scene_Tan", 5, typeof(NewGameManager), typeof(NewController), typeof(PauseButton),
 			typeof(MyAndroidBackKey), typeof(CashManager));
+		EngineHost.SceneBuilt = Arrange;
 		EngineHost.RegisterScene("Scene_Friends", 6, typeof(FriendHangar), typeof(FriendEquipInfo), typeof(GiftBox),
 			typeof(CashManager));
+	}
+
+	// What the scenes hold beside their root scripts, where the code relies on it: the home camera
+	// (CamControl on the main camera, turned by a pivot) and the fighter whose engine starts at launch;
+	// the dungeon's pause button.
+	static void Arrange(string scene)
+	{
+		if (scene == "Scene_home")
+		{
+			CamControl cam = UnityEngine.Object.FindObjectOfType<CamControl>();
+			cam.tag = "MainCamera";
+			cam.gameObject.AddComponent<Camera>();
+			cam.transform.parent = new GameObject("CameraPivot").AddComponent<ObjectRotator>().transform;
+			GameObject fighter = new GameObject("Fighter");
+			fighter.tag = "Player";
+			fighter.AddComponent<StartEngine>();
+		}
+		else if (scene == "Scene_Tan")
+			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
 	}
 
 	// No run calls an address that the code names: the game server and the push host are this machine.

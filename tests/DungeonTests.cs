@@ -176,10 +176,6 @@ static class Tan
 	public static NewGameManager Enter(Game game, float playerHp, float enemyHp = 3, bool login = true)
 	{
 		if (login) game.GuestLogin();
-		CamControl cam = Object.FindObjectOfType<CamControl>();	// the home's camera rig and fighter (scene objects not written)
-		cam.tag = "MainCamera"; cam.gameObject.AddComponent<Camera>();
-		cam.transform.parent = new GameObject("Rig").AddComponent<ObjectRotator>().transform;
-		GameObject fighter = new GameObject("Fighter"); fighter.tag = "Player"; fighter.AddComponent<StartEngine>();
 		StartButtons sb = Object.FindObjectOfType<StartButtons>();
 		sb.Init(0);
 		sb.DungeonMode();

@@ -1,6 +1,7 @@
 // Test helper: the game as the player starts it, against the game server stand-in on this machine.
 using System;
 using System.IO;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -13,7 +14,10 @@ public class Game : IDisposable
 	public Game()
 	{
 		EngineHost.Reset();
+		// A fresh start's static state where an earlier test's run leaves its mark.
 		LoginManager.isLogin = LoginManager.isSingle = LoginManager.isAccount = LoginManager.isFirst = false;
+		MyAndroidBackKey.isInactive = MyWebView.g_bWebView = false;
+		typeof(MyAndroidBackKey).GetField("isBackKey", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.PersistentDataPath);
 		Server = GameServer.Start(0);

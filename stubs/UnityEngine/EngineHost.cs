@@ -30,6 +30,8 @@ namespace UnityEngine
 		public static Action<LogType, string> LogHandler { get; set; }
 
 		public static void RegisterScene(string name, int buildIndex, params Type[] rootScripts) { Scenes.Register(name, buildIndex, rootScripts); }
+		// Called with the scene's name once its root scripts exist and before they wake: the host arranges what the scene file would.
+		public static Action<string> SceneBuilt { get; set; }
 
 		public static void RunFrame()
 		{

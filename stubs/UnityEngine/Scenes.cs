@@ -85,6 +85,7 @@ namespace UnityEngine
 			// The inspector data once every root exists, so that the objects it makes refer to the roots.
 			foreach (Component c in s_SceneRoots) ApplyData(c);
 			foreach (Component c in s_SceneRoots) Fill(c, 0);
+			if (EngineHost.SceneBuilt != null) EngineHost.SceneBuilt(scene.m_Name);
 			List<GameObject> toAwake = s_ToAwake;
 			s_ToAwake = null;
 			s_Loading = true;
