@@ -4,6 +4,7 @@
 //   Type.Method [args]   calls that public method on the loaded scene's object of that type (a click)
 //   wait SECONDS         runs frames
 //   print Type.member[.member]   prints a value
+//   hit Type             the host's collision of a shot with the scene's object of that type
 //   quit                 ends
 using System;
 using System.Collections;
@@ -52,6 +53,7 @@ public static class Program
 				case "quit": return false;
 				case "wait": EngineHost.RunSeconds(float.Parse(words[1])); return true;
 				case "print": Console.WriteLine(words[1] + " = " + Evaluate(words[1])); return true;
+				case "hit": Hit(FindType(words[1])); return true;
 				default: Call(words[0], words.Skip(1).ToArray()); return true;
 			}
 		}
@@ -88,6 +90,21 @@ public static class Program
 			values[i] = ps[i].ParameterType.IsEnum ? Enum.Parse(ps[i].ParameterType, args[i]) : Convert.ChangeType(args[i], ps[i].ParameterType);
 		object result = method.Invoke(obj, values);
 		if (result is IEnumerator && obj is MonoBehaviour) ((MonoBehaviour)obj).StartCoroutine((IEnumerator)result);
+	}
+
+	// The host's collision of a shot with the scene's first object of that type: an enemy's shot where
+	// that is the player's ship, else the player's.
+	public static void Hit(Type type)
+	{
+		Component target = (Component)UnityEngine.Object.FindObjectOfType(type);
+		if (target == null) throw new ArgumentException("no " + type.Name + " in the scene");
+		GameObject shot = new GameObject("Shot");
+		shot.tag = "Bullet";
+		BaseBullet bullet = shot.AddComponent<BaseBullet>();
+		bullet.m_dwPower = 1f;
+		bullet.isEnemy = target.tag == "Player";
+		bullet.m_eType = bullet.isEnemy ? eBulletType.Tan : eBulletType.Character;
+		target.SendMessage("OnCollisionEnter", new Collision(target.GetComponent<Collider>(), shot.AddComponent<BoxCollider>()), SendMessageOptions.DontRequireReceiver);
 	}
 
 	public static object Evaluate(string path)

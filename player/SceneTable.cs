@@ -2,6 +2,7 @@
 // (../shared/notes/jobs.md section 1). Scenes themselves are not written: each root script gets an
 // object of its own, and the engine stand-in fills the rest with blank placeholders.
 using System;
+using System.Collections.Generic;
 using UnityEngine;
 
 public static class SceneTable
@@ -29,7 +30,7 @@ public static class SceneTable
 
 	// What the scenes hold beside their root scripts, where the code relies on it: the home camera
 	// (CamControl on the main camera, turned by a pivot) and the fighter whose engine starts at launch;
-	// the dungeon's pause button.
+	// the dungeon's pause button and stage.
 	static void Arrange(string scene)
 	{
 		if (scene == "Scene_home")
@@ -43,7 +44,83 @@ public static class SceneTable
 			fighter.AddComponent<StartEngine>();
 		}
 		else if (scene == "Scene_Tan")
+		{
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
+			ArrangeStage(UnityEngine.Object.FindObjectOfType<NewGameManager>());
+		}
+	}
+
+	// Scene_Tan's stage, in its plainest working form: every stage two waves of one gunner, a mid boss
+	// and a final boss gunner (prefabs, kept inactive), the player's ship, the revive count, the revive offer with its
+	// diamond and ad buttons, and the clear and fail popups, hidden until the stage shows them.
+	static void ArrangeStage(NewGameManager gm)
+	{
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		GameObject bullet = Prefab(prefabs, "EnemyBullet", "Bullet");
+		BaseBullet eb = bullet.AddComponent<BaseBullet>();
+		eb.m_eType = eBulletType.Tan; eb.isEnemy = true; eb.m_dwDistance = 200; eb.m_dwSpeed = 1f;
+		GameObject player = Prefab(prefabs, "Player", "Player");
+		NewPlayer ship = player.AddComponent<NewPlayer>();
+		ship.isPlayer = true;
+		ship.m_dwHealth = 3;
+		gm._Controller.PlayerPrefab = player;
+		gm._Controller.RevivalEffect = null;	// a blank effect would never destroy itself
+		GameObject[] waves = { Enemy(prefabs, "Wave1", false, 3, bullet), Enemy(prefabs, "Wave2", false, 3, bullet) };
+		GameObject midBoss = Enemy(prefabs, "MidBoss", true, 10, bullet), boss = Enemy(prefabs, "Boss", true, 20, bullet);
+		foreach (NewGameManager.StageInfo stage in gm._StageInfo)
+		{
+			stage.m_objPatten = waves;
+			stage.m_objMidBoss = midBoss;
+			stage.m_objFinalBoss = boss;
+		}
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject c = Child(gm.m_objCounter, "Count" + i);
+			c.AddComponent<TweenAlpha>().duration = 0.3f;
+			c.AddComponent<TweenScale>().duration = 0.3f;
+		}
+		AssassinSelectPopup offer = gm.m_objAssassineButton.AddComponent<AssassinSelectPopup>();
+		offer.ButtonAD = Child(gm.m_objAssassineButton, "AD").AddComponent<UnityADsButton>();
+		offer.ButtonItemTan = gm.uiRevivalPopup;	// the scene's revive popup is the offer's diamond button
+		gm.uiRevivalPopup.transform.parent = gm.m_objAssassineButton.transform;
+		NewResultManager result = gm.m_objResult.AddComponent<NewResultManager>();
+		// The clear popup draws its rewards from the skip popup's tables.
+		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(EngineHost.SceneDataPath, "TanMapSkipResult.json")), result);
+		result._objRandItem = Child(gm.m_objResult, "RandItem");
+		gm.m_objFailed.AddComponent<NewFailedResult>();
+		foreach (GameObject hidden in new[] { gm.m_objCounter, gm.m_objAssassineButton, gm.m_objResult, gm.m_objFailed }) hidden.SetActive(false);
+	}
+
+	static GameObject Prefab(GameObject prefabs, string name, string tag)
+	{
+		GameObject g = Child(prefabs, name);
+		g.tag = tag;
+		g.AddComponent<BoxCollider>();
+		return g;
+	}
+
+	static GameObject Child(GameObject parent, string name)
+	{
+		GameObject g = new GameObject(name);
+		g.transform.parent = parent.transform;
+		return g;
+	}
+
+	// A gunner that flies in from the top along its start path and shoots three bullets a half second.
+	static GameObject Enemy(GameObject prefabs, string name, bool boss, float hp, GameObject bullet)
+	{
+		GameObject e = Prefab(prefabs, name, "Enemy");
+		e.transform.position = new Vector3(0, 0, -100);
+		NewEnemyInfo info = e.AddComponent<NewEnemyInfo>();
+		info.isBoss = boss; info.m_dwHealth = hp; info.m_nScore = boss ? 500 : 10;
+		info._itweenStartPath = new NewEnemyInfo.itweenPathInfo("start") { m_fSpeed = 50f, nodes = new List<Vector3> { new Vector3(0, 0, -100), new Vector3(0, 0, -50) } };
+		info._itweenPathInfo = new List<NewEnemyInfo.itweenPathInfo>();
+		NewShooter gun = Child(e, "Gun").AddComponent<NewShooter>();
+		gun.m_objBullet = bullet; gun.m_nBulletCount = 3; gun.m_dwShootSpeed = 0.5f;
+		info._listShooters = new List<NewShooter> { gun };
+		if (boss) info._BossItemCreator = e.AddComponent<BossItem>();
+		return e;
 	}
 
 	// No run calls an address that the code names: the game server and the push host are this machine.

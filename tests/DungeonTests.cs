@@ -12,12 +12,12 @@ public class DungeonTests
 			NewGameManager gm = Tan.Enter(game, 1000);
 			Assert.Equal(4, TicketCheck.getTicket);
 			Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no player");
-			for (int wave = 0; wave < 3; wave++)
+			for (int wave = 0; wave < 4; wave++)	// two waves, the mid boss, the boss
 			{
 				Assert.True(game.RunUntil(() => Tan.Enemies().Length == 1, 5f), "wave " + wave + " not spawned");
 				GameObject enemy = Tan.Enemies()[0];
 				int score = gm.GetScore;
-				for (int k = 0; k < 60 && enemy != null; k++) { Tan.Shoot(enemy); EngineHost.RunFrames(2); }
+				for (int k = 0; k < 60 && enemy != null; k++) { Program.Hit(typeof(NewEnemyInfo)); EngineHost.RunFrames(2); }
 				Assert.True(game.RunUntil(() => enemy == null, 5f), "wave " + wave + " not destroyed");
 				Assert.True(gm.GetScore > score);
 			}
@@ -167,12 +167,11 @@ public class DungeonTests
 	}
 }
 
-// Scene_Tan's content that no scene file of the project holds (waves, the player's prefab, popups): test data.
+// The dungeon as the player reaches it; Scene_Tan's stage is the scene table's (player/SceneTable.cs).
 static class Tan
 {
-	static GameObject prefabs;
-
-	// Home: the dungeon button, the stage popup, Start; then Scene_Tan's stage, built before its Start runs.
+	// Home: the dungeon button, the stage popup, Start; then the ship's and the waves' health, and short
+	// banners, before the stage's Start makes them.
 	public static NewGameManager Enter(Game game, float playerHp, float enemyHp = 3, bool login = true)
 	{
 		if (login) game.GuestLogin();
@@ -182,72 +181,20 @@ static class Tan
 		Object.FindObjectOfType<TanMapSelectPopup>().MiddlePopup();
 		Object.FindObjectOfType<TanMapInfoPopup>().StartGame();
 		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Tan", 10f), "Scene_Tan not loaded");
-		return Build(playerHp, enemyHp);
-	}
-
-	static GameObject Prefab(string name, string tag) { GameObject g = new GameObject(name); g.tag = tag; g.transform.parent = prefabs.transform; g.AddComponent<BoxCollider>(); return g; }
-	static GameObject Child(GameObject p, string name) { GameObject g = new GameObject(name); g.transform.parent = p.transform; return g; }
-
-	static GameObject Enemy(string name, bool boss, float hp, GameObject bullet)
-	{
-		GameObject e = Prefab(name, "Enemy");
-		NewEnemyInfo info = e.AddComponent<NewEnemyInfo>();
-		info.isBoss = boss; info.m_dwHealth = hp; info.m_nScore = boss ? 500 : 10;
-		info._itweenStartPath = new NewEnemyInfo.itweenPathInfo("start") { m_fSpeed = 50f, nodes = new List<Vector3> { new Vector3(0, 0, -100), new Vector3(0, 0, -50) } };
-		e.transform.position = new Vector3(0, 0, -100);
-		info._itweenPathInfo = new List<NewEnemyInfo.itweenPathInfo>();
-		NewShooter gun = Child(e, "Gun").AddComponent<NewShooter>();
-		gun.m_objBullet = bullet; gun.m_nBulletCount = 3; gun.m_dwShootSpeed = 0.5f;
-		info._listShooters = new List<NewShooter> { gun };
-		if (boss) info._BossItemCreator = e.AddComponent<BossItem>();
-		return e;
-	}
-
-	static NewGameManager Build(float playerHp, float enemyHp)
-	{
 		NewGameManager gm = NewGameManager.Instance;
-		if (CashManager.Instance == null) new GameObject("CashManager").AddComponent<CashManager>();	// not in SceneTable's Scene_Tan yet
-		prefabs = new GameObject("Prefabs"); prefabs.SetActive(false);
-		GameObject bullet = Prefab("EnemyBullet", "Bullet");
-		BaseBullet eb = bullet.AddComponent<BaseBullet>(); eb.m_eType = eBulletType.Tan; eb.isEnemy = true; eb.m_dwDistance = 200; eb.m_dwSpeed = 1f;
-		GameObject player = Prefab("Player", "Player");
-		NewPlayer np = player.AddComponent<NewPlayer>(); np.isPlayer = true; np.m_dwHealth = playerHp;
-		gm._Controller.PlayerPrefab = player;
-		gm._Controller.RevivalEffect = null;	// a blank effect would never destroy itself
-		gm._StageInfo = new[] { new NewGameManager.StageInfo { Name = "s0",
-			m_objPatten = new[] { Enemy("Wave1", false, enemyHp, bullet), Enemy("Wave2", false, enemyHp, bullet) },
-			m_objFinalBoss = Enemy("Boss", true, 20, bullet), m_nHeartBonus = 100 } };
-		gm.m_fShowWaveTime = gm.m_fShowFinalTime = 0.2f;
-		gm.m_objCounter = new GameObject("Counter");
-		for (int i = 0; i < 3; i++) { GameObject c = Child(gm.m_objCounter, "c" + i); c.AddComponent<TweenAlpha>().duration = 0.3f; c.AddComponent<TweenScale>().duration = 0.3f; }
-		gm.m_objCounter.SetActive(false);
-		gm.m_objRevivalSprite = new GameObject[0];
-		GameObject ap = new GameObject("AssassinPopup");
-		AssassinSelectPopup assassin = ap.AddComponent<AssassinSelectPopup>();
-		assassin.ButtonAD = Child(ap, "AD").AddComponent<UnityADsButton>();
-		assassin.ButtonItemTan = Child(ap, "Item").AddComponent<NewRevivalPopup>();
-		ap.SetActive(false);
-		gm.m_objAssassineButton = ap;
-		gm.m_AssassianCost = new[] { 3 };
-		gm.m_objResult = new GameObject("Result"); gm.m_objResult.SetActive(false);
-		NewResultManager result = gm.m_objResult.AddComponent<NewResultManager>();
-		// the reward tables: the skip popup's (both draw from one shared sequence)
-		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(EngineHost.SceneDataPath, "TanMapSkipResult.json")), result);
-		result._objRandItem = Child(gm.m_objResult, "RandItem");
-		gm.m_objFailed = new GameObject("Failed"); gm.m_objFailed.SetActive(false);
-		gm.m_objFailed.AddComponent<NewFailedResult>();
-		gm._PauseButton.isShmup = true;	// Scene_Tan's pause button (PauseButton's data is the race's)
+		gm._Controller.PlayerPrefab.GetComponent<NewPlayer>().m_dwHealth = playerHp;
+		foreach (GameObject wave in gm._StageInfo[gm.m_nStageNum].m_objPatten) wave.GetComponent<NewEnemyInfo>().m_dwHealth = enemyHp;
+		gm.m_fShowWaveTime = gm.m_fShowMinTime = gm.m_fShowFinalTime = 0.2f;
 		return gm;
 	}
 
-	// The host's collision of an enemy's body with the player.
+	// The host's collision of an enemy's shot with the player, once its shield and grace time are over.
 	public static NewPlayer Crash(Game game)
 	{
 		Assert.True(game.RunUntil(() => NewPlayer.Instance != null && !NewPlayer.Instance.isNeverDie, 5f), "player still shielded");
-		EngineHost.RunSeconds(2f);	// the player's grace time
+		EngineHost.RunSeconds(2f);
 		NewPlayer p = NewPlayer.Instance;
-		GameObject body = new GameObject("EnemyBody"); body.tag = "Enemy";
-		p.SendMessage("OnCollisionEnter", new Collision(p.GetComponent<Collider>(), body.AddComponent<BoxCollider>()));
+		Program.Hit(typeof(NewPlayer));
 		return p;
 	}
 
@@ -262,12 +209,4 @@ static class Tan
 	}
 
 	public static GameObject[] Enemies() { List<GameObject> l = new List<GameObject>(); foreach (NewEnemyInfo e in Object.FindObjectsOfType<NewEnemyInfo>()) l.Add(e.gameObject); return l.ToArray(); }
-
-	// The host's collision of a player's shot with `target`.
-	public static void Shoot(GameObject target)
-	{
-		GameObject b = new GameObject("Shot"); b.tag = "Bullet";
-		BaseBullet bb = b.AddComponent<BaseBullet>(); bb.m_dwPower = 1f; bb.m_eType = eBulletType.Character;
-		target.SendMessage("OnCollisionEnter", new Collision(target.GetComponent<Collider>(), b.AddComponent<BoxCollider>()), SendMessageOptions.DontRequireReceiver);
-	}
 }
