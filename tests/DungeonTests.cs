@@ -95,6 +95,26 @@ public class DungeonTests
 	}
 
 	[Fact]
+	public void ADragMovesTheShipWithinTheField()
+	{
+		using (Game game = new Game())
+		{
+			NewGameManager gm = Tan.Enter(game, 1000);
+			Assert.True(game.RunUntil(() => NewPlayer.Instance != null, 3f), "no ship");
+			NewController ctrl = NewController.Instance;
+			ctrl.MainCamera.orthographic = true;	// the scene's camera looks down on the field
+			ctrl.MainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+			float x = ctrl.transform.position.x;
+			Race.Touch(TouchPhase.Began, 400); Race.Touch(TouchPhase.Moved, 450); Race.Touch(TouchPhase.Moved, 500);
+			EngineHost.RunFrames(10);
+			Assert.True(ctrl.transform.position.x > x, "drag did not move the ship");
+			Race.Touch(TouchPhase.Moved, 2000);
+			EngineHost.RunSeconds(1f);
+			Assert.True(ctrl.transform.position.x <= ctrl.m_dwLimitMoveSize + 0.01f, "the ship left the field");
+		}
+	}
+
+	[Fact]
 	public void TheSpecialSkillSpendsAnItem()
 	{
 		using (Game game = new Game())
