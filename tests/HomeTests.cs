@@ -283,6 +283,8 @@ public class HomeTests
 			EngineHost.RunSeconds(1f);
 			Assert.Equal(20, CashManager.GameDiamond);
 			Assert.Single(Home.Account(game).m_Coupons);
+			Assert.Equal(20, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
+			Assert.Empty(Home.Account(game).m_Gifts);	// paid once, not again by mail
 		}
 	}
 

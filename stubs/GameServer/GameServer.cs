@@ -464,14 +464,14 @@ public class GameServer
 		case PROTOCOL.REQ_COUPON_EVENT: w.Write(false); return eProtocol.PID_GET_COUPONST_ACK;
 		case PROTOCOL.REQ_COUPON:
 		{
-			//	쿠폰 하나는 계정마다 한 번: 다이아 10개를 선물함으로
+			//	A coupon once an account: 10 diamonds, credited here as the client credits item codes below 1014 (others go to the mail box)
 			string code = ReadString(br);
 			short result = (short)(code.Length == 0 ? 3 : me.m_Coupons.Contains(code) ? 2 : 1);
 			w.Write(result);
 			if (result == 1)
 			{
 				me.m_Coupons.Add(code);
-				me.m_Gifts.Add(new _GIFT_INFO { m_strFriendID = "coupon", m_sGiftType = 2, m_sGiftNum = 10, m_strGiftDate = DateTime.Now.ToString("yyMMddHHmmss") });
+				me.m_sRuby = Account.Code((ushort)(Account.Code(me.m_sRuby, ProtocolConst.RUBY_KEY) + 10), ProtocolConst.RUBY_KEY);
 				w.Write((short)1); w.Write((short)2); w.Write((short)10);
 			}
 			return eProtocol.PID_REQ_COUPON_ACK;
