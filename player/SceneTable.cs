@@ -29,8 +29,8 @@ public static class SceneTable
 	}
 
 	// What the scenes hold beside their root scripts, where the code relies on it: the home camera
-	// (CamControl on the main camera, turned by a pivot) and the fighter whose engine starts at launch;
-	// the dungeon's pause button and stage.
+	// (CamControl on the main camera, turned by a pivot), the fighter whose engine starts at launch and
+	// the dungeon's hidden popups; the dungeon's pause button and stage.
 	static void Arrange(string scene)
 	{
 		if (scene == "Scene_home")
@@ -42,6 +42,8 @@ public static class SceneTable
 			GameObject fighter = new GameObject("Fighter");
 			fighter.tag = "Player";
 			fighter.AddComponent<StartEngine>();
+			foreach (Type popup in new[] { typeof(TanMapSelectPopup), typeof(TanMapInfoPopup), typeof(TanMapLockPopup), typeof(TanMapSkipResult) })
+				((Component)UnityEngine.Object.FindObjectOfType(popup)).gameObject.SetActive(false);	// hidden until shown
 		}
 		else if (scene == "Scene_Tan")
 		{

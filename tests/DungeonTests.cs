@@ -157,10 +157,8 @@ public class DungeonTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			TanMapInfoPopup info = Object.FindObjectOfType<TanMapInfoPopup>();
+			TanMapInfoPopup info = Object.FindObjectOfType<StartButtons>().DungeonModePop.InfoPopup;
 			info.SkipButton = info.gameObject.AddComponent<UIButton>();
-			info.SkipResultPop.gameObject.SetActive(false);	// the scene's result popup starts hidden, its Start not yet run
-			info.SkipResultPop = Object.Instantiate(info.SkipResultPop.gameObject).GetComponent<TanMapSkipResult>();
 			SpecialMapInfo map = MapManager.Instance.m_SpecialMaps[0];
 			Assert.True(info.ShowWithInit(0));
 			Assert.False(info.SkipButton.isEnabled);	// no stars yet

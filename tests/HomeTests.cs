@@ -149,10 +149,9 @@ public class HomeTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			TanMapSelectPopup select = Home.Root<TanMapSelectPopup>();
-			TanMapInfoPopup info = Home.Root<TanMapInfoPopup>();
-			TanMapLockPopup locked = Home.Root<TanMapLockPopup>();
-			foreach (MonoBehaviour popup in new MonoBehaviour[] { select, info, locked }) popup.gameObject.SetActive(false);
+			TanMapSelectPopup select = Home.Root<StartButtons>().DungeonModePop;
+			TanMapInfoPopup info = select.InfoPopup;
+			TanMapLockPopup locked = select.LockPopup;
 			MapManager.Instance.m_nLimitTanMap = 0;
 			Home.Root<StartButtons>().DungeonMode();
 			Assert.True(select.isEnabled);
@@ -174,7 +173,7 @@ public class HomeTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			TanMapInfoPopup info = Home.Root<TanMapInfoPopup>();
+			TanMapInfoPopup info = Home.Root<StartButtons>().DungeonModePop.InfoPopup;
 			Assert.True(info.ShowWithInit(1));
 			StartManager.g_bOpenTanMap = false;
 			info.StartGame();
@@ -190,7 +189,7 @@ public class HomeTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			TanMapInfoPopup info = Home.Root<TanMapInfoPopup>();
+			TanMapInfoPopup info = Home.Root<StartButtons>().DungeonModePop.InfoPopup;
 			Assert.True(info.ShowWithInit(1));
 			info.Skip();
 			EngineHost.RunSeconds(1f);
