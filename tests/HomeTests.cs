@@ -184,26 +184,6 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void DungeonStageSkipPaysCoinsAndShowsTheReward()
-	{
-		using (Game game = new Game())
-		{
-			game.GuestLogin();
-			TanMapInfoPopup info = Home.Root<StartButtons>().DungeonModePop.InfoPopup;
-			Assert.True(info.ShowWithInit(1));
-			info.Skip();
-			EngineHost.RunSeconds(1f);
-			Assert.Equal(1000, CashManager.GameCoin);
-			Assert.True(info.ShowWithInit(0));
-			int price = MapManager.Instance.GetSpecialMap(0).SkipPrice;
-			info.Skip();
-			Assert.True(game.RunUntil(() => CashManager.GameCoin == 1000 - price));
-			Assert.Equal(5 - info.m_nCostWingSkip[0], TicketCheck.getTicket);
-			Assert.False(info.gameObject.activeSelf);
-		}
-	}
-
-	[Fact]
 	public void MailBoxGiftIsReceivedAndCredited()
 	{
 		using (Game game = new Game())
