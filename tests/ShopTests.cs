@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -150,6 +151,92 @@ public class ShopTests
 			Assert.Equal(1, item._ColorIndex);
 		}
 	}
+
+	[Fact]
+	public void BrowsingCategoriesAndTabsListsTheCataloguesOrTheOwnedItemsOfThatCategory()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			MyEquipList list = MyEquipList.Instance;
+			Assert.Equal(new[] { "BODY_1", "BODY_2", "BODY_3", "BODY_4" }, Shop.Names());
+			list.ChangeCategoryWithIndex(1);
+			Assert.True(game.RunUntil(() => Shop.Names().SequenceEqual(new[] { "WING_1", "WING_2", "WING_3", "WING_4" })));
+			list.ChangeCategoryWithName("Hangar");
+			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1" && Shop.Names().All(n => n.StartsWith("HANGAR_"))));
+			Shop.Show(game, 1);
+			Assert.Empty(Shop.Names());
+			list.ChangeCategoryWithIndex(0);
+			list.ChangeTypeWithIndex(2);
+			EngineHost.RunFrames(2);
+			Assert.Equal("WING_TWO_MORE", Home.Dialog(list.m_objCenter).m_uiTitle.text);
+			Assert.Equal(MyEquipList.eShopListType.Inventory, list.m_eShopState);
+			list.ChangeTypeWithIndex(0);
+			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Shop && Shop.Names().Count == 4 && Shop.Names()[0] == "BODY_1"));
+			CashManager.GameCoin = 10000;
+			Shop.Row(1).Purchase();
+			Home.Dialog().OK();
+			list.ChangeTypeWithIndex(1);
+			Assert.True(game.RunUntil(() => Shop.Names().SequenceEqual(new[] { "BODY_2" })));
+		}
+	}
+
+	[Fact]
+	public void PreviewShowsTheFighterTheRobotOrTheHangarDecorAndAPressShowsTheHelpText()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			MyEquipList list = MyEquipList.Instance;
+			MyEquipListItem row = Shop.Row(0);
+			row.m_EquipInfo._PartsObject = new GameObject("BODY_1 model");
+			row.m_EquipInfo._PartsObject.AddComponent<EquipInfo>().m_eType = eEquipType.Body;
+			row.Preview();
+			Assert.True(row.m_objBuyButton.gameObject.activeSelf);
+			Assert.True(list.m_Airplane.gameObject.activeSelf);
+			Assert.Equal("BODY_1 model(Clone)", list.m_Airplane.m_objBody.GetComponentInChildren<EquipInfo>().name);
+
+			// The press reaches the list through the row's parent: the rows' grid on the list's own object.
+			list.m_InfiniteItem.m_Grid = list.gameObject.AddComponent<UIGrid>();
+			list.ChangeCategoryWithIndex(0);
+			row = Shop.Row(0);
+			row.m_EquipInfo._Description = "HELP_BODY_1";
+			ShowHelpWindow help = row.gameObject.AddComponent<ShowHelpWindow>();
+			help._listItem = row;
+			help.OnPress(true);
+			Assert.True(list.m_HelpWindow.gameObject.activeSelf);
+			Assert.Equal("HELP_BODY_1", list.m_HelpWindow.uiDescription.text);
+			help.OnPress(false);
+			Assert.False(list.m_HelpWindow.gameObject.activeSelf);
+			Assert.Same(list, MyEquipList.Instance);
+
+			list.ChangeCategoryWithName("Hangar");
+			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1"));
+			MyEquipListItem robot = Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_8");
+			robot.Preview();
+			Assert.True(list.m_Robot.gameObject.activeSelf);
+			Assert.False(list.m_Airplane.gameObject.activeSelf);
+			Assert.Equal(1, list.m_Robot.m_RobotInfo.m_nSelected);
+
+			MyEquipListItem decor = Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_1");
+			decor.m_EquipInfo._PartsObject = new GameObject("HANGAR_1 model");
+			decor.Preview();
+			Assert.True(list.m_Hangar.gameObject.activeSelf);
+			Assert.False(list.m_Robot.gameObject.activeSelf);
+			Assert.Equal(1, list.m_Hangar.transform.childCount);
+		}
+	}
+
+	[Fact]
+	public void TheHangarButtonReturnsToTheHangar()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			MyEquipList.Instance.GoHangar();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home" && MainMenu.Instance != null));
+		}
+	}
 }
 
 static class Shop
@@ -164,15 +251,27 @@ static class Shop
 		Show(game, 0);
 	}
 
-	// A list tab (0 shop, 1 inventory) as its button shows it.
+	// A list tab (0 shop, 1 inventory) as its button shows it, once its panel has moved out and back.
 	public static void Show(Game game, int type)
 	{
 		MyEquipList.Instance.ChangeTypeWithIndex(type);
+		EngineHost.RunSeconds(1f);
 		Assert.True(game.RunUntil(() => MyEquipList.Instance.m_eShopState == (MyEquipList.eShopListType)type && MyEquipList.Instance.m_InfiniteItem.getList != null && MyEquipList.Instance.m_InfiniteItem.getList.TrueForAll(r => r is MyEquipListItem)));
 	}
 
 	public static MyEquipListItem Row(int index)
 	{
 		return (MyEquipListItem)MyEquipList.Instance.m_InfiniteItem.getList[index];
+	}
+
+	public static List<MyEquipListItem> Rows()
+	{
+		return MyEquipList.Instance.m_InfiniteItem.getList.OfType<MyEquipListItem>().Where(r => r.gameObject.activeSelf).ToList();
+	}
+
+	// The names of the items the list's rows show.
+	public static List<string> Names()
+	{
+		return Rows().Where(r => r.m_EquipInfo != null).Select(r => r.m_EquipInfo._Name).ToList();
 	}
 }
