@@ -237,6 +237,37 @@ public class ShopTests
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home" && MainMenu.Instance != null));
 		}
 	}
+
+	[Fact]
+	public void BuyHangarDecorWithDiamondsWhileTheStoreLeavesARealMoneyOneUnpaid()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			MyEquipList list = MyEquipList.Instance;
+			list.ChangeCategoryWithName("Hangar");
+			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1"));
+			MyEquipListItem decor = Shop.Row(0);
+			decor.Purchase();
+			Home.Dialog().OK();
+			Assert.Equal(0, CashManager.GameDiamond);
+			Assert.Equal(BaseEquipment.EquipState.Equiped, DataManager.Instance.MyEquipInventory[3].Equipments.Single(e => e._Name == "HANGAR_1").eEquipState);
+			Assert.False(decor.m_objBuyButton.isEnabled);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_nCargo[0] == 2));
+			Assert.Equal(0, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
+
+			MyEquipListItem other = Shop.Row(1);
+			other.Purchase();
+			EngineHost.RunFrame();
+			Assert.Null(Home.Dialog());
+
+			other.m_EquipInfo._PayType = ePayType.Cash;
+			other.Purchase();
+			Assert.True(game.RunUntil(() => Title.Dialog("INAPP_FAILED") != null, 5f));
+			Assert.Single(DataManager.Instance.MyEquipInventory[3].Equipments);
+			Assert.Equal(0, Home.Account(game).m_nCargo[1]);
+		}
+	}
 }
 
 static class Shop
