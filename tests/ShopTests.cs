@@ -268,6 +268,36 @@ public class ShopTests
 			Assert.Equal(0, Home.Account(game).m_nCargo[1]);
 		}
 	}
+
+	[Fact]
+	public void SuperEnchantAMaxedSSItemWithASpareCopyOnlyWithEnoughStones()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			MyEquipList list = MyEquipList.Instance;
+			// The panel is hidden in the scene until an item opens it.
+			list.m_objSuperEnchant.gameObject.SetActive(false);
+			string code = Shop.Code("BODY_1", BaseEquipment.EquipGrade.SS, 40);
+			DataManager.Instance.SetMyInven("Body", code + ";" + code + ";");
+			Shop.Show(game, 1);
+			List<BaseEquipment> body = DataManager.Instance.MyEquipInventory[0].Equipments;
+			MyEquipListItem row = Shop.Row(0);
+			BaseEquipment item = row.m_EquipInfo;
+			row.SuperEnchant();
+			Assert.True(list.m_objSuperEnchant.gameObject.activeSelf);
+			CashManager.GameEnchant = 299;
+			list.m_objSuperEnchant.SuperEnchant();
+			Assert.Equal(BaseEquipment.EquipGrade.SS, item.eEquipGrade);
+			Assert.Equal(2, body.Count);
+			CashManager.GameEnchant = 350;
+			list.m_objSuperEnchant.SuperEnchant();
+			Assert.Equal(BaseEquipment.EquipGrade.SS1, item.eEquipGrade);
+			Assert.Equal(new[] { item }, body);
+			Assert.Equal(50, CashManager.GameEnchant);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0].StartsWith(item.GetItemCode()) && Home.Account(game).m_sBox == 50));
+		}
+	}
 }
 
 static class Shop
@@ -304,5 +334,14 @@ static class Shop
 	public static List<string> Names()
 	{
 		return Rows().Where(r => r.m_EquipInfo != null).Select(r => r.m_EquipInfo._Name).ToList();
+	}
+
+	// The item code the server keeps for a catalogue item of this grade and level.
+	public static string Code(string name, BaseEquipment.EquipGrade grade, int step)
+	{
+		BaseEquipment e = DataManager.Instance.AllEquipments.SelectMany(c => c.Equipments).First(i => i._Name == name).Clone();
+		e.eEquipGrade = grade;
+		e._ExtendAbility[0]._Step = step - e._ExtendAbility[0]._DefaultStep;
+		return e.GetItemCode();
 	}
 }
