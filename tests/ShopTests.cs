@@ -161,7 +161,7 @@ public class ShopTests
 			MyEquipList list = MyEquipList.Instance;
 			Assert.Equal(new[] { "BODY_1", "BODY_2", "BODY_3", "BODY_4" }, Shop.Names());
 			list.ChangeCategoryWithIndex(1);
-			Assert.True(game.RunUntil(() => Shop.Names().SequenceEqual(new[] { "WING_1", "WING_2", "WING_3", "WING_4" })));
+			Assert.True(game.RunUntil(() => Shop.Names().SequenceEqual(new[] { "WING_1", "WING_2", "WING_3", "WING_4", "WING_5" })));
 			list.ChangeCategoryWithName("Hangar");
 			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1" && Shop.Names().All(n => n.StartsWith("HANGAR_"))));
 			Shop.Show(game, 1);
@@ -296,6 +296,51 @@ public class ShopTests
 			Assert.Equal(new[] { item }, body);
 			Assert.Equal(50, CashManager.GameEnchant);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0].StartsWith(item.GetItemCode()) && Home.Account(game).m_sBox == 50));
+		}
+	}
+
+	[Fact]
+	public void MergeTwoBodiesUpAGradeAndTwoWingsIntoOneWithBothWeaponsPayingForACertainSuccess()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			MyEquipList list = MyEquipList.Instance;
+			MyUnion union = list.m_MyUnion;
+			string body = Shop.Code("BODY_1", BaseEquipment.EquipGrade.D, 1);
+			DataManager.Instance.SetMyInven("Body", body + ";" + body + ";");
+			Shop.Show(game, 1);
+			list.ShowUnionSelector(2);
+			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Mix && Shop.Names().Count == 2));
+			Shop.Row(0).SetMainUnion();
+			Shop.Row(0).SetSubUnion();
+			for (int i = 0; i < 6; i++) union.UpRate();
+			union.DownRate();
+			CashManager.GameCoin = 99999;
+			union.UnionButton();
+			Assert.Equal(2, DataManager.Instance.MyEquipInventory[0].Equipments.Count);
+			CashManager.GameCoin = 100000;
+			union.UnionButton();
+			BaseEquipment merged = DataManager.Instance.MyEquipInventory[0].Equipments.Single();
+			Assert.Equal(BaseEquipment.EquipGrade.C, merged.eEquipGrade);
+			Assert.Equal(0, CashManager.GameCoin);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0] == merged.GetItemCode() + ";" && Home.Account(game).m_nGold == 0));
+
+			union.CancelButton();
+			DataManager.Instance.SetMyInven("Wing", Shop.Code("WING_1", BaseEquipment.EquipGrade.D, 1) + ";" + Shop.Code("WING_2", BaseEquipment.EquipGrade.D, 1) + ";");
+			list.ChangeCategoryWithIndex(1);
+			list.ShowUnionSelector(2);
+			Assert.True(list.m_UnionMenu.gameObject.activeSelf);
+			list.m_UnionMenu.CollaborUnion();
+			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Mix && Shop.Names().Count == 2 && Shop.Names()[0].StartsWith("WING_")));
+			Shop.Row(0).SetMainUnion();
+			Shop.Row(0).SetSubUnion();
+			for (int i = 0; i < 8; i++) union.UpRate();
+			CashManager.GameDiamond = 900;
+			union.UnionButton();
+			Assert.Equal("WING_5", DataManager.Instance.MyEquipInventory[1].Equipments.Single()._Name);
+			Assert.Equal(0, CashManager.GameDiamond);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[1].StartsWith("1120004") && LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby) == 0));
 		}
 	}
 }
