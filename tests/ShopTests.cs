@@ -343,6 +343,35 @@ public class ShopTests
 			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[1].StartsWith("1120004") && LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby) == 0));
 		}
 	}
+
+	[Fact]
+	public void DrawABodyWithABodyCardOnlyWhileACardIsLeft()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			MyEquipList list = MyEquipList.Instance;
+			Shop.Row(0).GoLottery();
+			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Lottery && list.m_objLottery.activeSelf));
+			List<BaseEquipment> body = DataManager.Instance.MyEquipInventory[0].Equipments;
+			// The body card's draw on the lottery tab (no code opens it: Init as its button would).
+			MyLottery lottery = list.m_objLottery.GetComponent<MyLottery>();
+			lottery.Init(0, 0, list);
+			lottery.StartLottery();
+			Assert.Empty(body);
+			CashManager.BodyCard = 2;
+			lottery.StartLottery();
+			BaseEquipment drawn = body.Single();
+			Assert.InRange(drawn.eEquipGrade, BaseEquipment.EquipGrade.D, BaseEquipment.EquipGrade.S);
+			Assert.Equal(1, CashManager.BodyCard);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_sCards[1] == 1));
+			lottery.Complete();
+			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 2f));
+			MyPopupDialog done = lottery.GetComponentInChildren<MyPopupDialog>();
+			done.OK();
+			Assert.True(game.RunUntil(() => lottery == null));
+		}
+	}
 }
 
 static class Shop
