@@ -203,11 +203,11 @@ public class ShopTests
 			row.m_EquipInfo._Description = "HELP_BODY_1";
 			ShowHelpWindow help = row.gameObject.AddComponent<ShowHelpWindow>();
 			help._listItem = row;
+			help.OnPress(false);
+			Assert.False(list.m_HelpWindow.gameObject.activeSelf);
 			help.OnPress(true);
 			Assert.True(list.m_HelpWindow.gameObject.activeSelf);
 			Assert.Equal("HELP_BODY_1", list.m_HelpWindow.uiDescription.text);
-			help.OnPress(false);
-			Assert.False(list.m_HelpWindow.gameObject.activeSelf);
 			Assert.Same(list, MyEquipList.Instance);
 
 			list.ChangeCategoryWithName("Hangar");
