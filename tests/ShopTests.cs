@@ -276,8 +276,6 @@ public class ShopTests
 		{
 			Shop.Open(game);
 			MyEquipList list = MyEquipList.Instance;
-			// The panel is hidden in the scene until an item opens it.
-			list.m_objSuperEnchant.gameObject.SetActive(false);
 			string code = Shop.Code("BODY_1", BaseEquipment.EquipGrade.SS, 40);
 			DataManager.Instance.SetMyInven("Body", code + ";" + code + ";");
 			Shop.Show(game, 1);
@@ -286,6 +284,7 @@ public class ShopTests
 			BaseEquipment item = row.m_EquipInfo;
 			row.SuperEnchant();
 			Assert.True(list.m_objSuperEnchant.gameObject.activeSelf);
+			EngineHost.RunFrame();
 			CashManager.GameEnchant = 299;
 			list.m_objSuperEnchant.SuperEnchant();
 			Assert.Equal(BaseEquipment.EquipGrade.SS, item.eEquipGrade);
@@ -365,6 +364,7 @@ public class ShopTests
 			Assert.InRange(drawn.eEquipGrade, BaseEquipment.EquipGrade.D, BaseEquipment.EquipGrade.S);
 			Assert.Equal(1, CashManager.BodyCard);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_sCards[1] == 1));
+			Assert.Equal(drawn.GetItemCode() + ";", Home.Account(game).m_strInven[0]);
 			lottery.Complete();
 			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 2f));
 			MyPopupDialog done = lottery.GetComponentInChildren<MyPopupDialog>();

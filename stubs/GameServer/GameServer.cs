@@ -238,7 +238,15 @@ public class GameServer
 		case PROTOCOL.REQ_EQUIP_ITEM_BUY: ReadBalance(br, me, false); return eProtocol.PID_BUYS2_W_ACK;
 		case PROTOCOL.REQ_EQUIP_ENCHANT: br.ReadUInt16(); ReadString(br); ReadString(br); me.m_sBox = (ushort)br.ReadInt32(); return eProtocol.PID_S_ENCHANT_ACK;
 		case PROTOCOL.REQ_EQUIP_COLOR: br.ReadUInt16(); ReadString(br); ReadString(br); me.m_sRuby = br.ReadUInt16(); return eProtocol.PID_BUY_COLOR_ACK;
-		case PROTOCOL.REQ_EQUIP_CARD: ReadUShorts(br, me.m_sCards); return eProtocol.PID_USE_CARD_ACK;
+		case PROTOCOL.REQ_EQUIP_CARD:
+		{
+			//	카드 수, 뽑은 부품의 분류와 코드 (DataManager의 뽑기): 부품은 그 분류의 인벤토리로
+			ReadUShorts(br, me.m_sCards);
+			ushort type = br.ReadUInt16();
+			string parts = ReadString(br);
+			if (type < me.m_strInven.Length) me.m_strInven[type] += parts + ";";
+			return eProtocol.PID_USE_CARD_ACK;
+		}
 		case PROTOCOL.REQ_TOKEN_GACHA: return eProtocol.PID_USE_CARD_ACK2;
 		case PROTOCOL.REQ_CUR_EQUIP: SetParts(me, br.ReadUInt16(), ReadString(br), ReadString(br)); return eProtocol.PID_SETSELA2_W_ACK;
 
@@ -464,7 +472,7 @@ public class GameServer
 		case PROTOCOL.REQ_COUPON_EVENT: w.Write(false); return eProtocol.PID_GET_COUPONST_ACK;
 		case PROTOCOL.REQ_COUPON:
 		{
-			//	A coupon once an account: 10 diamonds, credited here as the client credits item codes below 1014 (others go to the mail box)
+			//	쿠폰 하나는 계정마다 한 번: 다이아 10개를 여기서 더한다 (클라이언트도 1014 미만 코드는 바로 더하고, 나머지는 선물함으로)
 			string code = ReadString(br);
 			short result = (short)(code.Length == 0 ? 3 : me.m_Coupons.Contains(code) ? 2 : 1);
 			w.Write(result);
