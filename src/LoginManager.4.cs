@@ -125,7 +125,7 @@ public partial class LoginManager : MonoBehaviour
 		if(isReceiveState == true)
 		{
 			isReceiveCheck = false;
-			ShowErrorMessage("SET_BLOCK_MESSAGE", null, null, null);
+			ShowErrorMessage("SET_BLOCK_MESSAGE", ReceiveOFF_OK, ReceiveOFF_CANCEL, null);
 			while(isReceiveCheck == false)
 			{
 				yield return null;
@@ -149,7 +149,7 @@ public partial class LoginManager : MonoBehaviour
 	{
 		_PROTOCOL_HEADER _header = new _PROTOCOL_HEADER();
 		_header.size = 0;
-		if(_isReceiveState == false)
+		if(_isReceiveState == true)
 		{
 			_header.protocol = (ushort)PROTOCOL.REQ_RECEIVE_OFF;
 		}

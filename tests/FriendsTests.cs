@@ -1,5 +1,7 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Object = UnityEngine.Object;
 using Xunit;
 
 public class FriendsTests
@@ -63,5 +65,129 @@ public class FriendsTests
 			panel.CountryButton();
 			Assert.Equal(before + 1, box.childCount);
 		}
+	}
+
+	[Fact]
+	public void FriendsRankingListsGameFriendsByScoreThenTheInviteableFriends()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			Ranks.GameFriend(game, "friend1", "Ace", 4321);
+			FriendManager.Instance.m_listNonFriends.Add(new FriendInfo { _strID = "20000000000002", _strSubID = "20000000000002", _strName = "Bea" });
+			RankList rank = Ranks.OpenRanking();
+			Assert.Equal(MainMenu.ePanel.Facebook, MainMenu.Instance.getShowPanel);
+			Assert.True(game.RunUntil(() => Ranks.Rows(rank).Count == 2), "no ranking rows");
+			RankItem first = Ranks.Rows(rank)[0];
+			Assert.Equal("friend1", first.m_FriendInfo._strID.TrimEnd((char)0));
+			Assert.Equal("Ace", first.m_uiNameLabel.text);
+			Assert.Equal("Game Player", Ranks.Rows(rank)[1].m_uiNameLabel.text);	// the guest shows no profile
+			Assert.Equal("4,321", first.m_uiScoreLabel.text);
+			Assert.True(Ranks.Rows(rank)[1].m_FriendInfo._isPlayer);
+
+			rank.ChangeList(RankList.eFriendState.Firend);
+			Assert.True(game.RunUntil(() => Ranks.Rows(rank).Count == 1 && Ranks.Rows(rank)[0].m_FriendInfo._strName == "Bea"), "no inviteable rows");
+			Assert.True(Ranks.Rows(rank)[0].m_uiInviteButton.gameObject.activeSelf);
+			Assert.False(Ranks.Rows(rank)[0].m_uiScoreLabel.gameObject.activeSelf);
+		}
+	}
+
+	[Fact]
+	public void WingGiftGoesToTheFacebookFriendOnceAndTheOwnRowTogglesGiftReceiving()
+	{
+		using (Game game = new Game())
+		{
+			Account bea = Ranks.FacebookLogin(game, "20000000000001", "Bea");
+			RankList rank = Ranks.OpenRanking();
+			RankItem row = null, mine = null;
+			Assert.True(game.RunUntil(() => (row = Ranks.Rows(rank).FirstOrDefault(r => r.m_FriendInfo._strSubID == bea.m_strID)) != null), "no friend row");
+			Assert.True(row.m_uiOilButton.isEnabled);
+			int sent = MissionManager.Instance._DailyManager.SendWing;
+			Ranks.Dialog(game, () => row.SendGift()).OK();
+			Assert.True(game.RunUntil(() => bea.m_Gifts.Count == 1), "no gift on the server");
+			Assert.Equal(LoginManager.Instance.m_strMyId, bea.m_Gifts[0].m_strFriendID);
+			Assert.Equal(1, bea.m_Gifts[0].m_sGiftType);
+			Assert.False(row.m_uiOilButton.isEnabled);
+			Home.Dialog(LoginManager.Instance.m_objCenter).OK();	// sent
+			Assert.Equal(sent + 1, MissionManager.Instance._DailyManager.SendWing);
+			row.SendGift();
+			EngineHost.RunSeconds(1f);
+			Assert.Single(bea.m_Gifts);
+
+			mine = Ranks.Rows(rank).First(r => r.m_FriendInfo._isPlayer);
+			Account me = Home.Account(game);
+			Ranks.Dialog(game, () => mine.SendGift()).OK();	// stop receiving gifts?
+			Assert.True(game.RunUntil(() => !me.m_bReceiveOn && !LoginManager.Instance.GetMyReceiveState), "receiving not turned off");
+			EngineHost.RunFrames(2);
+			mine.SendGift();
+			Assert.True(game.RunUntil(() => me.m_bReceiveOn && LoginManager.Instance.GetMyReceiveState), "receiving not turned on");
+		}
+	}
+}
+
+static class Ranks
+{
+	// The Facebook login (title's login button) of a player whose one Facebook friend already plays (an account on the server).
+	public static Account FacebookLogin(Game game, string friend, string name)
+	{
+		Account other = new Account(friend) { m_strNick = name, m_nMaxScore = 500 };
+		Friend.Accounts(game)[friend] = other;
+		FB.Friends[friend] = name;
+		try
+		{
+			Object.FindObjectOfType<LoginButton>().SendMessage("OnClick");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home"), "login did not reach Scene_home");
+			EngineHost.RunSeconds(1f);
+		}
+		finally { FB.Friends.Clear(); }
+		return other;
+	}
+
+	// The dialog an action opens under the login manager's popup centre.
+	public static MyPopupDialog Dialog(Game game, System.Action action)
+	{
+		GameObject center = LoginManager.Instance.m_objCenter;
+		int before = center.GetComponentsInChildren<MyPopupDialog>().Length;
+		action();
+		Assert.True(game.RunUntil(() => center.GetComponentsInChildren<MyPopupDialog>().Length > before, 5f), "no dialog");
+		return Home.Dialog(center);
+	}
+
+	// A game friend of the player on the game server (test data).
+	public static Account GameFriend(Game game, string id, string nick, uint score)
+	{
+		Account friend = Home.Account(game, id);
+		friend.m_strNick = nick;
+		friend.m_nMaxScore = score;
+		Home.Account(game).m_GameFriends.Add(id);
+		return friend;
+	}
+
+	// The hangar's friends button; the popup's ranking list with rows made from a RankItem row prefab.
+	public static RankList OpenRanking()
+	{
+		RankList rank = MainMenu.Instance.m_objFacebookPopup.GetComponentInChildren<RankList>();
+		RankItem row = rank.m_InfiniteItem.m_Templete.GetComponent<RankItem>();
+		row.m_uiNameLabel = Part<UILabel>(row);
+		row.m_uiScoreLabel = Part<UILabel>(row);
+		row.m_uiOilButton = Part<UIButton>(row);
+		row.m_uiInviteButton = Part<UIButton>(row);
+		MainMenu.Instance.FacebookButton();
+		return rank;
+	}
+
+	// A widget of its own on the row prefab (a blank field would share the scene's one).
+	static T Part<T>(Component row) where T : Component
+	{
+		GameObject part = new GameObject(typeof(T).Name);
+		part.transform.parent = row.transform;
+		return part.AddComponent<T>();
+	}
+
+	// The list's rows that show an entry.
+	public static List<RankItem> Rows(RankList rank)
+	{
+		List<MyInfiniteItem> rows = rank.m_InfiniteItem.getList;
+		return rows == null ? new List<RankItem>() : rows.OfType<RankItem>().Where(r => r.m_FriendInfo != null && r.gameObject.activeSelf).ToList();
 	}
 }

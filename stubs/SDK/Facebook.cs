@@ -2,6 +2,7 @@
 // Login succeeds as the local user named by env FB_USER_ID / FB_USER_NAME; Graph API answers are computed from the path.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Facebook;
 using Facebook.MiniJSON;
 using UnityEngine;
@@ -30,6 +31,8 @@ public static class FB
 	public static bool IsInitialized { get; private set; }
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; } = "";
+	// The local user's friends who play the game (id -> name), as the friends edge answers them; none unless the host adds some.
+	public static readonly Dictionary<string, string> Friends = new Dictionary<string, string>();
 	static string UserName { get { return Environment.GetEnvironmentVariable("FB_USER_NAME") ?? "Local Player"; } }
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
@@ -56,7 +59,7 @@ public static class FB
 		UserId = "";
 	}
 
-	// "me" answers the local user; friends, invitable friends and scores empty data lists; a POST succeeds.
+	// "me" answers the local user; friends the host's Friends, invitable friends and scores empty data lists; a POST succeeds.
 	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
 	{
 		Debug.Log("FB.API " + method + " " + query);
@@ -70,7 +73,10 @@ public static class FB
 			Answer(callback, new Dictionary<string, object> {
 				{ "id", UserId }, { "name", UserName },
 				{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "is_silhouette", true }, { "url", "" } } } } } });
-		else if (edge == "friends" || edge == "invitable_friends" || edge == "scores")
+		else if (edge == "friends")
+			Answer(callback, new Dictionary<string, object> { { "data", Friends.Select(f => (object)new Dictionary<string, object> { { "id", f.Key }, { "name", f.Value },
+				{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "" } } } } } }).ToList() } });
+		else if (edge == "invitable_friends" || edge == "scores")
 			Answer(callback, new Dictionary<string, object> { { "data", new List<object>() } });
 		else if (callback != null)
 			callback(new FBResult("", "unsupported request: " + query));
