@@ -123,6 +123,53 @@ public class FriendsTests
 			Assert.True(game.RunUntil(() => me.m_bReceiveOn && LoginManager.Instance.GetMyReceiveState), "receiving not turned on");
 		}
 	}
+
+	// The SNS stand-in has no invitable friends and the code reads none from it (every friend it gets plays), so the test puts one in the list the login builds.
+	[Fact]
+	public void InvitingAFacebookFriendIsSavedOnTheServerAndInTheLocalInviteList()
+	{
+		using (Game game = new Game())
+		{
+			Ranks.FacebookLogin(game, "20000000000001", "Bea");
+			MainMenu.Instance.InviteButton();	// the Facebook chooser (its answer is not used)
+			FriendManager.Instance.m_listNonFriends.Add(new FriendInfo { _strID = "20000000000002", _strSubID = "20000000000002", _strName = "Cid" });
+			RankList rank = Ranks.OpenRanking();
+			rank.ChangeList(RankList.eFriendState.Firend);
+			RankItem row = null;
+			Assert.True(game.RunUntil(() => (row = Ranks.Rows(rank).FirstOrDefault(r => r.m_FriendInfo._strName == "Cid")) != null), "no inviteable row");
+			Assert.True(row.m_uiInviteButton.isEnabled);
+			int invites = InviteManager.m_nInviteCount;
+			Ranks.Dialog(game, () => row.Invite()).OK();
+			Assert.True(game.RunUntil(() => Home.Account(game).m_Invites.Contains("20000000000002")), "invite not on the server");
+			Assert.False(row.m_uiInviteButton.isEnabled);
+			Home.Dialog(LoginManager.Instance.m_objCenter).OK();	// sent
+			Assert.Equal(invites + 1, InviteManager.m_nInviteCount);
+			Assert.Contains("20000000000002", LoginManager.Instance.LoadInviteList());
+		}
+	}
+
+	[Fact]
+	public void DeletingAGameFriendRemovesTheFriendshipOnBothAccountsAndTheRow()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			Account ace = Ranks.GameFriend(game, "friend1", "Ace", 4321);
+			ace.m_GameFriends.Add(LoginManager.Instance.m_strMyId);
+			RankList rank = Ranks.OpenRanking();
+			Assert.True(game.RunUntil(() => Ranks.Rows(rank).Count == 2), "no ranking rows");
+			RankItem row = Ranks.Rows(rank)[0];
+			GameObject center = rank.m_objCenter;
+			int before = center.transform.childCount;
+			row.Delete();
+			Assert.Equal(before + 1, center.transform.childCount);
+			Home.Dialog(center).OK();
+			Assert.True(game.RunUntil(() => Ranks.Rows(rank).Count == 1), "row stays");
+			Assert.Empty(Home.Account(game).m_GameFriends);
+			Assert.Empty(ace.m_GameFriends);
+			Assert.True(Ranks.Rows(rank)[0].m_FriendInfo._isPlayer);
+		}
+	}
 }
 
 static class Ranks

@@ -360,7 +360,7 @@ public class GameServer
 		}
 		case PROTOCOL.REQ_DELETE_FRIEND:
 		{
-			string id = L1.GetString(br.ReadBytes(br.ReadUInt16()));
+			string id = L1.GetString(br.ReadBytes(br.ReadUInt16())).TrimEnd('\0');
 			me.m_GameFriends.Remove(id);
 			other = Find(id);
 			if (other != null) other.m_GameFriends.Remove(me.m_strID);
