@@ -226,7 +226,7 @@ public class RequestedFriend : MyInfiniteItem
             LoginManager.Instance.AcceptFriend(_itemInfo.strFriendID, 4, (short _sInfo) =>
             {
                 /* DESC : 친구요청 거부 완료 */
-                if (_sInfo > 0 || _sInfo == -3)
+                if (_sInfo >= 0 || _sInfo == -3)
                 {
                     mList.Remove(_itemInfo);
                     Remove();

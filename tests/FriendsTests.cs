@@ -170,6 +170,27 @@ public class FriendsTests
 			Assert.True(Ranks.Rows(rank)[0].m_FriendInfo._isPlayer);
 		}
 	}
+
+	[Fact]
+	public void RejectedFriendRequestLeavesTheListAndMakesNoFriendship()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			Account other = Home.Account(game, "friend-1");
+			other.m_strNick = "Friend";
+			Account me = Home.Account(game);
+			me.m_Requests.Add("friend-1");
+			MakeFriends make = MainMenu.Instance.m_objFacebookPopup.GetComponent<MakeFriends>();
+			Assert.True(game.RunUntil(() => FriendManager.Instance.m_listRequested != null && FriendManager.Instance.m_listRequested.Count == 1));
+			RequestedFriend req = Home.Row<RequestedFriend>(make.RequestList, FriendManager.Instance.m_listRequested, make.m_objCenterTarget, make);
+			req.Reject();
+			Home.Dialog(make.m_objCenterTarget).OK();
+			Assert.True(game.RunUntil(() => me.m_Requests.Count == 0 && FriendManager.Instance.m_listRequested.Count == 0), "request stays");
+			Assert.Empty(me.m_GameFriends);
+			Assert.Empty(other.m_GameFriends);
+		}
+	}
 }
 
 static class Ranks
