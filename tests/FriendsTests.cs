@@ -139,10 +139,11 @@ public class FriendsTests
 			Assert.True(game.RunUntil(() => (row = Ranks.Rows(rank).FirstOrDefault(r => r.m_FriendInfo._strName == "Cid")) != null), "no inviteable row");
 			Assert.True(row.m_uiInviteButton.isEnabled);
 			int invites = InviteManager.m_nInviteCount;
-			Ranks.Dialog(game, () => row.Invite()).OK();
-			Assert.True(game.RunUntil(() => Home.Account(game).m_Invites.Contains("20000000000002")), "invite not on the server");
+			MyPopupDialog ask = Ranks.Dialog(game, () => row.Invite());
+			MyPopupDialog sent = Ranks.Dialog(game, () => ask.OK());
+			Assert.Contains("20000000000002", Home.Account(game).m_Invites);
 			Assert.False(row.m_uiInviteButton.isEnabled);
-			Home.Dialog(LoginManager.Instance.m_objCenter).OK();	// sent
+			sent.OK();
 			Assert.Equal(invites + 1, InviteManager.m_nInviteCount);
 			Assert.Contains("20000000000002", LoginManager.Instance.LoadInviteList());
 		}
@@ -191,6 +192,29 @@ public class FriendsTests
 			Assert.Empty(other.m_GameFriends);
 		}
 	}
+
+	[Fact]
+	public void TotalRankingFromTheLoginListsTheTopPlayersAndARowVisitsThatHangar()
+	{
+		using (Game game = new Game())
+		{
+			Friend.Accounts(game)["top1"] = new Account("top1") { m_strNick = "Ace", m_nMaxScore = 9000 };
+			Friend.Accounts(game)["top2"] = new Account("top2") { m_strNick = "Hidden", m_nMaxScore = 5000, m_strShow = "0" };
+			game.GuestLogin();
+			Assert.Equal(new[] { "Ace", "Hidden" }, FriendManager.Instance.m_listTopRank.Select(r => r._strNickName));
+			TotalRankList list = MainMenu.Instance.m_objFacebookPopup.GetComponentInChildren<TotalRankList>();
+			list.m_InfiniteItem.m_Templete.GetComponent<TotalRankItem>().m_uiNameLabel = Ranks.Part<UILabel>(list.m_InfiniteItem.m_Templete.GetComponent<TotalRankItem>());
+			list.gameObject.SetActive(false);
+			list.gameObject.SetActive(true);	// the ranking tab shown
+			List<TotalRankItem> rows = null;
+			Assert.True(game.RunUntil(() => (rows = list.m_InfiniteItem.getList == null ? null : list.m_InfiniteItem.getList.OfType<TotalRankItem>().Where(r => r.m_RankInfo != null && r.gameObject.activeSelf).ToList()) != null && rows.Count == 2), "no rank rows");
+			Assert.Equal("Ace", rows[0].m_uiNameLabel.text);
+			Assert.Equal("Game Player", rows[1].m_uiNameLabel.text);
+			rows[0].VisitHangar();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Friends" && FriendHangarInfo.Instance != null), "no visit");
+			Assert.Equal("Ace", FriendHangarInfo.Instance.m_strUserName);
+		}
+	}
 }
 
 static class Ranks
@@ -215,10 +239,11 @@ static class Ranks
 	public static MyPopupDialog Dialog(Game game, System.Action action)
 	{
 		GameObject center = LoginManager.Instance.m_objCenter;
-		int before = center.GetComponentsInChildren<MyPopupDialog>().Length;
+		MyPopupDialog[] before = center.GetComponentsInChildren<MyPopupDialog>();
 		action();
-		Assert.True(game.RunUntil(() => center.GetComponentsInChildren<MyPopupDialog>().Length > before, 5f), "no dialog");
-		return Home.Dialog(center);
+		MyPopupDialog dialog = null;
+		Assert.True(game.RunUntil(() => (dialog = center.GetComponentsInChildren<MyPopupDialog>().FirstOrDefault(d => !before.Contains(d))) != null, 5f), "no dialog");
+		return dialog;
 	}
 
 	// A game friend of the player on the game server (test data).
@@ -245,7 +270,7 @@ static class Ranks
 	}
 
 	// A widget of its own on the row prefab (a blank field would share the scene's one).
-	static T Part<T>(Component row) where T : Component
+	public static T Part<T>(Component row) where T : Component
 	{
 		GameObject part = new GameObject(typeof(T).Name);
 		part.transform.parent = row.transform;

@@ -744,7 +744,7 @@ public class GameServer
 		w.Write(me.m_Mission);
 		w.Write(new byte[4 + 14]);					// daily mission counters
 		w.Write(me.m_bProfile);
-		w.Write(-1); w.Write((short)0);				// total rank: -1 skips the rank sync at login
+		w.Write(1); w.Write((short)0);				// total rank: one ranking, fetched whole at login
 		w.Write((ushort)me.m_Invites.Count);
 		w.Write(new byte[12]);						// shmup counters
 	}
