@@ -184,6 +184,7 @@ public class FriendsTests
 			me.m_Requests.Add("friend-1");
 			MakeFriends make = MainMenu.Instance.m_objFacebookPopup.GetComponent<MakeFriends>();
 			Assert.True(game.RunUntil(() => FriendManager.Instance.m_listRequested != null && FriendManager.Instance.m_listRequested.Count == 1));
+			EngineHost.RunSeconds(1f);
 			RequestedFriend req = Home.Row<RequestedFriend>(make.RequestList, FriendManager.Instance.m_listRequested, make.m_objCenterTarget, make);
 			req.Reject();
 			Home.Dialog(make.m_objCenterTarget).OK();
