@@ -19,6 +19,7 @@ public class HangarTests
 			Assert.Equal(1001u, LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold));
 		}
 	}
+
 	[Fact]
 	public void FirstLoginDrawsOneFreePieceOfEquipmentPerCategoryThenTheNextStartPopup()
 	{
@@ -52,6 +53,47 @@ public class HangarTests
 		}
 	}
 
+
+	[Fact]
+	public void DragAndPinchTurnAndZoomTheHangarCameraAndTheViewButtonsTurnToPresetViews()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			CamControl cam = Camera.main.GetComponent<CamControl>();
+			Transform pivot = cam.transform.parent;
+			ObjectRotator spin = pivot.GetComponent<ObjectRotator>();
+			GameObject panel = new GameObject("ControlPanel") { tag = "ControlPanel" };
+			UICamera.lastHit = new RaycastHit { collider = panel.AddComponent<BoxCollider>() };	// the touch lands on the control panel
+			Hangar.Touch(new Vector2(300, 100), TouchPhase.Began);
+			Hangar.Touch(new Vector2(200, 100), TouchPhase.Moved);	// 100 px to the left: 100 degrees
+			Assert.Equal(260f, pivot.eulerAngles.y, 1);
+			Hangar.Touch(new Vector2(200, 100), TouchPhase.Ended);
+			Assert.True(spin.rotationSpeed < 0, "the hangar keeps turning the way it was dragged");
+			Hangar.Touch();
+			UICamera.lastHit = default(RaycastHit);
+			float zoom = cam.transform.localPosition.z;
+			Hangar.Touch(new Vector2(100, 100), TouchPhase.Stationary, new Vector2(300, 100), TouchPhase.Began);
+			Hangar.Touch(new Vector2(150, 100), TouchPhase.Moved, new Vector2(250, 100), TouchPhase.Moved);
+			Hangar.Touch();
+			EngineHost.RunSeconds(0.5f);
+			Assert.True(cam.transform.localPosition.z < zoom, "a pinch zooms out");
+
+			CamControl.g_nViewNum = 0;
+			ViewChanger next = new GameObject("Next").AddComponent<ViewChanger>();
+			next.m_nChangeValue = 1;
+			next.SendMessage("OnClick");
+			EngineHost.RunSeconds(2.5f);
+			Assert.Equal(1, CamControl.g_nViewNum);
+			Assert.Equal(120f, pivot.eulerAngles.y, 1);
+			next.m_nChangeValue = -1;
+			next.SendMessage("OnClick");
+			next.SendMessage("OnClick");	// 0 - 1 wraps to the last view
+			EngineHost.RunSeconds(2.5f);
+			Assert.Equal(2, CamControl.g_nViewNum);
+			Assert.Equal(240f, pivot.eulerAngles.y, 1);
+		}
+	}
 }
 
 static class Hangar
@@ -87,6 +129,22 @@ static class Hangar
 		prefab.transform.parent = assets.transform;
 		return prefab;
 	}
+
+	// The touches of one frame: position and phase of each finger; a move's delta is from the finger's last position.
+	public static void Touch(params object[] fingers)
+	{
+		if (fingers.Length == 0) s_last = new Touch[0];
+		Touch[] touches = new Touch[fingers.Length / 2];
+		for (int i = 0; i < touches.Length; i++)
+		{
+			Vector2 at = (Vector2)fingers[2 * i];
+			touches[i] = new Touch { fingerId = i, position = at, phase = (TouchPhase)fingers[2 * i + 1], deltaPosition = s_last.Length > i ? at - s_last[i].position : Vector2.zero };
+		}
+		s_last = touches;
+		Input.SetTouches(touches);
+		EngineHost.RunFrame();
+	}
+	static Touch[] s_last = new Touch[0];
 
 	public static string[] Children(Transform parent)
 	{
