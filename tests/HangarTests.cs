@@ -94,6 +94,29 @@ public class HangarTests
 			Assert.Equal(240f, pivot.eulerAngles.y, 1);
 		}
 	}
+
+	// Only the Indonesian build (LoginManager.isIndoVersion, an inspector setting) pays wings for the ad; the default build shows an AdMob ad and pays nothing.
+	[Fact]
+	public void FreeWingAdPaysAWingOnlyInTheIndonesianBuild()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			TicketButton button = Home.Root<TicketButton>();
+			button.m_nFreeAD = 1; button.m_nPurchaseCount = 1; button.m_nPrice = 0;
+			PlayerPrefs.SetInt("ShowAdMob", 1);
+			button.SendMessage("OnClick");
+			Assert.Equal(0, PlayerPrefs.GetInt("ShowAdMob"));	// the ad was shown and closed
+			Assert.Equal(1, PlayerPrefs.GetInt("GameCountForWAD"));
+			EngineHost.RunSeconds(1f);
+			Assert.Equal(5, TicketCheck.getTicket);
+			LoginManager.Instance.isIndoVersion = true;
+			button.SendMessage("OnClick");
+			Assert.True(game.RunUntil(() => TicketCheck.getTicket == 6));
+			Assert.Equal(6, LoginManager.Instance.getWingCount(Home.Account(game).m_sWing));
+			Assert.Equal(10, CashManager.GameDiamond);
+		}
+	}
 }
 
 static class Hangar
