@@ -117,6 +117,27 @@ public class HangarTests
 			Assert.Equal(10, CashManager.GameDiamond);
 		}
 	}
+
+	[Fact]
+	public void PackageButtonOpensThePackageOfferAndBackClosesIt()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			MainMenu menu = MainMenu.Instance;
+			PanelAction main = menu.m_objMainPanel.GetComponent<PanelAction>();
+			main.m_vHidePosition = new Vector3(0, -500, 0);	// the scene's panel positions
+			menu.m_objPackagePop.SetActive(false);
+			menu.PackageButton();
+			EngineHost.RunSeconds(0.5f);
+			Assert.True(menu.m_objPackagePop.activeSelf);
+			Assert.Equal(-500f, main.transform.localPosition.y);
+			menu.BackButton();
+			EngineHost.RunSeconds(0.5f);
+			Assert.False(menu.m_objPackagePop.activeSelf);
+			Assert.Equal(0f, main.transform.localPosition.y);
+		}
+	}
 }
 
 static class Hangar
