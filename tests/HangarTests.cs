@@ -138,6 +138,35 @@ public class HangarTests
 			Assert.Equal(0f, main.transform.localPosition.y);
 		}
 	}
+
+	[Fact]
+	public void NotEnoughMoneyPopupButtonsOpenTheCashShopAtTheirOwnTabAndCancelEndsThePurchase()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			CashManager cash = CashManager.Instance;
+			GameObject anchor = cash.m_objAnchorCenter;
+			CashPopup.isPurchasing = true;
+			Assert.False(cash.CheckDiamond(100));
+			Home.Opened<PopupAction>(anchor).CancelButton();
+			EngineHost.RunFrame();
+			Assert.False(CashPopup.isPurchasing);
+			Assert.Null(Object.FindObjectOfType<CashPopup>());
+			var buttons = new System.Action<PopupAction>[] { p => p.TicketShopButton(), p => p.EnchantShopButton(), p => p.CardShopButton(), p => p.CoinShopButton(), p => p.DiamondShopButton() };
+			for (int tab = 0; tab < buttons.Length; tab++)
+			{
+				Assert.False(cash.CheckDiamond(100));
+				buttons[tab](Home.Opened<PopupAction>(anchor));
+				EngineHost.RunFrame();
+				CashPopup shop = Object.FindObjectOfType<CashPopup>();
+				MyUITab tabs = shop.GetComponentInChildren<MyUITab>();
+				Assert.Equal(tab, tabs.Tabs.IndexOf(tabs.m_Selected));
+				shop.Close();
+				EngineHost.RunFrame();
+			}
+		}
+	}
 }
 
 static class Hangar
