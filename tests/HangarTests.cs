@@ -167,6 +167,40 @@ public class HangarTests
 			}
 		}
 	}
+
+	[Fact]
+	public void NewMapPopupLeadsToTheMapPanelWhereASecondPressSavesTheMapsAsSeen()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			MainMenu menu = MainMenu.Instance;
+			MapManager maps = MapManager.Instance;
+			maps.MapOpen(1);	// as the result screen does once the boss is beaten
+			menu.m_objMapPopup.SetActive(false);
+			menu.NewOpenMapOK();
+			Assert.False(menu.m_objMapNewPop.activeSelf);
+			Assert.True(menu.m_objMapPopup.activeSelf);
+			Assert.True(maps.m_Maps[1]._bRefresh);
+			menu.ShowMapPopup();
+			Assert.False(maps.m_Maps[1]._bRefresh);
+			maps.m_Maps[1]._bRefresh = true;
+			Assert.True(MapManager.LoadMapInfo());
+			Assert.False(maps.m_Maps[1]._bRefresh);
+
+			maps.MapOpen(2);
+			menu.m_objMapNewPop.SetActive(true);
+			menu.NewOpenMapCancel();
+			Assert.False(menu.m_objMapNewPop.activeSelf);
+			Assert.False(maps.m_Maps[2]._bRefresh);
+
+			MapLockPop locked = new GameObject("MapLockPop").AddComponent<MapLockPop>();
+			locked.m_objPopParent = locked.gameObject;
+			locked.CloseThis();
+			EngineHost.RunSeconds(1f);
+			Assert.True(locked == null, "the locked-map popup stays");
+		}
+	}
 }
 
 static class Hangar
