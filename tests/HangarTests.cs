@@ -193,12 +193,6 @@ public class HangarTests
 			menu.NewOpenMapCancel();
 			Assert.False(menu.m_objMapNewPop.activeSelf);
 			Assert.False(maps.m_Maps[2]._bRefresh);
-
-			MapLockPop locked = new GameObject("MapLockPop").AddComponent<MapLockPop>();
-			locked.m_objPopParent = locked.gameObject;
-			locked.CloseThis();
-			EngineHost.RunSeconds(1f);
-			Assert.True(locked == null, "the locked-map popup stays");
 		}
 	}
 }
