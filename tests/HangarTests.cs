@@ -53,7 +53,6 @@ public class HangarTests
 		}
 	}
 
-
 	[Fact]
 	public void DragAndPinchTurnAndZoomTheHangarCameraAndTheViewButtonsTurnToPresetViews()
 	{
@@ -215,7 +214,7 @@ static class Hangar
 			MyLottery draw = Prefab(assets, "Draw").AddComponent<MyLottery>();
 			draw.m_CateIndex = cate;
 			draw.m_bFree = true;
-			draw.m_Rates = new[] { cate, cate }.Select(c => new MyLottery.RateInfo { RateTable = new[] { 1f } }).ToArray();
+			draw.m_Rates = new[] { new MyLottery.RateInfo { RateTable = new[] { 1f } }, new MyLottery.RateInfo { RateTable = new[] { 1f } } };	// per category: always the items of flag 0
 			draw.m_GradeRates = new MyLottery.RateInfo[0];
 			draw.m_Sound = draw.gameObject.AddComponent<UIPlaySound>();
 			draw.m_CompletePop = new MyPopupInfo { Popup = result };
