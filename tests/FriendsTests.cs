@@ -100,7 +100,9 @@ public class FriendsTests
 			Account bea = Ranks.FacebookLogin(game, "20000000000001", "Bea");
 			RankList rank = Ranks.OpenRanking();
 			RankItem row = null, mine = null;
-			Assert.True(game.RunUntil(() => (row = Ranks.Rows(rank).FirstOrDefault(r => r.m_FriendInfo._strSubID == bea.m_strID)) != null), "no friend row");
+			Assert.True(game.RunUntil(() => Ranks.Rows(rank).Any(r => r.m_FriendInfo._strSubID == bea.m_strID)), "no friend row");
+			EngineHost.RunSeconds(1f);	// the list settles
+			row = Ranks.Rows(rank).First(r => r.m_FriendInfo._strSubID == bea.m_strID);
 			Assert.True(row.m_uiOilButton.isEnabled);
 			int sent = MissionManager.Instance._DailyManager.SendWing;
 			Ranks.Dialog(game, () => row.SendGift()).OK();

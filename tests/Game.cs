@@ -17,6 +17,7 @@ public class Game : IDisposable
 		// A fresh start's static state where an earlier test's run leaves its mark.
 		LoginManager.isLogin = LoginManager.isSingle = LoginManager.isAccount = LoginManager.isFirst = false;
 		MyAndroidBackKey.isInactive = MyWebView.g_bWebView = false;
+		CamControl.g_nViewNum = 0;
 		typeof(MyAndroidBackKey).GetField("isBackKey", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.PersistentDataPath);

@@ -48,6 +48,7 @@ public class HangarTests
 				result.OK();
 				EngineHost.RunFrames(2);
 				Assert.Single(DataManager.Instance.MyEquipInventory[cate].Equipments);
+				Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[cate] == DataManager.Instance.MyEquipInventory[cate].Equipments[0].GetItemCode() + ";", 3f), "draw not saved");
 			}
 			Assert.Equal(new[] { "Next(Clone)" }, Hangar.Children(shown));
 		}
