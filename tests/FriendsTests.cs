@@ -218,6 +218,57 @@ public class FriendsTests
 			Assert.Equal("Ace", FriendHangarInfo.Instance.m_strUserName);
 		}
 	}
+
+	// The panel stands hidden in the scene until the mission button shows it; its rows are the scene's (one per mission here).
+	[Fact]
+	public void MissionPanelListsTheDailyAndWeeklyMissionsWithProgressAndTheClaimedOnesMarkedDone()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			MissionManager missions = MissionManager.Instance;
+			GameObject panel = MainMenu.Instance.m_objMissionPopup;
+			panel.SetActive(false);
+			MissionSpecialList list = panel.GetComponent<MissionSpecialList>();
+			list.m_DailyList = missions.m_listDaily.Select(m => MissionRow()).ToList();
+			list.m_WeeklyList = missions.m_listWeekly.Select(m => MissionRow()).ToList();
+			Mission plays = missions.m_listDaily[0], weekly = missions.m_listWeekly[0];
+			Assert.Equal(MissionType.PlayCount, plays._type);
+			missions.m_nDayPlayCount = 1;
+			weekly._bComplete = weekly._bGetReward = true;
+			MainMenu.Instance.MissionButton();
+			Assert.True(panel.activeSelf);
+			MissionItem row = list.m_DailyList[0], done = list.m_WeeklyList[0];
+			Assert.Equal(plays._name + " [ba6200](1 / " + plays._value + ")[-]", row.m_uiName.text);
+			Assert.Equal(plays._descript + " [ba6200](1 / " + plays._value + ")[-]", row.m_uiDescript.text);
+			Assert.Equal(plays._reward[0]._value.ToString(), row.m_uiRewardLabel.text);
+			Assert.True(row.m_objNoneMark.activeSelf);
+			Assert.False(row.m_objCompleteMark.activeSelf);
+			Assert.Equal(weekly._name, done.m_uiName.text);
+			Assert.Equal(weekly._descript, done.m_uiDescript.text);
+			Assert.True(done.m_objCompleteMark.activeSelf);
+			Assert.False(done.m_objNoneMark.activeSelf);
+			Assert.Equal(missions.m_listWeekly[3]._name + " [ba6200](0 / 500)[-]", list.m_WeeklyList[3].m_uiName.text);
+
+			MainMenu.Instance.BackButton();
+			Assert.False(panel.activeSelf);
+			missions.m_nDayPlayCount = 2;
+			MainMenu.Instance.MissionButton();	// shown again: the rows are filled afresh
+			Assert.Equal(plays._name + " [ba6200](2 / " + plays._value + ")[-]", row.m_uiName.text);
+		}
+	}
+
+	// A mission row as the panel's prefab holds it: name, description and reward labels, the open and done marks.
+	static MissionItem MissionRow()
+	{
+		MissionItem row = new GameObject("MissionItem").AddComponent<MissionItem>();
+		row.m_uiName = Ranks.Part<UILabel>(row);
+		row.m_uiDescript = Ranks.Part<UILabel>(row);
+		row.m_uiRewardLabel = Ranks.Part<UILabel>(row);
+		row.m_objNoneMark = new GameObject("None");
+		row.m_objCompleteMark = new GameObject("Complete");
+		return row;
+	}
 }
 
 static class Ranks
