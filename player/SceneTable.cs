@@ -30,8 +30,8 @@ public static class SceneTable
 
 	// What the scenes hold beside their root scripts, where the code relies on it: the home camera
 	// (CamControl on the main camera, turned by a pivot), the fighter whose engine starts at launch and
-	// the dungeon's hidden popups; the shop's hidden super-enchant panel; the dungeon's pause button and
-	// stage.
+	// the dungeon's hidden popups, the friends list kept across scenes; the result's hidden boast popup;
+	// the shop's hidden super-enchant panel; the dungeon's pause button and stage.
 	static void Arrange(string scene)
 	{
 		if (scene == "Scene_home")
@@ -45,7 +45,11 @@ public static class SceneTable
 			fighter.AddComponent<StartEngine>();
 			foreach (Type popup in new[] { typeof(TanMapSelectPopup), typeof(TanMapInfoPopup), typeof(TanMapLockPopup), typeof(TanMapSkipResult) })
 				((Component)UnityEngine.Object.FindObjectOfType(popup)).gameObject.SetActive(false);	// hidden until shown
+			// The friends list outlives the hangar (the result's rank check uses it); a later hangar's copy destroys itself.
+			UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.FindObjectOfType<FriendManager>().gameObject);
 		}
+		else if (scene == "Scene_result")
+			UnityEngine.Object.FindObjectOfType<ResultManager>().m_PridePop.gameObject.SetActive(false);	// hidden until a friend is overtaken
 		else if (scene == "Scene_Shop")
 			UnityEngine.Object.FindObjectOfType<MyEquipList>().m_objSuperEnchant.gameObject.SetActive(false);	// hidden until an item opens it
 		else if (scene == "Scene_Tan")

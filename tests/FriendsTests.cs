@@ -258,6 +258,59 @@ public class FriendsTests
 		}
 	}
 
+	[Fact]
+	public void BoastToTheFacebookFriendOvertakenInTheRaceIsSentFromTheResult()
+	{
+		using (Game game = new Game())
+		{
+			MyPrideRank pride = Overtaken(game);
+			Assert.Equal("Bea", pride.FriendUI._Name.text);
+			Assert.Equal("2", pride.FriendUI._Rank.text);
+			Assert.Equal("1", pride.MyUI._Rank.text);
+			Assert.Equal(0u, Home.Account(game).m_nGameCount);	// the run is saved after the popup
+			GameObject center = ResultManager.Instatnce.m_objUICenter;
+			int before = center.transform.childCount;
+			pride.Pride();
+			Assert.Equal(before + 1, center.transform.childCount);
+			Ranks.Dialog(game, () => Home.Dialog(center).OK());	// sent (Facebook request, then the success popup)
+			Assert.False(pride.gameObject.activeSelf);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_nGameCount == 1), "no GameEnd after the boast");
+		}
+	}
+
+	[Fact]
+	public void BoastToAFriendWhoTurnedMessagesOffShowsTheErrorAndTheResultGoesOn()
+	{
+		using (Game game = new Game())
+		{
+			MyPrideRank pride = Overtaken(game, bea => bea.m_bReceiveOn = false);
+			pride.Pride();
+			MyPopupDialog error = Ranks.Dialog(game, () => Home.Dialog(ResultManager.Instatnce.m_objUICenter).OK());
+			EngineHost.RunSeconds(1f);
+			Assert.True(pride.gameObject.activeSelf);
+			Assert.Equal(0u, Home.Account(game).m_nGameCount);
+			error.OK();
+			Assert.False(pride.gameObject.activeSelf);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_nGameCount == 1), "no GameEnd after the error");
+		}
+	}
+
+	// A Facebook login whose friend Bea (best 500) plays, a race that scores 1000, and the result's boast popup about her.
+	static MyPrideRank Overtaken(Game game, System.Action<Account> friend = null)
+	{
+		Account bea = Ranks.FacebookLogin(game, "20000000000001", "Bea");
+		if (friend != null) friend(bea);
+		Ani_Player ani = Race.Start(game, false);
+		GameObject enemy = Race.Make<EnemyInfo>("Untagged");
+		enemy.GetComponent<EnemyInfo>().m_nScore = 1000;
+		Race.Hit(enemy, ani.gameObject);	// ramming an enemy kills it and crashes the fighter
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_result", 12f));
+		MyPrideRank pride = ResultManager.Instatnce.m_PridePop;
+		foreach (MyPrideRank.MyUIFriend ui in new[] { pride.MyUI, pride.FriendUI }) { ui._Name = Ranks.Part<UILabel>(pride); ui._Rank = Ranks.Part<UILabel>(pride); }
+		Assert.True(game.RunUntil(() => pride.gameObject.activeSelf, 12f), "no boast popup");
+		return pride;
+	}
+
 	// A mission row as the panel's prefab holds it: name, description and reward labels, the open and done marks.
 	static MissionItem MissionRow()
 	{
