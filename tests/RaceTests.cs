@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 using Xunit;
 
@@ -110,6 +111,43 @@ public class RaceTests
 			Race.Pick(ItemInfo.eItemType.PowerShot, 1);
 			Assert.Equal(1, GameManager.Instance.GetLaserCount());
 			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nGetLaserItem);
+		}
+	}
+
+	[Fact]
+	public void TheMainShooterAutoFiresThePilotLevelsWeaponAndALaserItemFiresAPowerShotThatBurnsEnemies()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			GameObject shot1 = Race.Prefab<LevelBullet>("Shot1", "Bullet"), shot2 = Race.Prefab<LevelBullet>("Shot2", "Bullet");
+			shot1.GetComponent<LevelBullet>().m_dwPower = shot2.GetComponent<LevelBullet>().m_dwPower = 10;
+			MyCharacterManager.Instance.m_CharacterInfo._BulletInfo._Info = new[] { new LevelBulletInfo { _LevelBullet = shot1 }, new LevelBulletInfo { _LevelBullet = shot2 } };
+			ShootLevelBullet gun = new GameObject("MainShooter").AddComponent<ShootLevelBullet>();	// the fighter's gun and its laser
+			gun.transform.parent = ani.transform;
+			gun.m_dwShootSpeed = 0.2f;
+			gun.m_objPowerBullet = Race.Prefab<PowershotInfo>("Laser", "PowerShot");
+			gun.m_objPowerBullet.GetComponent<PowershotInfo>().m_dwPower = 40;
+			gun.m_vPowerMaxSize = new Vector3(1, 1, 10);
+			EngineHost.RunSeconds(0.5f);
+			LevelBullet shot = Object.FindObjectsOfType<LevelBullet>().First(b => b.name.StartsWith("Shot1("));
+			Assert.Equal(eBulletType.Character, shot.m_eType);
+			Assert.True(shot.m_dwPower > 10, "no pilot power bonus");
+			GameObject enemy = Race.Make<EnemyInfo>("Enemy");
+			enemy.GetComponent<EnemyInfo>().m_nHealthPoint = shot.m_dwPower;
+			Race.Hit(enemy, shot.gameObject);
+			EngineHost.RunFrames(2);
+			Assert.True(enemy == null && shot == null);
+			MyCharacterManager.Instance.m_CharacterInfo._level = 2;
+			Assert.True(game.RunUntil(() => Object.FindObjectsOfType<LevelBullet>().Any(b => b.name.StartsWith("Shot2(")), 1f), "level 2 weapon not fired");
+			Race.Pick(ItemInfo.eItemType.PowerShot, 1);
+			Transform laser = gun.transform.Cast<Transform>().Single(t => t.GetComponent<PowershotInfo>() != null);
+			Assert.True(game.RunUntil(() => laser.localScale == gun.m_vPowerMaxSize, 3f), "laser not raised");
+			enemy = Race.Make<EnemyInfo>("Enemy");
+			Race.Hit(enemy, laser.gameObject);
+			Assert.True(game.RunUntil(() => enemy == null, 1f), "laser did not burn the enemy");
+			Assert.True(game.RunUntil(() => laser == null, 4f), "laser not put away");
+			Assert.Equal(0, GameManager.Instance.GetLaserCount());
 		}
 	}
 
@@ -263,6 +301,20 @@ static class Race
 		o.AddComponent<Rigidbody>();
 		o.AddComponent<BoxCollider>();
 		if (o.GetComponent<T>() == null) o.AddComponent<T>();
+		return o;
+	}
+
+	static GameObject s_Prefabs;
+
+	// A prefab of the test's: a blank object with the game's component, kept under an inactive parent so that only its copies run.
+	public static GameObject Prefab<T>(string name, string tag) where T : Component
+	{
+		if (s_Prefabs == null) { s_Prefabs = new GameObject("Prefabs"); s_Prefabs.SetActive(false); }
+		GameObject o = new GameObject(name);
+		o.tag = tag;
+		o.transform.parent = s_Prefabs.transform;
+		o.AddComponent<BoxCollider>();
+		o.AddComponent<T>();
 		return o;
 	}
 
