@@ -152,6 +152,60 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void ANewMapsBackgroundSpawnsItsEnemyAndMeteorPatternsWhoseWreckageDropsItems()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			GameObject coin = Race.Prefab<ItemInfo>("Coin", "DropItem");
+			coin.AddComponent<Rigidbody>();
+			coin.GetComponent<ItemInfo>().m_nValue = 7;
+			GameObject enemyA = Race.Prefab<EnemyInfo>("EnemyA", "Enemy"), enemyB = Race.Prefab<EnemyInfo>("EnemyB", "Enemy");
+			Race.Drops(enemyB, coin);
+			GameObject meteo = Race.Prefab<Transform>("Meteo", "Untagged");	// the meteor's rock is a child of its prefab
+			GameObject rock = new GameObject("Rock") { tag = "Meteo" };
+			rock.transform.parent = meteo.transform;
+			rock.AddComponent<BoxCollider>();
+			rock.AddComponent<MeteoInfo>();
+			Race.Drops(rock, coin);
+			new GameObject("Dust").AddComponent<ParticleSystem>().transform.parent = rock.transform;
+			EnemyController enemies = GameManager.Instance.m_EnemyController;
+			MeteoController meteos = GameManager.Instance.m_MeteoController;
+			enemies.Patterns = new List<EnemyController.EnemyPattern> {
+				new EnemyController.EnemyPattern { Enemies = new[] { enemyA } }, new EnemyController.EnemyPattern { Enemies = new[] { enemyB, enemyB }, DefaultDelay = 0.1f, MaxDelay = 0.2f } };
+			meteos.Meteo = new List<GameObject> { null, meteo };
+			meteos.m_vMaxPosition = new Vector3(100, 0, 0);
+			meteos.Patterns = new List<MeteoController.MeteoPattern> {
+				new MeteoController.MeteoPattern(), new MeteoController.MeteoPattern { CreateCount = 2, DefaultDelay = 0.1f, MaxDelay = 0.2f, StartPosition = new Vector3(0, 0, -500), BetweenDistance = new Vector3(20, 0, 0) } };
+			GameObject map = Race.Prefab<Ani_Background>("Map", "Untagged");	// a map asking for the second patterns and meteor
+			Ani_Background bg = map.GetComponent<Ani_Background>();
+			bg.m_nEnemyPattern = bg.m_nMeteoPattern = new[] { 1 };
+			bg.m_nMeteoNumber = 1;
+			GameManager.Instance.m_MapController.m_objMaps = new[] { map };
+			GameManager.Instance.m_MapController.MapCreate();
+			Assert.True(game.RunUntil(() => enemies.transform.childCount >= 2 && meteos.transform.childCount >= 2, 3f), "patterns not spawned");
+			Assert.All(enemies.transform.Cast<Transform>(), t => Assert.StartsWith("EnemyB", t.name));
+			Assert.All(meteos.transform.Cast<Transform>(), t => Assert.Equal(-500, t.position.z));
+			// an enemy shot down and a meteor blown up by the laser drop their coins
+			GameObject enemy = enemies.transform.GetChild(0).gameObject, wreck = meteos.transform.GetChild(0).gameObject;
+			Race.Hit(enemy, Race.Make<BoxCollider>("AxePower"));
+			MeteoInfo hit = wreck.GetComponentInChildren<MeteoInfo>();
+			GameObject shot = Race.Make<BulletInfo>("Bullet");
+			shot.GetComponent<BulletInfo>().m_eType = eBulletType.Character;
+			Race.Hit(hit.gameObject, shot);
+			EngineHost.RunFrame();
+			Assert.True(shot == null && hit.collider.enabled, "a plain shot breaks a meteor");
+			Race.Hit(hit.gameObject, Race.Make<PowershotInfo>("PowerShot"));
+			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nExplosionMeteo);
+			Assert.True(game.RunUntil(() => enemy == null && wreck == null, 2f), "wreckage not cleared");
+			ItemInfo[] drops = Object.FindObjectsOfType<ItemInfo>().Where(i => i.name.StartsWith("Coin(")).ToArray();
+			Assert.InRange(drops.Length, 2, 3);	// the enemy's kill pays in each physics step until its destroy
+			foreach (ItemInfo drop in drops) drop.SendMessage("OnTriggerEnter", ani.collider);
+			Assert.Equal(7 * drops.Length, GameManager.Instance.AddCoin(0));
+		}
+	}
+
+	[Fact]
 	public void TheBossDiesOfTwoPowerHitsOnItsWeakSpotForItsScoreAndTheMapsClear()
 	{
 		using (Game game = new Game())
@@ -316,6 +370,15 @@ static class Race
 		o.AddComponent<BoxCollider>();
 		o.AddComponent<T>();
 		return o;
+	}
+
+	// An ItemCreator that always drops `item` (the prefabs' drop tables are not written).
+	public static void Drops(GameObject o, GameObject item)
+	{
+		ItemCreator c = o.AddComponent<ItemCreator>();
+		c.m_eTypes = new[] { ItemCreator.eItemKind.None };
+		c.m_objItems = new[] { item };
+		c.m_dwMaxRate = new[] { 1f };
 	}
 
 	// The host's collision of `target` with `other`.
