@@ -206,6 +206,46 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void MovingWallsStartWhenTheFighterPassesTheirTriggersAndTheEndWallClearsWhatFliesPast()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			GameObject slide = Race.Make<CrashWall>("Wall"), dance = Race.Make<CrashWall>("Wall"), swing = Race.Make<CrashWall>("Wall");
+			MoveWall_Trigger move = Race.Make<MoveWall_Trigger>("Untagged").GetComponent<MoveWall_Trigger>();
+			move.m_objWalls = new[] { slide };
+			move.m_vMoveSize = new Vector3(50, 0, 0);
+			move.m_dwMoveSpeed = 0.5f;
+			move.m_dwMaxDelay = 0;
+			MoveWallAni_Trigger ani2 = Race.Make<MoveWallAni_Trigger>("Untagged").GetComponent<MoveWallAni_Trigger>();
+			ani2.m_objWalls = new[] { new GameObject_n_AniClips { gameObject = dance, clip = new[] { new AnimationClip { name = "close", length = 5f } } } };
+			ani2.m_dwMaxDelay = 0;
+			MoveGroup_Trigger group = Race.Make<MoveGroup_Trigger>("Untagged").GetComponent<MoveGroup_Trigger>();
+			group.m_MoveTarget = new List<MoveGroup_Trigger.MoveInfo> { new MoveGroup_Trigger.MoveInfo { _Object = swing, _type = MoveGroup_Trigger.eMoveType.MoveBy, _amount = new Vector3(0, 0, 30), _time = 0.5f } };
+			EngineHost.RunFrame();
+			foreach (MonoBehaviour trigger in new MonoBehaviour[] { move, ani2, group }) trigger.SendMessage("OnTriggerEnter", ani.collider);
+			EngineHost.RunSeconds(1f);
+			Assert.Equal(50f, slide.transform.position.x, 3);
+			Assert.True(dance.animation.IsPlaying("close"));
+			Assert.Equal(30f, Mathf.Abs(swing.transform.position.z), 3);
+			// a shot ends on a wall; enemies, meteors and dropped items end on the end wall
+			GameObject shot = Race.Make<BulletInfo>("Bullet");
+			shot.GetComponent<BulletInfo>().m_eType = eBulletType.Character;
+			Race.Hit(slide, shot);
+			GameObject end = Race.Make<EndWall>("Untagged"), enemy = Race.Make<EnemyInfo>("Enemy"), item = Race.Make<ItemInfo>("DropItem");
+			GameObject meteo = Race.Make<MeteoInfo>("Meteo");
+			new GameObject("Dust").AddComponent<ParticleSystem>().transform.parent = meteo.transform;
+			foreach (GameObject o in new[] { enemy, item, meteo }) Race.Hit(end, o);
+			Assert.False(meteo.GetComponent<Collider>().enabled);
+			EngineHost.RunSeconds(1f);
+			Assert.True(shot == null, "shot not ended");
+			Assert.True(enemy == null && item == null && meteo == null);
+			Assert.Equal(0, GameManager.GetScore);
+			Assert.False(Ani_Player.g_bCrash);
+		}
+	}
+
+	[Fact]
 	public void TheBossDiesOfTwoPowerHitsOnItsWeakSpotForItsScoreAndTheMapsClear()
 	{
 		using (Game game = new Game())
