@@ -251,12 +251,7 @@ public class RaceTests
 		using (Game game = new Game())
 		{
 			Race.Start(game);
-			GameObject boss = Race.Make<MeshRenderer>("BossWeak");	// the boss prefab: weak-spot collider, material, intro clip, paths
-			boss.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
-			BossInfo info = boss.AddComponent<BossInfo>();
-			BossPath[] path = { new BossPath { path = new[] { Vector3.zero, Vector3.right }, time = 1f } };
-			info.pathList = info.endPathList = new List<LevelPath> { new LevelPath { bossPath = path } };
-			info.m_aniStartClips = new List<AnimationClip> { new AnimationClip { name = "intro", length = 0.5f } };
+			GameObject boss = Race.Boss().gameObject;
 			EngineHost.RunSeconds(1f);
 			Race.Hit(boss, Race.Make<BoxCollider>("AxePower"));
 			Assert.False(MapManager.Instance.m_bBossState[0]);
@@ -265,6 +260,67 @@ public class RaceTests
 			GameManager.Instance.m_objBossUI.SendMessage("AddScore");	// the boss UI's score tween event
 			Assert.Equal(1000, GameManager.GetScore);
 			Assert.True(game.RunUntil(() => boss == null, 3f));
+		}
+	}
+
+	[Fact]
+	public void TheBossChargesItsBeamSummonsMinionsShowsItsHpAndTimeAndDropsItsLootOnDeath()
+	{
+		using (Game game = new Game())
+		{
+			Race.Start(game);
+			BossUI ui = GameManager.Instance.m_objBossUI;
+			ui.m_uiSecondLabel = new GameObject("Seconds").AddComponent<UILabel>();	// the boss UI's own labels and gauge
+			ui.m_uiScoreLabel = new GameObject("Score").AddComponent<UILabel>();
+			ui.m_uiHPGage = new GameObject("HP").AddComponent<UISlider>();
+			BossInfo info = Race.Boss();
+			BossAttack attack = info.m_BossAtaack = info.gameObject.AddComponent<BossAttack>();
+			attack.m_objReady = Race.Prefab<Transform>("Charge", "Untagged");
+			attack.m_objShoot = Race.Prefab<CrashWall>("Beam", "Wall");
+			attack.m_vReadyScaleTo = Vector3.one * 2;
+			attack.m_vShootScaleTo = new Vector3(1, 1, 20);
+			attack.m_dwReadyTime = 0.3f;
+			attack.m_dwAttackMinDelay = attack.m_dwAttackMaxDelay = new[] { 0.3f };
+			GameObject minion = Race.Prefab<BossEnemy>("Minion", "Enemy");
+			minion.GetComponent<BossEnemy>().m_Patterns = new List<BossEnemy.MovePattern> { new BossEnemy.MovePattern {
+				Curve = new BossEnemy.MoveCurve { curveX = Race.Curve(40), curveY = Race.Curve(0), curveZ = Race.Curve(0) }, Rotation = new BossEnemy.RotationInfo() } };
+			GameObject rock = Race.Prefab<BossMeteo>("Rock", "Meteo");
+			rock.GetComponent<BossMeteo>().isDestroy = true;
+			rock.GetComponent<BossMeteo>().m_Patterns = new List<BossMeteo.MovePattern> { new BossMeteo.MovePattern {
+				Curve = new BossMeteo.MoveCurve { curveX = Race.Curve(40), curveY = Race.Curve(0), curveZ = Race.Curve(0) }, Rotation = new BossMeteo.RotationInfo() } };
+			info.m_BossSummons = new[] { Race.Summon(info, BossEnemySummon.eSummonType.Enemy, minion), Race.Summon(info, BossEnemySummon.eSummonType.Meteo, rock) };
+			BossItem loot = info.m_ItemInfo = info.gameObject.AddComponent<BossItem>();
+			loot.m_CoinItem = new BossItem.CoinItemInfo { _objPrefab = new[] { Race.Prefab<ItemInfo>("Coin", "DropItem") }, DropMinCount = new[] { 3 }, DropMaxCount = new[] { 4 } };
+			loot.m_Items = new List<BossItem.DropItemInfo> { new BossItem.DropItemInfo { _objPrefab = Race.Prefab<ItemInfo>("Box", "DropItem") } };
+			Assert.True(game.RunUntil(() => ui.m_uiSecondLabel.text == "24", 2f), "no boss time");
+			// the attack: a charge, then the beam grows to its length and is put away, again and again
+			GameObject boss = info.gameObject;
+			System.Func<Transform> beam = () => boss.transform.Cast<Transform>().FirstOrDefault(t => t.name.StartsWith("Beam("));
+			for (int i = 0; i < 2; i++)
+			{
+				Assert.True(game.RunUntil(() => beam() != null && beam().localScale == attack.m_vShootScaleTo, 3f), "no beam");
+				Assert.True(game.RunUntil(() => beam() == null, 2f), "beam not put away");
+			}
+			// the summons: minions fly their curve mirrored in pairs, a summoned meteor ends with its curve
+			System.Func<float, bool> minionAt = x => Object.FindObjectsOfType<BossEnemy>().Any(e => Mathf.Abs(e.transform.position.x - x) < 2f);
+			Assert.True(game.RunUntil(() => minionAt(40f) && minionAt(-40f), 3f), "no minions");
+			BossMeteo meteo = Object.FindObjectOfType<BossMeteo>();
+			Assert.True(game.RunUntil(() => meteo == null, 3f), "summoned meteor not ended");
+			// a shot on the weak spot shows on the HP gauge; the death drops the loot and shows the score
+			GameObject shot = Race.Make<BulletInfo>("Bullet");
+			shot.GetComponent<BulletInfo>().m_eType = eBulletType.Character;
+			shot.GetComponent<BulletInfo>().m_dwPower = 36;
+			Race.Hit(boss, shot);
+			Assert.Equal(0.9f, ui.m_uiHPGage.sliderValue, 3);
+			Race.Hit(boss, Race.Make<BoxCollider>("AxePower"));
+			Race.Hit(boss, Race.Make<BoxCollider>("AxePower"));
+			Assert.Equal(3, Object.FindObjectsOfType<ItemInfo>().Count(i => i.name.StartsWith("Coin(")));
+			Assert.Single(Object.FindObjectsOfType<ItemInfo>(), i => i.name.StartsWith("Box("));
+			Assert.Equal("+1000", ui.m_uiScoreLabel.text);
+			Assert.True(game.RunUntil(() => boss == null, 3f));
+			EngineHost.RunSeconds(1.5f);
+			Assert.Empty(Object.FindObjectsOfType<BossMeteo>());
+			Assert.True(GameManager.Instance.m_EnemyController.isCreate, "the race's enemies do not come back after the boss");
 		}
 	}
 
@@ -421,6 +477,30 @@ static class Race
 		c.m_dwMaxRate = new[] { 1f };
 	}
 
+	// The boss prefab: weak-spot collider, material, intro clip, paths.
+	public static BossInfo Boss()
+	{
+		GameObject boss = Make<MeshRenderer>("BossWeak");
+		boss.GetComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		BossInfo info = boss.AddComponent<BossInfo>();
+		BossPath[] path = { new BossPath { path = new[] { Vector3.zero, Vector3.right }, time = 1f } };
+		info.pathList = info.endPathList = new List<LevelPath> { new LevelPath { bossPath = path } };
+		info.m_aniStartClips = new List<AnimationClip> { new AnimationClip { name = "intro", length = 0.5f } };
+		return info;
+	}
+
+	// A summon's flight along one axis: 0 to `to` in a second.
+	public static AnimationCurve Curve(float to) { return new AnimationCurve(new Keyframe(0, 0), new Keyframe(1, to)); }
+
+	public static BossEnemySummon Summon(BossInfo boss, BossEnemySummon.eSummonType type, GameObject prefab)
+	{
+		BossEnemySummon summon = new GameObject("Summon").AddComponent<BossEnemySummon>();
+		summon.transform.parent = boss.transform;
+		summon.m_SummonInfo = new[] { new BossEnemySummon.SummonInfo { Type = type, Prefab = prefab } };
+		summon.m_nSummonCount = 2;
+		return summon;
+	}
+
 	// The host's collision of `target` with `other`.
 	public static void Hit(GameObject target, GameObject other) { target.SendMessage("OnCollisionEnter", new Collision(target.GetComponent<Collider>(), other.GetComponent<Collider>())); }
 
@@ -443,3 +523,4 @@ static class Race
 		EngineHost.RunFrame();
 	}
 }
+

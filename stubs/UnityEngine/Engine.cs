@@ -433,7 +433,7 @@ namespace UnityEngine
 			if (t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>)) return IsSerializable(t.GetGenericArguments()[0]);
 			if (t.IsPrimitive || t.IsEnum || t == typeof(string) || typeof(Object).IsAssignableFrom(t)) return true;
 			if (t.IsGenericType || t.IsInterface || t.IsAbstract || typeof(Delegate).IsAssignableFrom(t)) return false;
-			return t.Assembly == typeof(Object).Assembly ? t.IsValueType : t.IsSerializable && !t.IsArray;
+			return t.Assembly == typeof(Object).Assembly ? t.IsValueType || t == typeof(AnimationCurve) : t.IsSerializable && !t.IsArray;
 		}
 
 		internal static object CloneValue(object v, Dictionary<Object, Object> map, int depth)
