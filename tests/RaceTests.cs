@@ -246,6 +246,46 @@ public class RaceTests
 	}
 
 	[Fact]
+	public void LaidCoinsMagnetPulledItemsAndEveryCardTypeAreCollectedAndCreditedOnTheResult()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			// a map's coin lines: rows of plain coins with one diamond in each
+			GameObject coin = Race.Prefab<ItemInfo>("Coin", "DropItem"), diamond = Race.Prefab<ItemInfo>("Diamond", "DropItem");
+			diamond.GetComponent<ItemInfo>().m_eType = ItemInfo.eItemType.Diamond;
+			foreach (GameObject o in new[] { coin, diamond }) o.AddComponent<Rigidbody>();
+			CoinInMap lines = new GameObject("CoinLines").AddComponent<CoinInMap>();
+			lines.m_nSetCount = 2;
+			lines.m_objCoinPrefab = new[] { coin, diamond };
+			EngineHost.RunFrame();
+			ItemInfo[] laid = lines.GetComponentsInChildren<ItemInfo>();
+			Assert.Equal(10, laid.Length);
+			Assert.Equal(2, laid.Count(i => i.m_eType == ItemInfo.eItemType.Diamond));
+			Assert.Equal(new[] { -1000f, -1040f, -1080f, -1120f, -1160f, -1650f, -1690f, -1730f, -1770f, -1810f }, laid.Select(i => i.transform.position.z).OrderByDescending(z => z));
+			// the fighter's magnet pulls a dropped item in
+			GameObject magnet = new GameObject("Magnet");
+			magnet.AddComponent<BoxCollider>();
+			Magnetic pull = magnet.AddComponent<Magnetic>();
+			pull.m_objPlayer = ani.gameObject;
+			pull.m_dwSpeed = 100;
+			magnet.transform.parent = ani.transform;
+			ItemInfo pulled = laid[0];
+			magnet.SendMessage("OnTriggerEnter", pulled.collider);
+			Assert.True(game.RunUntil(() => pulled.transform.position == ani.transform.position, 3f), "not pulled");
+			foreach (ItemInfo item in laid) item.SendMessage("OnTriggerEnter", ani.collider);
+			for (ItemInfo.eItemType card = ItemInfo.eItemType.RandomCard; card <= ItemInfo.eItemType.OptionCardA; card++) Race.Pick(card, 1);
+			Race.Crash(ani);
+			Assert.True(Result.Saved(game), "no GameEnd");
+			Assert.Equal(1008, CashManager.GameCoin);
+			Assert.Equal(12, CashManager.GameDiamond);
+			Assert.Equal(new[] { 1, 1, 1, 1, 1, 1, 1, 1 }, new[] { CashManager.RandomCard, CashManager.BodyCard, CashManager.WingCard, CashManager.OptionCard,
+				CashManager.RandomCardA, CashManager.BodyCardA, CashManager.WingCardA, CashManager.OptionCardA });
+			Assert.Equal(new ushort[] { 1, 1, 1, 1, 1, 1, 1, 1 }, Result.Account(game).m_sCards);
+		}
+	}
+
+	[Fact]
 	public void TheBossDiesOfTwoPowerHitsOnItsWeakSpotForItsScoreAndTheMapsClear()
 	{
 		using (Game game = new Game())
@@ -387,6 +427,44 @@ public class RaceTests
 			pause.SendMessage("CountEnd");
 			Assert.Equal(1f, Time.timeScale);
 			Assert.True(game.RunUntil(() => GameManager.GetDistance > d, 2f));
+		}
+	}
+
+	[Fact]
+	public void TheRecordButtonTogglesTheGameplayRecordingWhichTheRunsEndStops()
+	{
+		using (Game game = new Game())
+		{
+			Ani_Player ani = Race.Start(game);
+			ReplayButton rec = new GameObject("ReplayButton").AddComponent<ReplayButton>();	// the race UI's record button
+			rec.txtStatus = new GameObject("Status").AddComponent<UILabel>();
+			rec.spriteMic = new GameObject("Mic").AddComponent<UISprite>();
+			rec.Recording();
+			Assert.True(GameManager.Instance.m_bRecording_Start);
+			Assert.Equal("[ff0000]REC[-]", rec.txtStatus.text);
+			rec.Recording();
+			Assert.False(GameManager.Instance.m_bRecording_Start);
+			Assert.Equal("[000000]REC[-]", rec.txtStatus.text);
+			rec.Recording();
+			Race.Crash(ani);
+			Assert.True(game.RunUntil(() => !GameManager.Instance.m_bRecording_Start, 10f), "recording not stopped at the end");
+		}
+	}
+
+	[Fact]
+	public void RestartFromThePauseMenuReturnsHomeUnpausedForANewRace()
+	{
+		using (Game game = new Game())
+		{
+			Race.Start(game);
+			PauseButton pause = Object.FindObjectOfType<PauseButton>();
+			pause.GamePause();
+			pause.SendMessage("GameReStart");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f));
+			Assert.Equal(1f, Time.timeScale);
+			Race.Start(game, false);
+			Assert.Equal(2, MyCharacterManager.Instance.m_recordInfo._nPlayCount);
+			Assert.True(game.RunUntil(() => GameManager.GetDistance > 10f, 3f));
 		}
 	}
 

@@ -33,6 +33,41 @@ public class ResultTests
 	}
 
 	[Fact]
+	public void ADistanceTrophyPopsUpAndANewBestScoreShowsItsEffectButALowerScoreDoesNot()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			Mission trophy = MissionManager.Instance.m_listTotal[3];	// the first distance trophy's mission, at a distance the test reaches
+			trophy._value = 50;
+			Ani_Player ani = Race.Start(game, false);
+			Assert.True(game.RunUntil(() => trophy._bComplete, 5f));
+			Race.Crash(ani);
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<MissionPopup>() != null, 12f), "no reward popup");
+			ResultManager result = ResultManager.Instatnce;
+			result.m_TropyPop.m_uiValueLabel = new GameObject("Value").AddComponent<UILabel>();	// the trophy popup: hidden, its own label
+			result.m_TropyPop.gameObject.SetActive(false);
+			Object.FindObjectOfType<MissionPopup>().SubmitButton();
+			Assert.True(game.RunUntil(() => result.m_TropyPop.gameObject.activeSelf, 5f), "no trophy");
+			Assert.Equal(0, result.m_TropyPop.m_meshDistTropy.MeshIndex);
+			Assert.Equal("50m", result.m_TropyPop.m_uiValueLabel.text);
+			EngineHost.RunSeconds(1f);
+			Assert.Equal(0u, Result.Account(game).m_nGameCount);	// the result waits for the trophy
+			result.m_TropyPop.SubmitButton();
+			Assert.True(Result.Saved(game), "no GameEnd");
+			int best = MyCharacterManager.Instance.m_recordInfo._nTotalHighScore;
+			Assert.True(best > 0);
+			Assert.Equal(1, result.m_objBox_01.transform.childCount);	// the new best's effect
+			result.GameStart();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f));
+			Race.Crash(Race.Start(game, false));
+			Assert.True(game.RunUntil(() => Result.Account(game).m_nGameCount == 2, 20f), "no second GameEnd");	// no trophy to wait for
+			Assert.Equal(best, MyCharacterManager.Instance.m_recordInfo._nTotalHighScore);
+			Assert.Equal(0, ResultManager.Instatnce.m_objBox_01.transform.childCount);
+		}
+	}
+
+	[Fact]
 	public void ABeatenBossOpensTheNextMapAndSavesTheMaps()
 	{
 		using (Game game = new Game())
