@@ -601,4 +601,3 @@ static class Race
 		EngineHost.RunFrame();
 	}
 }
-
