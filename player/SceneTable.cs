@@ -11,7 +11,8 @@ public static class SceneTable
 	{
 		EngineHost.RegisterScene("Scene_title", 0, typeof(LoginManager), typeof(DataManager), typeof(ItemManager),
 			typeof(MissionManager), typeof(MyCharacterManager), typeof(MapManager), typeof(SoundManager),
-			typeof(GiftManager), typeof(TicketCheck), typeof(TitleManager), typeof(LoginButton), typeof(MyAgreements));
+			typeof(GiftManager), typeof(TicketCheck), typeof(TitleManager), typeof(OpeningManager), typeof(LoginButton),
+			typeof(MyAgreements));
 		EngineHost.RegisterScene("Scene_home", 1, typeof(StartManager), typeof(MainMenu), typeof(CashManager),
 			typeof(CamControl), typeof(MapButtons), typeof(ProfilePanel), typeof(OptionManager), typeof(RankList),
 			typeof(GiftList), typeof(FriendManager), typeof(InviteManager), typeof(RobotManager), typeof(StartButtons),
