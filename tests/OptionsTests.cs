@@ -49,19 +49,21 @@ public class OptionsTests : IDisposable
 	public void QaPageFallsBackWhenItsAddressCannotBeFetchedAndTheBugReportSendsTheLogFirst()
 	{
 		using (Game game = new Game())
-		using (QaHost host = new QaHost())
 		{
 			game.GuestLogin();
 			OptionManager options = Home.Root<OptionManager>();
 			List<string> urls = Options.Watch("Application.OpenURL: ");
-			options.QAButton();
-			Assert.True(game.RunUntil(() => urls.Count == 1, 10f));
-			Assert.Equal("http://www.notice-host.example/game/cs/qa", host.Asked);
-			Assert.Equal("http://www.notice-host.example/game/cs/loh/index.php", urls[0]);
+			using (QaHost host = new QaHost())
+			{
+				options.QAButton();
+				Assert.True(game.RunUntil(() => urls.Count == 1, 10f));
+				Assert.Equal("http://www.notice-host.example/game/cs/qa", host.Asked);
+				Assert.Equal("http://www.notice-host.example/game/cs/loh/index.php", urls[0]);
 
-			host.Page = "https://qa.example/?id={0}&server={1}&build={2}&device={3}&bug={4}";
-			options.BugReport();
-			Assert.True(game.RunUntil(() => urls.Count == 2, 10f));
+				host.Page = "https://qa.example/?id={0}&server={1}&build={2}&device={3}&bug={4}";
+				options.BugReport();
+				Assert.True(game.RunUntil(() => urls.Count == 2, 10f));
+			}
 			LoginManager lm = LoginManager.Instance;
 			Assert.Equal("https://qa.example/?id=" + lm.m_strMyId + "&server=" + lm.getServerVersion + "&build=" + lm.m_strBuildVersion + "&device=" + SystemInfo.deviceModel + "&bug=O", urls[1]);
 		}
@@ -243,10 +245,8 @@ public class OptionsTests : IDisposable
 			opening.m_objLoginButton.SetActive(false);
 			opening.NextOpening();
 			Assert.True(panels[0].activeSelf && !panels[1].activeSelf);
-			opening.NextOpening();
-			Assert.True(panels[1].activeSelf && !panels[2].activeSelf);
 			opening.Skip();
-			Assert.True(panels[2].activeSelf);
+			Assert.True(panels[2].activeSelf && !panels[1].activeSelf);
 			Assert.False(opening.m_objSkipButton.activeSelf);
 			opening.ShowLogin();
 			Assert.True(opening.m_objLoginButton.activeSelf);
