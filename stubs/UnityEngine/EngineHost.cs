@@ -59,12 +59,13 @@ namespace UnityEngine
 		// Sends a message (e.g. OnApplicationPause(true), OnApplicationFocus, OnApplicationQuit) to every active script.
 		public static void SendMessageToAll(string message, object arg = null) { Engine.Broadcast(message, arg); }
 
-		// Destroys every object, forgets scenes, invokes, coroutines and PlayerPrefs in memory (the file stays), resets time.
+		// Destroys every object, forgets scenes, invokes, coroutines, the host's key press and touches and PlayerPrefs in memory (the file stays), resets time.
 		public static void Reset()
 		{
 			Engine.Reset();
 			Scenes.Reset();
 			Time.Reset();
+			Input.Reset();
 			PlayerPrefs.Forget();
 			QuitRequested = false;
 			s_NextFrameAt = 0;

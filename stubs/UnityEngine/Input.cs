@@ -38,6 +38,8 @@ namespace UnityEngine
 		public static bool GetKey(KeyCode key) { return GetKeyDown(key); }
 		public static bool GetKeyDown(KeyCode key) { return key == s_key && Time.frameCount == s_keyFrame; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
+		// EngineHost.Reset: frames count from 0 again, so a key pressed before must not come back.
+		internal static void Reset() { s_key = KeyCode.None; s_keyFrame = -1; s_touches = new Touch[0]; }
 		public static float GetAxis(string name) { return 0f; }
 	}
 
