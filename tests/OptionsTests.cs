@@ -137,6 +137,23 @@ public class OptionsTests : IDisposable
 	}
 
 	[Fact]
+	public void GameAccountLogsOutAfterConfirmingBackToTheTitle()
+	{
+		using (Game game = new Game())
+		{
+			NewMemberForm form = Title.Form<NewMemberForm>(f => f.popBlankInput = Title.PopupInfo("BLANK"), f => f.inputID, f => f.inputPass, f => f.inputNick);
+			form.inputID.value = "cnuser"; form.inputPass.value = "secret"; form.inputNick.value = "Nick";
+			form.SignUp();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home"));
+			EngineHost.RunSeconds(1f);
+			Home.Root<OptionManager>().SendMessage("Logout");
+			Home.Dialog(LoginManager.Instance.m_objCenter).OK();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_title"));
+			Assert.False(LoginManager.isLogin || LoginManager.isAccount);
+		}
+	}
+
+	[Fact]
 	public void DeletingTheAccountAsksFirstThenRemovesItFromTheServerAndQuits()
 	{
 		using (Game game = new Game())
