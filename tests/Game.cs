@@ -18,6 +18,8 @@ public class Game : IDisposable
 		LoginManager.isLogin = LoginManager.isSingle = LoginManager.isAccount = LoginManager.isFirst = false;
 		MyAndroidBackKey.isInactive = MyWebView.g_bWebView = false;
 		CamControl.g_nViewNum = 0;
+		StartManager.g_bReady = StartManager.g_bOpenFacebook = StartManager.g_bOpenTanMap = StartManager.g_bCouponEvent = false;
+		FB.Logout();
 		typeof(MyAndroidBackKey).GetField("isBackKey", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
 		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
 		Directory.CreateDirectory(EngineHost.PersistentDataPath);

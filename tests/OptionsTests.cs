@@ -29,8 +29,7 @@ public class OptionsTests : IDisposable
 			Assert.Equal(1, PlayerPrefs.GetInt("Notify"));
 
 			options.SendMessage("MessageButton");
-			Assert.NotNull(Title.Dialog("SET_BLOCK_MESSAGE"));
-			LoginManager.Instance.ReceiveOFF_OK();	// the popup's OK button
+			Title.Dialog("SET_BLOCK_MESSAGE").OK();
 			Assert.True(game.RunUntil(() => !LoginManager.Instance.GetMyReceiveState, 5f));
 			Assert.False(Friend.Me(game).m_bReceiveOn);
 			EngineHost.RunFrames(3);
@@ -235,9 +234,6 @@ public class OptionsTests : IDisposable
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			// The dungeon popups are scene roots here, open from the start; open, each holds the back key (CheckPopup(true)) until it closes.
-			foreach (MonoBehaviour popup in new MonoBehaviour[] { Home.Root<TanMapSelectPopup>(), Home.Root<TanMapInfoPopup>(), Home.Root<TanMapLockPopup>(), Home.Root<TanMapSkipResult>() })
-				popup.gameObject.SetActive(false);
 			MainMenu menu = MainMenu.Instance;
 			menu.OptionButton();
 			Assert.True(menu.m_objOptionPopup.activeSelf);
