@@ -71,4 +71,29 @@ public class EngineDrivenTests
 			Assert.False(pause.isPause);
 		}
 	}
+
+	// The push plugin hands the device's token to LoginManager (the host sends it, as the plugin would); after login it is
+	// posted to the push host (this machine) once.
+	[Fact]
+	public void ThePushTokenIsRegisteredWithThePushHostOnceAfterLogin()
+	{
+		using (Game game = new Game())
+		using (System.Net.HttpListener push = new System.Net.HttpListener())
+		{
+			push.Prefixes.Add("http://127.0.0.1:7001/Register/");
+			push.Start();
+			string form = null;
+			push.BeginGetContext(r =>
+			{
+				System.Net.HttpListenerContext c = push.EndGetContext(r);
+				form = new System.IO.StreamReader(c.Request.InputStream).ReadToEnd();
+				c.Response.Close();
+			}, null);
+			LoginManager.Instance.SendMessage("SetNotifyToken", "device-token");
+			game.GuestLogin();
+			Assert.True(game.RunUntil(() => PlayerPrefs.HasKey("RegistNotify"), 6f), "token not registered");
+			Assert.Contains("token=device-token", form);
+			Assert.Contains("phone=" + System.Uri.EscapeDataString(LoginManager.Instance.m_strMyId), form);
+		}
+	}
 }
