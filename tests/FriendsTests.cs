@@ -185,11 +185,15 @@ public class FriendsTests
 			Account me = Home.Account(game);
 			me.m_Requests.Add("friend-1");
 			MakeFriends make = MainMenu.Instance.m_objFacebookPopup.GetComponent<MakeFriends>();
-			Assert.True(game.RunUntil(() => FriendManager.Instance.m_listRequested != null && FriendManager.Instance.m_listRequested.Count == 1));
 			EngineHost.RunSeconds(1f);
+			FriendManager.Instance.m_listRequested = null;	// the friends popup's fetch, after the request came in
+			make.StartCoroutine(make.GetListData());
+			Assert.True(game.RunUntil(() => FriendManager.Instance.m_listRequested != null && FriendManager.Instance.m_listRequested.Count == 1));
 			RequestedFriend req = Home.Row<RequestedFriend>(make.RequestList, FriendManager.Instance.m_listRequested, make.m_objCenterTarget, make);
 			req.Reject();
-			Home.Dialog(make.m_objCenterTarget).OK();
+			MyPopupDialog confirm = null;
+			Assert.True(game.RunUntil(() => (confirm = Home.Dialog(make.m_objCenterTarget)) != null, 3f), "no confirm");
+			confirm.OK();
 			Assert.True(game.RunUntil(() => me.m_Requests.Count == 0 && FriendManager.Instance.m_listRequested.Count == 0), "request stays");
 			Assert.Empty(me.m_GameFriends);
 			Assert.Empty(other.m_GameFriends);
