@@ -97,6 +97,7 @@ public partial class LoginManager : MonoBehaviour
 							break;
 						case eItemCode.InApp_Heart_01:
 							Debug.LogError("Heart");
+							DataManager.Instance.OnPurchaseHangarCashResult(true);
 							break;
 						case eItemCode.Ruby:
 							break;
@@ -474,7 +475,7 @@ public partial class LoginManager : MonoBehaviour
 						case eItemCode.Package_07:
 							break;
 						case eItemCode.InApp_Heart_01:
-
+							DataManager.Instance.OnPurchaseHangarCashResult(true);
 							break;
 						case eItemCode.Ruby:
 							break;
