@@ -32,7 +32,7 @@ public static class SceneTable
 	// What the scenes hold beside their root scripts, where the code relies on it: the home camera
 	// (CamControl on the main camera, turned by a pivot), the fighter whose engine starts at launch and
 	// the dungeon's hidden popups, the friends list kept across scenes; the result's hidden boast popup;
-	// the shop's hidden super-enchant panel; the dungeon's pause button and stage.
+	// the shop's rows, popups and panels; the dungeon's pause button and stage.
 	static void Arrange(string scene)
 	{
 		if (scene == "Scene_home")
@@ -52,12 +52,50 @@ public static class SceneTable
 		else if (scene == "Scene_result")
 			UnityEngine.Object.FindObjectOfType<ResultManager>().m_PridePop.gameObject.SetActive(false);	// hidden until a friend is overtaken
 		else if (scene == "Scene_Shop")
-			UnityEngine.Object.FindObjectOfType<MyEquipList>().m_objSuperEnchant.gameObject.SetActive(false);	// hidden until an item opens it
+			ArrangeShop(UnityEngine.Object.FindObjectOfType<MyEquipList>());
 		else if (scene == "Scene_Tan")
 		{
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
 			ArrangeStage(UnityEngine.Object.FindObjectOfType<NewGameManager>());
 		}
+	}
+
+	// Scene_Shop beside its list: the rows' prefab (a MyEquipListItem, pressed for its help text) made on the list's own grid,
+	// the enchant popup's prefab with its ability button and result, the lottery panel's draws and card buttons (one of each
+	// card kind), the super-enchant panel holding its help; the panels and the help window hidden until shown.
+	static void ArrangeShop(MyEquipList list)
+	{
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		list.m_InfiniteItem.m_Grid = list.gameObject.AddComponent<UIGrid>();	// a row's parent holds the list (MyEquipListItem.GetList)
+		MyEquipListItem row = EngineHost.AddScript<MyEquipListItem>(Child(prefabs, "Row"));
+		row.gameObject.AddComponent<ShowHelpWindow>()._listItem = row;
+		list.m_InfiniteItem.m_Templete = row.gameObject;
+		EnchantPopup enchant = EngineHost.AddScript<EnchantPopup>(Child(prefabs, "EnchantPopup"));
+		EnchantButton step = Child(enchant.gameObject, "Step").AddComponent<EnchantButton>();
+		step._popupUI = enchant;
+		enchant.m_uiStepSprites = new[] { new EnchantPopup.EnchantStep { _Button = step, _cost = step.gameObject.AddComponent<UILabel>(), _Etc = new GameObject[0] } };
+		step.gameObject.AddComponent<UIButton>();
+		enchant.m_objResult = EngineHost.AddScript<EnchantResult>(Child(enchant.gameObject, "Result"));
+		enchant.m_objResult._popupUI = enchant;
+		enchant.m_objResult.gameObject.SetActive(false);
+		list.m_objEnchantPopup = enchant.gameObject;
+		GameObject lottery = list.m_objLottery;
+		lottery.AddComponent<myLotteryMenu>();
+		for (int card = 0; card < 8; card++)
+		{
+			MyLottery draw = EngineHost.AddScript<MyLottery>(Child(lottery, "Lottery"));
+			draw.m_TypeIndex = card / 4;
+			draw.m_CateIndex = card % 4 - 1;
+			draw.isAllLottery = draw.m_CateIndex == -1;
+			MyLotteryButton buy = Child(lottery, "Card").AddComponent<MyLotteryButton>();
+			buy.eType = (MyLotteryButton.eCardType)card;
+			buy.m_strCardName = buy.eType.ToString();
+		}
+		MySuperEnchant superEnchant = list.m_objSuperEnchant;
+		superEnchant.Tutorial.mSuperEnchant = superEnchant;
+		superEnchant.Tutorial.transform.parent = superEnchant.transform;
+		foreach (GameObject hidden in new[] { lottery, superEnchant.Tutorial.gameObject, superEnchant.gameObject, list.m_HelpWindow.gameObject }) hidden.SetActive(false);
 	}
 
 	// Scene_Tan's stage, in its plainest working form: every stage two waves of one gunner, a mid boss

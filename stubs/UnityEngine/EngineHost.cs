@@ -32,6 +32,8 @@ namespace UnityEngine
 		public static void RegisterScene(string name, int buildIndex, params Type[] rootScripts) { Scenes.Register(name, buildIndex, rootScripts); }
 		// Called with the scene's name once its root scripts exist and before they wake: the host arranges what the scene file would.
 		public static Action<string> SceneBuilt { get; set; }
+		// Adds a script as a scene or prefab holds it: its inspector data ("<TypeName>.json") and blank content for its unset fields; it wakes once its object is active.
+		public static T AddScript<T>(GameObject go) where T : Component { T c = (T)Scenes.AddOnDemand(go, typeof(T)); Engine.Activate(c); return c; }
 
 		public static void RunFrame()
 		{
