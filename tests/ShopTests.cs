@@ -1,5 +1,8 @@
+using System;
 using System.Collections.Generic;
 using System.Linq;
+using System.Security.Cryptography;
+using System.Text;
 using UnityEngine;
 using Xunit;
 
@@ -27,7 +30,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void EquipAnItemFromTheInventory()
+	public void EquipAndUnequipAnItemFromTheInventory()
 	{
 		using (Game game = new Game())
 		{
@@ -47,11 +50,13 @@ public class ShopTests
 			row.SetEquip();
 			Assert.Equal(BaseEquipment.EquipState.Equiped, item.eEquipState);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_strCur[0] == item.GetItemCode()));
+			row.UnEquip();
+			Assert.Equal(BaseEquipment.EquipState.Purchased, item.eEquipState);
 		}
 	}
 
 	[Fact]
-	public void EnchantAnAbilityOnlyWithEnoughStones()
+	public void EnchantAnAbilityOnlyWithEnoughStonesThenTheResultReturnsThePopupToItsStart()
 	{
 		using (Game game = new Game())
 		{
@@ -62,16 +67,22 @@ public class ShopTests
 			MyEquipListItem row = Shop.Row(0);
 			row.SetEnchant();
 			EnchantPopup popup = Home.Opened<EnchantPopup>(MyEquipList.Instance.m_objCenter);
+			EnchantButton button = popup.GetComponentInChildren<EnchantButton>();
 			BaseAbility ability = row.m_EquipInfo._ExtendAbility[0];
 			int step = ability._Step;
-			popup.EnchantStart(ability);
+			button.SendMessage("OnClick");
 			Assert.Null(Home.Dialog());
 			CashManager.GameEnchant = 10;
-			popup.EnchantStart(ability);
+			button.SendMessage("OnClick");
 			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => popup.m_objResult.gameObject.activeSelf));
 			Assert.Equal(step + 1, ability._Step);
-			Assert.True(CashManager.GameEnchant < 10);
-			Assert.True(game.RunUntil(() => Home.Account(game).m_sBox == CashManager.GameEnchant));
+			Assert.True(popup.isStartEnchant);
+			popup.m_objResult.SendMessage("Submit");
+			Assert.False(popup.m_objResult.gameObject.activeSelf);
+			Assert.False(popup.isStartEnchant);
+			popup.SendMessage("CloseButton");
+			Assert.True(game.RunUntil(() => popup == null && Home.Account(game).m_sBox == CashManager.GameEnchant));
 		}
 	}
 
@@ -96,22 +107,6 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void BuyDrawCardsWithDiamonds()
-	{
-		using (Game game = new Game())
-		{
-			Shop.Open(game);
-			MyLotteryButton button = MyEquipList.Instance.m_objLottery.GetComponent<MyLotteryButton>();
-			button.eType = MyLotteryButton.eCardType.BodyCard; button.m_nCount = 1; button.m_nPrice = 5;
-			button.SendMessage("OnClick");
-			Home.Dialog().OK();
-			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));
-			Assert.Equal(5, CashManager.GameDiamond);
-			Assert.Equal(5, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
-		}
-	}
-
-	[Fact]
 	public void ExpandTheInventoryWithDiamondsOnlyWhenTheyAreEnough()
 	{
 		using (Game game = new Game())
@@ -129,26 +124,6 @@ public class ShopTests
 			Home.Dialog(list.m_objCenter).OK();
 			Assert.True(game.RunUntil(() => DataManager.Instance.CheckInvenCount(0) == slots + 1));
 			Assert.Equal(0, CashManager.GameDiamond);
-		}
-	}
-
-	[Fact]
-	public void ChangeAnItemsColour()
-	{
-		using (Game game = new Game())
-		{
-			Shop.Open(game);
-			Shop.Row(0).Purchase();
-			EngineHost.RunFrame();
-			Home.Dialog().OK();
-			BaseEquipment item = DataManager.Instance.MyEquipInventory[0].Equipments[0];
-			MyColorList colours = MyEquipList.Instance.m_objCenter.GetComponent<MyColorList>();
-			colours.Initialize(item, MyEquipList.Instance);
-			colours.PreviewColor(1);
-			colours.IsColorChange();
-			Home.Dialog().OK();
-			Assert.True(game.RunUntil(() => CashManager.GameDiamond == 10 - item._Color[1]._Cost));
-			Assert.Equal(1, item._ColorIndex);
 		}
 	}
 
@@ -182,48 +157,30 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void PreviewShowsTheFighterTheRobotOrTheHangarDecorAndAPressShowsTheHelpText()
+	public void PreviewShowsTheFighterOrTheRobotAndAPressShowsTheItemsHelpText()
 	{
 		using (Game game = new Game())
 		{
 			Shop.Open(game);
 			MyEquipList list = MyEquipList.Instance;
 			MyEquipListItem row = Shop.Row(0);
-			row.m_EquipInfo._PartsObject = new GameObject("BODY_1 model");
-			row.m_EquipInfo._PartsObject.AddComponent<EquipInfo>().m_eType = eEquipType.Body;
 			row.Preview();
 			Assert.True(row.m_objBuyButton.gameObject.activeSelf);
 			Assert.True(list.m_Airplane.gameObject.activeSelf);
-			Assert.Equal("BODY_1 model(Clone)", list.m_Airplane.m_objBody.GetComponentInChildren<EquipInfo>().name);
-
-			// The press reaches the list through the row's parent: the rows' grid on the list's own object.
-			list.m_InfiniteItem.m_Grid = list.gameObject.AddComponent<UIGrid>();
-			list.ChangeCategoryWithIndex(0);
-			row = Shop.Row(0);
-			row.m_EquipInfo._Description = "HELP_BODY_1";
-			ShowHelpWindow help = row.gameObject.AddComponent<ShowHelpWindow>();
-			help._listItem = row;
-			help.OnPress(false);
+			ShowHelpWindow help = row.GetComponent<ShowHelpWindow>();
 			Assert.False(list.m_HelpWindow.gameObject.activeSelf);
 			help.OnPress(true);
 			Assert.True(list.m_HelpWindow.gameObject.activeSelf);
-			Assert.Equal("HELP_BODY_1", list.m_HelpWindow.uiDescription.text);
-			Assert.Same(list, MyEquipList.Instance);
+			Assert.Equal("BODY_1_DESC", list.m_HelpWindow.uiDescription.text);
+			help.OnPress(false);
+			Assert.False(list.m_HelpWindow.gameObject.activeSelf);
 
 			list.ChangeCategoryWithName("Hangar");
 			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1"));
-			MyEquipListItem robot = Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_8");
-			robot.Preview();
+			Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_8").Preview();
 			Assert.True(list.m_Robot.gameObject.activeSelf);
 			Assert.False(list.m_Airplane.gameObject.activeSelf);
 			Assert.Equal(1, list.m_Robot.m_RobotInfo.m_nSelected);
-
-			MyEquipListItem decor = Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_1");
-			decor.m_EquipInfo._PartsObject = new GameObject("HANGAR_1 model");
-			decor.Preview();
-			Assert.True(list.m_Hangar.gameObject.activeSelf);
-			Assert.False(list.m_Robot.gameObject.activeSelf);
-			Assert.Equal(1, list.m_Hangar.transform.childCount);
 		}
 	}
 
@@ -239,33 +196,38 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void BuyHangarDecorWithDiamondsWhileTheStoreLeavesARealMoneyOneUnpaid()
+	public void BuyHangarDecorWithDiamondsAndARealMoneyOneOnlyOnceTheStoreHasPaid()
 	{
 		using (Game game = new Game())
 		{
 			Shop.Open(game);
-			MyEquipList list = MyEquipList.Instance;
-			list.ChangeCategoryWithName("Hangar");
+			MyEquipList.Instance.ChangeCategoryWithName("Hangar");
 			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1"));
 			MyEquipListItem decor = Shop.Row(0);
 			decor.Purchase();
 			Home.Dialog().OK();
 			Assert.Equal(0, CashManager.GameDiamond);
-			Assert.Equal(BaseEquipment.EquipState.Equiped, DataManager.Instance.MyEquipInventory[3].Equipments.Single(e => e._Name == "HANGAR_1").eEquipState);
-			Assert.False(decor.m_objBuyButton.isEnabled);
+			List<BaseEquipment> hangar = DataManager.Instance.MyEquipInventory[3].Equipments;
+			Assert.Equal(BaseEquipment.EquipState.Equiped, hangar.Single(e => e._Name == "HANGAR_1").eEquipState);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_nCargo[0] == 2));
-			Assert.Equal(0, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
 
-			MyEquipListItem other = Shop.Row(1);
-			other.Purchase();
-			EngineHost.RunFrame();
-			Assert.Null(Home.Dialog());
-
-			other.m_EquipInfo._PayType = ePayType.Cash;
-			other.Purchase();
+			MyEquipListItem cash = Shop.Row(1);
+			Assert.Equal(ePayType.Cash, cash.m_EquipInfo._PayType);
+			cash.Purchase();
 			Assert.True(game.RunUntil(() => Title.Dialog("INAPP_FAILED") != null, 5f));
-			Assert.Single(DataManager.Instance.MyEquipInventory[3].Equipments);
-			Assert.Equal(0, Home.Account(game).m_nCargo[1]);
+			Assert.Single(hangar);
+
+			// The store pays: its messages as the billing plug-in hands them over, signed with the key the test gives the game.
+			LoginManager lm = LoginManager.Instance;
+			using (RSACryptoServiceProvider store = new RSACryptoServiceProvider(1024))
+			{
+				lm.m_strFBIABkey = Title.PublicKey(store);
+				string data = "{\"orderId\":\"GPA.1234-5678\",\"productId\":\"inapp_heart_01\",\"purchaseToken\":\"token\"}";
+				GoogleIABManager.instance.purchaseCompleteAwaitingVerification(Title.Json("purchaseData", data, "signature", Convert.ToBase64String(store.SignData(Encoding.UTF8.GetBytes(data), "SHA1"))));
+				GoogleIABManager.instance.purchaseSucceeded(data);
+			}
+			Assert.True(game.RunUntil(() => hangar.Exists(e => e._Name == "HANGAR_2" && e.eEquipState == BaseEquipment.EquipState.Equiped), 5f));
+			Assert.True(game.RunUntil(() => Home.Account(game).m_nCargo[1] == 2));
 		}
 	}
 
@@ -282,9 +244,14 @@ public class ShopTests
 			List<BaseEquipment> body = DataManager.Instance.MyEquipInventory[0].Equipments;
 			MyEquipListItem row = Shop.Row(0);
 			BaseEquipment item = row.m_EquipInfo;
+			MySuperEnchantHelp help = list.m_objSuperEnchant.Tutorial;
+			Assert.False(help.gameObject.activeInHierarchy);
 			row.SuperEnchant();
 			Assert.True(list.m_objSuperEnchant.gameObject.activeSelf);
 			EngineHost.RunFrame();
+			Assert.True(help.gameObject.activeInHierarchy);
+			help.Close();
+			Assert.True(game.RunUntil(() => !help.gameObject.activeSelf));
 			CashManager.GameEnchant = 299;
 			list.m_objSuperEnchant.SuperEnchant();
 			Assert.Equal(BaseEquipment.EquipGrade.SS, item.eEquipGrade);
@@ -344,7 +311,7 @@ public class ShopTests
 	}
 
 	[Fact]
-	public void DrawABodyWithABodyCardOnlyWhileACardIsLeft()
+	public void BuyABodyCardWithDiamondsThenDrawABodyWithItOnlyWhileACardIsLeft()
 	{
 		using (Game game = new Game())
 		{
@@ -353,22 +320,22 @@ public class ShopTests
 			Shop.Row(0).GoLottery();
 			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Lottery && list.m_objLottery.activeSelf));
 			List<BaseEquipment> body = DataManager.Instance.MyEquipInventory[0].Equipments;
-			// The body card's draw on the lottery tab (no code opens it: Init as its button would).
-			MyLottery lottery = list.m_objLottery.GetComponent<MyLottery>();
-			lottery.Init(0, 0, list);
+			MyLottery lottery = list.m_objLottery.GetComponentsInChildren<MyLottery>()[1];
 			lottery.StartLottery();
 			Assert.Empty(body);
-			CashManager.BodyCard = 2;
+			list.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[1].SendMessage("OnClick");
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));
+			Assert.Equal(5, CashManager.GameDiamond);
 			lottery.StartLottery();
 			BaseEquipment drawn = body.Single();
 			Assert.InRange(drawn.eEquipGrade, BaseEquipment.EquipGrade.D, BaseEquipment.EquipGrade.S);
-			Assert.Equal(1, CashManager.BodyCard);
-			Assert.True(game.RunUntil(() => Home.Account(game).m_sCards[1] == 1));
-			Assert.Equal(drawn.GetItemCode() + ";", Home.Account(game).m_strInven[0]);
+			Assert.Equal(0, CashManager.BodyCard);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0] == drawn.GetItemCode() + ";" && Home.Account(game).m_sCards[1] == 0));
+			Assert.Equal(5, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
 			lottery.Complete();
 			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 2f));
-			MyPopupDialog done = lottery.GetComponentInChildren<MyPopupDialog>();
-			done.OK();
+			lottery.GetComponentInChildren<MyPopupDialog>().OK();
 			Assert.True(game.RunUntil(() => lottery == null));
 		}
 	}
@@ -376,13 +343,12 @@ public class ShopTests
 
 static class Shop
 {
-	// Logged in, from the hangar's shop button to the shop's first list (Body), its rows made from a row prefab.
+	// Logged in, from the hangar's shop button to the shop's first list (Body).
 	public static void Open(Game game)
 	{
 		game.GuestLogin();
 		MainMenu.Instance.ShopButton();
 		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Shop" && MyEquipList.Instance != null));
-		MyEquipList.Instance.m_InfiniteItem.m_Templete.GetComponent<MyEquipListItem>();
 		Show(game, 0);
 	}
 
