@@ -74,7 +74,7 @@ public static class SceneTable
 		EnchantPopup enchant = EngineHost.AddScript<EnchantPopup>(Child(prefabs, "EnchantPopup"));
 		EnchantButton step = Child(enchant.gameObject, "Step").AddComponent<EnchantButton>();
 		step._popupUI = enchant;
-		enchant.m_uiStepSprites = new[] { new EnchantPopup.EnchantStep { _Button = step, _cost = step.gameObject.AddComponent<UILabel>(), _Etc = new GameObject[0] } };
+		enchant.m_uiStepSprites = new[] { new EnchantPopup.EnchantStep { _Button = step, _cost = step.gameObject.AddComponent<UILabel>() } };
 		step.gameObject.AddComponent<UIButton>();
 		enchant.m_objResult = EngineHost.AddScript<EnchantResult>(Child(enchant.gameObject, "Result"));
 		enchant.m_objResult._popupUI = enchant;
