@@ -17,7 +17,7 @@ public class DungeonTests
 				Assert.True(game.RunUntil(() => Tan.Enemies().Length == 1, 5f), "wave " + wave + " not spawned");
 				GameObject enemy = Tan.Enemies()[0];
 				int score = gm.GetScore;
-				for (int k = 0; k < 60 && enemy != null; k++) { Program.Hit(typeof(NewEnemyInfo)); EngineHost.RunFrames(2); }
+				for (int k = 0; k < 60 && enemy != null; k++) { Program.Hit("NewEnemyInfo"); EngineHost.RunFrames(2); }
 				Assert.True(game.RunUntil(() => enemy == null, 5f), "wave " + wave + " not destroyed");
 				Assert.True(gm.GetScore > score);
 			}
@@ -212,7 +212,7 @@ static class Tan
 		Assert.True(game.RunUntil(() => NewPlayer.Instance != null && !NewPlayer.Instance.isNeverDie, 5f), "player still shielded");
 		EngineHost.RunSeconds(2f);
 		NewPlayer p = NewPlayer.Instance;
-		Program.Hit(typeof(NewPlayer));
+		Program.Hit("NewPlayer");
 		return p;
 	}
 

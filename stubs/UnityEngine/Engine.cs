@@ -487,6 +487,8 @@ namespace UnityEngine
 			List<GameObject> made = new List<GameObject>(), srcs = new List<GameObject>();
 			GameObject root = CloneTree(srcGo, map, made, srcs);
 			root.m_Name = srcGo.m_Name + "(Clone)";
+			// A blank object that is instantiated is a prefab: its copies are what the scene shows, it is no shown object itself.
+			if (Scenes.IsBlankPrefab(srcGo)) { root.m_ActiveSelf = true; srcGo.SetActive(false); }
 			for (int k = 0; k < made.Count; k++)
 			{
 				GameObject g = made[k], from = srcs[k];

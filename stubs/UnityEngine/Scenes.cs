@@ -1,4 +1,5 @@
-// Stand-in for the Unity engine: the scene table, level loading and the placeholder rule for scene content.
+// Stand-in for the Unity engine: the scene table, level loading and the placeholder rule for scene content
+// (each unset reference its own blank object; a blank object that is instantiated is a prefab).
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -20,6 +21,9 @@ namespace UnityEngine
 		static List<Component> s_SceneRoots = new List<Component>();
 		static List<GameObject> s_ToAwake;
 		static bool s_Loading;
+		// How deep blank components are being made inside blank components: past MaxOwnDepth a field takes the scene's shared one (no endless chains).
+		static int s_MakeDepth;
+		const int MaxOwnDepth = 3;
 		internal static int LoadedLevel;
 		internal static string LoadedLevelName = "";
 
@@ -93,7 +97,7 @@ namespace UnityEngine
 			finally { s_Loading = false; }
 		}
 
-		// Null serialized fields get blank content: strings "", empty arrays and lists, a GameObject of its own per field (code destroys and replaces them), the scene's shared placeholder for other engine objects.
+		// Null serialized fields get blank content: strings "", empty arrays and lists, a GameObject or component of its own per field (the scene's root script for its type), the scene's shared placeholder for other engine objects (assets).
 		static void Fill(object target, int depth)
 		{
 			if (target.GetType().Assembly == typeof(Object).Assembly) return;
@@ -132,13 +136,13 @@ namespace UnityEngine
 			if (t.IsAbstract || t.ContainsGenericParameters || s_ToAwake == null) return null;
 			bool script = typeof(Component).IsAssignableFrom(t) && t.Assembly != typeof(Object).Assembly;
 			if (script) foreach (Component c in s_SceneRoots) if (t.IsInstanceOfType(c)) return c;
-			if (s_Placeholders.TryGetValue(t, out p)) return p;
+			if (s_Placeholders.TryGetValue(t, out p) && (!typeof(Component).IsAssignableFrom(t) || s_MakeDepth >= MaxOwnDepth)) return p;
 			if (script)
 				foreach (GameObject go in Engine.Objects)
 					if (!go.m_Destroyed && go.m_Transform.m_Parent == null && Engine.IsDontDestroy(go) && go.Own(t) != null) return go.Own(t);
 			// Another scene's root script is that scene's own object, not content of this one: it stays unset.
 			if (script && s_Scenes.Exists(s => Array.IndexOf(s.m_Roots, t) >= 0)) return null;
-			return Make(t, true);
+			return Make(t, !typeof(Component).IsAssignableFrom(t) || s_MakeDepth >= MaxOwnDepth);
 		}
 
 		// A new blank placeholder of an engine object type (shared: the scene's one for that type); only while a scene is built.
@@ -160,7 +164,9 @@ namespace UnityEngine
 				{
 					Component c = Engine.AddComponent(go, t, false);
 					if (shared) s_Placeholders[t] = c;
-					if (c != null) { ApplyData(c); Fill(c, 0); }
+					s_MakeDepth++;
+					try { if (c != null) { ApplyData(c); Fill(c, 0); } }
+					finally { s_MakeDepth--; }
 					return c;
 				}
 			}
@@ -179,14 +185,26 @@ namespace UnityEngine
 		{
 			List<GameObject> outer = s_ToAwake;
 			if (outer == null) s_ToAwake = new List<GameObject>();
-			Component c = Engine.AddComponent(go, t, false);
-			if (c != null) { ApplyData(c); Fill(c, 0); }
-			if (outer != null) return c;
-			List<GameObject> made = s_ToAwake;
-			s_ToAwake = null;
-			if (c != null) Engine.Activate(c);
-			foreach (GameObject g in made) foreach (Component x in g.m_Components.ToArray()) Engine.Activate(x);
-			return c;
+			s_MakeDepth++;	// what its waking asks for on demand counts as made inside it
+			try
+			{
+				Component c = Engine.AddComponent(go, t, false);
+				if (c != null) { ApplyData(c); Fill(c, 0); }
+				if (outer != null) return c;
+				List<GameObject> made = s_ToAwake;
+				s_ToAwake = null;
+				if (c != null) Engine.Activate(c);
+				foreach (GameObject g in made) foreach (Component x in g.m_Components.ToArray()) Engine.Activate(x);
+				return c;
+			}
+			finally { s_MakeDepth--; }
+		}
+
+		// A blank object of the scene (or kept with a DontDestroyOnLoad object) stands for a prefab once it is instantiated.
+		internal static bool IsBlankPrefab(GameObject go)
+		{
+			Transform p = go.m_Placeholder ? go.m_Transform.m_Parent : null;
+			return p != null && (p == (s_PlaceholderRoot != null ? s_PlaceholderRoot.m_Transform : null) || p == (s_KeptRoot != null ? s_KeptRoot.m_Transform : null));
 		}
 
 		// Placeholders that objects kept by DontDestroyOnLoad refer to stay with them, as the children and assets of such an object would.
@@ -199,17 +217,13 @@ namespace UnityEngine
 			while (queue.Count > 0)
 			{
 				GameObject go = queue.Dequeue();
-				foreach (Component c in go.m_Components)
-					foreach (FieldInfo f in Engine.SerializedFields(c.GetType()))
-					{
-						object v = f.GetValue(c);
-						IEnumerable list = v is IList ? (IEnumerable)v : new object[] { v };
-						foreach (object o in list)
-						{
-							GameObject t = o as GameObject ?? (o is Component ? ((Component)o).m_GameObject : null);
-							if (t != null && !t.m_Destroyed && t.m_Transform.m_Parent == s_PlaceholderRoot.m_Transform && !keep.Contains(t)) { keep.Add(t); queue.Enqueue(t); }
-						}
-					}
+				List<Object> refs = new List<Object>();
+				foreach (Component c in go.m_Components) References(c, refs, 0);
+				foreach (Object o in refs)
+				{
+					GameObject t = o as GameObject ?? (o is Component ? ((Component)o).m_GameObject : null);
+					if (t != null && !t.m_Destroyed && t.m_Transform.m_Parent == s_PlaceholderRoot.m_Transform && !keep.Contains(t)) { keep.Add(t); queue.Enqueue(t); }
+				}
 			}
 			if (keep.Count == 0) return;
 			if (s_KeptRoot == null || s_KeptRoot.m_Destroyed) { s_KeptRoot = new GameObject("placeholders:kept"); Engine.DontDestroyOnLoad(s_KeptRoot); }
@@ -221,6 +235,20 @@ namespace UnityEngine
 			}
 		}
 
+		// The engine objects a script's serialized fields refer to, also inside its serialized classes and lists.
+		static void References(object target, List<Object> refs, int depth)
+		{
+			foreach (FieldInfo f in Engine.SerializedFields(target.GetType()))
+			{
+				object v = f.GetValue(target);
+				foreach (object o in v is IList ? (IEnumerable)v : new object[] { v })
+				{
+					if (o is Object) refs.Add((Object)o);
+					else if (o != null && depth < 7 && !(o is string) && o.GetType().IsClass) References(o, refs, depth + 1);
+				}
+			}
+		}
+
 		internal static void Reset()
 		{
 			s_Scenes.Clear();
@@ -229,6 +257,7 @@ namespace UnityEngine
 			s_Placeholders = new Dictionary<Type, Object>();
 			s_PlaceholderRoot = s_KeptRoot = null;
 			s_SceneRoots = new List<Component>();
+			s_MakeDepth = 0;
 			LoadedLevel = 0;
 			LoadedLevelName = "";
 		}
