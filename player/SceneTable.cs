@@ -62,7 +62,7 @@ public static class SceneTable
 
 	// Scene_Shop beside its list: the rows' prefab (a MyEquipListItem, pressed for its help text) made on the list's own grid,
 	// the enchant popup's prefab with its ability button and result, the lottery panel's draws and card buttons (one of each
-	// card kind), the super-enchant panel holding its help; the panels and the help window hidden until shown.
+	// card kind), the merge panel joined to its menu and slots, the super-enchant panel holding its help; the panels hidden until shown.
 	static void ArrangeShop(MyEquipList list)
 	{
 		GameObject prefabs = new GameObject("Prefabs");
@@ -92,10 +92,17 @@ public static class SceneTable
 			buy.eType = (MyLotteryButton.eCardType)card;
 			buy.m_strCardName = buy.eType.ToString();
 		}
+		MyUnion union = list.m_MyUnion;	// the merge panel that its menu and its two slots work on
+		list.m_UnionMenu.mUnion = union.MainUnionSlot.Union = union.SubUnionSlot.Union = union;
 		MySuperEnchant superEnchant = list.m_objSuperEnchant;
 		superEnchant.Tutorial.mSuperEnchant = superEnchant;
 		superEnchant.Tutorial.transform.parent = superEnchant.transform;
-		foreach (GameObject hidden in new[] { lottery, superEnchant.Tutorial.gameObject, superEnchant.gameObject, list.m_HelpWindow.gameObject }) hidden.SetActive(false);
+		lottery.SetActive(false);
+		list.m_HelpWindow.gameObject.SetActive(false);
+		// Hidden until shown too: the merge and super-enchant panels, the item views of the draws, the popups and the merge slots
+		// (the shown ones are the rows), and the blank copies that the panels' fields were given before they were joined above.
+		foreach (Type hidden in new[] { typeof(MyEquipListItem), typeof(EnchantPopup), typeof(MyUnion), typeof(MySuperEnchant), typeof(MySuperEnchantHelp) })
+			foreach (Component c in UnityEngine.Object.FindObjectsOfType(hidden)) c.gameObject.SetActive(false);
 	}
 
 	// Scene_Tan's stage, in its plainest working form: every stage two waves of one gunner, a mid boss
