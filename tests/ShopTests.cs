@@ -61,8 +61,7 @@ public class ShopTests
 		using (Game game = new Game())
 		{
 			Shop.Open(game);
-			Shop.Row(0).Purchase();
-			Home.Dialog().OK();
+			DataManager.Instance.SetMyInven("Body", Shop.Code("BODY_1", BaseEquipment.EquipGrade.S, 20) + ";");
 			Shop.Show(game, 1);
 			MyEquipListItem row = Shop.Row(0);
 			row.SetEnchant();
@@ -70,19 +69,21 @@ public class ShopTests
 			EnchantButton button = popup.GetComponentInChildren<EnchantButton>();
 			BaseAbility ability = row.m_EquipInfo._ExtendAbility[0];
 			int step = ability._Step;
+			CashManager.GameEnchant = 19;
 			button.SendMessage("OnClick");
 			Assert.Null(Home.Dialog());
-			CashManager.GameEnchant = 10;
+			CashManager.GameEnchant = 20;
 			button.SendMessage("OnClick");
 			Home.Dialog().OK();
 			Assert.True(game.RunUntil(() => popup.m_objResult.gameObject.activeSelf));
+			Assert.Equal(0, CashManager.GameEnchant);
 			Assert.Equal(step + 1, ability._Step);
 			Assert.True(popup.isStartEnchant);
 			popup.m_objResult.SendMessage("Submit");
 			Assert.False(popup.m_objResult.gameObject.activeSelf);
 			Assert.False(popup.isStartEnchant);
 			popup.SendMessage("CloseButton");
-			Assert.True(game.RunUntil(() => popup == null && Home.Account(game).m_sBox == CashManager.GameEnchant));
+			Assert.True(game.RunUntil(() => popup == null));
 		}
 	}
 
