@@ -2,7 +2,11 @@
 // (../shared/notes/jobs.md section 1). Scenes themselves are not written: each root script gets an
 // object of its own, and the engine stand-in fills the rest with blank placeholders.
 using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
 using UnityEngine;
 
 public static class SceneTable
@@ -35,8 +39,11 @@ public static class SceneTable
 	// the shop's hidden super-enchant panel; the dungeon's pause button and stage.
 	static void Arrange(string scene)
 	{
-		if (scene == "Scene_home")
+		if (scene == "Scene_title")
+			ArrangePackage(UnityEngine.Object.FindObjectOfType<LoginManager>().m_Reward_01);
+		else if (scene == "Scene_home")
 		{
+			ArrangeHome();
 			CamControl cam = UnityEngine.Object.FindObjectOfType<CamControl>();
 			cam.tag = "MainCamera";
 			cam.gameObject.AddComponent<Camera>();
@@ -58,6 +65,177 @@ public static class SceneTable
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
 			ArrangeStage(UnityEngine.Object.FindObjectOfType<NewGameManager>());
 		}
+	}
+
+	static GameObject s_Prefabs;
+	static MyPopupDialog s_Dialog;
+
+	// Scene_home's content beside its roots, in its plainest working form: the popups start hidden; the friends popup holds
+	// the friends ranking, the total ranking and find-friends lists, the mail popup the mail list, the mission popup a row per
+	// daily and weekly mission, each list with its own row prefab; the profile is the menu's profile panel, with its pilot
+	// and country popups; the start popups (first login's free draws, the coupon event); the leaderboard button and the
+	// preset view arrows; a map button per map, whose lock shakes and shows the locked map's popup; a booster row per item
+	// in the race popup; a row per in-app product in the cash shop; the robot with its own clips, the touch clip's coin event.
+	static void ArrangeHome()
+	{
+		s_Prefabs = new GameObject("Prefabs");
+		s_Prefabs.SetActive(false);
+		s_Dialog = Make<MyPopupDialog>(s_Prefabs, "Dialog");
+		MainMenu menu = Root<MainMenu>();
+		foreach (GameObject popup in new[] { menu.m_objFacebookPopup, menu.m_objMailPopup, menu.m_objMissionPopup, menu.m_objPackagePop, menu.m_objMapNewPop })
+			popup.SetActive(false);
+
+		RankList rank = Root<RankList>();
+		rank.transform.parent = menu.m_objFacebookPopup.transform;
+		rank.m_InfiniteItem = List<RankItem>(rank.gameObject, "Ranking");
+		TotalRankList total = Child(menu.m_objFacebookPopup, "TotalRanking").AddComponent<TotalRankList>();
+		total.m_InfiniteItem = List<TotalRankItem>(total.gameObject, "TotalRanking");
+		MakeFriends make = Make<MakeFriends>(menu.m_objFacebookPopup, "FindFriends");
+		make.RequestList = List<RequestedFriend>(make.gameObject, "Requests");
+		make.RecommentList = List<RecommendFriend>(make.gameObject, "Recommended");
+		GiftList mail = Root<GiftList>();
+		mail.transform.parent = menu.m_objMailPopup.transform;
+		mail.m_InfiniteItem = List<GiftListItem>(mail.gameObject, "Mail");
+		MissionSpecialList missions = menu.m_objMissionPopup.AddComponent<MissionSpecialList>();
+		missions.m_DailyList = MissionManager.Instance.m_listDaily.Select(m => Make<MissionItem>(missions.gameObject, "Daily")).ToList();
+		missions.m_WeeklyList = MissionManager.Instance.m_listWeekly.Select(m => Make<MissionItem>(missions.gameObject, "Weekly")).ToList();
+
+		ProfilePanel profile = Root<ProfilePanel>();
+		menu.m_objProfilePanel = profile.gameObject;
+		profile.m_objPopCharacter = Pilots().gameObject;
+		profile.m_objPopCountry = Pilots().gameObject;
+
+		StartManager start = Root<StartManager>();
+		MyLotteryList draws = Make<MyLotteryList>(s_Prefabs, "Lottery");
+		draws.m_bFirstGame = true;
+		draws.m_Parent = draws.gameObject;
+		draws.m_Lottery = new[] { 0, 1, 2 }.Select(cate =>
+		{
+			MyLottery draw = Make<MyLottery>(s_Prefabs, "Draw");
+			draw.m_CateIndex = cate;
+			draw.m_bFree = true;
+			TweenScale spin = Make<TweenScale>(draw.gameObject, "Animation");	// the draw's animation, ending in Complete
+			spin.enabled = false;
+			spin.eventReceiver = draw.gameObject;
+			spin.callWhenFinished = "Complete";
+			return draw;
+		}).ToArray();
+		CouponEvent coupon = Make<CouponEvent>(s_Prefabs, "Coupon");
+		coupon.objPopupParent = start.m_objPopupParent;
+		start.m_objStartPopups = new[] { draws.gameObject, coupon.gameObject };
+
+		Make<SocialButton>(menu.m_objMainPanel, "SocialButton");
+		Make<ViewChanger>(menu.m_objViewArrow, "Left").m_nChangeValue = -1;
+		Make<ViewChanger>(menu.m_objViewArrow, "Right").m_nChangeValue = 1;
+
+		MapButtons maps = Root<MapButtons>();
+		menu.m_objMapPopup = maps.gameObject;
+		maps.gameObject.SetActive(false);
+		foreach (MapSelectButton blank in maps.m_Buttons.Distinct()) UnityEngine.Object.DestroyImmediate(blank.gameObject);
+		maps.m_Buttons = MapManager.Instance.m_Maps.Select((m, i) =>
+		{
+			MapSelectButton button = Make<MapSelectButton>(maps.gameObject, "Map" + (i + 1));
+			button.m_nMapId = i;
+			button.m_objLock.AddComponent<UISprite>();
+			TweenPosition shake = button.m_objLock.AddComponent<TweenPosition>();
+			shake.enabled = false;
+			shake.duration = 0.3f;
+			shake.eventReceiver = button.gameObject;
+			shake.callWhenFinished = "Show";
+			SceneWire wire = button.gameObject.AddComponent<SceneWire>();
+			wire.m_Popup = Make<MapLockPop>(s_Prefabs, "MapLockPop").gameObject;
+			wire.m_Popup.GetComponent<MapLockPop>().m_nId = i;
+			wire.m_Parent = maps.gameObject;
+			return button;
+		}).ToArray();
+
+		StartButtons race = Root<StartButtons>();
+		race.RaceModePop.SetActive(false);
+		for (int i = 0; i < ItemManager.Instance.items.Length; i++)
+			Make<MyItemShopInfo>(race.RaceModePop, "Item" + i)._ID = i;
+
+		CashManager cash = Root<CashManager>();
+		cash.m_objPopCashShop.transform.parent = s_Prefabs.transform;
+		foreach (InAppInfo product in LoginManager.Instance.m_InAppList)
+			Make<InAppSelect>(cash.m_objPopCashShop, product._Name)._Code = product._ItemCode;
+
+		RobotManager robots = Root<RobotManager>();
+		robots.m_objRobots = new GameObject("Robot");
+		robots.m_RobotInfo.transform.parent = robots.m_objRobots.transform;
+		Animation model = robots.m_RobotInfo.gameObject.AddComponent<Animation>();
+		robots.m_Move = new[] { Clip("Move", 2f) };
+		robots.m_Common = new[] { Clip("Idle", 1f) };
+		robots.m_Touch = new[] { Clip("Touch", 1f) };
+		SceneWire coin = robots.m_RobotInfo.gameObject.AddComponent<SceneWire>();
+		coin.m_Animation = model;
+		coin.m_Clip = "Touch";
+		coin.m_Message = "GetCoin";
+	}
+
+	// The package offer's reward buttons, one per reward; the offer starts hidden.
+	static void ArrangePackage(InAppRewards package)
+	{
+		package.gameObject.SetActive(false);
+		for (int i = 0; i < package.m_Rewards.Length; i++)
+		{
+			InAppRewardSelect select = Make<InAppRewardSelect>(package.gameObject, "Reward" + i);
+			select.RewardsObject = package;
+			select._Index = i;
+		}
+	}
+
+	// The pilot (and country) popup: the pilots side by side, its select button's and price's labels.
+	static ProfileSubmit Pilots()
+	{
+		ProfileSubmit pick = Make<ProfileSubmit>(s_Prefabs, "PilotPopup");
+		pick.m_objSelectButton.AddComponent<UILabel>();
+		pick.m_objPrice.AddComponent<UILabel>();
+		CharacterList list = pick.m_objCharacterList.AddComponent<CharacterList>();
+		list.m_objCharacters = MyCharacterManager.Instance.m_Characters.Select(c => Child(list.gameObject, "Pilot")).ToArray();
+		return pick;
+	}
+
+	static AnimationClip Clip(string name, float length) { return new AnimationClip { name = name, length = length }; }
+
+	// A scene's root script (its own object, named after it).
+	static T Root<T>() where T : Component
+	{
+		return UnityEngine.Object.FindObjectsOfType<T>().First(c => c.name == typeof(T).Name && c.transform.parent == null);
+	}
+
+	// A scrolling list with its own panel, grid and row prefab.
+	static MyInfiniteList List<T>(GameObject parent, string name) where T : MyInfiniteItem
+	{
+		MyInfiniteList list = Child(parent, name).AddComponent<MyInfiniteList>();
+		list.isTest = false;
+		list.m_DragPanel = Make<UIDraggablePanel>(list.gameObject, "Panel");
+		list.m_DragPanel.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 800);
+		list.m_Grid = Make<UIGrid>(list.m_DragPanel.gameObject, "Grid");
+		list.m_Templete = Make<T>(s_Prefabs, name + "Row").gameObject;
+		return list;
+	}
+
+	// An object of the scene with a script, its inspector data (src/Data/<Type>.json) and blank parts of its own: a child
+	// per widget or object field, the scene's dialog for its popups, empty texts, arrays and lists.
+	static T Make<T>(GameObject parent, string name) where T : Component
+	{
+		T c = Child(parent, name).AddComponent<T>();
+		string data = Path.Combine(EngineHost.SceneDataPath ?? "", typeof(T).Name + ".json");
+		if (File.Exists(data)) JsonUtility.FromJsonOverwrite(File.ReadAllText(data), c);
+		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType.Assembly != typeof(Component).Assembly))
+		{
+			Type t = f.FieldType;
+			object v = f.GetValue(c);
+			if (t == typeof(MyPopupInfo) && (v == null || ((MyPopupInfo)v).Popup == null)) f.SetValue(c, new MyPopupInfo { Popup = s_Dialog, Title = v == null ? "" : ((MyPopupInfo)v).Title ?? "", Decription = v == null ? "" : ((MyPopupInfo)v).Decription ?? "" });
+			if (v != null) continue;
+			if (t == typeof(string)) f.SetValue(c, "");
+			else if (t.IsArray) f.SetValue(c, Array.CreateInstance(t.GetElementType(), 0));
+			else if (typeof(IList).IsAssignableFrom(t)) f.SetValue(c, Activator.CreateInstance(t));
+			else if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
+			else if (t == typeof(MyPopupDialog)) f.SetValue(c, s_Dialog);
+			else if (typeof(Behaviour).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly != typeof(MainMenu).Assembly) f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(t));
+		}
+		return c;
 	}
 
 	// Scene_Tan's stage, in its plainest working form: every stage two waves of one gunner, a mid boss
@@ -139,5 +317,25 @@ public static class SceneTable
 		LoginManager.g_strServerHost = "127.0.0.1";
 		LoginManager.g_nServerPort = port;
 		LoginManager.g_strPushHost = "127.0.0.1";
+	}
+}
+
+// Scene wiring that no script of the game holds: a copy of a popup under a parent on the message Show (a tween's finish, a
+// button), or a message to its own object when an animation clip starts (the clip's animation event).
+public class SceneWire : MonoBehaviour
+{
+	public GameObject m_Popup, m_Parent;
+	public Animation m_Animation;
+	public string m_Clip, m_Message;
+	bool m_bPlaying;
+
+	void Show() { NGUITools.AddChild(m_Parent, m_Popup); }
+
+	void Update()
+	{
+		if (m_Animation == null) return;
+		bool playing = m_Animation.IsPlaying(m_Clip);
+		if (playing && !m_bPlaying) SendMessage(m_Message, SendMessageOptions.DontRequireReceiver);
+		m_bPlaying = playing;
 	}
 }

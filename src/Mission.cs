@@ -56,14 +56,14 @@ public class Mission
     /// </summary>
     public void MissionComplete()
     {
-        // Acts only on the first completion. When both the alert prefab and its parent exist, it
-        // clears the manager's m_bGetReward and spawns the in-game alert.
+        // Acts only on the first completion. When both the alert prefab and its parent exist (in a
+        // race), it clears the manager's m_bGetReward and spawns the in-game alert.
         if (_bComplete == false)
         {
             _bComplete = true;
             Debug.LogError("jdoe:Mission Complete : " + _name);
            
-            if (MissionManager.Instance.m_objAlertInGame != null && GameManager.Instance.m_objMissionAlertParent != null)
+            if (MissionManager.Instance.m_objAlertInGame != null && GameManager.Instance != null && GameManager.Instance.m_objMissionAlertParent != null)
             {
                 MissionManager.Instance.m_bGetReward = false;
                 NGUITools.AddChild(GameManager.Instance.m_objMissionAlertParent, MissionManager.Instance.m_objAlertInGame);

@@ -50,6 +50,8 @@ public class StartManager : MonoBehaviour
 			g_bReady = true;
 			CheckPopup(string.Empty);
 		}
+		else
+			CheckMission();
 	}
 
 	/// <summary>
@@ -75,5 +77,16 @@ public class StartManager : MonoBehaviour
 			NGUITools.AddChild(m_objPopupParent, m_objStartPopups[i]);
 			return;
 		}
+
+		CheckMission();
+	}
+
+	// Completed daily and weekly missions are offered here once the start popups are done.
+	void CheckMission()
+	{
+		if (MissionManager.Instance == null)
+			return;
+		MissionManager.Instance.m_objParentUI = m_objPopupParent;
+		MissionManager.Instance.CheckMission();
 	}
 }

@@ -43,9 +43,8 @@ public class FriendHangarTests
 
 			hangar.GoMyHangar();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f), "not home");
-			Friend.Fetch(game);
-			Friend.Click("friend1");
-			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Friends", 5f));
+			EngineHost.RunSeconds(1f);
+			Friend.Click(game);
 			EngineHost.RunFrames(2);
 			Assert.Null(Object.FindObjectOfType<GiftBox>());	// visited today: no second box
 		}
@@ -54,41 +53,30 @@ public class FriendHangarTests
 
 static class Friend
 {
-	// The game server holds a game friend of the player (test data), the home's friend list shows it, a click visits it.
+	// The game server holds a game friend of the player (test data); its row in the friends ranking visits it.
 	public static FriendHangar Visit(Game game)
 	{
 		game.GuestLogin();
-		Account friend = new Account("friend1") { m_strNick = "Ace", m_nMaxScore = 4321, m_sCurChar = 2 };
+		Account friend = Home.GameFriend(game, "friend1", "Ace", 4321);
+		friend.m_sCurChar = 2;
 		friend.m_sExp[2] = 300;
-		Accounts(game)["friend1"] = friend;
-		Me(game).m_GameFriends.Add("friend1");
-		Fetch(game);
-		Click("friend1");
-		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Friends", 5f), "Scene_Friends not loaded");
+		Click(game);
 		EngineHost.RunFrames(2);
 		return Object.FindObjectOfType<FriendHangar>();
 	}
 
-	public static Dictionary<string, Account> Accounts(Game game) { return (Dictionary<string, Account>)typeof(GameServer).GetField("m_Accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server); }
+	public static void Click(Game game)
+	{
+		MainMenu.Instance.FacebookButton();
+		Home.Row<RankItem>(game, r => r.m_FriendInfo._strID.StartsWith("friend1")).VisitHangar();
+		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Friends", 5f), "Scene_Friends not loaded");
+	}
+
+	public static Dictionary<string, Account> Accounts(Game game) { return Home.Accounts(game); }
 
 	// The player's record on the game server.
 	public static Account Me(Game game) { return Accounts(game)[LoginManager.Instance.m_strMyId]; }
 
 	// Coins, diamonds, enchants, cards and items: a gift box pays one of them.
 	public static int Wealth() { return CashManager.GameCoin + CashManager.GameDiamond + CashManager.GameEnchant + CashManager.Instance.GetAllCardCount().Sum(c => c) + ItemManager.Instance.items.Sum(i => i.value); }
-
-	// The home's friend list (RankList) asks the server for the game friends.
-	public static void Fetch(Game game)
-	{
-		bool got = false;
-		LoginManager.Instance.GetGameFriends(list => { FriendManager.Instance.GetTotalFriend(list); got = true; });
-		Assert.True(game.RunUntil(() => got, 5f), "no game friends");
-	}
-
-	public static void Click(string id)
-	{
-		VisitButton v = new GameObject("Visit").AddComponent<VisitButton>();
-		v._info = FriendManager.Instance.m_listGameFriends.Find(a => a._strID.StartsWith(id));
-		v.OnClick();
-	}
 }

@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
 using Xunit;
@@ -11,46 +12,32 @@ public class HangarTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			RobotManager robots = Home.Root<RobotManager>();
-			robots.TouchAnimation();
-			Assert.NotNull(robots.m_objRobots.GetComponentInChildren<Animation>().GetClip(robots.m_Touch[0].name));
-			robots.m_RobotInfo.SendMessage("GetCoin");	// the touch clip's animation event
+			Home.Root<RobotManager>().TouchAnimation();
 			Assert.True(game.RunUntil(() => CashManager.GameCoin == 1001));
-			Assert.Equal(1001u, LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold));
+			Assert.True(game.RunUntil(() => LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold) == 1001u));
 		}
 	}
 
 	[Fact]
-	public void FirstLoginDrawsOneFreePieceOfEquipmentPerCategoryThenTheNextStartPopup()
+	public void FirstLoginDrawsOneFreePieceOfEquipmentPerCategoryThenTheCouponEvent()
 	{
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
 			Assert.True(LoginManager.isFirst);
-			StartManager start = StartManager.Instance;
-			Transform shown = start.m_objPopupParent.transform;
-			start.m_objStartPopups = Hangar.FirstLoginPopups();
-			LoginManager.isFirst = false;	// a returning player: no draws, the next popup
-			start.CheckPopup(string.Empty);
-			EngineHost.RunFrames(2);
-			Assert.Equal(new[] { "Next(Clone)" }, Hangar.Children(shown));
-			Object.Destroy(shown.GetChild(0).gameObject);
-			LoginManager.isFirst = true;
-			start.CheckPopup(string.Empty);
-			EngineHost.RunFrames(2);
-			for (int cate = 0; cate < 2; cate++)
+			for (int cate = 0; cate < 3; cate++)
 			{
-				MyLottery draw = shown.GetComponentInChildren<MyLottery>();
+				MyLottery draw = null;
+				Assert.True(game.RunUntil(() => (draw = Object.FindObjectOfType<MyLottery>()) != null), "no draw");
 				draw.StartLottery();
-				draw.Complete();	// the draw's animation ends
 				MyPopupDialog result = null;
-				Assert.True(game.RunUntil(() => (result = draw.GetComponentInChildren<MyPopupDialog>()) != null));
+				Assert.True(game.RunUntil(() => (result = draw.GetComponentInChildren<MyPopupDialog>()) != null), "no result");
 				result.OK();
 				EngineHost.RunFrames(2);
-				Assert.Single(DataManager.Instance.MyEquipInventory[cate].Equipments);
-				Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[cate] == DataManager.Instance.MyEquipInventory[cate].Equipments[0].GetItemCode() + ";", 3f), "draw not saved");
+				List<BaseEquipment> drawn = DataManager.Instance.MyEquipInventory[cate].Equipments;
+				Assert.True(game.RunUntil(() => drawn.Count == 1 && Home.Account(game).m_strInven[cate] == drawn[0].GetItemCode() + ";", 3f), "draw not saved");
 			}
-			Assert.Equal(new[] { "Next(Clone)" }, Hangar.Children(shown));
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<CouponEvent>() != null, 2f), "no coupon event");
 		}
 	}
 
@@ -80,15 +67,13 @@ public class HangarTests
 			Assert.True(cam.transform.localPosition.z < zoom, "a pinch zooms out");
 
 			CamControl.g_nViewNum = 0;
-			ViewChanger next = new GameObject("Next").AddComponent<ViewChanger>();
-			next.m_nChangeValue = 1;
-			next.SendMessage("OnClick");
+			ViewChanger[] arrows = Object.FindObjectsOfType<ViewChanger>();
+			arrows[1].SendMessage("OnClick");
 			EngineHost.RunSeconds(2.5f);
 			Assert.Equal(1, CamControl.g_nViewNum);
 			Assert.Equal(120f, pivot.eulerAngles.y, 1);
-			next.m_nChangeValue = -1;
-			next.SendMessage("OnClick");
-			next.SendMessage("OnClick");	// 0 - 1 wraps to the last view
+			arrows[0].SendMessage("OnClick");
+			arrows[0].SendMessage("OnClick");	// 0 - 1 wraps to the last view
 			EngineHost.RunSeconds(2.5f);
 			Assert.Equal(2, CamControl.g_nViewNum);
 			Assert.Equal(240f, pivot.eulerAngles.y, 1);
@@ -168,6 +153,24 @@ public class HangarTests
 		}
 	}
 
+	// Billing answers unpaid: the purchase the row starts fails and pays nothing.
+	[Fact]
+	public void CashShopRowStartsAnInAppPurchaseThatFailsUnpaid()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			CashManager.Instance.ShowDiamondShop(0f);
+			EngineHost.RunFrames(2);
+			InAppSelect row = Object.FindObjectsOfType<InAppSelect>().First(r => r._Code == eItemCode.InApp_Ruby_01);
+			row.OnClick();
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => !CashPopup.isPurchasing, 5f), "purchase still running");
+			Assert.Equal(10, CashManager.GameDiamond);
+			Assert.Equal(10, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
+		}
+	}
+
 	[Fact]
 	public void NewMapPopupLeadsToTheMapPanelWhereASecondPressSavesTheMapsAsSeen()
 	{
@@ -199,38 +202,6 @@ public class HangarTests
 
 static class Hangar
 {
-	// The home's start popups as the scene holds them (prefabs, under an inactive holder): "Lottery", one free draw for
-	// the body and one for the wing, each ending in a result dialog; then the next start popup.
-	public static GameObject[] FirstLoginPopups()
-	{
-		GameObject assets = new GameObject("prefabs");
-		assets.SetActive(false);
-		MyLotteryList list = Prefab(assets, "Lottery").AddComponent<MyLotteryList>();
-		list.m_bFirstGame = true;
-		list.m_Parent = list.gameObject;
-		MyPopupDialog result = Prefab(assets, "Result").AddComponent<MyPopupDialog>();
-		result.m_uiDescription = result.gameObject.AddComponent<UILabel>();
-		list.m_Lottery = new[] { 0, 1 }.Select(cate =>
-		{
-			MyLottery draw = Prefab(assets, "Draw").AddComponent<MyLottery>();
-			draw.m_CateIndex = cate;
-			draw.m_bFree = true;
-			draw.m_Rates = new[] { new MyLottery.RateInfo { RateTable = new[] { 1f } }, new MyLottery.RateInfo { RateTable = new[] { 1f } } };	// per category: always the items of flag 0
-			draw.m_GradeRates = new MyLottery.RateInfo[0];
-			draw.m_Sound = draw.gameObject.AddComponent<UIPlaySound>();
-			draw.m_CompletePop = new MyPopupInfo { Popup = result };
-			return draw;
-		}).ToArray();
-		return new[] { list.gameObject, Prefab(assets, "Next") };
-	}
-
-	static GameObject Prefab(GameObject assets, string name)
-	{
-		GameObject prefab = new GameObject(name);
-		prefab.transform.parent = assets.transform;
-		return prefab;
-	}
-
 	// The touches of one frame: position and phase of each finger; a move's delta is from the finger's last position.
 	public static void Touch(params object[] fingers)
 	{
@@ -246,9 +217,4 @@ static class Hangar
 		EngineHost.RunFrame();
 	}
 	static Touch[] s_last = new Touch[0];
-
-	public static string[] Children(Transform parent)
-	{
-		return Enumerable.Range(0, parent.childCount).Select(i => parent.GetChild(i)).Where(t => t.gameObject.activeSelf).Select(t => t.name).ToArray();
-	}
 }

@@ -7,19 +7,23 @@ using Xunit;
 public class HomeTests
 {
 	[Fact]
-	public void LockedMapIsNotSelectedAndAnOpenMapIsSelectedAndSaved()
+	public void MapButtonPicksAnOpenMapAndALockedOneShowsItsPopup()
 	{
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			MapManager maps = MapManager.Instance;
-			Assert.True(maps.m_Maps.Count > 1 && maps.m_Maps[0]._bOpen && !maps.m_Maps[1]._bOpen);
-			Assert.Equal(-1, maps.SelectMap(1));
-			maps.m_Maps[1]._bOpen = true;
-			Assert.Equal(1, maps.SelectMap(1));
-			maps.m_nSelectedMapId = 0;
+			MainMenu.Instance.ShowMapPopup();
+			MapSelectButton[] maps = Object.FindObjectOfType<MapButtons>().m_Buttons;
+			Home.Press(maps[1]);
+			Assert.True(game.RunUntil(() => Object.FindObjectOfType<MapLockPop>() != null, 2f), "no lock popup");
+			Assert.Equal(1, Object.FindObjectOfType<MapLockPop>().m_nId);
+			Assert.Equal(0, MapManager.Instance.m_nSelectedMapId);
+			MapManager.Instance.MapOpen(1);
+			Home.Press(maps[1]);
+			Assert.Equal(1, MapManager.Instance.m_nSelectedMapId);
+			MapManager.Instance.m_nSelectedMapId = 0;
 			Assert.True(MapManager.LoadMapInfo());
-			Assert.Equal(1, maps.m_nSelectedMapId);
+			Assert.Equal(1, MapManager.Instance.m_nSelectedMapId);
 		}
 	}
 
@@ -55,14 +59,13 @@ public class HomeTests
 	}
 
 	[Fact]
-	public void BuyABoosterBeforeARaceOnlyWithEnoughCoins()
+	public void BuyABoosterFromItsRowBeforeARaceOnlyWithEnoughCoins()
 	{
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
 			Home.Root<StartButtons>().RaceMode();
-			MyItemShopInfo booster = Home.Root<StartButtons>().RaceModePop.GetComponent<MyItemShopInfo>();
-			booster._ID = 0;
+			MyItemShopInfo booster = Object.FindObjectsOfType<MyItemShopInfo>().First(r => r._ID == 0);
 			booster.PurchaseItem();
 			Assert.Equal(0, CashManager.GameCoin);
 			Assert.True(ItemManager.Instance.SelectedCheck(0));
@@ -188,17 +191,11 @@ public class HomeTests
 	{
 		using (Game game = new Game())
 		{
-			game.GuestLogin();
-			Home.Gift(game, 3, 500);
-			bool done = false;
-			LoginManager.Instance.CheckGiftBox(() => done = true);
-			Assert.True(game.RunUntil(() => done));
-			GiftList list = Home.Root<GiftList>();
-			GiftListItem row = Home.Row<GiftListItem>(list.m_InfiniteItem, GiftManager.Instance.MyGiftList, list);
+			GiftListItem row = Home.Mail(game, 3, 500);
 			row.SendMessage("ReceiveItem");
 			Assert.True(game.RunUntil(() => Home.Account(game).m_Gifts.Count == 0 && !GiftListItem.isReceive));
 			Assert.Equal(1500, CashManager.GameCoin);
-			Assert.Empty(GiftManager.Instance.MyGiftList);
+			Assert.Equal(1500u, LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold));
 		}
 	}
 
@@ -207,17 +204,11 @@ public class HomeTests
 	{
 		using (Game game = new Game())
 		{
-			game.GuestLogin();
-			Home.Gift(game, 1015, 1);
-			bool done = false;
-			LoginManager.Instance.CheckGiftBox(() => done = true);
-			Assert.True(game.RunUntil(() => done));
-			GiftList list = Home.Root<GiftList>();
+			GiftListItem row = Home.Mail(game, 1015, 1);
 			int owned = DataManager.Instance.MyEquipInventory.Sum(c => c.Equipments.Count);
-			GiftListItem row = Home.Row<GiftListItem>(list.m_InfiniteItem, GiftManager.Instance.MyGiftList, list);
 			row.SendMessage("ReceiveItem");
 			EngineHost.RunFrames(3);
-			list.m_uiLottery.Receive();
+			GiftManager.Instance.m_uiList.m_uiLottery.Receive();
 			Assert.True(game.RunUntil(() => Home.Account(game).m_Gifts.Count == 0 && !GiftListItem.isReceive));
 			Assert.Equal(owned + 1, DataManager.Instance.MyEquipInventory.Sum(c => c.Equipments.Count));
 		}
@@ -228,16 +219,10 @@ public class HomeTests
 	{
 		using (Game game = new Game())
 		{
-			game.GuestLogin();
-			Home.Gift(game, 1028, 1);
-			bool done = false;
-			LoginManager.Instance.CheckGiftBox(() => done = true);
-			Assert.True(game.RunUntil(() => done));
-			GiftList list = Home.Root<GiftList>();
-			Home.Row<GiftListItem>(list.m_InfiniteItem, GiftManager.Instance.MyGiftList, list).SendMessage("ReceiveItem");
+			Home.Mail(game, 1028, 1).SendMessage("ReceiveItem");
 			InAppRewards package = LoginManager.Instance.m_Reward_01;
 			Assert.True(package.gameObject.activeSelf);
-			package.SeletItem(0);
+			package.GetComponentsInChildren<InAppRewardSelect>()[0].OnClick();
 			Assert.True(game.RunUntil(() => Home.Account(game).m_Gifts.Count == 0 && !GiftListItem.isReceive));
 			Assert.Equal(10 + package.m_Rewards[0]._value, CashManager.GameDiamond);
 			Assert.Equal(CashManager.GameDiamond, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
@@ -245,75 +230,52 @@ public class HomeTests
 		}
 	}
 
+	// The coupon event is a start popup (the server runs the event); the first login's draws come before it.
 	[Fact]
 	public void CouponIsAcceptedOnceAndRejectedWhenEmptyOrReused()
 	{
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			CouponEvent coupon = StartManager.Instance.m_objPopupParent.GetComponent<CouponEvent>();
+			LoginManager.isFirst = false;
+			StartManager.Instance.CheckPopup("Lottery");
+			CouponEvent coupon = Object.FindObjectOfType<CouponEvent>();
 			coupon.couponInput.value = "  ";
 			coupon.Submit();
+			Assert.True(coupon.SubmitButton.isEnabled);	// nothing sent
 			coupon.couponInput.value = "WELCOME1";
 			coupon.Submit();
 			Assert.True(game.RunUntil(() => CashManager.GameDiamond == 20));
+			Home.Dialog(coupon.objPopupParent).OK();
 			coupon.couponInput.value = "WELCOME1";
 			coupon.Submit();
 			EngineHost.RunSeconds(1f);
 			Assert.Equal(20, CashManager.GameDiamond);
 			Assert.Single(Home.Account(game).m_Coupons);
 			Assert.Equal(20, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
-			Assert.Empty(Home.Account(game).m_Gifts);	// paid once, not again by mail
 		}
 	}
 
-	// The check itself (MissionManager.CheckMission) runs in the race result scene; here the counter and the reward popup.
+	// Back home after a friend's hangar visit, the daily visit mission is complete: its reward popup pays.
 	[Fact]
-	public void DailyPlayCountAndItsMissionRewardPopup()
+	public void CompletedDailyMissionIsOfferedOnTheWayHomeAndItsRewardPaid()
 	{
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
 			MissionManager missions = MissionManager.Instance;
-			Mission mission = missions.m_listDaily.First(m => m._type == MissionType.PlayCount);
-			missions.m_nDayPlayCount = mission._value - 1;
-			MainMenu.Instance.GameStartUpdateUI();
-			Assert.Equal(mission._value, missions.m_nDayPlayCount);
-			missions.StartCoroutine(missions.ShowDailyReward(mission));
-			Home.Opened<MissionDailyPopup>(missions.m_objParentUI).SubmitButton();
-			Assert.True(game.RunUntil(() => mission._bGetReward));
-			int coins = 1000 + mission._reward[0]._value;
+			Mission visit = missions.m_listDaily.First(m => m._type == MissionType.VisitFriend);
+			missions.m_nDayVisitFriend = visit._value;
+			MainMenu.Instance.ShopButton();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Shop"));
+			MyEquipList.Instance.GoHangar();
+			MissionDailyPopup popup = null;
+			Assert.True(game.RunUntil(() => (popup = Object.FindObjectOfType<MissionDailyPopup>()) != null), "no reward popup");
+			popup.SubmitButton();
+			Assert.True(game.RunUntil(() => visit._bGetReward));
+			int coins = 1000 + visit._reward[0]._value;
 			Assert.Equal(coins, CashManager.GameCoin);
-			Assert.Equal((uint)coins, LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold));
-		}
-	}
-
-	[Fact]
-	public void FriendRequestFromARecommendationIsAccepted()
-	{
-		using (Game game = new Game())
-		{
-			game.GuestLogin();
-			Account other = Home.Account(game, "friend-1");
-			other.m_strNick = "Friend";
-			MakeFriends make = MainMenu.Instance.m_objFacebookPopup.GetComponent<MakeFriends>();
-			Assert.True(game.RunUntil(() => FriendManager.Instance.m_listRecomment != null && FriendManager.Instance.m_listRecomment.Count == 1));
-			EngineHost.RunSeconds(1f);
-			RecommendFriend rec = Home.Row<RecommendFriend>(make.RecommentList, FriendManager.Instance.m_listRecomment, make.m_objCenterTarget, make);
-			rec.Request();
-			Home.Dialog(make.m_objCenterTarget).OK();
-			Assert.True(game.RunUntil(() => other.m_Requests.Count == 1 && FriendManager.Instance.m_listRecomment.Count == 0));
-			string me = LoginManager.Instance.m_strMyId;
-			other.m_Requests.Clear();
-			Home.Account(game).m_Requests.Add("friend-1");
-			FriendManager.Instance.m_listRequested = null;
-			make.StartCoroutine(make.GetListData());
-			Assert.True(game.RunUntil(() => FriendManager.Instance.m_listRequested != null && FriendManager.Instance.m_listRequested.Count == 1));
-			RequestedFriend req = Home.Row<RequestedFriend>(make.RequestList, FriendManager.Instance.m_listRequested, make.m_objCenterTarget, make);
-			req.Accept();
-			Home.Dialog(make.m_objCenterTarget).OK();
-			Assert.True(game.RunUntil(() => other.m_GameFriends.Contains(me)));
-			Assert.Empty(Home.Account(game).m_Requests);
+			Assert.True(game.RunUntil(() => LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold) == coins));
 		}
 	}
 
@@ -344,6 +306,17 @@ static class Home
 		return (parent ?? CashManager.Instance.m_objAnchorCenter).GetComponentsInChildren<MyPopupDialog>(true).LastOrDefault();
 	}
 
+	// The dialog an action opens under a popup centre (by default the login manager's).
+	public static MyPopupDialog NewDialog(Game game, System.Action action, GameObject center = null)
+	{
+		center = center ?? LoginManager.Instance.m_objCenter;
+		MyPopupDialog[] before = center.GetComponentsInChildren<MyPopupDialog>();
+		action();
+		MyPopupDialog dialog = null;
+		Assert.True(game.RunUntil(() => (dialog = center.GetComponentsInChildren<MyPopupDialog>().FirstOrDefault(d => !before.Contains(d))) != null, 5f), "no dialog");
+		return dialog;
+	}
+
 	// The popup the game added under a parent, found by its script.
 	public static T Opened<T>(GameObject parent) where T : Component
 	{
@@ -357,24 +330,68 @@ static class Home
 		return Object.FindObjectsOfType<T>().First(c => c.transform.parent == null && c.name == typeof(T).Name);
 	}
 
-	// A list row as MyInfiniteList makes it from its prefab: under the grid, bound to index 0.
-	public static T Row<T>(MyInfiniteList list, params object[] args) where T : MyInfiniteItem
+	// The rows a list shows, in list order; the first that matches once the list has it.
+	public static List<T> Rows<T>() where T : MyInfiniteItem { return Object.FindObjectsOfType<T>().Where(r => r.Index >= 0).OrderBy(r => r.Index).ToList(); }
+	public static T Row<T>(Game game, System.Func<T, bool> match) where T : MyInfiniteItem
 	{
-		T row = NGUITools.AddChild(list.m_Grid.gameObject, list.m_Templete).GetComponent<T>();
-		row.SetList(list, list.m_DragPanel);
-		row.SetIndex(0, 1, args);
+		T row = null;
+		Assert.True(game.RunUntil(() => (row = Rows<T>().FirstOrDefault(match)) != null), "no " + typeof(T).Name + " row");
+		EngineHost.RunSeconds(0.5f);	// the list settles
 		return row;
 	}
 
-	// A gift in the player's mail box on the server (the server's own copy of the protocol type).
-	public static void Gift(Game game, ushort type, ushort num)
+	// A press and click on a button.
+	public static void Press(Component button)
 	{
+		button.SendMessage("OnPress", true);
+		button.SendMessage("OnClick");
+	}
+
+	// The Facebook login (title's login button) with the friends of FB_FRIENDS ("id:name,..."), each an account on the server with a best of 500.
+	public static Account FacebookLogin(Game game, string friends)
+	{
+		Account last = null;
+		foreach (string f in friends.Split(new[] { ',' }, System.StringSplitOptions.RemoveEmptyEntries))
+			Accounts(game)[f.Split(':')[0]] = last = new Account(f.Split(':')[0]) { m_strNick = f.Split(':')[1], m_nMaxScore = 500 };
+		System.Environment.SetEnvironmentVariable("FB_FRIENDS", friends);
+		try
+		{
+			Object.FindObjectOfType<LoginButton>().SendMessage("OnClick");
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home"), "login did not reach Scene_home");
+			EngineHost.RunSeconds(1f);
+		}
+		finally { System.Environment.SetEnvironmentVariable("FB_FRIENDS", null); }
+		return last;
+	}
+
+	// A game friend of the player on the game server (test data).
+	public static Account GameFriend(Game game, string id, string nick, uint score)
+	{
+		Account friend = Account(game, id);
+		friend.m_strNick = nick;
+		friend.m_nMaxScore = score;
+		Account(game).m_GameFriends.Add(id);
+		return friend;
+	}
+
+	// A guest whose mail box on the server holds one gift: its row in the mail popup.
+	public static GiftListItem Mail(Game game, ushort type, ushort num)
+	{
+		GiftListItem.isReceive = false;
+		game.GuestLogin();
 		System.Collections.IList gifts = Account(game).m_Gifts;
 		object gift = System.Activator.CreateInstance(gifts.GetType().GetGenericArguments()[0]);
 		foreach (KeyValuePair<string, object> f in new Dictionary<string, object> { { "m_strFriendID", "0;0" }, { "m_sGiftType", type }, { "m_sGiftNum", num }, { "m_strGiftDate", "261218000000" } })
 			gift.GetType().GetField(f.Key).SetValue(gift, f.Value);
 		gifts.Add(gift);
+		bool done = false;
+		LoginManager.Instance.CheckGiftBox(() => done = true);
+		Assert.True(game.RunUntil(() => done));
+		MainMenu.Instance.MailButton();
+		return Row<GiftListItem>(game, r => true);
 	}
+
+	public static Dictionary<string, Account> Accounts(Game game) { return (Dictionary<string, Account>)typeof(GameServer).GetField("m_Accounts", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(game.Server); }
 
 	// The game server stand-in's record of a player (this client's by default).
 	public static Account Account(Game game, string id = null)

@@ -201,7 +201,7 @@ public class OptionsTests : IDisposable
 		{
 			game.GuestLogin();
 			List<string> shown = Options.Watch("Social.");
-			SocialButton button = new GameObject("SocialButton").AddComponent<SocialButton>();
+			SocialButton button = Object.FindObjectOfType<SocialButton>();
 			button.ShowLeaderBoard();
 			button.ShowAchievement();
 			Assert.Equal(new[] { "ShowLeaderboardUI", "ShowAchievementsUI" }, shown);

@@ -469,7 +469,7 @@ public class GameServer
 			foreach (ushort value in new ushort[] { 3, 10, 5, 5 }) w.Write((short)Account.Code(value, ProtocolConst.RUBY_KEY));
 			return eProtocol.PID_GET_TOTAL_OPTION2_ACK3;
 		case PROTOCOL.REQ_BANNER: w.Write(false); return eProtocol.PID_GET_BANNER_ACK;
-		case PROTOCOL.REQ_COUPON_EVENT: w.Write(false); return eProtocol.PID_GET_COUPONST_ACK;
+		case PROTOCOL.REQ_COUPON_EVENT: w.Write(true); return eProtocol.PID_GET_COUPONST_ACK;
 		case PROTOCOL.REQ_COUPON:
 		{
 			//	쿠폰 하나는 계정마다 한 번: 다이아 10개를 여기서 더한다 (클라이언트도 1014 미만 코드는 바로 더하고, 나머지는 선물함으로)

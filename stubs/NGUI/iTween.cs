@@ -182,7 +182,7 @@ public class iTween : MonoBehaviour
 
 	void Update()
 	{
-		if (mDone || mPaused) return;
+		if (mDone || mPaused || mArgs == null) return;	// a blank one (no tween launched) does nothing
 		if (!isRunning)
 		{
 			mDelay -= Time.deltaTime;

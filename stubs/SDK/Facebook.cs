@@ -31,8 +31,12 @@ public static class FB
 	public static bool IsInitialized { get; private set; }
 	public static bool IsLoggedIn { get; private set; }
 	public static string UserId { get; private set; } = "";
-	// The local user's friends who play the game (id -> name), as the friends edge answers them; none unless the host adds some.
-	public static readonly Dictionary<string, string> Friends = new Dictionary<string, string>();
+	// The local user's friends who play the game and those who may be invited: env FB_FRIENDS / FB_INVITABLE_FRIENDS, "id:name,id:name".
+	static IEnumerable<KeyValuePair<string, string>> People(string setting)
+	{
+		return (Environment.GetEnvironmentVariable(setting) ?? "").Split(new[] { ',' }, StringSplitOptions.RemoveEmptyEntries)
+			.Select(p => p.Split(new[] { ':' }, 2)).Select(p => new KeyValuePair<string, string>(p[0].Trim(), p.Length > 1 ? p[1].Trim() : p[0].Trim()));
+	}
 	static string UserName { get { return Environment.GetEnvironmentVariable("FB_USER_NAME") ?? "Local Player"; } }
 
 	public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
@@ -59,7 +63,7 @@ public static class FB
 		UserId = "";
 	}
 
-	// "me" answers the local user; friends the host's Friends, invitable friends and scores empty data lists; a POST succeeds.
+	// "me" answers the local user; friends and invitable friends those of the settings, scores an empty data list; a POST succeeds.
 	public static void API(string query, HttpMethod method, FacebookDelegate callback = null, Dictionary<string, string> formData = null)
 	{
 		Debug.Log("FB.API " + method + " " + query);
@@ -73,10 +77,10 @@ public static class FB
 			Answer(callback, new Dictionary<string, object> {
 				{ "id", UserId }, { "name", UserName },
 				{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "is_silhouette", true }, { "url", "" } } } } } });
-		else if (edge == "friends")
-			Answer(callback, new Dictionary<string, object> { { "data", Friends.Select(f => (object)new Dictionary<string, object> { { "id", f.Key }, { "name", f.Value },
+		else if (edge == "friends" || edge == "invitable_friends")
+			Answer(callback, new Dictionary<string, object> { { "data", People(edge == "friends" ? "FB_FRIENDS" : "FB_INVITABLE_FRIENDS").Select(f => (object)new Dictionary<string, object> { { "id", f.Key }, { "name", f.Value },
 				{ "picture", new Dictionary<string, object> { { "data", new Dictionary<string, object> { { "url", "" } } } } } }).ToList() } });
-		else if (edge == "invitable_friends" || edge == "scores")
+		else if (edge == "scores")
 			Answer(callback, new Dictionary<string, object> { { "data", new List<object>() } });
 		else if (callback != null)
 			callback(new FBResult("", "unsupported request: " + query));
