@@ -118,9 +118,11 @@ public static class Program
 	}
 
 	// The shown objects of a type are its active ones, in the order they were made: the newest is the popup on top.
+	// Blank objects (unset references the scene doesn't hold) count only where nothing else is shown.
 	static UnityEngine.Object Shown(Type type, int n)
 	{
 		UnityEngine.Object[] shown = UnityEngine.Object.FindObjectsOfType(type);
+		if (shown.Any(o => !EngineHost.IsBlank(o))) shown = shown.Where(o => !EngineHost.IsBlank(o)).ToArray();
 		if (shown.Length == 0 || n > shown.Length) throw new ArgumentException("no " + type.Name + (n > 0 ? "#" + n : "") + " in the scene");
 		return shown[n == 0 ? shown.Length - 1 : n - 1];
 	}

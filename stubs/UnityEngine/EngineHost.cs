@@ -56,6 +56,14 @@ namespace UnityEngine
 			return true;
 		}
 
+		// A blank object of the scene (a placeholder for an unset reference, at the top of the placeholders): no content that a scene shows by itself.
+		public static bool IsBlank(Object o)
+		{
+			GameObject go = o as GameObject ?? (o is Component ? ((Component)o).gameObject : null);
+			Transform p = go != null && go.m_Placeholder ? go.transform.parent : null;
+			return p != null && p.parent == null && p.name.StartsWith("placeholders:");
+		}
+
 		// Sends a message (e.g. OnApplicationPause(true), OnApplicationFocus, OnApplicationQuit) to every active script.
 		public static void SendMessageToAll(string message, object arg = null) { Engine.Broadcast(message, arg); }
 
