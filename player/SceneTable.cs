@@ -75,7 +75,7 @@ public static class SceneTable
 	// daily and weekly mission, each list with its own row prefab; the profile is the menu's profile panel, with its pilot
 	// and country popups; the start popups (first login's free draws, the coupon event); the leaderboard button and the
 	// preset view arrows; a map button per map, whose lock shakes and shows the locked map's popup; a booster row per item
-	// in the race popup; a row per in-app product in the cash shop; the robot with its own clips, the touch clip's coin event.
+	// in the race popup; the not-enough popups' buttons and a row per in-app product in the cash shop; the robot with its own clips, the touch clip's coin event.
 	static void ArrangeHome()
 	{
 		s_Prefabs = new GameObject("Prefabs");
@@ -155,6 +155,8 @@ public static class SceneTable
 			Make<MyItemShopInfo>(race.RaceModePop, "Item" + i)._ID = i;
 
 		CashManager cash = Root<CashManager>();
+		foreach (GameObject lack in new[] { cash.m_objPopCoin, cash.m_objPopDiamond, cash.m_objPopEnchant })
+			lack.GetComponent<PopupAction>();	// the not-enough popups' buttons
 		cash.m_objPopCashShop.transform.parent = s_Prefabs.transform;
 		foreach (InAppInfo product in LoginManager.Instance.m_InAppList)
 			Make<InAppSelect>(cash.m_objPopCashShop, product._Name)._Code = product._ItemCode;
