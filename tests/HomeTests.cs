@@ -256,7 +256,7 @@ public class HomeTests
 		}
 	}
 
-	// Back home after a friend's hangar visit, the daily visit mission is complete: its reward popup pays.
+	// Back home after the day's third race start, the daily play mission is complete: its reward popup pays.
 	[Fact]
 	public void CompletedDailyMissionIsOfferedOnTheWayHomeAndItsRewardPaid()
 	{
@@ -264,8 +264,8 @@ public class HomeTests
 		{
 			game.GuestLogin();
 			MissionManager missions = MissionManager.Instance;
-			Mission visit = missions.m_listDaily.First(m => m._type == MissionType.VisitFriend);
-			missions.m_nDayVisitFriend = visit._value;
+			Mission visit = missions.m_listDaily.First(m => m._type == MissionType.PlayCount);
+			missions.m_nDayPlayCount = visit._value;
 			MainMenu.Instance.ShopButton();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Shop"));
 			MyEquipList.Instance.GoHangar();
