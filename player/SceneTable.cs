@@ -268,6 +268,10 @@ public static class SceneTable
 			draw.m_TypeIndex = card / 4;
 			draw.m_CateIndex = card % 4 - 1;
 			draw.isAllLottery = draw.m_CateIndex == -1;
+			TweenScale spin = Child(draw.gameObject, "Animation").AddComponent<TweenScale>();	// the draw's animation, ending in Complete
+			spin.enabled = false;
+			spin.eventReceiver = draw.gameObject;
+			spin.callWhenFinished = "Complete";
 			MyLotteryButton buy = Child(lottery, "Card").AddComponent<MyLotteryButton>();
 			buy.eType = (MyLotteryButton.eCardType)card;
 			buy.m_strCardName = buy.eType.ToString();

@@ -334,8 +334,7 @@ public class ShopTests
 			Assert.Equal(0, CashManager.BodyCard);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0] == drawn.GetItemCode() + ";" && Home.Account(game).m_sCards[1] == 0));
 			Assert.Equal(5, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
-			lottery.Complete();
-			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 2f));
+			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 3f));
 			lottery.GetComponentInChildren<MyPopupDialog>().OK();
 			Assert.True(game.RunUntil(() => lottery == null));
 		}
