@@ -3,6 +3,7 @@
 // object of its own, and the engine stand-in fills the rest with blank placeholders.
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 public static class SceneTable
@@ -12,7 +13,7 @@ public static class SceneTable
 		EngineHost.RegisterScene("Scene_title", 0, typeof(LoginManager), typeof(DataManager), typeof(ItemManager),
 			typeof(MissionManager), typeof(MyCharacterManager), typeof(MapManager), typeof(SoundManager),
 			typeof(GiftManager), typeof(TicketCheck), typeof(TitleManager), typeof(OpeningManager), typeof(LoginButton),
-			typeof(MyAgreements));
+			typeof(MyAgreements), typeof(LoginButtonCN), typeof(NewLoginForm), typeof(NewMemberForm), typeof(MyAndroidBackKey));
 		EngineHost.RegisterScene("Scene_home", 1, typeof(StartManager), typeof(MainMenu), typeof(CashManager),
 			typeof(CamControl), typeof(MapButtons), typeof(ProfilePanel), typeof(OptionManager), typeof(RankList),
 			typeof(GiftList), typeof(FriendManager), typeof(InviteManager), typeof(RobotManager), typeof(StartButtons),
@@ -35,7 +36,9 @@ public static class SceneTable
 	// the shop's hidden super-enchant panel; the dungeon's pause button and stage.
 	static void Arrange(string scene)
 	{
-		if (scene == "Scene_home")
+		if (scene == "Scene_title")
+			ArrangeTitle(UnityEngine.Object.FindObjectsOfType<LoginManager>().Last());	// the scene's own, not one that a logout is destroying
+		else if (scene == "Scene_home")
 		{
 			CamControl cam = UnityEngine.Object.FindObjectOfType<CamControl>();
 			cam.tag = "MainCamera";
@@ -48,6 +51,7 @@ public static class SceneTable
 				((Component)UnityEngine.Object.FindObjectOfType(popup)).gameObject.SetActive(false);	// hidden until shown
 			// The friends list outlives the hangar (the result's rank check uses it); a later hangar's copy destroys itself.
 			UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.FindObjectOfType<FriendManager>().gameObject);
+			ArrangeHomeButtons(UnityEngine.Object.FindObjectOfType<MainMenu>());
 		}
 		else if (scene == "Scene_result")
 			UnityEngine.Object.FindObjectOfType<ResultManager>().m_PridePop.gameObject.SetActive(false);	// hidden until a friend is overtaken
@@ -58,6 +62,57 @@ public static class SceneTable
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
 			ArrangeStage(UnityEngine.Object.FindObjectOfType<NewGameManager>());
 		}
+	}
+
+	// The title: the opening's panels hidden but the first, the login buttons (Facebook, the guest's single
+	// mode, the Chinese build's account button) hidden until the opening shows them and while a login runs,
+	// the Korean build's two terms toggles, the Chinese build's account forms (hidden until opened, each with
+	// its own fields), the notice hidden until shown and the back key's quit popup.
+	static void ArrangeTitle(LoginManager lm)
+	{
+		OpeningManager opening = UnityEngine.Object.FindObjectOfType<OpeningManager>();
+		for (int i = 1; i < opening.m_objOpeningSet.Length; i++) opening.m_objOpeningSet[i].SetActive(false);
+		opening.m_objLoginButton = lm.objLoginButtons;
+		lm.objLoginButtons.SetActive(false);
+		lm.m_MyNoticeWebview.gameObject.SetActive(false);
+		Child(lm.objLoginButtons, "SingleButton").AddComponent<LoginButton>().m_bGuest = true;
+		UnityEngine.Object.FindObjectOfType<LoginButton>().transform.parent = lm.objLoginButtons.transform;
+		MyAgreements terms = UnityEngine.Object.FindObjectOfType<MyAgreements>();
+		terms.buttons = new[] { Toggle(terms, "AgreementFirst"), Toggle(terms, "AgreementSecond") };
+		UnityEngine.Object.FindObjectOfType<MyAndroidBackKey>().eType = MyAndroidBackKey.eActionType.Quit;
+		NewLoginForm login = UnityEngine.Object.FindObjectOfType<NewLoginForm>();
+		NewMemberForm member = UnityEngine.Object.FindObjectOfType<NewMemberForm>();
+		LoginButtonCN account = UnityEngine.Object.FindObjectOfType<LoginButtonCN>();
+		login.inputID = Field(login, "ID"); login.inputPass = Field(login, "Pass"); login.inputNick = Field(login, "Nick");
+		member.inputID = Field(member, "ID"); member.inputPass = Field(member, "Pass"); member.inputNick = Field(member, "Nick");
+		login.objCenter = member.objCenter = lm.m_objCenter;
+		login.gameObject.SetActive(false);
+		member.gameObject.SetActive(false);
+		account.transform.parent = lm.objLoginButtons.transform;
+		account.gameObject.SetActive(Application.systemLanguage == SystemLanguage.Chinese);
+	}
+
+	// The home's free-ruby button on the main panel (its click: ShowAds), with its countdown labels.
+	static void ArrangeHomeButtons(MainMenu menu)
+	{
+		GameObject button = Child(menu.m_objMainPanel, "FreeRubyButton");
+		button.AddComponent<UIButton>();
+		UnityADsButton ads = button.AddComponent<UnityADsButton>();
+		ads.textGiftTime = Child(button, "Time").AddComponent<UILabel>();
+		ads.textGiftTimeSecond = Child(button, "Second").AddComponent<UILabel>();
+	}
+
+	static MyToggleButton Toggle(MyAgreements terms, string receiver)
+	{
+		MyToggleButton toggle = Child(terms.gameObject, receiver).AddComponent<MyToggleButton>();
+		toggle.eventReceiver = terms.gameObject;
+		toggle.functionName = receiver;
+		return toggle;
+	}
+
+	static UIInput Field(Component form, string name)
+	{
+		return Child(form.gameObject, name).AddComponent<UIInput>();
 	}
 
 	// Scene_Tan's stage, in its plainest working form: every stage two waves of one gunner, a mid boss

@@ -152,11 +152,11 @@ public class HomeTests
 			TanMapSelectPopup select = Home.Root<StartButtons>().DungeonModePop;
 			TanMapInfoPopup info = select.InfoPopup;
 			TanMapLockPopup locked = select.LockPopup;
-			MapManager.Instance.m_nLimitTanMap = 0;
 			Home.Root<StartButtons>().DungeonMode();
 			Assert.True(select.isEnabled);
 			select.MiddlePopup();
 			Assert.True(locked.isEnabled);
+			Assert.Equal("1 map MAP_1 clear", locked.DescriptionLabel.text);
 			Assert.False(info.isEnabled);
 			locked.Close();
 			MapManager.Instance.m_Maps[0]._bBossClear = true;
@@ -323,7 +323,7 @@ public class HomeTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			UnityADsButton ads = MainMenu.Instance.m_objMainPanel.GetComponent<UnityADsButton>();
+			UnityADsButton ads = Object.FindObjectOfType<UnityADsButton>();
 			EngineHost.RunFrames(2);
 			ads.SetButtonEnable(true);
 			ads.ShowAds();

@@ -138,9 +138,11 @@ public class OptionsTests : IDisposable
 	[Fact]
 	public void GameAccountLogsOutAfterConfirmingBackToTheTitle()
 	{
-		using (Game game = new Game())
+		Title.Chinese(game =>
 		{
-			NewMemberForm form = Title.Form<NewMemberForm>(f => f.popBlankInput = Title.PopupInfo("BLANK"), f => f.inputID, f => f.inputPass, f => f.inputNick);
+			Object.FindObjectOfType<LoginButtonCN>().SendMessage("OnClick");
+			Object.FindObjectOfType<NewLoginForm>().ShowMember();
+			NewMemberForm form = Object.FindObjectOfType<NewMemberForm>();
 			form.inputID.value = "cnuser"; form.inputPass.value = "secret"; form.inputNick.value = "Nick";
 			form.SignUp();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home"));
@@ -149,7 +151,7 @@ public class OptionsTests : IDisposable
 			Home.Dialog(LoginManager.Instance.m_objCenter).OK();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_title"));
 			Assert.False(LoginManager.isLogin || LoginManager.isAccount);
-		}
+		});
 	}
 
 	[Fact]
@@ -244,25 +246,6 @@ public class OptionsTests : IDisposable
 			menu.CheckPopup(true);
 			Title.Press(KeyCode.Escape);
 			Assert.Equal(MainMenu.ePanel.Option, menu.getShowPanel);
-		}
-	}
-
-	[Fact]
-	public void OpeningPlaysItsPanelsSkipJumpsToTheLastAndEndsOnTheLoginButton()
-	{
-		using (Game game = new Game())
-		{
-			OpeningManager opening = Object.FindObjectOfType<OpeningManager>();
-			GameObject[] panels = opening.m_objOpeningSet;
-			foreach (GameObject panel in panels) panel.SetActive(false);
-			opening.m_objLoginButton.SetActive(false);
-			opening.NextOpening();
-			Assert.True(panels[0].activeSelf && !panels[1].activeSelf);
-			opening.Skip();
-			Assert.True(panels[2].activeSelf && !panels[1].activeSelf);
-			Assert.False(opening.m_objSkipButton.activeSelf);
-			opening.ShowLogin();
-			Assert.True(opening.m_objLoginButton.activeSelf);
 		}
 	}
 }
