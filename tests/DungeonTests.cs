@@ -193,6 +193,7 @@ static class Tan
 	public static NewGameManager Enter(Game game, float playerHp, float enemyHp = 3, bool login = true)
 	{
 		if (login) game.GuestLogin();
+		MapManager.Instance.m_Maps[0]._bBossClear = true;	// the race's first boss beaten: the dungeon's limit (MapManager.json)
 		StartButtons sb = Object.FindObjectOfType<StartButtons>();
 		sb.Init(0);
 		sb.DungeonMode();
