@@ -338,6 +338,7 @@ static class Ranks
 		FB.Friends[friend] = name;
 		try
 		{
+			Object.FindObjectOfType<OpeningManager>().ShowLogin();	// the opening's end shows the login buttons
 			Object.FindObjectOfType<LoginButton>().SendMessage("OnClick");
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home"), "login did not reach Scene_home");
 			EngineHost.RunSeconds(1f);
