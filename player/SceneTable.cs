@@ -61,12 +61,21 @@ public static class SceneTable
 	}
 
 	// Scene_Tan's stage, in its plainest working form: every stage two waves of one gunner, a mid boss
-	// and a final boss gunner (prefabs, kept inactive), the player's ship, the revive count, the revive offer with its
-	// diamond and ad buttons, and the clear and fail popups, hidden until the stage shows them.
+	// and a final boss gunner (prefabs, kept inactive) that drop coins, the player's ship, the skill effects
+	// that wear off, the revive count, the revive offer with its diamond and ad buttons, the clear and fail
+	// popups, hidden until the stage shows them, and the pause counter (3, 2, 1) whose last tween ends the pause.
 	static void ArrangeStage(NewGameManager gm)
 	{
 		GameObject prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
+		GameObject coin = Prefab(prefabs, "Coin", "Item");
+		coin.AddComponent<Rigidbody>();
+		ItemInfo gold = coin.AddComponent<ItemInfo>();
+		gold.isShmup = true; gold.m_nValue = 10;	// the bosses' BossItem drops it as it is
+		GameObject skill = Child(prefabs, "SkillEffect");
+		TimeDestroy end = skill.AddComponent<TimeDestroy>();
+		end.m_bUseDelay = true; end.m_dwDelay = 3f;
+		foreach (NewController.SkillInfo s in gm._Controller.SkillInfos) s.SkillPrefab = skill;
 		GameObject bullet = Prefab(prefabs, "EnemyBullet", "Bullet");
 		BaseBullet eb = bullet.AddComponent<BaseBullet>();
 		eb.m_eType = eBulletType.Tan; eb.isEnemy = true; eb.m_dwDistance = 200; eb.m_dwSpeed = 1f;
@@ -76,8 +85,10 @@ public static class SceneTable
 		ship.m_dwHealth = 3;
 		gm._Controller.PlayerPrefab = player;
 		gm._Controller.RevivalEffect = null;	// a blank effect would never destroy itself
-		GameObject[] waves = { Enemy(prefabs, "Wave1", false, 3, bullet), Enemy(prefabs, "Wave2", false, 3, bullet) };
-		GameObject midBoss = Enemy(prefabs, "MidBoss", true, 10, bullet), boss = Enemy(prefabs, "Boss", true, 20, bullet);
+		gm._Controller.MainCamera.orthographic = true;	// the stage's camera looks down on the field
+		gm._Controller.MainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		GameObject[] waves = { Enemy(prefabs, "Wave1", false, 3, bullet, coin), Enemy(prefabs, "Wave2", false, 3, bullet, coin) };
+		GameObject midBoss = Enemy(prefabs, "MidBoss", true, 10, bullet, coin), boss = Enemy(prefabs, "Boss", true, 20, bullet, coin);
 		foreach (NewGameManager.StageInfo stage in gm._StageInfo)
 		{
 			stage.m_objPatten = waves;
@@ -99,7 +110,15 @@ public static class SceneTable
 		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(EngineHost.SceneDataPath, "TanMapSkipResult.json")), result);
 		result._objRandItem = Child(gm.m_objResult, "RandItem");
 		gm.m_objFailed.AddComponent<NewFailedResult>();
-		foreach (GameObject hidden in new[] { gm.m_objCounter, gm.m_objAssassineButton, gm.m_objResult, gm.m_objFailed }) hidden.SetActive(false);
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject c = Child(gm._PauseButton.m_objCounter, "Count" + (3 - i));
+			TweenAlpha alpha = c.AddComponent<TweenAlpha>();
+			TweenScale scale = c.AddComponent<TweenScale>();
+			alpha.delay = scale.delay = i;
+			if (i == 2) { alpha.eventReceiver = gm._PauseButton.gameObject; alpha.callWhenFinished = "CountEnd"; }
+		}
+		foreach (GameObject hidden in new[] { gm.m_objCounter, gm.m_objAssassineButton, gm.m_objResult, gm.m_objFailed, gm._PauseButton.m_objCounter }) hidden.SetActive(false);
 	}
 
 	static GameObject Prefab(GameObject prefabs, string name, string tag)
@@ -117,8 +136,9 @@ public static class SceneTable
 		return g;
 	}
 
-	// A gunner that flies in from the top along its start path and shoots three bullets a half second.
-	static GameObject Enemy(GameObject prefabs, string name, bool boss, float hp, GameObject bullet)
+	// A gunner that flies in from the top along its start path, shoots three bullets a half second and
+	// drops a coin when destroyed (a boss one or two, by its BossItem's counts for the pilot's level).
+	static GameObject Enemy(GameObject prefabs, string name, bool boss, float hp, GameObject bullet, GameObject coin)
 	{
 		GameObject e = Prefab(prefabs, name, "Enemy");
 		e.transform.position = new Vector3(0, 0, -100);
@@ -129,7 +149,19 @@ public static class SceneTable
 		NewShooter gun = Child(e, "Gun").AddComponent<NewShooter>();
 		gun.m_objBullet = bullet; gun.m_nBulletCount = 3; gun.m_dwShootSpeed = 0.5f;
 		info._listShooters = new List<NewShooter> { gun };
-		if (boss) info._BossItemCreator = e.AddComponent<BossItem>();
+		if (boss)
+		{
+			info._BossItemCreator = e.AddComponent<BossItem>();
+			info._BossItemCreator.m_CoinItem = new BossItem.CoinItemInfo { _objPrefab = new[] { coin } };
+		}
+		else
+		{
+			info._ItemCreator = e.AddComponent<ItemCreator>();
+			info._ItemCreator.isShmup = true;
+			info._ItemCreator.m_eTypes = new[] { ItemCreator.eItemKind.None };
+			info._ItemCreator.m_objItems = new[] { coin };
+			info._ItemCreator.m_dwMaxRate = new[] { 1f };
+		}
 		return e;
 	}
 

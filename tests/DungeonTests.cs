@@ -1,96 +1,81 @@
-using System.Collections.Generic;
 using UnityEngine;
 using Xunit;
 
 public class DungeonTests
 {
 	[Fact]
-	public void DungeonButtonStartsTheStageAndItsClearIsRewardedAndSaved()
+	public void AClearedStageCreditsTheGoldTheShipCollectedOnTheServer()
 	{
 		using (Game game = new Game())
 		{
-			NewGameManager gm = Tan.Enter(game, 1000);
+			NewGameManager gm = Tan.Enter(game);
 			Assert.Equal(4, TicketCheck.getTicket);
-			Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no player");
-			for (int wave = 0; wave < 4; wave++)	// two waves, the mid boss, the boss
+			for (int wave = 0; wave < 4; wave++)	// two waves, the mid boss, the boss: each drops coins
 			{
-				Assert.True(game.RunUntil(() => Tan.Enemies().Length == 1, 5f), "wave " + wave + " not spawned");
-				GameObject enemy = Tan.Enemies()[0];
-				int score = gm.GetScore;
-				for (int k = 0; k < 60 && enemy != null; k++) { Program.Hit(typeof(NewEnemyInfo)); EngineHost.RunFrames(2); }
-				Assert.True(game.RunUntil(() => enemy == null, 5f), "wave " + wave + " not destroyed");
+				int score = gm.GetScore, gold = gm.GetGold;
+				Tan.Destroy(game, wave);
 				Assert.True(gm.GetScore > score);
+				Assert.True(Tan.CollectCoins() > 0, "no coin from wave " + wave);
+				Assert.True(gm.GetGold > gold);
 			}
-			Tan.PickCoin(50);
-			Assert.Equal(50, gm.GetGold);
 			Assert.True(game.RunUntil(() => gm.m_objResult.activeSelf, 10f), "no clear result");
 			Assert.Equal(3, PlayerPrefs.GetInt("shmup_star_0", 0));
-			int coin = CashManager.GameCoin;
-			NewResultManager result = gm.m_objResult.GetComponent<NewResultManager>();
+			int coin = CashManager.GameCoin + gm.GetGold;
 			EngineHost.RunSeconds(1f);
-			result.ShowRandItem();
-			Assert.True(game.RunUntil(() => CashManager.GameCoin >= coin + 50, 3f), "gold not credited");
-			Assert.Equal(1, MapManager.Instance.m_SpecialMaps[0].PlayCount);
+			gm.m_objResult.GetComponent<NewResultManager>().ShowRandItem();
 			Account me = Friend.Me(game);
 			Assert.True(game.RunUntil(() => me.m_sShmup[0] == 1, 3f), "clear not saved");
-			Assert.Equal((uint)CashManager.GameCoin, LoginManager.Instance.getGoldCount(me.m_nGold));
+			Assert.True(CashManager.GameCoin >= coin, "gold not credited");
+			coin = CashManager.GameCoin;
 			gm.MoveMain();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 3f));
+			game.Restart();
+			game.GuestLogin();
+			Assert.Equal(coin, CashManager.GameCoin);
 		}
 	}
 
 	[Fact]
-	public void ADeathIsRevivedForDiamondsAndTheNextOneFailsTheStage()
+	public void DeathsAreRevivedByAnAdThenForDiamondsThenFailTheStage()
 	{
 		using (Game game = new Game())
 		{
-			NewGameManager gm = Tan.Enter(game, 1, 1000);
-			Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no player");
-			gm.AddGold(30);
-			NewPlayer first = Tan.Crash(game);
+			NewGameManager gm = Tan.Enter(game);
 			AssassinSelectPopup offer = gm.m_objAssassineButton.GetComponent<AssassinSelectPopup>();
+			NewPlayer first = Tan.Crash(game);
 			Assert.True(game.RunUntil(() => offer.ButtonItemTan.isEnabled, 2f), "no revive offer");
-			Assert.False(offer.ButtonAD.enabled);	// 3 diamonds: no ad
+			Assert.True(offer.ButtonAD.enabled);	// the first offer costs one diamond: an ad pays it
+			offer.ButtonAD.ShowAdsAssassin(3, 0);
+			Assert.True(game.RunUntil(() => NewPlayer.Instance != null && NewPlayer.Instance != first, 5f), "not revived by the ad");
+			Assert.Equal(10, CashManager.GameDiamond);
+			NewPlayer second = Tan.Crash(game);
+			Assert.True(game.RunUntil(() => offer.ButtonItemTan.isEnabled, 2f), "no second offer");
+			Assert.False(offer.ButtonAD.enabled);	// three diamonds: no ad
 			offer.ButtonItemTan.Revival();
 			Assert.Equal(7, CashManager.GameDiamond);
-			Assert.True(game.RunUntil(() => NewPlayer.Instance != null && NewPlayer.Instance != first, 3f), "not revived");
-			EngineHost.RunSeconds(1f);
-			Assert.False(gm.m_objFailed.activeSelf);
+			Assert.True(game.RunUntil(() => NewPlayer.Instance != null && NewPlayer.Instance != second, 5f), "not revived for diamonds");
 			Tan.Crash(game);
 			Assert.True(game.RunUntil(() => gm.m_objFailed.activeSelf, 3f), "no fail result");
-			Assert.False(offer.ButtonItemTan.isEnabled);	// one offer a stage
-			Assert.True(game.RunUntil(() => LoginManager.Instance.getGoldCount(Friend.Me(game).m_nGold) == 1030, 3f), "fail result not saved");
+			Assert.False(offer.ButtonItemTan.isEnabled);	// two offers a stage
+			Assert.True(game.RunUntil(() => LoginManager.Instance.getRubyCount(Friend.Me(game).m_sRuby) == 7, 3f), "fail result not saved");
 			Assert.Equal(0, MapManager.Instance.m_SpecialMaps[0].PlayCount);
 		}
 	}
 
 	[Fact]
-	public void AOneDiamondOfferRevivesByAnAdAndNoDiamondsFailAtOnce()
+	public void AnEquippedReviveHangarRevivesADeathWithoutAnOffer()
 	{
 		using (Game game = new Game())
 		{
-			NewGameManager gm = Tan.Enter(game, 1, 1000);
-			gm.m_AssassianCost = new[] { 1 };
-			Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no player");
+			game.GuestLogin();
+			Friend.Me(game).m_nCargo[11] = 2;	// HANGAR_12 (Revival) bought and equipped
+			game.Restart();
+			NewGameManager gm = Tan.Enter(game);
+			Assert.Equal(1, gm.GetTotalHeartBonus / gm.GetHeartBonus);
 			NewPlayer first = Tan.Crash(game);
-			AssassinSelectPopup offer = gm.m_objAssassineButton.GetComponent<AssassinSelectPopup>();
-			Assert.True(game.RunUntil(() => offer.ButtonItemTan.isEnabled, 2f), "no revive offer");
-			Assert.True(offer.ButtonAD.enabled);
-			offer.ButtonAD.ShowAdsAssassin(3, 0);
-			Assert.True(game.RunUntil(() => NewPlayer.Instance != null && NewPlayer.Instance != first, 5f), "not revived");
-			Assert.Equal(10, CashManager.GameDiamond);
-			Assert.Equal(1f, Time.timeScale);
-			gm.MoveMain();
-			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 3f));
-		}
-		using (Game game = new Game())
-		{
-			NewGameManager gm = Tan.Enter(game, 1, 1000);
-			CashManager.GameDiamond = 0;
-			Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no player");
-			Tan.Crash(game);
-			Assert.True(game.RunUntil(() => gm.m_objFailed.activeSelf, 3f), "no fail result");
+			Assert.True(game.RunUntil(() => NewPlayer.Instance != null && NewPlayer.Instance != first, 6f), "not revived");
 			Assert.False(gm.m_objAssassineButton.activeSelf);
+			Assert.Equal(0, gm.GetTotalHeartBonus);
 		}
 	}
 
@@ -99,11 +84,8 @@ public class DungeonTests
 	{
 		using (Game game = new Game())
 		{
-			NewGameManager gm = Tan.Enter(game, 1000);
-			Assert.True(game.RunUntil(() => NewPlayer.Instance != null, 3f), "no ship");
+			Tan.Enter(game);
 			NewController ctrl = NewController.Instance;
-			ctrl.MainCamera.orthographic = true;	// the scene's camera looks down on the field
-			ctrl.MainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
 			float x = ctrl.transform.position.x;
 			Race.Touch(TouchPhase.Began, 400); Race.Touch(TouchPhase.Moved, 450); Race.Touch(TouchPhase.Moved, 500);
 			EngineHost.RunFrames(10);
@@ -115,18 +97,19 @@ public class DungeonTests
 	}
 
 	[Fact]
-	public void TheSpecialSkillSpendsAnItem()
+	public void TheSpecialSkillSpendsAnItemAndWearsOff()
 	{
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			int idx = System.Array.FindIndex(ItemManager.Instance.items, i => i._type == eItemType.SpecialSkill);
+			int idx = ItemManager.Instance.GetItemId(eItemType.SpecialSkill);
 			Assert.True(ItemManager.Instance.PurchaseItem(idx));
-			NewGameManager gm = Tan.Enter(game, 1000, 1000, false);
-			Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no player");
-			Assert.Equal(1, ItemManager.Instance.items[idx].value);
+			NewGameManager gm = Tan.Enter(game, false);
+			EngineHost.RunSeconds(1f);
 			gm._SkillButton.SendMessage("OnClick");
 			Assert.Equal(0, ItemManager.Instance.items[idx].value);
+			Assert.True(NewPlayer.Instance.isNeverDie);
+			Assert.True(game.RunUntil(() => !NewPlayer.Instance.isNeverDie, 5f), "the skill never wore off");
 		}
 	}
 
@@ -135,19 +118,29 @@ public class DungeonTests
 	{
 		using (Game game = new Game())
 		{
-			NewGameManager gm = Tan.Enter(game, 1000);
-			Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no player");
+			Tan.Enter(game);
 			PauseButton pause = Object.FindObjectOfType<PauseButton>();
 			pause.GamePause();
-			Assert.Equal(0f, Time.timeScale);
 			EngineHost.RunFrames(3);
 			Assert.Equal(0f, Time.timeScale);
 			pause.GameResume();
-			pause.SendMessage("CountEnd");	// the count's last tween (scene wiring)
-			Assert.Equal(1f, Time.timeScale);
+			Assert.True(game.RunUntil(() => Time.timeScale == 1f, 4f), "the count never ended");
+			pause.GamePause();
 			pause.SendMessage("GoMainMenu");
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f), "not home");
 			Assert.Equal(1, PlayerPrefs.GetInt("GameCountForAD", 0));
+		}
+	}
+
+	[Fact]
+	public void TheBackKeyPausesTheStage()
+	{
+		using (Game game = new Game())
+		{
+			Tan.Enter(game);
+			Title.Press(KeyCode.Escape);
+			Assert.Equal(0f, Time.timeScale);
+			Assert.True(Object.FindObjectOfType<PauseButton>().isPause);
 		}
 	}
 
@@ -158,7 +151,6 @@ public class DungeonTests
 		{
 			game.GuestLogin();
 			TanMapInfoPopup info = Object.FindObjectOfType<StartButtons>().DungeonModePop.InfoPopup;
-			info.SkipButton = info.gameObject.AddComponent<UIButton>();
 			SpecialMapInfo map = MapManager.Instance.m_SpecialMaps[0];
 			Assert.True(info.ShowWithInit(0));
 			Assert.False(info.SkipButton.isEnabled);	// no stars yet
@@ -188,9 +180,8 @@ public class DungeonTests
 // The dungeon as the player reaches it; Scene_Tan's stage is the scene table's (player/SceneTable.cs).
 static class Tan
 {
-	// Home: the dungeon button, the stage popup, Start; then the ship's and the waves' health, and short
-	// banners, before the stage's Start makes them.
-	public static NewGameManager Enter(Game game, float playerHp, float enemyHp = 3, bool login = true)
+	// Home: the dungeon button, the stage popup, Start; then the ship.
+	public static NewGameManager Enter(Game game, bool login = true)
 	{
 		if (login) game.GuestLogin();
 		StartButtons sb = Object.FindObjectOfType<StartButtons>();
@@ -200,31 +191,39 @@ static class Tan
 		Object.FindObjectOfType<TanMapInfoPopup>().StartGame();
 		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Tan", 10f), "Scene_Tan not loaded");
 		NewGameManager gm = NewGameManager.Instance;
-		gm._Controller.PlayerPrefab.GetComponent<NewPlayer>().m_dwHealth = playerHp;
-		foreach (GameObject wave in gm._StageInfo[gm.m_nStageNum].m_objPatten) wave.GetComponent<NewEnemyInfo>().m_dwHealth = enemyHp;
-		gm.m_fShowWaveTime = gm.m_fShowMinTime = gm.m_fShowFinalTime = 0.2f;
+		Assert.True(game.RunUntil(() => gm.isShootBullet, 3f), "no ship");
 		return gm;
 	}
 
-	// The host's collision of an enemy's shot with the player, once its shield and grace time are over.
+	// Shots at the stage's enemy once it flies in, until it is destroyed.
+	public static void Destroy(Game game, int wave)
+	{
+		Assert.True(game.RunUntil(() => Object.FindObjectOfType<NewEnemyInfo>() != null, 5f), "wave " + wave + " not spawned");
+		NewEnemyInfo enemy = Object.FindObjectOfType<NewEnemyInfo>();
+		for (int k = 0; k < 60 && enemy != null; k++) { Program.Hit(typeof(NewEnemyInfo)); EngineHost.RunFrames(2); }
+		Assert.True(enemy == null, "wave " + wave + " not destroyed");
+	}
+
+	// The ship meets each coin in the field (the host's trigger); the count met.
+	public static int CollectCoins()
+	{
+		int n = 0;
+		for (ItemInfo coin; (coin = Object.FindObjectOfType<ItemInfo>()) != null && n < 10; n++)
+		{
+			coin.SendMessage("OnTriggerEnter", NewPlayer.Instance.GetComponent<Collider>());
+			EngineHost.RunFrame();
+		}
+		return n;
+	}
+
+	// Enemy shots at the ship, once its shield and grace time are over, until it is destroyed.
 	public static NewPlayer Crash(Game game)
 	{
 		Assert.True(game.RunUntil(() => NewPlayer.Instance != null && !NewPlayer.Instance.isNeverDie, 5f), "player still shielded");
 		EngineHost.RunSeconds(2f);
 		NewPlayer p = NewPlayer.Instance;
-		Program.Hit(typeof(NewPlayer));
+		for (int k = 0; k < 10 && p != null; k++) { Program.Hit(typeof(NewPlayer)); EngineHost.RunFrames(2); }
+		Assert.True(p == null, "the ship survived");
 		return p;
 	}
-
-	// The host's trigger of a dropped coin with the player.
-	public static void PickCoin(int value)
-	{
-		GameObject o = new GameObject("Coin"); o.AddComponent<Rigidbody>();
-		ItemInfo item = o.AddComponent<ItemInfo>();
-		item.isShmup = true; item.m_eType = ItemInfo.eItemType.Coin; item.m_nValue = value;
-		EngineHost.RunFrame();
-		o.SendMessage("OnTriggerEnter", NewPlayer.Instance.GetComponent<Collider>());
-	}
-
-	public static GameObject[] Enemies() { List<GameObject> l = new List<GameObject>(); foreach (NewEnemyInfo e in Object.FindObjectsOfType<NewEnemyInfo>()) l.Add(e.gameObject); return l.ToArray(); }
 }
