@@ -106,7 +106,7 @@ public class DungeonTests
 			Assert.True(ItemManager.Instance.PurchaseItem(idx));
 			NewGameManager gm = Tan.Enter(game, false);
 			EngineHost.RunSeconds(1f);
-			gm._SkillButton.SendMessage("OnClick");
+			Program.Command("SpecialSkillButton.OnClick");
 			Assert.Equal(0, ItemManager.Instance.items[idx].value);
 			Assert.True(NewPlayer.Instance.isNeverDie);
 			Assert.True(game.RunUntil(() => !NewPlayer.Instance.isNeverDie, 5f), "the skill never wore off");
@@ -126,7 +126,7 @@ public class DungeonTests
 			pause.GameResume();
 			Assert.True(game.RunUntil(() => Time.timeScale == 1f, 4f), "the count never ended");
 			pause.GamePause();
-			pause.SendMessage("GoMainMenu");
+			Program.Command("PauseButton.GoMainMenu");
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f), "not home");
 			Assert.Equal(1, PlayerPrefs.GetInt("GameCountForAD", 0));
 		}
@@ -138,7 +138,8 @@ public class DungeonTests
 		using (Game game = new Game())
 		{
 			Tan.Enter(game);
-			Title.Press(KeyCode.Escape);
+			Program.Command("key Escape");
+			EngineHost.RunFrames(2);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(Object.FindObjectOfType<PauseButton>().isPause);
 		}
@@ -200,17 +201,17 @@ static class Tan
 	{
 		Assert.True(game.RunUntil(() => Object.FindObjectOfType<NewEnemyInfo>() != null, 5f), "wave " + wave + " not spawned");
 		NewEnemyInfo enemy = Object.FindObjectOfType<NewEnemyInfo>();
-		for (int k = 0; k < 60 && enemy != null; k++) { Program.Hit(typeof(NewEnemyInfo)); EngineHost.RunFrames(2); }
+		for (int k = 0; k < 60 && enemy != null; k++) { Program.Hit("NewEnemyInfo"); EngineHost.RunFrames(2); }
 		Assert.True(enemy == null, "wave " + wave + " not destroyed");
 	}
 
-	// The ship meets each coin in the field (the host's trigger); the count met.
+	// The ship meets each coin in the field; the count met.
 	public static int CollectCoins()
 	{
 		int n = 0;
 		for (ItemInfo coin; (coin = Object.FindObjectOfType<ItemInfo>()) != null && n < 10; n++)
 		{
-			coin.SendMessage("OnTriggerEnter", NewPlayer.Instance.GetComponent<Collider>());
+			Program.Command("meet ItemInfo");
 			EngineHost.RunFrame();
 		}
 		return n;
@@ -222,7 +223,7 @@ static class Tan
 		Assert.True(game.RunUntil(() => NewPlayer.Instance != null && !NewPlayer.Instance.isNeverDie, 5f), "player still shielded");
 		EngineHost.RunSeconds(2f);
 		NewPlayer p = NewPlayer.Instance;
-		for (int k = 0; k < 10 && p != null; k++) { Program.Hit(typeof(NewPlayer)); EngineHost.RunFrames(2); }
+		for (int k = 0; k < 10 && p != null; k++) { Program.Hit("NewPlayer"); EngineHost.RunFrames(2); }
 		Assert.True(p == null, "the ship survived");
 		return p;
 	}
