@@ -101,7 +101,7 @@ public class FriendsTests
 			Assert.True(game.RunUntil(() => Home.Accounts(game).Values.Count(a => a.m_Requests.Contains(me)) == 1), "no request sent");
 			Assert.Equal(2, Home.Rows<RequestedFriend>().Count);
 			Home.NewDialog(game, () => Home.Rows<RequestedFriend>()[0].Reject(), center).OK();
-			Assert.True(game.RunUntil(() => Home.Account(game).m_Requests.Count == 1), "request stays");
+			Assert.True(game.RunUntil(() => Home.Account(game).m_Requests.Count == 1 && Home.Rows<RequestedFriend>().Count == 1), "request stays");
 			Home.NewDialog(game, () => Home.Rows<RequestedFriend>()[0].Accept(), center).OK();
 			Assert.True(game.RunUntil(() => Home.Account(game).m_Requests.Count == 0 && cid.m_GameFriends.Contains(me)), "not accepted");
 			Assert.Empty(bob.m_GameFriends);
