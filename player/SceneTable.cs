@@ -16,7 +16,7 @@ public static class SceneTable
 		EngineHost.RegisterScene("Scene_title", 0, typeof(LoginManager), typeof(DataManager), typeof(ItemManager),
 			typeof(MissionManager), typeof(MyCharacterManager), typeof(MapManager), typeof(SoundManager),
 			typeof(GiftManager), typeof(TicketCheck), typeof(TitleManager), typeof(OpeningManager), typeof(LoginButton),
-			typeof(MyAgreements));
+			typeof(MyAgreements), typeof(LoginButtonCN), typeof(NewLoginForm), typeof(NewMemberForm), typeof(MyAndroidBackKey));
 		EngineHost.RegisterScene("Scene_home", 1, typeof(StartManager), typeof(MainMenu), typeof(CashManager),
 			typeof(CamControl), typeof(MapButtons), typeof(ProfilePanel), typeof(OptionManager), typeof(RankList),
 			typeof(GiftList), typeof(FriendManager), typeof(InviteManager), typeof(RobotManager), typeof(StartButtons),
@@ -40,7 +40,11 @@ public static class SceneTable
 	static void Arrange(string scene)
 	{
 		if (scene == "Scene_title")
-			ArrangePackage(UnityEngine.Object.FindObjectOfType<LoginManager>().m_Reward_01);
+		{
+			LoginManager lm = UnityEngine.Object.FindObjectsOfType<LoginManager>().Last();	// the scene's own, not one that a logout is destroying
+			ArrangeTitle(lm);
+			ArrangePackage(lm.m_Reward_01);
+		}
 		else if (scene == "Scene_home")
 		{
 			ArrangeHome();
@@ -55,6 +59,7 @@ public static class SceneTable
 				((Component)UnityEngine.Object.FindObjectOfType(popup)).gameObject.SetActive(false);	// hidden until shown
 			// The friends list outlives the hangar (the result's rank check uses it); a later hangar's copy destroys itself.
 			UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.FindObjectOfType<FriendManager>().gameObject);
+			ArrangeHomeButtons(UnityEngine.Object.FindObjectOfType<MainMenu>());
 		}
 		else if (scene == "Scene_result")
 			UnityEngine.Object.FindObjectOfType<ResultManager>().m_PridePop.gameObject.SetActive(false);	// hidden until a friend is overtaken
@@ -240,6 +245,57 @@ public static class SceneTable
 		return c;
 	}
 
+	// The title: the opening's panels hidden but the first, the login buttons (Facebook, the guest's single
+	// mode, the Chinese build's account button) hidden until the opening shows them and while a login runs,
+	// the Korean build's two terms toggles, the Chinese build's account forms (hidden until opened, each with
+	// its own fields), the notice hidden until shown and the back key's quit popup.
+	static void ArrangeTitle(LoginManager lm)
+	{
+		OpeningManager opening = UnityEngine.Object.FindObjectOfType<OpeningManager>();
+		for (int i = 1; i < opening.m_objOpeningSet.Length; i++) opening.m_objOpeningSet[i].SetActive(false);
+		opening.m_objLoginButton = lm.objLoginButtons;
+		lm.objLoginButtons.SetActive(false);
+		lm.m_MyNoticeWebview.gameObject.SetActive(false);
+		Child(lm.objLoginButtons, "SingleButton").AddComponent<LoginButton>().m_bGuest = true;
+		UnityEngine.Object.FindObjectOfType<LoginButton>().transform.parent = lm.objLoginButtons.transform;
+		MyAgreements terms = UnityEngine.Object.FindObjectOfType<MyAgreements>();
+		terms.buttons = new[] { Toggle(terms, "AgreementFirst"), Toggle(terms, "AgreementSecond") };
+		UnityEngine.Object.FindObjectOfType<MyAndroidBackKey>().eType = MyAndroidBackKey.eActionType.Quit;
+		NewLoginForm login = UnityEngine.Object.FindObjectOfType<NewLoginForm>();
+		NewMemberForm member = UnityEngine.Object.FindObjectOfType<NewMemberForm>();
+		LoginButtonCN account = UnityEngine.Object.FindObjectOfType<LoginButtonCN>();
+		login.inputID = Field(login, "ID"); login.inputPass = Field(login, "Pass"); login.inputNick = Field(login, "Nick");
+		member.inputID = Field(member, "ID"); member.inputPass = Field(member, "Pass"); member.inputNick = Field(member, "Nick");
+		login.objCenter = member.objCenter = lm.m_objCenter;
+		login.gameObject.SetActive(false);
+		member.gameObject.SetActive(false);
+		account.transform.parent = lm.objLoginButtons.transform;
+		account.gameObject.SetActive(Application.systemLanguage == SystemLanguage.Chinese);
+	}
+
+	// The home's free-ruby button on the main panel (its click: ShowAds), with its countdown labels.
+	static void ArrangeHomeButtons(MainMenu menu)
+	{
+		GameObject button = Child(menu.m_objMainPanel, "FreeRubyButton");
+		button.AddComponent<UIButton>();
+		UnityADsButton ads = button.AddComponent<UnityADsButton>();
+		ads.textGiftTime = Child(button, "Time").AddComponent<UILabel>();
+		ads.textGiftTimeSecond = Child(button, "Second").AddComponent<UILabel>();
+	}
+
+	static MyToggleButton Toggle(MyAgreements terms, string receiver)
+	{
+		MyToggleButton toggle = Child(terms.gameObject, receiver).AddComponent<MyToggleButton>();
+		toggle.eventReceiver = terms.gameObject;
+		toggle.functionName = receiver;
+		return toggle;
+	}
+
+	static UIInput Field(Component form, string name)
+	{
+		return Child(form.gameObject, name).AddComponent<UIInput>();
+	}
+
 	// Scene_Shop beside its list: the rows' prefab (a MyEquipListItem, pressed for its help text) made on the list's own grid,
 	// the enchant popup's prefab with its ability button and result, the lottery panel's draws and card buttons (one of each
 	// card kind), the merge panel joined to its menu and slots, the super-enchant panel holding its help; the panels hidden until shown.
@@ -290,12 +346,21 @@ public static class SceneTable
 	}
 
 	// Scene_Tan's stage, in its plainest working form: every stage two waves of one gunner, a mid boss
-	// and a final boss gunner (prefabs, kept inactive), the player's ship, the revive count, the revive offer with its
-	// diamond and ad buttons, and the clear and fail popups, hidden until the stage shows them.
+	// and a final boss gunner (prefabs, kept inactive) that drop coins, the player's ship, the skill effects
+	// that wear off, the revive count, the revive offer with its diamond and ad buttons, the clear and fail
+	// popups, hidden until the stage shows them, and the pause counter (3, 2, 1) whose last tween ends the pause.
 	static void ArrangeStage(NewGameManager gm)
 	{
 		GameObject prefabs = new GameObject("Prefabs");
 		prefabs.SetActive(false);
+		GameObject coin = Prefab(prefabs, "Coin", "Item");
+		coin.AddComponent<Rigidbody>();
+		ItemInfo gold = coin.AddComponent<ItemInfo>();
+		gold.isShmup = true; gold.m_nValue = 10;	// the bosses' BossItem drops it as it is
+		GameObject skill = Child(prefabs, "SkillEffect");
+		TimeDestroy end = skill.AddComponent<TimeDestroy>();
+		end.m_bUseDelay = true; end.m_dwDelay = 3f;
+		foreach (NewController.SkillInfo s in gm._Controller.SkillInfos) s.SkillPrefab = skill;
 		GameObject bullet = Prefab(prefabs, "EnemyBullet", "Bullet");
 		BaseBullet eb = bullet.AddComponent<BaseBullet>();
 		eb.m_eType = eBulletType.Tan; eb.isEnemy = true; eb.m_dwDistance = 200; eb.m_dwSpeed = 1f;
@@ -305,8 +370,10 @@ public static class SceneTable
 		ship.m_dwHealth = 3;
 		gm._Controller.PlayerPrefab = player;
 		gm._Controller.RevivalEffect = null;	// a blank effect would never destroy itself
-		GameObject[] waves = { Enemy(prefabs, "Wave1", false, 3, bullet), Enemy(prefabs, "Wave2", false, 3, bullet) };
-		GameObject midBoss = Enemy(prefabs, "MidBoss", true, 10, bullet), boss = Enemy(prefabs, "Boss", true, 20, bullet);
+		gm._Controller.MainCamera.orthographic = true;	// the stage's camera looks down on the field
+		gm._Controller.MainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+		GameObject[] waves = { Enemy(prefabs, "Wave1", false, 3, bullet, coin), Enemy(prefabs, "Wave2", false, 3, bullet, coin) };
+		GameObject midBoss = Enemy(prefabs, "MidBoss", true, 10, bullet, coin), boss = Enemy(prefabs, "Boss", true, 20, bullet, coin);
 		foreach (NewGameManager.StageInfo stage in gm._StageInfo)
 		{
 			stage.m_objPatten = waves;
@@ -328,7 +395,15 @@ public static class SceneTable
 		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(EngineHost.SceneDataPath, "TanMapSkipResult.json")), result);
 		result._objRandItem = Child(gm.m_objResult, "RandItem");
 		gm.m_objFailed.AddComponent<NewFailedResult>();
-		foreach (GameObject hidden in new[] { gm.m_objCounter, gm.m_objAssassineButton, gm.m_objResult, gm.m_objFailed }) hidden.SetActive(false);
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject c = Child(gm._PauseButton.m_objCounter, "Count" + (3 - i));
+			TweenAlpha alpha = c.AddComponent<TweenAlpha>();
+			TweenScale scale = c.AddComponent<TweenScale>();
+			alpha.delay = scale.delay = i;
+			if (i == 2) { alpha.eventReceiver = gm._PauseButton.gameObject; alpha.callWhenFinished = "CountEnd"; }
+		}
+		foreach (GameObject hidden in new[] { gm.m_objCounter, gm.m_objAssassineButton, gm.m_objResult, gm.m_objFailed, gm._PauseButton.m_objCounter }) hidden.SetActive(false);
 	}
 
 	static GameObject Prefab(GameObject prefabs, string name, string tag)
@@ -346,8 +421,9 @@ public static class SceneTable
 		return g;
 	}
 
-	// A gunner that flies in from the top along its start path and shoots three bullets a half second.
-	static GameObject Enemy(GameObject prefabs, string name, bool boss, float hp, GameObject bullet)
+	// A gunner that flies in from the top along its start path, shoots three bullets a half second and
+	// drops a coin when destroyed (a boss one or two, by its BossItem's counts for the pilot's level).
+	static GameObject Enemy(GameObject prefabs, string name, bool boss, float hp, GameObject bullet, GameObject coin)
 	{
 		GameObject e = Prefab(prefabs, name, "Enemy");
 		e.transform.position = new Vector3(0, 0, -100);
@@ -358,7 +434,19 @@ public static class SceneTable
 		NewShooter gun = Child(e, "Gun").AddComponent<NewShooter>();
 		gun.m_objBullet = bullet; gun.m_nBulletCount = 3; gun.m_dwShootSpeed = 0.5f;
 		info._listShooters = new List<NewShooter> { gun };
-		if (boss) info._BossItemCreator = e.AddComponent<BossItem>();
+		if (boss)
+		{
+			info._BossItemCreator = e.AddComponent<BossItem>();
+			info._BossItemCreator.m_CoinItem = new BossItem.CoinItemInfo { _objPrefab = new[] { coin } };
+		}
+		else
+		{
+			info._ItemCreator = e.AddComponent<ItemCreator>();
+			info._ItemCreator.isShmup = true;
+			info._ItemCreator.m_eTypes = new[] { ItemCreator.eItemKind.None };
+			info._ItemCreator.m_objItems = new[] { coin };
+			info._ItemCreator.m_dwMaxRate = new[] { 1f };
+		}
 		return e;
 	}
 
