@@ -2,6 +2,7 @@
 // (../shared/notes/jobs.md section 1). Scenes themselves are not written: each root script gets an
 // object of its own, and the engine stand-in fills the rest with blank placeholders.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -50,7 +51,9 @@ public static class SceneTable
 			UnityEngine.Object.DontDestroyOnLoad(UnityEngine.Object.FindObjectOfType<FriendManager>().gameObject);
 		}
 		else if (scene == "Scene_result")
-			UnityEngine.Object.FindObjectOfType<ResultManager>().m_PridePop.gameObject.SetActive(false);	// hidden until a friend is overtaken
+			ArrangeResult(UnityEngine.Object.FindObjectOfType<ResultManager>(), UnityEngine.Object.FindObjectOfType<BonusManager>());
+		else if (scene == "Scene_game")
+			ArrangeRace(UnityEngine.Object.FindObjectOfType<GameManager>(), UnityEngine.Object.FindObjectOfType<PauseButton>());
 		else if (scene == "Scene_Shop")
 			UnityEngine.Object.FindObjectOfType<MyEquipList>().m_objSuperEnchant.gameObject.SetActive(false);	// hidden until an item opens it
 		else if (scene == "Scene_Tan")
@@ -102,6 +105,142 @@ public static class SceneTable
 		foreach (GameObject hidden in new[] { gm.m_objCounter, gm.m_objAssassineButton, gm.m_objResult, gm.m_objFailed }) hidden.SetActive(false);
 	}
 
+	// Scene_game in its plainest working form: the fighter prefab (its gun and laser, magnet, skill
+	// effects, launch clip), the camera looking down on the field, two maps (a background starting
+	// the enemy and meteor patterns, coins and items of each kind, walls, a moving wall, fever and
+	// checkpoint triggers, the map's boss), the skill button, the revive offer with its ad button,
+	// the pause counter and the wing spent at launch.
+	static void ArrangeRace(GameManager gm, PauseButton pause)
+	{
+		GameObject prefabs = new GameObject("Prefabs");
+		prefabs.SetActive(false);
+		GameObject coin = Item(prefabs, ItemInfo.eItemType.Coin);
+		GameObject fighter = Prefab(prefabs, "Fighter", "Player");
+		fighter.AddComponent<Rigidbody>();
+		Ani_Player ani = fighter.AddComponent<Ani_Player>();
+		ani.m_objSuperNitroE_1 = ani.m_objSuperNitroE_2 = ani.m_objSuperNitroPanel = new GameObject[3];
+		ani.m_dwSuperNitroDuration = new float[3];
+		GameObject skill = Prefab(prefabs, "SkillEffect", "SpecialSkill");
+		TimeDestroy end = skill.AddComponent<TimeDestroy>();
+		end.m_bUseDelay = true; end.m_dwDelay = 2f;
+		ani.m_SpecialSkill = new SpecialSkillInfo[MyCharacterManager.Instance.m_Characters.Length];
+		for (int i = 0; i < ani.m_SpecialSkill.Length; i++) ani.m_SpecialSkill[i] = new SpecialSkillInfo { _objSkill = skill, m_bFollow = true, m_dwMoveDuration = 2f };
+		ShootLevelBullet gun = Child(fighter, "MainShooter").AddComponent<ShootLevelBullet>();
+		ani.m_objMainShooter = gun.gameObject;
+		gun.m_objPowerBullet = Prefab(prefabs, "Laser", "PowerShot");
+		gun.m_objPowerBullet.AddComponent<PowershotInfo>().m_dwPower = 40;
+		gun.m_vPowerMaxSize = new Vector3(1, 1, 10);
+		GameObject magnet = Child(fighter, "Magnet");
+		magnet.AddComponent<BoxCollider>();
+		magnet.AddComponent<Magnetic>().m_objPlayer = fighter;
+		ClipKeys launch = fighter.AddComponent<ClipKeys>();	// the launch clip ends in its event
+		launch.m_dwTimes = new[] { 3f }; launch.m_strMessages = new[] { "ControllerOn" }; launch.m_objShows = new GameObject[1];
+		Controller ctrl = UnityEngine.Object.FindObjectOfType<Controller>();
+		ctrl.m_objPlayer = fighter;
+		ctrl.MainCamera.transform.position = new Vector3(0, 300, 0);	// the camera looks down on the field
+		ctrl.MainCamera.transform.rotation = Quaternion.Euler(90, 0, 0);
+
+		GameObject enemy = Prefab(prefabs, "Enemy", "Enemy");
+		enemy.AddComponent<Rigidbody>();
+		EnemyInfo info = enemy.AddComponent<EnemyInfo>();
+		info.m_nHealthPoint = 1;
+		Drops(enemy, coin);
+		GameObject meteo = new GameObject("Meteo");
+		meteo.transform.parent = prefabs.transform;
+		GameObject rock = Prefab(meteo, "Rock", "Meteo");
+		rock.AddComponent<MeteoInfo>();
+		Drops(rock, coin);
+		Child(rock, "Dust").AddComponent<ParticleSystem>();
+		foreach (EnemyController.EnemyPattern p in gm.m_EnemyController.Patterns) p.Enemies = new[] { enemy, enemy, enemy };
+		gm.m_MeteoController.Meteo = new List<GameObject> { meteo };
+		gm.m_MeteoController.m_vMaxPosition = new Vector3(100, 0, 0);
+		gm.m_MapController.m_objMaps = new[] { Map(prefabs, 0, coin), Map(prefabs, 1, coin) };
+
+		SpecialSkillButton button = gm.m_objSpecialSkillButton.AddComponent<SpecialSkillButton>();
+		gm.m_objSpecialSkillButton.AddComponent<UIButton>();
+		gm.m_objSpecialSkillSprite.AddComponent<SpecialSkillUI>();
+		Child(gm.m_objAssassineButton, "AD").AddComponent<UnityADsButton>();
+		for (int i = 0; i < 3; i++)
+		{
+			GameObject c = Child(pause.m_objCounter, "Count" + (3 - i));
+			c.AddComponent<TweenAlpha>().delay = i;
+			TweenScale t = c.AddComponent<TweenScale>();
+			t.delay = i;
+			if (i == 2) { t.eventReceiver = pause.gameObject; t.callWhenFinished = "CountEnd"; }
+		}
+		foreach (GameObject hidden in new[] { pause.m_objCounter, pause.m_objPause }) hidden.SetActive(false);
+		TicketAction wing = Child(gm.m_objCenterPanel, "TicketAction").AddComponent<TicketAction>();
+		wing.m_objTicketPrefab = Child(prefabs, "Wing");
+		wing.m_trsPivotTo = Child(gm.m_objCenterPanel, "WingTo").transform;
+		wing.m_uiLabel = Child(gm.m_objCenterPanel, "WingLabel").AddComponent<UILabel>();
+		wing.m_uiLabel.gameObject.SetActive(false);
+	}
+
+	// A map: its background starts the enemy and meteor patterns; coins and one item of each kind,
+	// a wall, a moving wall, fever and checkpoint triggers; its clip shows the boss at 10 s and
+	// at 60 s brings the next map and ends this one.
+	static GameObject Map(GameObject prefabs, int index, GameObject coin)
+	{
+		GameObject map = Child(prefabs, "Map" + (index + 1));
+		map.AddComponent<Ani_Background>();
+		for (ItemInfo.eItemType t = ItemInfo.eItemType.Coin; t <= ItemInfo.eItemType.OptionCardA; t++) Item(map, t).transform.position = new Vector3(0, 0, -200);
+		GameObject wall = Prefab(map, "Wall", "Wall"), moving = Prefab(map, "MovingWall", "Wall");
+		wall.AddComponent<CrashWall>(); moving.AddComponent<CrashWall>();
+		MoveWall_Trigger move = Child(map, "MoveWallTrigger").AddComponent<MoveWall_Trigger>();
+		move.m_objWalls = new[] { moving };
+		move.m_vMoveSize = new Vector3(50, 0, 0);
+		Child(map, "Fever").AddComponent<FeverTrigger>();
+		Child(map, "CheckPoint").AddComponent<MapCheckPoint>().m_nMapId = index;
+		GameObject boss = Prefab(map, "Boss", "BossWeak");
+		boss.AddComponent<MeshRenderer>().sharedMaterial = new Material((Shader)null);
+		BossInfo info = boss.AddComponent<BossInfo>();
+		info.m_nIndex = index;
+		info.m_dwHealth = 3; info.m_dwIncreaseHP = 1;
+		BossPath[] path = { new BossPath { path = new[] { new Vector3(-20, 0, -300), new Vector3(20, 0, -300) }, time = 5f } };
+		info.pathList = info.endPathList = new List<LevelPath> { new LevelPath { bossPath = path } };
+		info.m_aniStartClips = new List<AnimationClip> { new AnimationClip { name = "intro", length = 1f } };
+		info.m_BossAtaack = boss.AddComponent<BossAttack>();
+		info.m_BossAtaack.m_objReady = Child(prefabs, "Charge");
+		info.m_BossAtaack.m_objShoot = Prefab(prefabs, "Beam", "Wall");
+		info.m_BossAtaack.m_objShoot.AddComponent<CrashWall>();
+		info.m_ItemInfo = boss.AddComponent<BossItem>();
+		info.m_ItemInfo.m_CoinItem = new BossItem.CoinItemInfo { _objPrefab = new[] { coin } };
+		info.m_ItemInfo.m_Items = new List<BossItem.DropItemInfo> { new BossItem.DropItemInfo { _objPrefab = Item(prefabs, ItemInfo.eItemType.BonusBox) } };
+		boss.SetActive(false);
+		ClipKeys clip = map.AddComponent<ClipKeys>();
+		clip.m_dwTimes = new[] { 10f, 60f, 60f }; clip.m_strMessages = new[] { null, "ObjectChange", "DestroySelf" }; clip.m_objShows = new[] { boss, null, null };
+		return map;
+	}
+
+	static GameObject Item(GameObject parent, ItemInfo.eItemType type)
+	{
+		GameObject o = Prefab(parent, type.ToString(), "DropItem");
+		o.AddComponent<Rigidbody>();
+		o.AddComponent<ItemInfo>().m_eType = type;
+		return o;
+	}
+
+	// An ItemCreator that always drops `item`.
+	static void Drops(GameObject o, GameObject item)
+	{
+		ItemCreator c = o.AddComponent<ItemCreator>();
+		c.m_eTypes = new[] { ItemCreator.eItemKind.None };
+		c.m_objItems = new[] { item };
+		c.m_dwMaxRate = new[] { 1f };
+	}
+
+	// The race result: the boast popup hidden until a friend is overtaken; the dice box button and the box popup.
+	static void ArrangeResult(ResultManager result, BonusManager bonus)
+	{
+		result.m_PridePop.gameObject.SetActive(false);
+		bonus.m_objBonusBox.AddComponent<UIButton>();
+		bonus.m_objBonusBox.AddComponent<TweenScale>();
+		GameObject popup = new GameObject("BonusPopup");
+		popup.SetActive(false);
+		bonus.m_objBonusPopup = Child(popup, "BonusBoxPopup");
+		bonus.m_objBonusPopup.AddComponent<BonusPopup>().m_uiReward = Child(bonus.m_objBonusPopup, "Reward").AddComponent<UISprite>();
+	}
+
 	static GameObject Prefab(GameObject prefabs, string name, string tag)
 	{
 		GameObject g = Child(prefabs, name);
@@ -139,5 +278,26 @@ public static class SceneTable
 		LoginManager.g_strServerHost = "127.0.0.1";
 		LoginManager.g_nServerPort = port;
 		LoginManager.g_strPushHost = "127.0.0.1";
+	}
+}
+
+// An animation clip's keys as the engine plays them from the object's start: at each key's time the
+// clip sends its event's message to the object, or turns an object on.
+public class ClipKeys : MonoBehaviour
+{
+	public float[] m_dwTimes;
+	public string[] m_strMessages;
+	public GameObject[] m_objShows;
+
+	IEnumerator Start()
+	{
+		float at = 0;
+		for (int i = 0; i < m_dwTimes.Length; i++)
+		{
+			yield return new WaitForSeconds(m_dwTimes[i] - at);
+			at = m_dwTimes[i];
+			if (m_objShows[i] != null) m_objShows[i].SetActive(true);
+			if (!string.IsNullOrEmpty(m_strMessages[i])) SendMessage(m_strMessages[i]);
+		}
 	}
 }

@@ -47,6 +47,7 @@ public class ResultManager : MonoBehaviour {
 
 
    public UILabel m_uiExpLabel;
+   GameObject m_objPrevCenter;
    public UILabel m_uiDistanceLabel; //거리 Label
    public UILabel m_uiScoreLabel; //점수 Label
    public UILabel m_uiTotalScoreLabel; //거리+점수 Label
@@ -181,6 +182,7 @@ public class ResultManager : MonoBehaviour {
       Log.log("Result Scene (Race mode) - Init Character Level & Exp", "L");
       if (MyCharacterManager.Instance != null)
       {
+         m_objPrevCenter = MyCharacterManager.Instance.m_objCenter;
          MyCharacterManager.Instance.m_objCenter = m_objUICenter;
 			MyCharacterManager.Instance.m_uiExpLabel = m_uiExpLabel;
 			MyCharacterManager.Instance.initExp();
@@ -1143,7 +1145,7 @@ public class ResultManager : MonoBehaviour {
    /// this scene.
    /// </summary>
    void OnDestroy() {
-		MyCharacterManager.Instance.m_objCenter = null;
+		MyCharacterManager.Instance.m_objCenter = m_objPrevCenter;
 		MyCharacterManager.Instance.m_uiExpLabel = null;
 		MissionManager.Instance.m_objParentUI = null; //현재 진행중인 미션리스트 창 변경
 		instance = null;
