@@ -189,6 +189,7 @@ public static class SceneTable
 		MoveWall_Trigger move = Child(map, "MoveWallTrigger").AddComponent<MoveWall_Trigger>();
 		move.m_objWalls = new[] { moving };
 		move.m_vMoveSize = new Vector3(50, 0, 0);
+		move.m_dwMoveSpeed = 0.5f; move.m_dwMaxDelay = 0;
 		Child(map, "Fever").AddComponent<FeverTrigger>();
 		Child(map, "CheckPoint").AddComponent<MapCheckPoint>().m_nMapId = index;
 		GameObject boss = Prefab(map, "Boss", "BossWeak");
@@ -229,10 +230,11 @@ public static class SceneTable
 		c.m_dwMaxRate = new[] { 1f };
 	}
 
-	// The race result: the boast popup hidden until a friend is overtaken; the dice box button and the box popup.
+	// The race result: the boast and trophy popups hidden until shown; the dice box button and the box popup.
 	static void ArrangeResult(ResultManager result, BonusManager bonus)
 	{
 		result.m_PridePop.gameObject.SetActive(false);
+		result.m_TropyPop.gameObject.SetActive(false);
 		bonus.m_objBonusBox.AddComponent<UIButton>();
 		bonus.m_objBonusBox.AddComponent<TweenScale>();
 		GameObject popup = new GameObject("BonusPopup");

@@ -305,9 +305,8 @@ public class FriendsTests
 		Account bea = Ranks.FacebookLogin(game, "20000000000001", "Bea");
 		if (friend != null) friend(bea);
 		Ani_Player ani = Race.Start(game, false);
-		GameObject enemy = Race.Make<EnemyInfo>("Untagged");
-		enemy.GetComponent<EnemyInfo>().m_nScore = 1000;
-		Race.Hit(enemy, ani.gameObject);	// ramming an enemy kills it and crashes the fighter
+		GameManager.Instance.AddScore(1000);
+		Race.Crash(ani);
 		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_result", 12f));
 		MyPrideRank pride = ResultManager.Instatnce.m_PridePop;
 		foreach (MyPrideRank.MyUIFriend ui in new[] { pride.MyUI, pride.FriendUI }) { ui._Name = Ranks.Part<UILabel>(pride); ui._Rank = Ranks.Part<UILabel>(pride); }
