@@ -156,7 +156,11 @@ public static class SceneTable
 		gm.m_MeteoController.m_vMaxPosition = new Vector3(100, 0, 0);
 		gm.m_MapController.m_objMaps = new[] { Map(prefabs, 0, coin), Map(prefabs, 1, coin) };
 
-		SpecialSkillButton button = gm.m_objSpecialSkillButton.AddComponent<SpecialSkillButton>();
+		UILabel score = gm.m_objBossUI.m_uiScoreLabel;	// the boss's score label: its tween ends in the score's event
+		TweenScale pop = score.gameObject.AddComponent<TweenScale>();
+		pop.eventReceiver = gm.m_objBossUI.gameObject; pop.callWhenFinished = "AddScore";
+		score.gameObject.SetActive(false);
+		gm.m_objSpecialSkillButton.AddComponent<SpecialSkillButton>();
 		gm.m_objSpecialSkillButton.AddComponent<UIButton>();
 		gm.m_objSpecialSkillSprite.AddComponent<SpecialSkillUI>();
 		Child(gm.m_objAssassineButton, "AD").AddComponent<UnityADsButton>();

@@ -130,8 +130,7 @@ public class RaceTests
 			for (int i = 0; i < 3; i++) Program.Command("hit BossInfo");
 			Assert.True(MapManager.Instance.m_bBossState[0]);
 			Assert.Single(Object.FindObjectsOfType<ItemInfo>(), i => i.m_eType == ItemInfo.eItemType.BonusBox && i.name.EndsWith("(Clone)"));
-			GameManager.Instance.m_objBossUI.SendMessage("AddScore");	// the boss UI's score tween event
-			Assert.Equal(1000, GameManager.GetScore);
+			Assert.True(game.RunUntil(() => GameManager.GetScore == 1000, 2f), "no boss score");
 			Assert.True(game.RunUntil(() => boss == null, 3f));
 		}
 	}
