@@ -228,9 +228,8 @@ public class FriendsTests
 		Account bea = Home.FacebookLogin(game, "20000000000001:Bea");
 		if (friend != null) friend(bea);
 		Ani_Player ani = Race.Start(game, false);
-		GameObject enemy = Race.Make<EnemyInfo>("Untagged");
-		enemy.GetComponent<EnemyInfo>().m_nScore = 1000;
-		Race.Hit(enemy, ani.gameObject);	// ramming an enemy kills it and crashes the fighter
+		GameManager.Instance.AddScore(1000);
+		Race.Crash(ani);
 		Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_result", 12f));
 		MyPrideRank pride = ResultManager.Instatnce.m_PridePop;
 		Assert.True(game.RunUntil(() => pride.gameObject.activeSelf, 12f), "no boast popup");
