@@ -8,7 +8,7 @@
 //   key KEYCODE          presses a key in the next frame (Escape: the back key)
 //   wait SECONDS         runs frames
 //   print Type.member[.member]   prints a value
-//   hit Type             the host's collision of a shot with the scene's object of that type
+//   hit Type [TAG]       the host's collision of a shot (tag Bullet, or PowerShot ...) with the scene's object of that type
 //   meet Type            the player's ship meets the scene's object of that type
 //   quit                 ends
 // Start settings: env UNITY_SYSTEM_LANGUAGE, UNITY_INTERNET_REACHABILITY (read before scene 0 loads).
@@ -62,7 +62,7 @@ public static class Program
 				case "quit": return false;
 				case "wait": EngineHost.RunSeconds(float.Parse(words[1])); return true;
 				case "print": Console.WriteLine(words[1] + " = " + Evaluate(words[1])); return true;
-				case "hit": Hit(words[1]); return true;
+				case "hit": Hit(words[1], words.Length > 2 ? words[2] : "Bullet"); return true;
 				case "meet": Meet(words[1]); return true;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineHost.RunFrames(2); return true;
 				case "type": TypeText(words[1], line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim()); return true;
@@ -195,13 +195,13 @@ public static class Program
 	}
 
 	// The host's collision of a shot with the scene's shown object of that type: an enemy's shot where
-	// that is the player's ship, else the player's.
-	public static void Hit(string name)
+	// that is the player's ship, else the player's; the shot's tag tells its kind (Bullet, or the laser's PowerShot, ...).
+	public static void Hit(string name, string tag = "Bullet")
 	{
 		int n;
 		Component target = (Component)Shown(FindType(TypeName(name, out n)), n);
 		GameObject shot = new GameObject("Shot");
-		shot.tag = "Bullet";
+		shot.tag = tag;
 		BaseBullet bullet = shot.AddComponent<BaseBullet>();
 		bullet.m_dwPower = 1f;
 		bullet.isEnemy = target.tag == "Player";
