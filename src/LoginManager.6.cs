@@ -346,6 +346,13 @@ public partial class LoginManager : MonoBehaviour
 		RewardADsCallback = _callback;
 		SendREQ(PROTOCOL.REQ_REWARD_AD);
 	}
+
+	//	an ad that pays: the balances after its reward, coded as SetRW sends them
+	public void RewardADsSend(ushort _sRuby, ushort _sWing, ReceiveBoolean _callback)
+	{
+		RewardADsCallback = _callback;
+		SendREQ(PROTOCOL.REQ_REWARD_AD, _sRuby, _sWing);
+	}
 	#endregion
 
 	#region Hangar, Inventory, Parts

@@ -216,7 +216,7 @@ public class TicketButton : MonoBehaviour {
 			
 			if( resultCode == (int)ShowResult.FINISHED || resultCode == (int)ShowResult.SKIPPED )
 			{
-				LoginManager.Instance.RewardADsSend( ( _flag ) => {
+				LoginManager.Instance.RewardADsSend( _ruby, _wing, ( _flag ) => {
 					if(_flag)
 					{
 						

@@ -264,7 +264,7 @@ public class UnityADsButton : MonoBehaviour {
             // Only result code 2 leads to a reward here; -1 is treated as a failure.
             if (resultCode == 2)
             {
-                LoginManager.Instance.RewardADsSend(( bool _flag ) => {
+                LoginManager.Instance.RewardADsSend(LoginManager.Instance.setRubyCount(MyUtils.ChangeSHORT(CashManager.GameDiamond + rewardValue)), LoginManager.Instance.setWingCount(MyUtils.ChangeSHORT(TicketCheck.getTicket)), ( bool _flag ) => {
 					if( _flag )
 					{
 

@@ -13,6 +13,15 @@ public class Game : IDisposable
 
 	public Game()
 	{
+		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(EngineHost.PersistentDataPath);
+		Server = GameServer.Start(0);
+		Restart();
+	}
+
+	// The game (re)started on this device against the same game server: loads the title.
+	public void Restart()
+	{
 		EngineHost.Reset();
 		// A fresh start's static state where an earlier test's run leaves its mark.
 		LoginManager.isLogin = LoginManager.isSingle = LoginManager.isAccount = LoginManager.isFirst = false;
@@ -21,9 +30,6 @@ public class Game : IDisposable
 		StartManager.g_bReady = StartManager.g_bOpenFacebook = StartManager.g_bOpenTanMap = StartManager.g_bCouponEvent = false;
 		FB.Logout();
 		typeof(MyAndroidBackKey).GetField("isBackKey", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
-		EngineHost.PersistentDataPath = Path.Combine(Path.GetTempPath(), "game-test-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(EngineHost.PersistentDataPath);
-		Server = GameServer.Start(0);
 		SceneTable.Register();
 		SceneTable.PointAtThisMachine(Server.Port);
 		Application.LoadLevel(0);

@@ -20,6 +20,13 @@ public class GameServer
 	readonly Dictionary<string, string> m_FacebookLinks = new Dictionary<string, string>(), m_ChinaIDs = new Dictionary<string, string>();
 	readonly List<TcpClient> m_Clients = new List<TcpClient>();
 	TcpListener m_Listener;
+	int m_nRankNum;
+	string m_strRankKey;
+
+	//	settings (env): see the README
+	static int g_nMinVersion;
+	static string[] g_strBlocked, g_strCoupons;
+	static bool g_bCouponEvent, g_bBanner;
 
 	public int Port { get; private set; }
 
@@ -27,12 +34,30 @@ public class GameServer
 	public static GameServer Start(int _port)
 	{
 		GameServer server = new GameServer();
+		ReadSettings();
 		server.m_Listener = new TcpListener(IPAddress.Loopback, _port);
 		server.m_Listener.Start();
 		server.Port = ((IPEndPoint)server.m_Listener.LocalEndpoint).Port;
 		new Thread(server.AcceptLoop) { IsBackground = true }.Start();
 		Console.WriteLine("[GameServer] listening on 127.0.0.1:" + server.Port);
 		return server;
+	}
+
+	//	read at start and again at each login
+	static void ReadSettings()
+	{
+		g_nMinVersion = int.Parse(Setting("GAME_SERVER_MIN_VERSION", "0"));
+		g_strBlocked = Setting("GAME_SERVER_BLOCKED_IDS", "").Split(',');
+		g_strCoupons = Setting("GAME_SERVER_COUPONS", "FREE10").Split(',');
+		g_bCouponEvent = Setting("GAME_SERVER_COUPON_EVENT", "0") == "1";
+		g_bBanner = Setting("GAME_SERVER_BANNER", "0") == "1";
+		Account.g_nWingSeconds = int.Parse(Setting("GAME_SERVER_WING_SECONDS", "480"));
+	}
+
+	static string Setting(string _strName, string _strDefault)
+	{
+		string value = Environment.GetEnvironmentVariable(_strName);
+		return string.IsNullOrEmpty(value) ? _strDefault : value;
 	}
 
 	public void Stop()
@@ -116,33 +141,47 @@ public class GameServer
 
 		if (_id >= (ushort)Protocol.CONNECT_MULTIV && _id <= (ushort)Protocol.CONNECT_MULTIV_NO_UPDATE)
 		{
-			me = Login((Protocol)_id, br);
-			ack = eProtocol.PID_CONNECT_MULTIV_ACK;
-			w.Write(true);
-			WriteLogin(me, w);
+			string error;
+			me = Login((Protocol)_id, br, out error);
+			ack = me != null ? eProtocol.PID_CONNECT_MULTIV_ACK : eProtocol.PID_ERR;
+			if (me != null) { w.Write(true); WriteLogin(me, w); }
+			else WriteError(w, error);
 		}
 		else
 		{
-			if (me == null)
-				me = Get(string.Empty);
-			ack = name == "unknown" ? eProtocol.PID_ERR : Answer((PROTOCOL)_id, br, w, ref me);
+			//	only the account forms and a reconnect come before a login: the rest needs a known id (ID_ERROR)
+			bool isKnown = me != null || _id == (ushort)PROTOCOL.REQ_FIND_CHINA_ID || _id == (ushort)PROTOCOL.REQ_REGISTER_CHINA_ID || _id == (ushort)PROTOCOL.REQ_RECONNECT;
+			ack = name == "unknown" || !isKnown ? eProtocol.PID_ERR : Answer((PROTOCOL)_id, br, w, ref me);
 			if (ack == 0)
 				return null;
 			if (ack == eProtocol.PID_ERR)
 			{
 				ms.SetLength(0);
-				WriteError(w, "ER_" + _id);
+				WriteError(w, "ER_" + (isKnown && me != null ? _id : 8));
 			}
 		}
 
-		byte[] body = ms.ToArray();
 		MemoryStream packet = new MemoryStream();
-		BinaryWriter bw = new BinaryWriter(packet);
-		bw.Write((uint)body.Length);
-		bw.Write((ushort)ack);
-		bw.Write(body);
-		Console.WriteLine("[GameServer] -> {0} ({1}), {2} bytes", ack, (ushort)ack, body.Length);
+		if (ack == eProtocol.PID_GET_TOTAL_OPTION2_ACK3)
+		{
+			//	first the reply with the free-ruby repeat time (minutes) and reward, then the one with the ad limits
+			MemoryStream option = new MemoryStream();
+			BinaryWriter ow = new BinaryWriter(option);
+			ow.Write(true);
+			foreach (short value in new short[] { 10, 10, 10, 10, 30, 30, 30, 30, 30, (short)Account.Code(3, ProtocolConst.RUBY_KEY) }) ow.Write(value);
+			Packet(packet, eProtocol.PID_GET_TOTAL_OPTION_ACK, option.ToArray());
+		}
+		Packet(packet, ack, ms.ToArray());
 		return packet.ToArray();
+	}
+
+	static void Packet(MemoryStream _packet, eProtocol _ack, byte[] _body)
+	{
+		BinaryWriter bw = new BinaryWriter(_packet);
+		bw.Write((uint)_body.Length);
+		bw.Write((ushort)_ack);
+		bw.Write(_body);
+		Console.WriteLine("[GameServer] -> {0} ({1}), {2} bytes", _ack, (ushort)_ack, _body.Length);
 	}
 
 	eProtocol Answer(PROTOCOL _id, BinaryReader br, BinaryWriter w, ref Account me)
@@ -168,6 +207,7 @@ public class GameServer
 		case PROTOCOL.REQ_SEND_GIFT:
 			other = Get(ReadID(br));
 			other.m_Gifts.Add(new _GIFT_INFO { m_strFriendID = me.m_strID, m_sGiftType = br.ReadUInt16(), m_sGiftNum = br.ReadUInt16(), m_strGiftDate = DateTime.Now.ToString("yyMMddHHmmss") });
+			if (other.m_Gifts[other.m_Gifts.Count - 1].m_sGiftType == 1) { me.Day[Account.WING_SENT]++; me.Week[Account.WING_SENT]++; }
 			return eProtocol.PID_SENDGIFT_WINGHELICOPTERB_ACK;
 		case PROTOCOL.REQ_FRIEND_RECEIVE_STATE:
 			other = Find(L1.GetString(br.ReadBytes(br.ReadUInt16())));
@@ -188,7 +228,7 @@ public class GameServer
 		case PROTOCOL.REQ_RECEIVE_ALL: me.m_Gifts.Clear(); return eProtocol.PID_RCVALLWH_ACK;
 		case PROTOCOL.REQ_FRIENDS_INFO: WriteUserInfo(w, Find(ReadID(br)) ?? new Account(string.Empty)); return eProtocol.PID_GETFRINFO_ACK;
 		case PROTOCOL.REQ_CARD_VISIT_GET: return eProtocol.PID_RECORDVISIT_ACK;
-		case PROTOCOL.REQ_CARD_VISIT_SET: me.m_Visited.Add(ReadID(br)); return eProtocol.PID_SETGETUSERINFO_ACK;
+		case PROTOCOL.REQ_CARD_VISIT_SET: me.m_Visited.Add(ReadID(br)); me.Day[Account.VISIT]++; me.Week[Account.VISIT]++; return eProtocol.PID_SETGETUSERINFO_ACK;
 		case PROTOCOL.REQ_CARD_VISIT_OFF_SET: me.m_Visited.Remove(ReadID(br)); return eProtocol.PID_SETGETUSERINFO2_ACK;
 		case PROTOCOL.REQ_CUR_CHAR: me.m_sCurChar = br.ReadUInt16(); return eProtocol.PID_SET_CHARACTER_ACK;
 		case PROTOCOL.REQ_CHAR_BUY:
@@ -200,7 +240,8 @@ public class GameServer
 			me.m_sRuby = br.ReadUInt16(); me.m_nGold = br.ReadUInt32();
 			return eProtocol.PID_BUY_CHARACTER_ACK;
 		}
-		case PROTOCOL.REQ_RECEIPT: br.ReadBytes(br.ReadInt16()); w.Write((short)1); return eProtocol.PID_REG_RECEIPT_ACK;
+		//	a store receipt can't be verified here: refused, nothing is credited by it
+		case PROTOCOL.REQ_RECEIPT: w.Seek(0, SeekOrigin.Begin); w.Write(false); return eProtocol.PID_REG_RECEIPT_ACK;
 		case PROTOCOL.REQ_TYPE_PAYMENT:
 		case PROTOCOL.REQ_TYPE_PAYMENT2:
 		{
@@ -233,25 +274,39 @@ public class GameServer
 			}
 			ReadBalance(br, me, false);
 			return eProtocol.PID_BUY_ITEM_ACK;
-		case PROTOCOL.REQ_EQUIP_BREAK: br.ReadUInt16(); ReadString(br); me.m_sBox = br.ReadUInt16(); return eProtocol.PID_BREAK_EQUIP_ACK;
+		case PROTOCOL.REQ_EQUIP_BREAK:
+		{
+			ushort type = br.ReadUInt16();
+			if (type < me.m_strInven.Length) me.m_strInven[type] = Inven(me.m_strInven[type], null, ReadString(br));
+			me.m_sBox = br.ReadUInt16();
+			return eProtocol.PID_BREAK_EQUIP_ACK;
+		}
 		case PROTOCOL.REQ_TOKEN_BUY: ReadBalance(br, me, false); return eProtocol.PID_BUYS_W_A_ACK;
-		case PROTOCOL.REQ_EQUIP_ITEM_BUY: ReadBalance(br, me, false); return eProtocol.PID_BUYS2_W_ACK;
-		case PROTOCOL.REQ_EQUIP_ENCHANT: br.ReadUInt16(); ReadString(br); ReadString(br); me.m_sBox = (ushort)br.ReadInt32(); return eProtocol.PID_S_ENCHANT_ACK;
-		case PROTOCOL.REQ_EQUIP_COLOR: br.ReadUInt16(); ReadString(br); ReadString(br); me.m_sRuby = br.ReadUInt16(); return eProtocol.PID_BUY_COLOR_ACK;
+		case PROTOCOL.REQ_EQUIP_ITEM_BUY:
+		{
+			ReadBalance(br, me, false);
+			ushort type;
+			string code;
+			//	the bought item goes to its category's inventory, worn (DataManager.EquipItem)
+			if (Catalog.Find(br.ReadUInt16(), out type, out code)) SetParts(me, type, code, Inven(me.m_strInven[type], code, null));
+			return eProtocol.PID_BUYS2_W_ACK;
+		}
+		case PROTOCOL.REQ_EQUIP_ENCHANT: SetParts(me, br.ReadUInt16(), ReadString(br), ReadString(br)); me.m_sBox = (ushort)br.ReadInt32(); return eProtocol.PID_S_ENCHANT_ACK;
+		case PROTOCOL.REQ_EQUIP_COLOR: SetParts(me, br.ReadUInt16(), ReadString(br), ReadString(br)); me.m_sRuby = br.ReadUInt16(); return eProtocol.PID_BUY_COLOR_ACK;
 		case PROTOCOL.REQ_EQUIP_CARD:
 		{
 			//	카드 수, 뽑은 부품의 분류와 코드 (DataManager의 뽑기): 부품은 그 분류의 인벤토리로
 			ReadUShorts(br, me.m_sCards);
 			ushort type = br.ReadUInt16();
 			string parts = ReadString(br);
-			if (type < me.m_strInven.Length) me.m_strInven[type] += parts + ";";
+			if (type < me.m_strInven.Length) me.m_strInven[type] = Inven(me.m_strInven[type], parts, null);
 			return eProtocol.PID_USE_CARD_ACK;
 		}
 		case PROTOCOL.REQ_TOKEN_GACHA: return eProtocol.PID_USE_CARD_ACK2;
 		case PROTOCOL.REQ_CUR_EQUIP: SetParts(me, br.ReadUInt16(), ReadString(br), ReadString(br)); return eProtocol.PID_SETSELA2_W_ACK;
 
 		//	게임
-		case PROTOCOL.REQ_GAME_START: me.m_sWing = br.ReadUInt16(); WriteWing(w, me); return eProtocol.PID_GAMESTARTA2_ACK;
+		case PROTOCOL.REQ_GAME_START: me.m_sWing = br.ReadUInt16(); me.Day[Account.GAME]++; me.Week[Account.GAME]++; WriteWing(w, me); return eProtocol.PID_GAMESTARTA2_ACK;
 		case PROTOCOL.REQ_GAME_END:
 		case PROTOCOL.REQ_GAME_END_SINGLE:
 			ReadGameEnd(br, me);
@@ -259,11 +314,11 @@ public class GameServer
 			return _id == PROTOCOL.REQ_GAME_END ? eProtocol.PID_GAMEENDA_ACK : eProtocol.PID_GAMEENDA2_ACK;
 		case PROTOCOL.REQ_GIVEUP_GAME: me.m_sWing = br.ReadUInt16(); WriteGameEnd(w, me); return eProtocol.PID_GIVEUPG_ACK;
 		//	던전은 소모할 날개 수를 보낸다 (TanMapInfoPopup.StartShmup): 남은 수를 돌려준다
-		case PROTOCOL.REQ_SHMUP_START: me.m_sWing = SpendWing(me.m_sWing, br.ReadUInt16()); WriteWing(w, me); return eProtocol.PID_SHMUP_GAMESTART_ACK;
+		case PROTOCOL.REQ_SHMUP_START: me.m_sWing = SpendWing(me.m_sWing, br.ReadUInt16()); me.Day[Account.SHMUP]++; me.m_nShmupTotal++; WriteWing(w, me); return eProtocol.PID_SHMUP_GAMESTART_ACK;
 		case PROTOCOL.REQ_SHMUP_SKIP: me.m_sWing = SpendWing(me.m_sWing, br.ReadUInt16()); me.m_nGold = br.ReadUInt32(); WriteWing(w, me); return eProtocol.PID_SHMUP_GAMESTART2_ACK;
 		case PROTOCOL.REQ_SHMUP_END:
 		{
-			br.ReadBoolean();
+			if (br.ReadBoolean()) me.m_nShmupClear++;
 			short map = br.ReadInt16(), count = br.ReadInt16();
 			if (map >= 0 && map < me.m_sShmup.Length) me.m_sShmup[map] = (ushort)count;
 			bool isCard = br.ReadBoolean();
@@ -278,7 +333,11 @@ public class GameServer
 			return eProtocol.PID_SHMUP_GAMEEND_ACK;
 		}
 		case PROTOCOL.REQ_SHMUP_GIVEUP: WriteGifts(w, me); WriteWing(w, me); return eProtocol.PID_SHMUP_GAMEGIVEUP_ACK;
-		case PROTOCOL.REQ_RECONNECT: me = Get(ReadID(br)); WriteWing(w, me); return eProtocol.PID_RECONNECT_ACK;
+		case PROTOCOL.REQ_RECONNECT:
+			me = Find(ReadID(br));
+			if (me == null) return eProtocol.PID_ERR;
+			WriteWing(w, me);
+			return eProtocol.PID_RECONNECT_ACK;
 		case PROTOCOL.REQ_UNREGISTER: m_Accounts.Remove(me.m_strID); return eProtocol.PID_UNREG_ACK;
 
 		//	재화, 주사위, 카드
@@ -317,9 +376,10 @@ public class GameServer
 			if (type < 8) me.m_sCards[type] = count;
 			return eProtocol.PID_SETGETDICECARD_ACK;
 		}
-		case PROTOCOL.REQ_DAILY_DICE: br.ReadUInt16(); return eProtocol.PID_SETGETDAILYDICE_ACK;
+		case PROTOCOL.REQ_DAILY_DICE: me.Day[Account.DICE] = br.ReadUInt16(); return eProtocol.PID_SETGETDAILYDICE_ACK;
 		case PROTOCOL.REQ_BUY_CARD: br.ReadUInt16(); me.m_sRuby = br.ReadUInt16(); return eProtocol.PID_BUY_CARD_ACK;
-		case PROTOCOL.REQ_REWARD_AD: return eProtocol.PID_REWARDAD_ACK;
+		//	the balances after the ad's reward (rubies, wing), when the ad pays one
+		case PROTOCOL.REQ_REWARD_AD: if (br.BaseStream.Length >= 4) { me.m_sRuby = br.ReadUInt16(); me.m_sWing = br.ReadUInt16(); } return eProtocol.PID_REWARDAD_ACK;
 
 		//	격납고, 인벤토리, 파츠
 		case PROTOCOL.REQ_BUY_CARGO:
@@ -411,8 +471,9 @@ public class GameServer
 			return eProtocol.PID_GET_INVITE_LIST_ACK;
 
 		//	랭킹, 프로필, 프로모션
-		case PROTOCOL.REQ_RANK_ALL: WriteRanks(w, true); return eProtocol.PID_GET_ALL_RANK_ACK;
-		case PROTOCOL.REQ_RANK_PART: WriteRanks(w, br.ReadInt32() != 1); return eProtocol.PID_GET_TOP5_RANK_ACK;
+		case PROTOCOL.REQ_RANK_ALL: WriteRanks(w); return eProtocol.PID_GET_ALL_RANK_ACK;
+		//	the same ranking: under the number the client has, the same ids (it updates them); else a new number (it rebuilds)
+		case PROTOCOL.REQ_RANK_PART: WriteRanks(w); return eProtocol.PID_GET_TOP5_RANK_ACK;
 		case PROTOCOL.REQ_MY_RANK:
 		{
 			List<Account> ranks = Ranks();
@@ -468,13 +529,13 @@ public class GameServer
 			foreach (short value in new short[] { 10, 10, 10, 10, 30, 30, 30, 30, 1 }) w.Write(value);
 			foreach (ushort value in new ushort[] { 3, 10, 5, 5 }) w.Write((short)Account.Code(value, ProtocolConst.RUBY_KEY));
 			return eProtocol.PID_GET_TOTAL_OPTION2_ACK3;
-		case PROTOCOL.REQ_BANNER: w.Write(false); return eProtocol.PID_GET_BANNER_ACK;
-		case PROTOCOL.REQ_COUPON_EVENT: w.Write(false); return eProtocol.PID_GET_COUPONST_ACK;
+		case PROTOCOL.REQ_BANNER: w.Write(g_bBanner); return eProtocol.PID_GET_BANNER_ACK;
+		case PROTOCOL.REQ_COUPON_EVENT: w.Write(g_bCouponEvent); return eProtocol.PID_GET_COUPONST_ACK;
 		case PROTOCOL.REQ_COUPON:
 		{
 			//	쿠폰 하나는 계정마다 한 번: 다이아 10개를 여기서 더한다 (클라이언트도 1014 미만 코드는 바로 더하고, 나머지는 선물함으로)
 			string code = ReadString(br);
-			short result = (short)(code.Length == 0 ? 3 : me.m_Coupons.Contains(code) ? 2 : 1);
+			short result = (short)(Array.IndexOf(g_strCoupons, code) < 0 ? 3 : me.m_Coupons.Contains(code) ? 2 : 1);
 			w.Write(result);
 			if (result == 1)
 			{
@@ -504,10 +565,17 @@ public class GameServer
 		return account;
 	}
 
-	Account Login(Protocol _id, BinaryReader br)
+	Account Login(Protocol _id, BinaryReader br, out string _strError)
 	{
-		br.ReadBytes(8);
-		Account me = Get(ReadID(br));
+		ReadSettings();
+		br.ReadInt16();
+		short version = br.ReadInt16();
+		br.ReadBytes(4);
+		string strID = ReadID(br);
+		_strError = version < g_nMinVersion ? "ER_5" : Array.IndexOf(g_strBlocked, strID) >= 0 ? "ER_7" : strID.Length == 0 ? "ER_8" : null;
+		if (_strError != null)
+			return null;
+		Account me = Get(strID);
 		List<string> add = new List<string>(), remove = new List<string>();
 		string[] list = L1.GetString(br.ReadBytes(br.ReadUInt16())).Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries);
 		if (_id == Protocol.CONNECT_MULTIV_REMOVE) remove.AddRange(list);
@@ -548,6 +616,15 @@ public class GameServer
 		else if (type == 3) me.m_sBox = value;
 	}
 
+	//	an inventory list as the client writes it (codes each ended by ';'), one code added or removed
+	static string Inven(string _strList, string _strAdd, string _strRemove)
+	{
+		List<string> items = new List<string>(_strList.Split(new char[] { ';' }, StringSplitOptions.RemoveEmptyEntries));
+		if (_strAdd != null) items.Add(_strAdd);
+		if (_strRemove != null) items.Remove(_strRemove);
+		return items.Count == 0 ? string.Empty : string.Join(";", items.ToArray()) + ";";
+	}
+
 	static void SetParts(Account me, ushort _sType, string _strCur, string _strInven)
 	{
 		if (_sType > 3) return;
@@ -562,7 +639,7 @@ public class GameServer
 		me.m_sRuby = Account.Code(br.ReadUInt16(), ProtocolConst.RUBY_KEY);
 		me.m_sWing = Account.Code(br.ReadUInt16(), ProtocolConst.WING_KEY);
 		me.m_sDice = br.ReadUInt16(); me.m_sBox = br.ReadUInt16();
-		me.m_nWeekKill = br.ReadUInt32(); me.m_sStone = br.ReadUInt16(); me.m_nKill = br.ReadUInt32();
+		me.Week[Account.KILL] = (int)br.ReadUInt32(); me.m_sStone = br.ReadUInt16(); me.m_nKill = br.ReadUInt32();
 		ReadUShorts(br, me.m_sTotals);
 		me.m_nTotalDistance = br.ReadUInt32(); me.m_nTotalGameCount = br.ReadUInt32();
 		me.m_nGameCount++;
@@ -578,7 +655,8 @@ public class GameServer
 		}
 		me.m_sCurMap = br.ReadUInt16();
 		me.m_Mission = br.ReadBytes(15);
-		br.ReadBytes(4 + 8);
+		me.Day[Account.DISTANCE] = br.ReadInt32();
+		for (int i = Account.METEO; i <= Account.COMBO; i++) me.Day[i] = br.ReadInt16();
 		bool isCard = br.ReadBoolean();
 		ushort[] cards = new ushort[8];
 		ReadUShorts(br, cards);
@@ -638,7 +716,7 @@ public class GameServer
 	static void WriteWing(BinaryWriter w, Account me)
 	{
 		w.Write(me.m_sWing);
-		w.Write((ushort)(Account.Code(me.m_sWing, ProtocolConst.WING_KEY) < 5 ? 480 : 0));	// seconds to the next wing
+		w.Write(me.ChargeSeconds);
 	}
 
 	static void WriteGifts(BinaryWriter w, Account me)
@@ -686,11 +764,24 @@ public class GameServer
 		}
 	}
 
-	void WriteRanks(BinaryWriter w, bool _isAll)
+	//	the top 100 by best score, under a number that changes whenever they change
+	List<Account> TopRanks(out int _nNum)
 	{
 		List<Account> list = Ranks();
-		if (!_isAll || list.Count > 100) list = _isAll ? list.GetRange(0, 100) : new List<Account>();
-		w.Write(1); w.Write((short)0); w.Write((short)list.Count);
+		if (list.Count > 100) list = list.GetRange(0, 100);
+		StringBuilder key = new StringBuilder();
+		foreach (Account a in list)
+			key.Append(a.m_strID + ";" + a.m_nMaxScore + ";" + a.m_strNick + ";" + a.m_strImage + ";" + a.m_strShow + "\n");
+		if (key.ToString() != m_strRankKey || m_nRankNum == 0) { m_strRankKey = key.ToString(); m_nRankNum++; }
+		_nNum = m_nRankNum;
+		return list;
+	}
+
+	void WriteRanks(BinaryWriter w)
+	{
+		int num;
+		List<Account> list = TopRanks(out num);
+		w.Write(num); w.Write((short)0); w.Write((short)list.Count);
 		foreach (Account a in list)
 		{
 			WriteFixed(w, a.m_strID, U);
@@ -723,13 +814,14 @@ public class GameServer
 		WriteGifts(w, me);
 		w.Write(me.m_sRuby); w.Write(me.m_nGold); w.Write(me.m_sWing);
 		WriteFixed(w, string.Empty, ProtocolConst.DATE_SIZE);
-		w.Write((ushort)0); w.Write((ushort)(isFirstToday ? 1 : 0));
+		w.Write(me.ChargeSeconds); w.Write((ushort)(isFirstToday ? 1 : 0));
 		w.Write(me.m_sBox); w.Write(me.m_sDice); w.Write(me.m_sStone);
 		w.Write(me.m_nKill); w.Write(me.m_nMaxScore); w.Write((ushort)0);
 		foreach (ushort total in me.m_sTotals) w.Write(total);
-		w.Write(me.m_nTotalDistance); w.Write(me.m_nTotalGameCount); w.Write(me.m_nGameCount); w.Write(isFirstToday ? 0u : me.m_nGameCount);
-		w.Write(new byte[8]);						// wing sent / cargo visit counters
-		w.Write(me.m_nWeekKill); w.Write(false);
+		int[] day = me.Day, week = me.Week;
+		w.Write(me.m_nTotalDistance); w.Write(me.m_nTotalGameCount); w.Write((uint)week[Account.GAME]); w.Write((uint)day[Account.GAME]);
+		foreach (int count in new int[] { week[Account.WING_SENT], day[Account.WING_SENT], week[Account.VISIT], day[Account.VISIT] }) w.Write((ushort)count);
+		w.Write((uint)week[Account.KILL]); w.Write(false);
 		foreach (ushort cargo in me.m_nCargo) w.Write(cargo);
 		foreach (short slot in me.m_sInvenSlot) w.Write(slot);
 		foreach (string cur in me.m_strCur) WriteString(w, cur);
@@ -742,11 +834,15 @@ public class GameServer
 		foreach (ushort map in me.m_sMaps) w.Write(map);
 		foreach (ushort count in me.m_sShmup) w.Write(count);
 		w.Write(me.m_Mission);
-		w.Write(new byte[4 + 14]);					// daily mission counters
+		w.Write(day[Account.DISTANCE]);
+		foreach (int i in new int[] { Account.METEO, Account.ENEMY, Account.BOSS, Account.COMBO, Account.DICE }) w.Write((short)day[i]);
+		w.Write(new byte[4]);						// daily enchants and mission status: the client sends none
 		w.Write(me.m_bProfile);
-		w.Write(1); w.Write((short)0);				// total rank: one ranking, fetched whole at login
+		int rankNum;
+		TopRanks(out rankNum);
+		w.Write(rankNum); w.Write((short)0);
 		w.Write((ushort)me.m_Invites.Count);
-		w.Write(new byte[12]);						// shmup counters
+		w.Write(day[Account.SHMUP]); w.Write(me.m_nShmupTotal); w.Write(me.m_nShmupClear);
 	}
 	#endregion
 }

@@ -1,0 +1,96 @@
+using System;
+using System.Linq;
+using System.Threading;
+using UnityEngine;
+using Xunit;
+using Object = UnityEngine.Object;
+
+// What the game server keeps of an account, seen through a new login on the same device.
+public class ServerTests
+{
+	[Fact]
+	public void AWingSpentStaysSpentThenComesBackAfterItsTime()
+	{
+		Environment.SetEnvironmentVariable("GAME_SERVER_WING_SECONDS", "6");
+		try
+		{
+			using (Game game = new Game())
+			{
+				game.GuestLogin();
+				StartButtons sb = Object.FindObjectOfType<StartButtons>();
+				sb.Init(0);
+				sb.DungeonMode();
+				Object.FindObjectOfType<TanMapSelectPopup>().MiddlePopup();
+				Object.FindObjectOfType<TanMapInfoPopup>().StartGame();
+				Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Tan", 10f), "Scene_Tan not loaded");
+				game.Restart();
+				game.GuestLogin();
+				Assert.Equal(4, TicketCheck.getTicket);
+				Assert.InRange(TicketCheck.g_nSecond, 1, 6);
+				Thread.Sleep(6000);
+				game.Restart();
+				game.GuestLogin();
+				Assert.Equal(5, TicketCheck.getTicket);
+				Assert.Equal(0, TicketCheck.g_nSecond);
+			}
+		}
+		finally { Environment.SetEnvironmentVariable("GAME_SERVER_WING_SECONDS", null); }
+	}
+
+	[Fact]
+	public void TodaysRaceCountIsKeptAfterANewLogin()
+	{
+		using (Game game = new Game())
+		{
+			game.GuestLogin();
+			MainMenu.Instance.StartButton();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_game"), "Scene_game not loaded");
+			game.Restart();
+			game.GuestLogin();
+			Assert.Equal(1, MissionManager.Instance._DailyManager.PlayCount);
+		}
+	}
+
+	[Fact]
+	public void ABoughtItemIsKeptWornAfterANewLogin()
+	{
+		using (Game game = new Game())
+		{
+			Shop.Open(game);
+			Shop.Row(0).Purchase();
+			EngineHost.RunFrame();
+			Home.Dialog().OK();
+			string code = DataManager.Instance.MyEquipInventory[0].Equipments.Single().GetItemCode();
+			Assert.True(game.RunUntil(() => Home.Account(game).m_nGold == 0));
+			game.Restart();
+			game.GuestLogin();
+			BaseEquipment body = DataManager.Instance.MyEquipInventory[0].Equipments.Single();
+			Assert.Equal(code, body.GetItemCode());
+			Assert.Equal(BaseEquipment.EquipState.Equiped, body.eEquipState);
+			Assert.Equal(0, CashManager.GameCoin);
+		}
+	}
+
+	// The login's refusals: a client below the server's version, then an id on the blocked list.
+	[Theory]
+	[InlineData("GAME_SERVER_MIN_VERSION", "VERSION_ERROR")]
+	[InlineData("GAME_SERVER_BLOCKED_IDS", "BLACK_USER")]
+	public void ALoginTheServerRefusesShowsItsPopup(string setting, string popup)
+	{
+		using (Game game = new Game())
+		{
+			Environment.SetEnvironmentVariable(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
+			try
+			{
+				LoginManager.Instance.GuestLogin();
+				EngineHost.RunFrames(2);
+				if (!LoginManager.isLogin) LoginManager.Instance.SingleLogin();
+				Assert.True(game.RunUntil(() => Object.FindObjectsOfType<MyPopupDialog>().Any(d => d.gameObject.activeSelf && d.m_uiDescription.text == Localization.instance.Get(popup)), 10f), popup + " not shown");
+				EngineHost.RunSeconds(1f);
+				Assert.Equal("Scene_title", Application.loadedLevelName);
+				Assert.False(LoginManager.isLogin);
+			}
+			finally { Environment.SetEnvironmentVariable(setting, null); }
+		}
+	}
+}
