@@ -48,7 +48,7 @@ public class GameServer
 	{
 		g_nMinVersion = int.Parse(Setting("GAME_SERVER_MIN_VERSION", "0"));
 		g_strBlocked = Setting("GAME_SERVER_BLOCKED_IDS", "").Split(',');
-		g_strCoupons = Setting("GAME_SERVER_COUPONS", "FREE10").Split(',');
+		g_strCoupons = Setting("GAME_SERVER_COUPONS", "WELCOME1").Split(',');
 		g_bCouponEvent = Setting("GAME_SERVER_COUPON_EVENT", "0") == "1";
 		g_bBanner = Setting("GAME_SERVER_BANNER", "0") == "1";
 		Account.g_nWingSeconds = int.Parse(Setting("GAME_SERVER_WING_SECONDS", "480"));
@@ -157,7 +157,7 @@ public class GameServer
 			if (ack == eProtocol.PID_ERR)
 			{
 				ms.SetLength(0);
-				WriteError(w, "ER_" + (isKnown && me != null ? _id : 8));
+				WriteError(w, "ER_" + (name == "unknown" || me != null ? _id : 8));
 			}
 		}
 
