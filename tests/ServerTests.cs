@@ -71,26 +71,28 @@ public class ServerTests
 		}
 	}
 
-	// The login's refusals: a client below the server's version, then an id on the blocked list.
+	// The server's refusals: a client below its version, an id on its blocked list, a request that needs a login before one.
 	[Theory]
 	[InlineData("GAME_SERVER_MIN_VERSION", "VERSION_ERROR")]
 	[InlineData("GAME_SERVER_BLOCKED_IDS", "BLACK_USER")]
-	public void ALoginTheServerRefusesShowsItsPopup(string setting, string popup)
+	[InlineData("", "ID_ERROR")]
+	public void ARequestTheServerRefusesShowsItsPopup(string setting, string popup)
 	{
 		using (Game game = new Game())
 		{
-			Environment.SetEnvironmentVariable(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
+			if (setting != "") Environment.SetEnvironmentVariable(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
 			try
 			{
-				LoginManager.Instance.GuestLogin();
+				if (setting == "") LoginManager.Instance.VisitFriendCount();
+				else LoginManager.Instance.GuestLogin();
 				EngineHost.RunFrames(2);
-				if (!LoginManager.isLogin) LoginManager.Instance.SingleLogin();
+				if (setting != "" && !LoginManager.isLogin) LoginManager.Instance.SingleLogin();
 				Assert.True(game.RunUntil(() => Object.FindObjectsOfType<MyPopupDialog>().Any(d => d.gameObject.activeSelf && d.m_uiDescription.text == Localization.instance.Get(popup)), 10f), popup + " not shown");
 				EngineHost.RunSeconds(1f);
 				Assert.Equal("Scene_title", Application.loadedLevelName);
 				Assert.False(LoginManager.isLogin);
 			}
-			finally { Environment.SetEnvironmentVariable(setting, null); }
+			finally { if (setting != "") Environment.SetEnvironmentVariable(setting, null); }
 		}
 	}
 }
