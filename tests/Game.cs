@@ -1,5 +1,6 @@
 // Test helper: the game as the player starts it, against the game server stand-in on this machine.
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Reflection;
 using UnityEngine;
@@ -10,6 +11,7 @@ using Xunit;
 public class Game : IDisposable
 {
 	public readonly GameServer Server;
+	readonly List<string> m_Settings = new List<string>();
 
 	public Game()
 	{
@@ -48,9 +50,17 @@ public class Game : IDisposable
 		EngineHost.RunSeconds(1f);
 	}
 
+	// A game server setting (env, read at each login) for this test only.
+	public void Setting(string name, string value)
+	{
+		Environment.SetEnvironmentVariable(name, value);
+		m_Settings.Add(name);
+	}
+
 	public void Dispose()
 	{
 		EngineHost.Reset();
 		Server.Stop();
+		foreach (string name in m_Settings) Environment.SetEnvironmentVariable(name, null);
 	}
 }

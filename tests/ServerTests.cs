@@ -1,4 +1,3 @@
-using System;
 using System.Linq;
 using System.Threading;
 using UnityEngine;
@@ -11,30 +10,26 @@ public class ServerTests
 	[Fact]
 	public void AWingSpentStaysSpentThenComesBackAfterItsTime()
 	{
-		Environment.SetEnvironmentVariable("GAME_SERVER_WING_SECONDS", "6");
-		try
+		using (Game game = new Game())
 		{
-			using (Game game = new Game())
-			{
-				game.GuestLogin();
-				StartButtons sb = Object.FindObjectOfType<StartButtons>();
-				sb.Init(0);
-				sb.DungeonMode();
-				Object.FindObjectOfType<TanMapSelectPopup>().MiddlePopup();
-				Object.FindObjectOfType<TanMapInfoPopup>().StartGame();
-				Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Tan", 10f), "Scene_Tan not loaded");
-				game.Restart();
-				game.GuestLogin();
-				Assert.Equal(4, TicketCheck.getTicket);
-				Assert.InRange(TicketCheck.g_nSecond, 1, 6);
-				Thread.Sleep(6000);
-				game.Restart();
-				game.GuestLogin();
-				Assert.Equal(5, TicketCheck.getTicket);
-				Assert.Equal(0, TicketCheck.g_nSecond);
-			}
+			game.Setting("GAME_SERVER_WING_SECONDS", "6");
+			game.GuestLogin();
+			StartButtons sb = Object.FindObjectOfType<StartButtons>();
+			sb.Init(0);
+			sb.DungeonMode();
+			Object.FindObjectOfType<TanMapSelectPopup>().MiddlePopup();
+			Object.FindObjectOfType<TanMapInfoPopup>().StartGame();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Tan", 10f), "Scene_Tan not loaded");
+			game.Restart();
+			game.GuestLogin();
+			Assert.Equal(4, TicketCheck.getTicket);
+			Assert.InRange(TicketCheck.g_nSecond, 1, 6);
+			Thread.Sleep(6000);
+			game.Restart();
+			game.GuestLogin();
+			Assert.Equal(5, TicketCheck.getTicket);
+			Assert.Equal(0, TicketCheck.g_nSecond);
 		}
-		finally { Environment.SetEnvironmentVariable("GAME_SERVER_WING_SECONDS", null); }
 	}
 
 	[Fact]
@@ -80,19 +75,15 @@ public class ServerTests
 	{
 		using (Game game = new Game())
 		{
-			if (setting != "") Environment.SetEnvironmentVariable(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
-			try
-			{
-				if (setting == "") LoginManager.Instance.VisitFriendCount();
-				else LoginManager.Instance.GuestLogin();
-				EngineHost.RunFrames(2);
-				if (setting != "" && !LoginManager.isLogin) LoginManager.Instance.SingleLogin();
-				Assert.True(game.RunUntil(() => Object.FindObjectsOfType<MyPopupDialog>().Any(d => d.gameObject.activeSelf && d.m_uiDescription.text == Localization.instance.Get(popup)), 10f), popup + " not shown");
-				EngineHost.RunSeconds(1f);
-				Assert.Equal("Scene_title", Application.loadedLevelName);
-				Assert.False(LoginManager.isLogin);
-			}
-			finally { if (setting != "") Environment.SetEnvironmentVariable(setting, null); }
+			if (setting != "") game.Setting(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
+			if (setting == "") LoginManager.Instance.VisitFriendCount();
+			else LoginManager.Instance.GuestLogin();
+			EngineHost.RunFrames(2);
+			if (setting != "" && !LoginManager.isLogin) LoginManager.Instance.SingleLogin();
+			Assert.True(game.RunUntil(() => Object.FindObjectsOfType<MyPopupDialog>().Any(d => d.gameObject.activeSelf && d.m_uiDescription.text == Localization.instance.Get(popup)), 10f), popup + " not shown");
+			EngineHost.RunSeconds(1f);
+			Assert.Equal("Scene_title", Application.loadedLevelName);
+			Assert.False(LoginManager.isLogin);
 		}
 	}
 }
