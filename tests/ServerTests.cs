@@ -13,13 +13,7 @@ public class ServerTests
 		using (Game game = new Game())
 		{
 			game.Setting("GAME_SERVER_WING_SECONDS", "6");
-			game.GuestLogin();
-			StartButtons sb = Object.FindObjectOfType<StartButtons>();
-			sb.Init(0);
-			sb.DungeonMode();
-			Object.FindObjectOfType<TanMapSelectPopup>().MiddlePopup();
-			Object.FindObjectOfType<TanMapInfoPopup>().StartGame();
-			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_Tan", 10f), "Scene_Tan not loaded");
+			Tan.Enter(game);	// a dungeon stage takes one wing
 			game.Restart();
 			game.GuestLogin();
 			Assert.Equal(4, TicketCheck.getTicket);
