@@ -23,6 +23,7 @@ public class HangarTests
 	{
 		using (Game game = new Game())
 		{
+			game.Setting("GAME_SERVER_COUPON_EVENT", "1");
 			game.GuestLogin();
 			Assert.True(LoginManager.isFirst);
 			for (int cate = 0; cate < 3; cate++)

@@ -236,6 +236,7 @@ public class HomeTests
 	{
 		using (Game game = new Game())
 		{
+			game.Setting("GAME_SERVER_COUPON_EVENT", "1");
 			game.GuestLogin();
 			LoginManager.isFirst = false;
 			StartManager.Instance.CheckPopup("Lottery");
