@@ -95,6 +95,7 @@ namespace UnityEngine
 			s_Loading = true;
 			try { foreach (GameObject go in toAwake) foreach (Component c in go.m_Components.ToArray()) Engine.Activate(c); }
 			finally { s_Loading = false; }
+			Engine.Broadcast("OnLevelWasLoaded", scene.m_Index);	// after the scene's Awake and OnEnable, before its Start
 		}
 
 		// Null serialized fields get blank content: strings "", empty arrays and lists, a GameObject or component of its own per field (the scene's root script for its type), the scene's shared placeholder for other engine objects (assets).
