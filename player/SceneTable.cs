@@ -300,7 +300,7 @@ public static class SceneTable
 
 	// Scene_Shop beside its list: the rows' prefab (a MyEquipListItem, pressed for its help text) made on the list's own grid,
 	// the enchant popup's prefab with its ability button and result, the lottery panel's draws and card buttons (one of each
-	// card kind), the merge panel joined to its menu and slots, the super-enchant panel holding its help; the panels hidden until shown.
+	// card kind), the merge panel joined to its menu and slots (its animation ending in the result), the super-enchant panel holding its help; the panels hidden until shown.
 	static void ArrangeShop(MyEquipList list)
 	{
 		GameObject prefabs = new GameObject("Prefabs");
@@ -336,6 +336,10 @@ public static class SceneTable
 		}
 		MyUnion union = list.m_MyUnion;	// the merge panel that its menu and its two slots work on
 		list.m_UnionMenu.mUnion = union.MainUnionSlot.Union = union.SubUnionSlot.Union = union;
+		TweenScale merge = Child(union.gameObject, "Animation").AddComponent<TweenScale>();	// the merge's animation, ending in its result
+		merge.enabled = false;
+		merge.eventReceiver = union.gameObject;
+		merge.callWhenFinished = "ShowResultPopup";
 		MySuperEnchant superEnchant = list.m_objSuperEnchant;
 		superEnchant.Tutorial.mSuperEnchant = superEnchant;
 		superEnchant.Tutorial.transform.parent = superEnchant.transform;
