@@ -299,8 +299,8 @@ public static class SceneTable
 	}
 
 	// Scene_Shop beside its list: the rows' prefab (a MyEquipListItem, pressed for its help text) made on the list's own grid,
-	// the enchant popup's prefab with its ability button and result, the lottery panel's draws and card buttons (one of each
-	// card kind), the merge panel joined to its menu and slots (its animation ending in the result), the super-enchant panel holding its help; the panels hidden until shown.
+	// the enchant popup's prefab with its ability button and result, the lottery panel's card buttons (one of each
+	// card kind, each draw button opening a copy of its kind's draw), the merge panel joined to its menu and slots (its animation ending in the result), the super-enchant panel holding its help; the panels hidden until shown.
 	static void ArrangeShop(MyEquipList list)
 	{
 		GameObject prefabs = new GameObject("Prefabs");
@@ -322,7 +322,7 @@ public static class SceneTable
 		lottery.AddComponent<myLotteryMenu>();
 		for (int card = 0; card < 8; card++)
 		{
-			MyLottery draw = EngineHost.AddScript<MyLottery>(Child(lottery, "Lottery"));
+			MyLottery draw = EngineHost.AddScript<MyLottery>(Child(prefabs, "Lottery"));
 			draw.m_TypeIndex = card / 4;
 			draw.m_CateIndex = card % 4 - 1;
 			draw.isAllLottery = draw.m_CateIndex == -1;
@@ -333,6 +333,10 @@ public static class SceneTable
 			MyLotteryButton buy = Child(lottery, "Card").AddComponent<MyLotteryButton>();
 			buy.eType = (MyLotteryButton.eCardType)card;
 			buy.m_strCardName = buy.eType.ToString();
+			buy.uiLotteryButton = Child(buy.gameObject, "Draw").AddComponent<UIButton>();	// the card's draw button opens a copy of its draw
+			SceneWire open = buy.uiLotteryButton.gameObject.AddComponent<SceneWire>();
+			open.m_Popup = draw.gameObject;
+			open.m_Parent = lottery;
 		}
 		MyUnion union = list.m_MyUnion;	// the merge panel that its menu and its two slots work on
 		list.m_UnionMenu.mUnion = union.MainUnionSlot.Union = union.SubUnionSlot.Union = union;

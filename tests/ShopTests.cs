@@ -321,10 +321,12 @@ public class ShopTests
 			Shop.Row(0).GoLottery();
 			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Lottery && list.m_objLottery.activeSelf));
 			List<BaseEquipment> body = DataManager.Instance.MyEquipInventory[0].Equipments;
-			MyLottery lottery = list.m_objLottery.GetComponentsInChildren<MyLottery>()[1];
+			MyLotteryButton card = list.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[1];
+			Func<MyLottery> open = () => { card.uiLotteryButton.SendMessage("Show"); return list.m_objLottery.GetComponentInChildren<MyLottery>(); };	// the card's draw button
+			MyLottery lottery = open();
 			lottery.StartLottery();
 			Assert.Empty(body);
-			list.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[1].SendMessage("OnClick");
+			card.SendMessage("OnClick");
 			Home.Dialog().OK();
 			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));
 			Assert.Equal(5, CashManager.GameDiamond);
@@ -337,6 +339,12 @@ public class ShopTests
 			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 3f));
 			lottery.GetComponentInChildren<MyPopupDialog>().OK();
 			Assert.True(game.RunUntil(() => lottery == null));
+			card.SendMessage("OnClick");	// a second card of the kind, drawn without leaving the shop
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));
+			open().StartLottery();
+			Assert.Equal(2, body.Count);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0].Split(';').Length == 3 && Home.Account(game).m_sCards[1] == 0));
 		}
 	}
 }
