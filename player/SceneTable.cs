@@ -400,11 +400,11 @@ public static class SceneTable
 		offer.ButtonAD = Child(gm.m_objAssassineButton, "AD").AddComponent<UnityADsButton>();
 		offer.ButtonItemTan = gm.uiRevivalPopup;	// the scene's revive popup is the offer's diamond button
 		gm.uiRevivalPopup.transform.parent = gm.m_objAssassineButton.transform;
-		NewResultManager result = gm.m_objResult.AddComponent<NewResultManager>();
+		NewResultManager result = EngineHost.AddScript<NewResultManager>(gm.m_objResult);	// with its labels and buttons
 		// The clear popup draws its rewards from the skip popup's tables.
 		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(EngineHost.SceneDataPath, "TanMapSkipResult.json")), result);
 		result._objRandItem = Child(gm.m_objResult, "RandItem");
-		gm.m_objFailed.AddComponent<NewFailedResult>();
+		EngineHost.AddScript<NewFailedResult>(gm.m_objFailed);
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject c = Child(gm._PauseButton.m_objCounter, "Count" + (3 - i));

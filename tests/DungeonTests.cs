@@ -22,7 +22,9 @@ public class DungeonTests
 			Assert.Equal(3, PlayerPrefs.GetInt("shmup_star_0", 0));
 			int coin = CashManager.GameCoin + gm.GetGold;
 			EngineHost.RunSeconds(1f);
-			gm.m_objResult.GetComponent<NewResultManager>().ShowRandItem();
+			NewResultManager result = gm.m_objResult.GetComponent<NewResultManager>();
+			Assert.Equal(gm.GetGold.ToString("#,##0") + " " + gm.GetScore.ToString("#,##0"), result._GoldLabel.text + " " + result._ScoreLabel.text);
+			result.ShowRandItem();
 			Account me = Friend.Me(game);
 			Assert.True(game.RunUntil(() => me.m_sShmup[0] == 1, 3f), "clear not saved");
 			Assert.True(CashManager.GameCoin >= coin, "gold not credited");
@@ -56,6 +58,8 @@ public class DungeonTests
 			Assert.True(game.RunUntil(() => NewPlayer.Instance != null && NewPlayer.Instance != second, 5f), "not revived for diamonds");
 			Tan.Crash(game);
 			Assert.True(game.RunUntil(() => gm.m_objFailed.activeSelf, 3f), "no fail result");
+			EngineHost.RunFrame();
+			Assert.Equal(gm.GetGold.ToString("#,##0"), gm.m_objFailed.GetComponent<NewFailedResult>()._GoldLabel.text);
 			Assert.False(offer.ButtonItemTan.isEnabled);	// two offers a stage
 			Assert.True(game.RunUntil(() => LoginManager.Instance.getRubyCount(Friend.Me(game).m_sRuby) == 7, 3f), "fail result not saved");
 			Assert.Equal(0, MapManager.Instance.m_SpecialMaps[0].PlayCount);
