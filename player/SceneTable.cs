@@ -36,7 +36,7 @@ public static class SceneTable
 	// What the scenes hold beside their root scripts, where the code relies on it: the home camera
 	// (CamControl on the main camera, turned by a pivot), the fighter whose engine starts at launch and
 	// the dungeon's hidden popups, the friends list kept across scenes; the result's hidden boast popup;
-	// the shop's rows, popups and panels; the dungeon's pause button and stage.
+	// the shop's rows, popups and panels; the dungeon's pause button and stage; the friend hangar's name label.
 	static void Arrange(string scene)
 	{
 		if (scene == "Scene_title")
@@ -71,6 +71,12 @@ public static class SceneTable
 		{
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
 			ArrangeStage(UnityEngine.Object.FindObjectOfType<NewGameManager>());
+		}
+		else if (scene == "Scene_Friends")
+		{
+			UILabel name = Child(Root<FriendHangar>().gameObject, "PlayerName").AddComponent<UILabel>();
+			name.text = "{0}";	// the key of the format that the friend's name goes into
+			Root<FriendHangar>().m_uiPlayerName = new[] { name };
 		}
 	}
 

@@ -12,7 +12,7 @@ public class FriendHangarTests
 		using (Game game = new Game())
 		{
 			FriendHangar hangar = Friend.Visit(game);
-			Assert.Equal("Ace", FriendHangarInfo.Instance.m_strUserName);
+			Assert.Equal("Ace", hangar.m_uiPlayerName.Single().text);
 			Assert.Equal(4321, FriendHangarInfo.Instance.m_nMaxScore);
 			Assert.Equal("my_cha_03", hangar.m_uiCharacter.spriteName);
 			Assert.Equal("3", hangar.m_uiCharacterLevel.text);	// 300 exp
