@@ -44,6 +44,7 @@ public static class SceneTable
 			LoginManager lm = UnityEngine.Object.FindObjectsOfType<LoginManager>().Last();	// the scene's own, not one that a logout is destroying
 			ArrangeTitle(lm);
 			ArrangePackage(lm.m_Reward_01);
+			ArrangePackage(lm.m_Reward_02);
 		}
 		else if (scene == "Scene_home")
 		{
@@ -187,7 +188,7 @@ public static class SceneTable
 		coin.m_Message = "GetCoin";
 	}
 
-	// The package offer's reward buttons, one per reward; the offer starts hidden.
+	// A package offer's reward buttons, one per reward; the offer starts hidden.
 	static void ArrangePackage(InAppRewards package)
 	{
 		package.gameObject.SetActive(false);
