@@ -4,7 +4,8 @@
 //   Type.Method [args]   calls that method, public or not, on the newest shown object of that type (a click);
 //                        Type#N.Method on the N-th shown one in the order they were made (a row of a list)
 //   type Type.field text typed text in that UIInput field of the object
-//   drag X1 Y1 X2 Y2 [SECONDS], pinch D1 D2 [SECONDS]   one finger, two fingers on the screen
+//   drag [TARGET] X1 Y1 X2 Y2 [SECONDS], pinch D1 D2 [SECONDS]   one finger (started on a shown object: Type, Type#N or a tag), two fingers
+//   tap TARGET           the mouse goes down and up on a shown object (Type, Type#N or a tag): rays from there hit it
 //   key KEYCODE          presses a key in the next frame (Escape: the back key)
 //   wait SECONDS         runs frames
 //   print Type.member[.member]   prints a value
@@ -66,7 +67,11 @@ public static class Program
 				case "meet": Meet(words[1]); return true;
 				case "key": Input.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1])); EngineHost.RunFrames(2); return true;
 				case "type": TypeText(words[1], line.Substring(line.IndexOf(words[1]) + words[1].Length).Trim()); return true;
-				case "drag": Drag(Floats(words, 1, 4), words.Length > 5 ? float.Parse(words[5]) : 0.5f); return true;
+				case "drag":
+					int at = char.IsLetter(words[1][0]) ? 2 : 1;
+					Drag(at == 2 ? Target(words[1]) : null, Floats(words, at, 4), words.Length > at + 4 ? float.Parse(words[at + 4]) : 0.5f);
+					return true;
+				case "tap": Tap(Target(words[1])); return true;
 				case "pinch": Pinch(Floats(words, 1, 2), words.Length > 3 ? float.Parse(words[3]) : 0.5f); return true;
 				default: Call(words[0], words.Skip(1).ToArray()); return true;
 			}
@@ -102,6 +107,8 @@ public static class Program
 				.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
 		if (method == null) throw new ArgumentException("no " + name + " with " + args.Length + " arguments on " + type.Name);
 		object obj = method.IsStatic ? null : Shown(type, n);
+		// NGUI sends no click to an object whose button is disabled.
+		if (obj is Component && ((Component)obj).GetComponents<UIButton>().Any(b => !b.isEnabled)) { Console.WriteLine(target + ": the button is disabled"); return; }
 		ParameterInfo[] ps = method.GetParameters();
 		object[] values = new object[args.Length];
 		for (int i = 0; i < args.Length; i++) values[i] = Value(args[i], ps[i].ParameterType);
@@ -161,11 +168,46 @@ public static class Program
 		return words.Skip(first).Take(count).Select(w => float.Parse(w, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
 	}
 
-	// One finger from (x1, y1) to (x2, y2) over the given seconds: began, moved each frame, ended.
-	static void Drag(float[] p, float seconds)
+	// A shown object of the type (Type#N the N-th), or the newest shown object with that tag.
+	static GameObject Target(string name)
+	{
+		int n;
+		string type = TypeName(name, out n);
+		GameObject tagged = n == 0 ? GameObject.FindGameObjectsWithTag(type).LastOrDefault() : null;
+		if (tagged != null) return tagged;
+		UnityEngine.Object o = Shown(FindType(type), n);
+		return o as GameObject ?? ((Component)o).gameObject;
+	}
+
+	// One finger from (x1, y1) to (x2, y2) over the given seconds: began, moved each frame, ended. Started on an object,
+	// NGUI reports that object as hit and sends it OnPress, OnDrag at each move and OnPress(false) at the end.
+	static void Drag(GameObject on, float[] p, float seconds)
 	{
 		Vector2 from = new Vector2(p[0], p[1]), to = new Vector2(p[2], p[3]);
-		Touches(seconds, k => new[] { from + (to - from) * k });
+		if (on != null) UICamera.lastHit = new RaycastHit { collider = on.GetComponent<Collider>() ?? on.AddComponent<BoxCollider>(), point = on.transform.position };
+		UICamera.currentTouch = new UICamera.MouseOrTouch();
+		try
+		{
+			Touches(seconds, k => new[] { from + (to - from) * k }, t =>
+			{
+				UICamera.currentTouch.delta = t.deltaPosition;
+				if (on == null) return;
+				if (t.phase == TouchPhase.Began) on.SendMessage("OnPress", true, SendMessageOptions.DontRequireReceiver);
+				else on.SendMessage("OnDrag", t.deltaPosition, SendMessageOptions.DontRequireReceiver);
+				if (t.phase == TouchPhase.Ended) on.SendMessage("OnPress", false, SendMessageOptions.DontRequireReceiver);
+			});
+		}
+		finally { UICamera.lastHit = default(RaycastHit); UICamera.currentTouch = null; }
+	}
+
+	// A tap on an object: the mouse button goes down at its place for a frame and up in the next; rays hit its collider meanwhile.
+	static void Tap(GameObject on)
+	{
+		Camera cam = Camera.main;
+		Input.Tap(cam != null ? cam.WorldToScreenPoint(on.transform.position) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
+		Physics.PointerHit = on.GetComponent<Collider>() ?? on.AddComponent<BoxCollider>();
+		try { EngineHost.RunFrames(2); }
+		finally { Physics.PointerHit = null; }
 	}
 
 	// Two fingers around the screen's centre, their distance going from d1 to d2.
@@ -176,7 +218,7 @@ public static class Program
 	}
 
 	// The touches of the coming frames: each finger's position at k in [0, 1]; the first frame Began, the last Ended.
-	static void Touches(float seconds, Func<float, Vector2[]> at)
+	static void Touches(float seconds, Func<float, Vector2[]> at, Action<Touch> first = null)
 	{
 		int frames = Math.Max(2, (int)(seconds / EngineHost.FrameDeltaTime));
 		Vector2[] last = at(0);
@@ -188,6 +230,7 @@ public static class Program
 				touches[i] = new Touch { fingerId = i, position = now[i], deltaPosition = now[i] - last[i], deltaTime = EngineHost.FrameDeltaTime, tapCount = 1,
 					phase = f == 0 ? TouchPhase.Began : f == frames ? TouchPhase.Ended : TouchPhase.Moved };
 			Input.SetTouches(touches);
+			if (first != null) first(touches[0]);
 			EngineHost.RunFrame();
 			last = now;
 		}

@@ -129,6 +129,7 @@ public static class SceneTable
 		}).ToArray();
 		CouponEvent coupon = Make<CouponEvent>(s_Prefabs, "Coupon");
 		coupon.objPopupParent = start.m_objPopupParent;
+		coupon.DontShowToggle.onChange.Add(new EventDelegate(coupon, "DontShowPopup"));
 		start.m_objStartPopups = new[] { draws.gameObject, coupon.gameObject };
 
 		Make<SocialButton>(menu.m_objMainPanel, "SocialButton");
@@ -260,6 +261,7 @@ public static class SceneTable
 		lm.m_MyNoticeWebview.gameObject.SetActive(false);
 		Child(lm.objLoginButtons, "SingleButton").AddComponent<LoginButton>().m_bGuest = true;
 		UnityEngine.Object.FindObjectOfType<LoginButton>().transform.parent = lm.objLoginButtons.transform;
+		foreach (LoginButton button in lm.objLoginButtons.GetComponentsInChildren<LoginButton>(true)) button.gameObject.AddComponent<UIButton>();
 		MyAgreements terms = UnityEngine.Object.FindObjectOfType<MyAgreements>();
 		terms.buttons = new[] { Toggle(terms, "AgreementFirst"), Toggle(terms, "AgreementSecond") };
 		UnityEngine.Object.FindObjectOfType<MyAndroidBackKey>().eType = MyAndroidBackKey.eActionType.Quit;
@@ -275,9 +277,11 @@ public static class SceneTable
 		account.gameObject.SetActive(Application.systemLanguage == SystemLanguage.Chinese);
 	}
 
-	// The home's free-ruby button on the main panel (its click: ShowAds), with its countdown labels.
+	// The home's free-ruby button on the main panel (its click: ShowAds), with its countdown labels; the hangar's control
+	// panel, whose drag turns the camera.
 	static void ArrangeHomeButtons(MainMenu menu)
 	{
+		Child(menu.m_objMainPanel, "ControlPanel").AddComponent<BoxCollider>().tag = "ControlPanel";
 		GameObject button = Child(menu.m_objMainPanel, "FreeRubyButton");
 		button.AddComponent<UIButton>();
 		UnityADsButton ads = button.AddComponent<UnityADsButton>();

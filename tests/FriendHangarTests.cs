@@ -32,7 +32,7 @@ public class FriendHangarTests
 			GiftBox box = Object.FindObjectOfType<GiftBox>();
 			Transform center = box.m_objCenter.transform;
 			int wealth = Friend.Wealth(), gifts = MissionManager.Instance._DailyManager.GiftBox;
-			box.StartCoroutine(box.GetGiftBox());	// the tap on the box (the host's raycast hits nothing)
+			Program.Command("tap GiftBox");
 			MyPopupDialog popup = null;	// shown when the server has saved the reward
 			Assert.True(game.RunUntil(() => (popup = Object.FindObjectsOfType<MyPopupDialog>().FirstOrDefault(d => d.transform.parent == center)) != null, 5f), "no result popup");
 			Assert.True(Friend.Wealth() > wealth, "no reward");

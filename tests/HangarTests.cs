@@ -5,14 +5,13 @@ using Xunit;
 
 public class HangarTests
 {
-	// The tap itself (RobotInfo.RayCheck) needs a ray that hits the robot; the host's rays hit nothing, so the test starts at what a hit calls.
 	[Fact]
 	public void TappingTheHangarRobotPaysACoinSavedOnTheServer()
 	{
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			Home.Root<RobotManager>().TouchAnimation();
+			Program.Command("tap RobotInfo");
 			Assert.True(game.RunUntil(() => CashManager.GameCoin == 1001));
 			Assert.True(game.RunUntil(() => LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold) == 1001u));
 		}
@@ -39,6 +38,8 @@ public class HangarTests
 				Assert.True(game.RunUntil(() => drawn.Count == 1 && Home.Account(game).m_strInven[cate] == drawn[0].GetItemCode() + ";", 3f), "draw not saved");
 			}
 			Assert.True(game.RunUntil(() => Object.FindObjectOfType<CouponEvent>() != null, 2f), "no coupon event");
+			Program.Command("UIToggle.OnClick");	// don't show today
+			Assert.Equal(1, PlayerPrefs.GetInt("CouponPopup", 0));
 		}
 	}
 
@@ -51,19 +52,13 @@ public class HangarTests
 			CamControl cam = Camera.main.GetComponent<CamControl>();
 			Transform pivot = cam.transform.parent;
 			ObjectRotator spin = pivot.GetComponent<ObjectRotator>();
-			GameObject panel = new GameObject("ControlPanel") { tag = "ControlPanel" };
-			UICamera.lastHit = new RaycastHit { collider = panel.AddComponent<BoxCollider>() };	// the touch lands on the control panel
-			Hangar.Touch(new Vector2(300, 100), TouchPhase.Began);
-			Hangar.Touch(new Vector2(200, 100), TouchPhase.Moved);	// 100 px to the left: 100 degrees
-			Assert.Equal(260f, pivot.eulerAngles.y, 1);
-			Hangar.Touch(new Vector2(200, 100), TouchPhase.Ended);
+			Program.Command("drag 300 100 200 100");	// not on the control panel: the camera stays
+			Assert.Equal(0f, pivot.eulerAngles.y, 1);
+			Program.Command("drag ControlPanel 300 100 200 100");	// 100 px to the left: 100 degrees
+			Assert.InRange(pivot.eulerAngles.y, 259f, 262f);
 			Assert.True(spin.rotationSpeed < 0, "the hangar keeps turning the way it was dragged");
-			Hangar.Touch();
-			UICamera.lastHit = default(RaycastHit);
 			float zoom = cam.transform.localPosition.z;
-			Hangar.Touch(new Vector2(100, 100), TouchPhase.Stationary, new Vector2(300, 100), TouchPhase.Began);
-			Hangar.Touch(new Vector2(150, 100), TouchPhase.Moved, new Vector2(250, 100), TouchPhase.Moved);
-			Hangar.Touch();
+			Program.Command("pinch 200 100");
 			EngineHost.RunSeconds(0.5f);
 			Assert.True(cam.transform.localPosition.z < zoom, "a pinch zooms out");
 
@@ -199,23 +194,4 @@ public class HangarTests
 			Assert.False(maps.m_Maps[2]._bRefresh);
 		}
 	}
-}
-
-static class Hangar
-{
-	// The touches of one frame: position and phase of each finger; a move's delta is from the finger's last position.
-	public static void Touch(params object[] fingers)
-	{
-		if (fingers.Length == 0) s_last = new Touch[0];
-		Touch[] touches = new Touch[fingers.Length / 2];
-		for (int i = 0; i < touches.Length; i++)
-		{
-			Vector2 at = (Vector2)fingers[2 * i];
-			touches[i] = new Touch { fingerId = i, position = at, phase = (TouchPhase)fingers[2 * i + 1], deltaPosition = s_last.Length > i ? at - s_last[i].position : Vector2.zero };
-		}
-		s_last = touches;
-		Input.SetTouches(touches);
-		EngineHost.RunFrame();
-	}
-	static Touch[] s_last = new Touch[0];
 }

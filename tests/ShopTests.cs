@@ -178,8 +178,12 @@ public class ShopTests
 
 			list.ChangeCategoryWithName("Hangar");
 			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1"));
+			EngineHost.RunSeconds(1f);
+			Program.Command("drag MyEquipListItem#1 300 100 300 900 1");	// the list scrolls to its last rows
+			Assert.True(game.RunUntil(() => Shop.Names().Contains("HANGAR_12")), string.Join(",", Shop.Names()));
 			Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_8").Preview();
 			Assert.True(list.m_Robot.gameObject.activeSelf);
+			Assert.True(game.RunUntil(() => list.m_Robot.m_objRobots.GetComponents<iTween>().Any(t => t.isRunning), 5f), "the robot stands");
 			Assert.False(list.m_Airplane.gameObject.activeSelf);
 			Assert.Equal(1, list.m_Robot.m_RobotInfo.m_nSelected);
 		}
@@ -370,10 +374,10 @@ static class Shop
 		return MyEquipList.Instance.m_InfiniteItem.getList.OfType<MyEquipListItem>().Where(r => r.gameObject.activeSelf).ToList();
 	}
 
-	// The names of the items the list's rows show.
+	// The names the list's rows show.
 	public static List<string> Names()
 	{
-		return Rows().Where(r => r.m_EquipInfo != null).Select(r => r.m_EquipInfo._Name).ToList();
+		return Rows().Where(r => r.m_EquipInfo != null).Select(r => r.m_uiNameLabel.text).ToList();
 	}
 
 	// The item code the server keeps for a catalogue item of this grade and level.

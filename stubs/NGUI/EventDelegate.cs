@@ -2,13 +2,14 @@
 using System.Collections.Generic;
 using UnityEngine;
 
+[System.Serializable]
 public class EventDelegate
 {
 	public delegate void Callback();
 
 	Callback mCallback;
-	MonoBehaviour mTarget;
-	string mMethodName;
+	[SerializeField] MonoBehaviour mTarget;	// a prefab's copy calls its own copy of the target
+	[SerializeField] string mMethodName;
 
 	public EventDelegate(Callback call) { mCallback = call; }
 

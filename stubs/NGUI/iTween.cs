@@ -67,7 +67,7 @@ public class iTween : MonoBehaviour
 	{
 		if (target == null) return;
 		foreach (iTween t in target.GetComponents<iTween>())
-			if (t.mType.StartsWith(type, StringComparison.OrdinalIgnoreCase)) t.Kill();
+			if (t.mType != null && t.mType.StartsWith(type, StringComparison.OrdinalIgnoreCase)) t.Kill();	// a blank one has no tween to stop
 	}
 
 	public static void Pause(GameObject target) { SetPaused(target, true); }

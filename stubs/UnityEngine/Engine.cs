@@ -194,6 +194,7 @@ namespace UnityEngine
 			foreach (Transform t in go.m_Transform.m_Children.ToArray()) DestroyTree(t.m_GameObject);
 			foreach (Component c in go.m_Components.ToArray()) DestroyComponent(c);
 			go.m_Destroyed = true;
+			if (go.m_OwnBlanks != null) foreach (GameObject b in go.m_OwnBlanks) if (!b.m_Destroyed) DestroyNow(b);
 		}
 		static void DestroyComponent(Component c)
 		{
@@ -487,6 +488,16 @@ namespace UnityEngine
 			List<GameObject> made = new List<GameObject>(), srcs = new List<GameObject>();
 			GameObject root = CloneTree(srcGo, map, made, srcs);
 			root.m_Name = srcGo.m_Name + "(Clone)";
+			int tree = made.Count;
+			// The blank objects that the copied scripts refer to are the prefab's own parts: each copy gets its own, gone with it.
+			for (int k = 0; k < srcs.Count; k++)
+				foreach (GameObject b in Scenes.OwnBlanks(srcs[k]))
+					if (!map.ContainsKey(b))
+					{
+						GameObject own = CloneTree(b, map, made, srcs);
+						Link(own.m_Transform, b.m_Transform.m_Parent);
+						(root.m_OwnBlanks = root.m_OwnBlanks ?? new List<GameObject>()).Add(own);
+					}
 			// A blank object that is instantiated is a prefab: its copies are what the scene shows, it is no shown object itself.
 			if (Scenes.IsBlankPrefab(srcGo)) { root.m_ActiveSelf = true; srcGo.SetActive(false); }
 			for (int k = 0; k < made.Count; k++)
@@ -511,7 +522,8 @@ namespace UnityEngine
 				rt.position = p;
 				rt.rotation = q;
 			}
-			if (root.activeInHierarchy) foreach (GameObject g in made) if (g.activeInHierarchy) foreach (Component c in g.m_Components.ToArray()) Activate(c);
+			for (int k = 0; k < made.Count; k++)
+				if ((k >= tree || root.activeInHierarchy) && made[k].activeInHierarchy) foreach (Component c in made[k].m_Components.ToArray()) Activate(c);
 			return map[original];
 		}
 		static void Link(Transform child, Transform parent) { child.m_Parent = parent; parent.m_Children.Add(child); }

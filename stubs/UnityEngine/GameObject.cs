@@ -11,6 +11,7 @@ namespace UnityEngine
 		internal bool m_ActiveSelf = true;
 		internal bool m_IsAsset;
 		internal bool m_Placeholder;
+		internal List<GameObject> m_OwnBlanks;	// a prefab copy's own copies of the prefab's blank parts
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }

@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Input (no device: nothing is pressed; a host may set touches, the mouse position and a key press).
+// Stand-in for the Unity engine: Input (no device: nothing is pressed; a host may set touches, a tap and a key press).
 namespace UnityEngine
 {
 	public enum TouchPhase { Began, Moved, Stationary, Ended, Canceled }
@@ -28,9 +28,12 @@ namespace UnityEngine
 		public static Touch[] touches { get { return (Touch[])s_touches.Clone(); } }
 		public static Touch GetTouch(int index) { return s_touches[index]; }
 
-		public static bool GetMouseButton(int button) { return false; }
-		public static bool GetMouseButtonDown(int button) { return false; }
-		public static bool GetMouseButtonUp(int button) { return false; }
+		static int s_tapFrame = -2;
+		// Host: a tap at the position: the left button goes down in the coming frame and up in the next.
+		public static void Tap(Vector3 position) { mousePosition = position; s_tapFrame = Time.frameCount + 1; }
+		public static bool GetMouseButton(int button) { return button == 0 && Time.frameCount == s_tapFrame; }
+		public static bool GetMouseButtonDown(int button) { return GetMouseButton(button); }
+		public static bool GetMouseButtonUp(int button) { return button == 0 && Time.frameCount == s_tapFrame + 1; }
 		static KeyCode s_key;
 		static int s_keyFrame = -1;
 		// Host: the key is pressed in the coming frame (GetKey/GetKeyDown true during it).
@@ -39,7 +42,7 @@ namespace UnityEngine
 		public static bool GetKeyDown(KeyCode key) { return key == s_key && Time.frameCount == s_keyFrame; }
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		// EngineHost.Reset: frames count from 0 again, so a key pressed before must not come back.
-		internal static void Reset() { s_key = KeyCode.None; s_keyFrame = -1; s_touches = new Touch[0]; }
+		internal static void Reset() { s_key = KeyCode.None; s_keyFrame = -1; s_tapFrame = -2; s_touches = new Touch[0]; }
 		public static float GetAxis(string name) { return 0f; }
 	}
 

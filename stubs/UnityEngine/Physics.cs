@@ -1,4 +1,4 @@
-// Stand-in for the Unity engine: Physics and RaycastHit (no simulation: rays hit nothing).
+// Stand-in for the Unity engine: Physics and RaycastHit (no simulation: rays hit what the host says is under the pointer, else nothing).
 namespace UnityEngine
 {
 	public struct RaycastHit
@@ -10,6 +10,14 @@ namespace UnityEngine
 
 	public static class Physics
 	{
-		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance) { hit = default(RaycastHit); return false; }
+		// Host: the collider under the pointer while a tap lasts.
+		public static Collider PointerHit { get; set; }
+
+		public static bool Raycast(Ray ray, out RaycastHit hit, float maxDistance)
+		{
+			bool under = PointerHit != null && PointerHit.gameObject.activeInHierarchy;
+			hit = under ? new RaycastHit { collider = PointerHit, point = PointerHit.transform.position } : default(RaycastHit);
+			return under;
+		}
 	}
 }

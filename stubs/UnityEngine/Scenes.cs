@@ -208,6 +208,20 @@ namespace UnityEngine
 			return p != null && (p == (s_PlaceholderRoot != null ? s_PlaceholderRoot.m_Transform : null) || p == (s_KeptRoot != null ? s_KeptRoot.m_Transform : null));
 		}
 
+		// The blank objects (at the top of the placeholders, not the scene's shared ones) that an object's scripts refer to.
+		internal static List<GameObject> OwnBlanks(GameObject go)
+		{
+			List<Object> refs = new List<Object>();
+			foreach (Component c in go.m_Components) if (!(c is Transform)) References(c, refs, 0);
+			List<GameObject> own = new List<GameObject>();
+			foreach (Object o in refs)
+			{
+				GameObject b = o as GameObject ?? (o is Component ? ((Component)o).m_GameObject : null);
+				if (b != null && !b.m_Destroyed && IsBlankPrefab(b) && !s_Placeholders.ContainsValue(o) && !own.Contains(b)) own.Add(b);
+			}
+			return own;
+		}
+
 		// Placeholders that objects kept by DontDestroyOnLoad refer to stay with them, as the children and assets of such an object would.
 		static void KeepReferencedPlaceholders()
 		{
