@@ -60,16 +60,18 @@ public class ServerTests
 		}
 	}
 
-	// The server's refusals: a client below its version, an id on its blocked list, a request that needs a login before one.
+	// The server's refusals: a client below its version, an id on its blocked list, an empty id (none blocked), a request that needs a login before one.
 	[Theory]
 	[InlineData("GAME_SERVER_MIN_VERSION", "VERSION_ERROR")]
 	[InlineData("GAME_SERVER_BLOCKED_IDS", "BLACK_USER")]
+	[InlineData("MyUID", "ID_ERROR")]
 	[InlineData("", "ID_ERROR")]
 	public void ARequestTheServerRefusesShowsItsPopup(string setting, string popup)
 	{
 		using (Game game = new Game())
 		{
-			if (setting != "") game.Setting(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
+			if (setting == "MyUID") PlayerPrefs.SetString("MyUID", "");
+			else if (setting != "") game.Setting(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
 			if (setting == "") LoginManager.Instance.VisitFriendCount();
 			else LoginManager.Instance.GuestLogin();
 			EngineHost.RunFrames(2);

@@ -47,7 +47,7 @@ public class GameServer
 	static void ReadSettings()
 	{
 		g_nMinVersion = int.Parse(Setting("GAME_SERVER_MIN_VERSION", "0"));
-		g_strBlocked = Setting("GAME_SERVER_BLOCKED_IDS", "").Split(',');
+		g_strBlocked = Setting("GAME_SERVER_BLOCKED_IDS", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		g_strCoupons = Setting("GAME_SERVER_COUPONS", "WELCOME1").Split(',');
 		g_bCouponEvent = Setting("GAME_SERVER_COUPON_EVENT", "0") == "1";
 		g_bBanner = Setting("GAME_SERVER_BANNER", "0") == "1";
