@@ -22,9 +22,14 @@ public class FriendsTests
 			Assert.Equal(LoginManager.Instance.m_strMyId, bea.m_Gifts[0].m_strFriendID);
 			Assert.Equal(sent + 1, MissionManager.Instance._DailyManager.SendWing);
 			Assert.False(row.m_uiOilButton.isEnabled);
+			game.Restart();
+			bea = Home.FacebookLogin(game, "20000000000001:Bea");	// a new login the same day: no second wing to her
+			MainMenu.Instance.FacebookButton();
+			row = Home.Row<RankItem>(game, r => r.m_FriendInfo._strSubID == bea.m_strID);
+			int dialogs = Title.Dialogs();
 			row.SendGift();
 			EngineHost.RunSeconds(1f);
-			Assert.Single(bea.m_Gifts);
+			Assert.Equal(dialogs, Title.Dialogs());
 		}
 	}
 

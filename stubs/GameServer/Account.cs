@@ -39,6 +39,7 @@ public class Account
 	public List<string> m_Friends = new List<string>(), m_GameFriends = new List<string>(), m_Requests = new List<string>(), m_Invites = new List<string>();
 	public List<string> m_Coupons = new List<string>();
 	public List<string> m_Visited = new List<string>();
+	public Dictionary<string, string> m_WingSent = new Dictionary<string, string>();	// friend id -> the day (yyMMdd) a wing last went
 
 	public Account(string _strID)
 	{

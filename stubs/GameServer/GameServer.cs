@@ -205,10 +205,13 @@ public class GameServer
 			ReadID(br); WriteGifts(w, me);
 			return eProtocol.PID_RCVLISTWH_ACK;
 		case PROTOCOL.REQ_SEND_GIFT:
-			other = Get(ReadID(br));
+		{
+			string id = ReadID(br);
+			other = Get(id);
 			other.m_Gifts.Add(new _GIFT_INFO { m_strFriendID = me.m_strID, m_sGiftType = br.ReadUInt16(), m_sGiftNum = br.ReadUInt16(), m_strGiftDate = DateTime.Now.ToString("yyMMddHHmmss") });
-			if (other.m_Gifts[other.m_Gifts.Count - 1].m_sGiftType == 1) { me.Day[Account.WING_SENT]++; me.Week[Account.WING_SENT]++; }
+			if (other.m_Gifts[other.m_Gifts.Count - 1].m_sGiftType == 1) { me.Day[Account.WING_SENT]++; me.Week[Account.WING_SENT]++; me.m_WingSent[id] = Today(); }
 			return eProtocol.PID_SENDGIFT_WINGHELICOPTERB_ACK;
+		}
 		case PROTOCOL.REQ_FRIEND_RECEIVE_STATE:
 			other = Find(L1.GetString(br.ReadBytes(br.ReadUInt16())));
 			w.Write((short)(other == null || other.m_bReceiveOn ? 1 : 0));
@@ -433,7 +436,7 @@ public class GameServer
 			{
 				other = Get(id);
 				WriteFixed(w, id, U); w.Write(Account.Code(other.m_nMaxScore, ProtocolConst.SCORE_KEY));
-				w.Write(!other.m_bReceiveOn); w.Write(false); w.Write(other.m_sCurMap); w.Write(me.m_Visited.Contains(id));
+				w.Write(!other.m_bReceiveOn); w.Write(SentWing(me, id)); w.Write(other.m_sCurMap); w.Write(me.m_Visited.Contains(id));
 				WriteString(w, other.m_strNick); WriteString(w, other.m_strImage); w.Write(short.Parse(other.m_strShow));
 			}
 			return eProtocol.PID_RECOMMEND_EN_ACK;
@@ -679,6 +682,13 @@ public class GameServer
 		return L1.GetString(br.ReadBytes(br.ReadUInt16()));
 	}
 
+	//	a wing gift goes to each friend once a day
+	static bool SentWing(Account me, string _strID)
+	{
+		string day;
+		return me.m_WingSent.TryGetValue(_strID, out day) && day == Today();
+	}
+
 	static string Today()
 	{
 		return DateTime.Now.ToString("yyMMdd");
@@ -741,7 +751,7 @@ public class GameServer
 		{
 			WriteFixed(w, a.m_strID, U);
 			w.Write(Account.Code(a.m_nMaxScore, ProtocolConst.SCORE_KEY));
-			w.Write(a.m_bReceiveOn); w.Write(false); w.Write(a.m_sCurMap); w.Write(me.m_Visited.Contains(a.m_strID));
+			w.Write(a.m_bReceiveOn); w.Write(SentWing(me, a.m_strID)); w.Write(a.m_sCurMap); w.Write(me.m_Visited.Contains(a.m_strID));
 		}
 	}
 
