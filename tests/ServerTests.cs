@@ -41,7 +41,7 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void ABoughtItemIsKeptWornAfterANewLogin()
+	public void ABoughtItemIsKeptWornAndABoughtCardKeptAfterANewLogin()
 	{
 		using (Game game = new Game())
 		{
@@ -51,12 +51,18 @@ public class ServerTests
 			Home.Dialog().OK();
 			string code = DataManager.Instance.MyEquipInventory[0].Equipments.Single().GetItemCode();
 			Assert.True(game.RunUntil(() => Home.Account(game).m_nGold == 0));
+			Shop.Row(0).GoLottery();
+			Assert.True(game.RunUntil(() => MyEquipList.Instance.m_objLottery.activeSelf));
+			MyEquipList.Instance.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[3].SendMessage("OnClick");	// an option card
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => CashManager.OptionCard == 1 && Home.Account(game).m_sCards[3] == 1));
 			game.Restart();
 			game.GuestLogin();
 			BaseEquipment body = DataManager.Instance.MyEquipInventory[0].Equipments.Single();
 			Assert.Equal(code, body.GetItemCode());
 			Assert.Equal(BaseEquipment.EquipState.Equiped, body.eEquipState);
 			Assert.Equal(0, CashManager.GameCoin);
+			Assert.Equal(1, CashManager.OptionCard);
 		}
 	}
 

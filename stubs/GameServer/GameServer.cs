@@ -380,7 +380,14 @@ public class GameServer
 			return eProtocol.PID_SETGETDICECARD_ACK;
 		}
 		case PROTOCOL.REQ_DAILY_DICE: me.Day[Account.DICE] = br.ReadUInt16(); return eProtocol.PID_SETGETDAILYDICE_ACK;
-		case PROTOCOL.REQ_BUY_CARD: br.ReadUInt16(); me.m_sRuby = br.ReadUInt16(); return eProtocol.PID_BUY_CARD_ACK;
+		//	one card of the bought kind (the lottery button's count), then the rubies left
+		case PROTOCOL.REQ_BUY_CARD:
+		{
+			ushort type = br.ReadUInt16();
+			if (type < 8) me.m_sCards[type]++;
+			me.m_sRuby = br.ReadUInt16();
+			return eProtocol.PID_BUY_CARD_ACK;
+		}
 		//	the balances after the ad's reward (rubies, wing), when the ad pays one
 		case PROTOCOL.REQ_REWARD_AD: if (br.BaseStream.Length >= 4) { me.m_sRuby = br.ReadUInt16(); me.m_sWing = br.ReadUInt16(); } return eProtocol.PID_REWARDAD_ACK;
 
