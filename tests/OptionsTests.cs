@@ -112,13 +112,14 @@ public class OptionsTests : IDisposable
 	}
 
 	[Fact]
-	public void GuestLinksFacebookThenLogsOutOfItBackToTheTitle()
+	public void GuestLinksFacebookWhoseLoginThenOpensTheGuestsAccountAndLogsOutOfIt()
 	{
 		using (Game game = new Game())
 		{
 			FB.Logout();
 			game.GuestLogin();
 			string me = LoginManager.Instance.m_strMyId;
+			Home.Account(game).m_nGold = LoginManager.Instance.setGoldCount(1500);	// the guest's coins
 			Home.Root<OptionManager>().SendMessage("Logout");
 			Assert.True(game.RunUntil(() => Title.Dialog("LINK_SNS_COMPLETE") != null, 5f));
 			Assert.Equal(me, Options.FacebookLinks(game)[FB.UserId]);
@@ -126,7 +127,8 @@ public class OptionsTests : IDisposable
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_title"));
 			Assert.False(LoginManager.isLogin);
 
-			game.GuestLogin();
+			Home.FacebookLogin(game, "");	// the linked guest's account
+			Assert.Equal(1500, CashManager.GameCoin);
 			Home.Root<OptionManager>().SendMessage("Logout");
 			Title.Dialog("LINK_SNS_LOGOUT").OK();
 			Assert.False(FB.IsLoggedIn);

@@ -560,10 +560,17 @@ public class GameServer
 	}
 
 	#region Accounts
+	//	a Facebook id linked to an account (REQ_REGISTER_FACEBOOK) stands for that account
+	string AccountID(string _strID)
+	{
+		string linked;
+		return m_FacebookLinks.TryGetValue(_strID, out linked) ? linked : _strID;
+	}
+
 	Account Find(string _strID)
 	{
 		Account account;
-		m_Accounts.TryGetValue(_strID, out account);
+		m_Accounts.TryGetValue(AccountID(_strID), out account);
 		return account;
 	}
 
@@ -571,7 +578,7 @@ public class GameServer
 	{
 		Account account = Find(_strID);
 		if (account == null)
-			m_Accounts[_strID] = account = new Account(_strID);
+			m_Accounts[AccountID(_strID)] = account = new Account(AccountID(_strID));
 		return account;
 	}
 
