@@ -380,15 +380,8 @@ static class Home
 	public static GiftListItem Mail(Game game, ushort type, ushort num)
 	{
 		GiftListItem.isReceive = false;
+		game.Setting("GAME_SERVER_GIFTS", type + ":" + num);	// the operator's gift, in a new account's mail
 		game.GuestLogin();
-		System.Collections.IList gifts = Account(game).m_Gifts;
-		object gift = System.Activator.CreateInstance(gifts.GetType().GetGenericArguments()[0]);
-		foreach (KeyValuePair<string, object> f in new Dictionary<string, object> { { "m_strFriendID", "0;0" }, { "m_sGiftType", type }, { "m_sGiftNum", num }, { "m_strGiftDate", "261218000000" } })
-			gift.GetType().GetField(f.Key).SetValue(gift, f.Value);
-		gifts.Add(gift);
-		bool done = false;
-		LoginManager.Instance.CheckGiftBox(() => done = true);
-		Assert.True(game.RunUntil(() => done));
 		MainMenu.Instance.MailButton();
 		return Row<GiftListItem>(game, r => true);
 	}

@@ -10,6 +10,7 @@ public class Account
 	public bool m_bProfile;
 	public const int LIMIT_WING = 5;
 	public static int g_nWingSeconds = 480;
+	public static ushort[][] g_sGifts = new ushort[0][];	// the operator's gifts (type, count) in each new account's mail
 	public ushort m_sRuby = Code(10, ProtocolConst.RUBY_KEY);
 	ushort m_sWingCode = Code(LIMIT_WING, ProtocolConst.WING_KEY);
 	DateTime m_dtNextWing = DateTime.MaxValue;	// when the next wing comes, while below the limit
@@ -45,6 +46,8 @@ public class Account
 	{
 		m_strID = _strID;
 		m_sMaps[0] = 1;
+		foreach (ushort[] gift in g_sGifts)
+			m_Gifts.Add(new _GIFT_INFO { m_strFriendID = "admin", m_sGiftType = gift[0], m_sGiftNum = gift[1], m_strGiftDate = DateTime.Now.ToString("yyMMddHHmmss") });
 	}
 
 	//	the wing count (coded), with the wings regained since the last look

@@ -52,6 +52,7 @@ public class GameServer
 		g_bCouponEvent = Setting("GAME_SERVER_COUPON_EVENT", "0") == "1";
 		g_bBanner = Setting("GAME_SERVER_BANNER", "0") == "1";
 		Account.g_nWingSeconds = int.Parse(Setting("GAME_SERVER_WING_SECONDS", "480"));
+		Account.g_sGifts = Array.ConvertAll(Setting("GAME_SERVER_GIFTS", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), gift => Array.ConvertAll(gift.Split(':'), ushort.Parse));
 	}
 
 	static string Setting(string _strName, string _strDefault)
