@@ -41,7 +41,7 @@ public class ServerTests
 	}
 
 	[Fact]
-	public void ABoughtItemIsKeptWornAfterANewLogin()
+	public void ABoughtItemIsKeptWornAndABoughtCardKeptAfterANewLogin()
 	{
 		using (Game game = new Game())
 		{
@@ -51,25 +51,33 @@ public class ServerTests
 			Home.Dialog().OK();
 			string code = DataManager.Instance.MyEquipInventory[0].Equipments.Single().GetItemCode();
 			Assert.True(game.RunUntil(() => Home.Account(game).m_nGold == 0));
+			Shop.Row(0).GoLottery();
+			Assert.True(game.RunUntil(() => MyEquipList.Instance.m_objLottery.activeSelf));
+			MyEquipList.Instance.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[3].SendMessage("OnClick");	// an option card
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => CashManager.OptionCard == 1 && Home.Account(game).m_sCards[3] == 1));
 			game.Restart();
 			game.GuestLogin();
 			BaseEquipment body = DataManager.Instance.MyEquipInventory[0].Equipments.Single();
 			Assert.Equal(code, body.GetItemCode());
 			Assert.Equal(BaseEquipment.EquipState.Equiped, body.eEquipState);
 			Assert.Equal(0, CashManager.GameCoin);
+			Assert.Equal(1, CashManager.OptionCard);
 		}
 	}
 
-	// The server's refusals: a client below its version, an id on its blocked list, a request that needs a login before one.
+	// The server's refusals: a client below its version, an id on its blocked list, an empty id (none blocked), a request that needs a login before one.
 	[Theory]
 	[InlineData("GAME_SERVER_MIN_VERSION", "VERSION_ERROR")]
 	[InlineData("GAME_SERVER_BLOCKED_IDS", "BLACK_USER")]
+	[InlineData("MyUID", "ID_ERROR")]
 	[InlineData("", "ID_ERROR")]
 	public void ARequestTheServerRefusesShowsItsPopup(string setting, string popup)
 	{
 		using (Game game = new Game())
 		{
-			if (setting != "") game.Setting(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
+			if (setting == "MyUID") PlayerPrefs.SetString("MyUID", "");
+			else if (setting != "") game.Setting(setting, setting == "GAME_SERVER_MIN_VERSION" ? (LoginManager.Instance.m_sVersion + 1).ToString() : LoginManager.Instance.GetMyUID());
 			if (setting == "") LoginManager.Instance.VisitFriendCount();
 			else LoginManager.Instance.GuestLogin();
 			EngineHost.RunFrames(2);

@@ -10,6 +10,7 @@ public class Account
 	public bool m_bProfile;
 	public const int LIMIT_WING = 5;
 	public static int g_nWingSeconds = 480;
+	public static ushort[][] g_sGifts = new ushort[0][];	// the operator's gifts (type, count) in each new account's mail
 	public ushort m_sRuby = Code(10, ProtocolConst.RUBY_KEY);
 	ushort m_sWingCode = Code(LIMIT_WING, ProtocolConst.WING_KEY);
 	DateTime m_dtNextWing = DateTime.MaxValue;	// when the next wing comes, while below the limit
@@ -39,11 +40,14 @@ public class Account
 	public List<string> m_Friends = new List<string>(), m_GameFriends = new List<string>(), m_Requests = new List<string>(), m_Invites = new List<string>();
 	public List<string> m_Coupons = new List<string>();
 	public List<string> m_Visited = new List<string>();
+	public Dictionary<string, string> m_WingSent = new Dictionary<string, string>();	// friend id -> the day (yyMMdd) a wing last went
 
 	public Account(string _strID)
 	{
 		m_strID = _strID;
 		m_sMaps[0] = 1;
+		foreach (ushort[] gift in g_sGifts)
+			m_Gifts.Add(new _GIFT_INFO { m_strFriendID = "admin", m_sGiftType = gift[0], m_sGiftNum = gift[1], m_strGiftDate = DateTime.Now.ToString("yyMMddHHmmss") });
 	}
 
 	//	the wing count (coded), with the wings regained since the last look

@@ -47,11 +47,12 @@ public class GameServer
 	static void ReadSettings()
 	{
 		g_nMinVersion = int.Parse(Setting("GAME_SERVER_MIN_VERSION", "0"));
-		g_strBlocked = Setting("GAME_SERVER_BLOCKED_IDS", "").Split(',');
+		g_strBlocked = Setting("GAME_SERVER_BLOCKED_IDS", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries);
 		g_strCoupons = Setting("GAME_SERVER_COUPONS", "WELCOME1").Split(',');
 		g_bCouponEvent = Setting("GAME_SERVER_COUPON_EVENT", "0") == "1";
 		g_bBanner = Setting("GAME_SERVER_BANNER", "0") == "1";
 		Account.g_nWingSeconds = int.Parse(Setting("GAME_SERVER_WING_SECONDS", "480"));
+		Account.g_sGifts = Array.ConvertAll(Setting("GAME_SERVER_GIFTS", "").Split(new char[] { ',' }, StringSplitOptions.RemoveEmptyEntries), gift => Array.ConvertAll(gift.Split(':'), ushort.Parse));
 	}
 
 	static string Setting(string _strName, string _strDefault)
@@ -205,10 +206,13 @@ public class GameServer
 			ReadID(br); WriteGifts(w, me);
 			return eProtocol.PID_RCVLISTWH_ACK;
 		case PROTOCOL.REQ_SEND_GIFT:
-			other = Get(ReadID(br));
+		{
+			string id = ReadID(br);
+			other = Get(id);
 			other.m_Gifts.Add(new _GIFT_INFO { m_strFriendID = me.m_strID, m_sGiftType = br.ReadUInt16(), m_sGiftNum = br.ReadUInt16(), m_strGiftDate = DateTime.Now.ToString("yyMMddHHmmss") });
-			if (other.m_Gifts[other.m_Gifts.Count - 1].m_sGiftType == 1) { me.Day[Account.WING_SENT]++; me.Week[Account.WING_SENT]++; }
+			if (other.m_Gifts[other.m_Gifts.Count - 1].m_sGiftType == 1) { me.Day[Account.WING_SENT]++; me.Week[Account.WING_SENT]++; me.m_WingSent[id] = Today(); }
 			return eProtocol.PID_SENDGIFT_WINGHELICOPTERB_ACK;
+		}
 		case PROTOCOL.REQ_FRIEND_RECEIVE_STATE:
 			other = Find(L1.GetString(br.ReadBytes(br.ReadUInt16())));
 			w.Write((short)(other == null || other.m_bReceiveOn ? 1 : 0));
@@ -377,7 +381,14 @@ public class GameServer
 			return eProtocol.PID_SETGETDICECARD_ACK;
 		}
 		case PROTOCOL.REQ_DAILY_DICE: me.Day[Account.DICE] = br.ReadUInt16(); return eProtocol.PID_SETGETDAILYDICE_ACK;
-		case PROTOCOL.REQ_BUY_CARD: br.ReadUInt16(); me.m_sRuby = br.ReadUInt16(); return eProtocol.PID_BUY_CARD_ACK;
+		//	one card of the bought kind (the lottery button's count), then the rubies left
+		case PROTOCOL.REQ_BUY_CARD:
+		{
+			ushort type = br.ReadUInt16();
+			if (type < 8) me.m_sCards[type]++;
+			me.m_sRuby = br.ReadUInt16();
+			return eProtocol.PID_BUY_CARD_ACK;
+		}
 		//	the balances after the ad's reward (rubies, wing), when the ad pays one
 		case PROTOCOL.REQ_REWARD_AD: if (br.BaseStream.Length >= 4) { me.m_sRuby = br.ReadUInt16(); me.m_sWing = br.ReadUInt16(); } return eProtocol.PID_REWARDAD_ACK;
 
@@ -433,7 +444,7 @@ public class GameServer
 			{
 				other = Get(id);
 				WriteFixed(w, id, U); w.Write(Account.Code(other.m_nMaxScore, ProtocolConst.SCORE_KEY));
-				w.Write(!other.m_bReceiveOn); w.Write(false); w.Write(other.m_sCurMap); w.Write(me.m_Visited.Contains(id));
+				w.Write(!other.m_bReceiveOn); w.Write(SentWing(me, id)); w.Write(other.m_sCurMap); w.Write(me.m_Visited.Contains(id));
 				WriteString(w, other.m_strNick); WriteString(w, other.m_strImage); w.Write(short.Parse(other.m_strShow));
 			}
 			return eProtocol.PID_RECOMMEND_EN_ACK;
@@ -550,10 +561,17 @@ public class GameServer
 	}
 
 	#region Accounts
+	//	a Facebook id linked to an account (REQ_REGISTER_FACEBOOK) stands for that account
+	string AccountID(string _strID)
+	{
+		string linked;
+		return m_FacebookLinks.TryGetValue(_strID, out linked) ? linked : _strID;
+	}
+
 	Account Find(string _strID)
 	{
 		Account account;
-		m_Accounts.TryGetValue(_strID, out account);
+		m_Accounts.TryGetValue(AccountID(_strID), out account);
 		return account;
 	}
 
@@ -561,7 +579,7 @@ public class GameServer
 	{
 		Account account = Find(_strID);
 		if (account == null)
-			m_Accounts[_strID] = account = new Account(_strID);
+			m_Accounts[AccountID(_strID)] = account = new Account(AccountID(_strID));
 		return account;
 	}
 
@@ -679,6 +697,13 @@ public class GameServer
 		return L1.GetString(br.ReadBytes(br.ReadUInt16()));
 	}
 
+	//	a wing gift goes to each friend once a day
+	static bool SentWing(Account me, string _strID)
+	{
+		string day;
+		return me.m_WingSent.TryGetValue(_strID, out day) && day == Today();
+	}
+
 	static string Today()
 	{
 		return DateTime.Now.ToString("yyMMdd");
@@ -741,7 +766,7 @@ public class GameServer
 		{
 			WriteFixed(w, a.m_strID, U);
 			w.Write(Account.Code(a.m_nMaxScore, ProtocolConst.SCORE_KEY));
-			w.Write(a.m_bReceiveOn); w.Write(false); w.Write(a.m_sCurMap); w.Write(me.m_Visited.Contains(a.m_strID));
+			w.Write(a.m_bReceiveOn); w.Write(SentWing(me, a.m_strID)); w.Write(a.m_sCurMap); w.Write(me.m_Visited.Contains(a.m_strID));
 		}
 	}
 
