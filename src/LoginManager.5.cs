@@ -260,6 +260,16 @@ public partial class LoginManager : MonoBehaviour
 					MissionManager.Instance._DailyManager.MissionUpdate(tempConvert);
 					Debug.LogWarning("Daily Mission Data (Byte) ->" + BitConverter.ToInt16(tempConvert, 0));
 				}
+
+				// The day's and week's counts: the missions reached are done and rewarded.
+				MissionManager.Instance.m_nDayPlayCount = (int)_connectACK.m_nGameCnt;
+				MissionManager.Instance.m_nWeekPlayCount = (int)_connectACK.m_nWGameCnt;
+				MissionManager.Instance.m_nDaySendWing = _connectACK.m_sDayWingSentCnt;
+				MissionManager.Instance.m_nWeekSendWing = _connectACK.m_sWeekWingSentCnt;
+				MissionManager.Instance.m_nDayVisitFriend = _connectACK.m_sDayCargoVisitCnt;
+				MissionManager.Instance.m_nWeekVisitFirend = _connectACK.m_sWeekCargoVisitCnt;
+				MissionManager.Instance.m_nWeekKillEnemy = (int)_connectACK.m_nWeekKillCnt;
+				MissionManager.Instance.DailyMissionUpdate();
 			}
 
 

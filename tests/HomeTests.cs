@@ -257,9 +257,10 @@ public class HomeTests
 		}
 	}
 
-	// Back home after the day's third race start, the daily play mission is complete: its reward popup pays.
+	// Back home after the day's third race start, the daily play mission is complete: its reward popup pays;
+	// a new login the same day reads the server's counts: the mission stays done and the week's count is kept.
 	[Fact]
-	public void CompletedDailyMissionIsOfferedOnTheWayHomeAndItsRewardPaid()
+	public void CompletedDailyMissionIsOfferedOnTheWayHomeAndItsRewardPaidOnceADay()
 	{
 		using (Game game = new Game())
 		{
@@ -277,6 +278,12 @@ public class HomeTests
 			int coins = 1000 + visit._reward[0]._value;
 			Assert.Equal(coins, CashManager.GameCoin);
 			Assert.True(game.RunUntil(() => LoginManager.Instance.getGoldCount(Home.Account(game).m_nGold) == coins));
+			Home.Account(game).Day[Account.GAME] = Home.Account(game).Week[Account.GAME] = visit._value;	// the server's count of the starts
+			LoginManager.Instance.onLogoutComplete();
+			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_title"));
+			game.GuestLogin();
+			Assert.True(visit._bComplete && visit._bGetReward, "the day's mission is offered again");
+			Assert.Equal(visit._value, missions.m_nWeekPlayCount);
 		}
 	}
 
