@@ -405,6 +405,8 @@ public class GameManager : MonoBehaviour {
 	void EndGame() {
 		if(m_bEnd)	return;
 		m_bEnd = true;
+		// The race's end counts toward the ad pacing that the result reads.
+		PlayerPrefs.SetInt("GameCountForAD", PlayerPrefs.GetInt("GameCountForAD", 0) + 1);
 
 		if(m_EnemyController != null)	m_EnemyController.CreateStop();
 		if(m_MeteoController != null)	m_MeteoController.CreateStop();

@@ -23,6 +23,7 @@ public class ResultTests
 			Assert.Equal(LoginManager.Instance.setRubyCount(11), saved.m_sRuby);
 			Assert.Equal(new ushort[] { 1, 1, 1, 1, 1, 1, 1, 1 }, saved.m_sCards);
 			Assert.Equal(distance, MyCharacterManager.Instance.m_recordInfo._nHighDistance);
+			Assert.Equal(1, PlayerPrefs.GetInt("GameCountForAD"));	// the race counts for the ad pacing
 			ResultManager.Instatnce.GameStart();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home", 5f));
 			Assert.NotNull(MyCharacterManager.Instance.m_objCenter);	// where home's character popups go
