@@ -36,6 +36,7 @@ public class FriendsTests
 			Home.FacebookLogin(game, "");
 			MainMenu.Instance.FacebookButton();
 			RankItem mine = Home.Row<RankItem>(game, r => r.m_FriendInfo._isPlayer);
+			Assert.Equal("Local Player", mine.m_uiNameLabel.text);
 			Account me = Home.Account(game);
 			Home.NewDialog(game, () => mine.SendGift()).OK();	// stop receiving gifts?
 			Assert.True(game.RunUntil(() => !me.m_bReceiveOn && !LoginManager.Instance.GetMyReceiveState), "receiving not turned off");
