@@ -492,9 +492,10 @@ namespace UnityEngine
 			// The blank objects that the copied scripts refer to are the prefab's own parts: each copy gets its own, gone with it.
 			for (int k = 0; k < srcs.Count; k++)
 				foreach (GameObject b in Scenes.OwnBlanks(srcs[k]))
-					if (!map.ContainsKey(b))
+					if (!map.ContainsKey(b) && b.m_BlankOwner != null && map.ContainsKey(b.m_BlankOwner))
 					{
 						GameObject own = CloneTree(b, map, made, srcs);
+						own.m_BlankOwner = (GameObject)map[b.m_BlankOwner];
 						Link(own.m_Transform, b.m_Transform.m_Parent);
 						(root.m_OwnBlanks = root.m_OwnBlanks ?? new List<GameObject>()).Add(own);
 					}

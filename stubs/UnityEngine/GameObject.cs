@@ -12,6 +12,7 @@ namespace UnityEngine
 		internal bool m_IsAsset;
 		internal bool m_Placeholder;
 		internal List<GameObject> m_OwnBlanks;	// a prefab copy's own copies of the prefab's blank parts
+		internal GameObject m_BlankOwner;	// a blank part: the object whose scripts it was made for
 		string m_Tag = "Untagged";
 
 		public GameObject() : this("New Game Object") { }

@@ -23,6 +23,8 @@ namespace UnityEngine
 		static bool s_Loading;
 		// How deep blank components are being made inside blank components: past MaxOwnDepth a field takes the scene's shared one (no endless chains).
 		static int s_MakeDepth;
+		// The object whose scripts' blank parts are being made.
+		static GameObject s_Owner;
 		const int MaxOwnDepth = 3;
 		internal static int LoadedLevel;
 		internal static string LoadedLevelName = "";
@@ -88,7 +90,8 @@ namespace UnityEngine
 			}
 			// The inspector data once every root exists, so that the objects it makes refer to the roots.
 			foreach (Component c in s_SceneRoots) ApplyData(c);
-			foreach (Component c in s_SceneRoots) Fill(c, 0);
+			foreach (Component c in s_SceneRoots) { s_Owner = c.m_GameObject; Fill(c, 0); }
+			s_Owner = null;
 			if (EngineHost.SceneBuilt != null) EngineHost.SceneBuilt(scene.m_Name);
 			List<GameObject> toAwake = s_ToAwake;
 			s_ToAwake = null;
@@ -154,7 +157,7 @@ namespace UnityEngine
 			if (t == typeof(GameObject) || typeof(Component).IsAssignableFrom(t))
 			{
 				if (s_PlaceholderRoot == null || s_PlaceholderRoot.m_Destroyed) s_PlaceholderRoot = new GameObject("placeholders:" + LoadedLevelName);
-				GameObject go = new GameObject("placeholder:" + t.Name) { m_Placeholder = true };
+				GameObject go = new GameObject("placeholder:" + t.Name) { m_Placeholder = true, m_BlankOwner = s_Owner };
 				go.m_Transform.m_Parent = s_PlaceholderRoot.m_Transform;
 				s_PlaceholderRoot.m_Transform.m_Children.Add(go.m_Transform);
 				s_ToAwake.Add(go);
@@ -185,8 +188,10 @@ namespace UnityEngine
 		internal static Component AddOnDemand(GameObject go, Type t)
 		{
 			List<GameObject> outer = s_ToAwake;
+			GameObject owner = s_Owner;
 			if (outer == null) s_ToAwake = new List<GameObject>();
 			s_MakeDepth++;	// what its waking asks for on demand counts as made inside it
+			s_Owner = go.m_BlankOwner ?? go;
 			try
 			{
 				Component c = Engine.AddComponent(go, t, false);
@@ -198,7 +203,7 @@ namespace UnityEngine
 				foreach (GameObject g in made) foreach (Component x in g.m_Components.ToArray()) Engine.Activate(x);
 				return c;
 			}
-			finally { s_MakeDepth--; }
+			finally { s_MakeDepth--; s_Owner = owner; }
 		}
 
 		// A blank object of the scene (or kept with a DontDestroyOnLoad object) stands for a prefab once it is instantiated.
@@ -208,7 +213,8 @@ namespace UnityEngine
 			return p != null && (p == (s_PlaceholderRoot != null ? s_PlaceholderRoot.m_Transform : null) || p == (s_KeptRoot != null ? s_KeptRoot.m_Transform : null));
 		}
 
-		// The blank objects (at the top of the placeholders, not the scene's shared ones) that an object's scripts refer to.
+		// The blank objects (at the top of the placeholders, not the scene's shared ones) that an object's scripts refer to: its own
+		// blank parts where their owner is copied with it.
 		internal static List<GameObject> OwnBlanks(GameObject go)
 		{
 			List<Object> refs = new List<Object>();
@@ -273,6 +279,7 @@ namespace UnityEngine
 			s_PlaceholderRoot = s_KeptRoot = null;
 			s_SceneRoots = new List<Component>();
 			s_MakeDepth = 0;
+			s_Owner = null;
 			LoadedLevel = 0;
 			LoadedLevelName = "";
 		}
