@@ -250,7 +250,12 @@ public static class SceneTable
 			else if (typeof(IList).IsAssignableFrom(t)) f.SetValue(c, Activator.CreateInstance(t));
 			else if (t == typeof(GameObject)) f.SetValue(c, Child(c.gameObject, f.Name));
 			else if (t == typeof(MyPopupDialog)) f.SetValue(c, s_Dialog);
-			else if (typeof(Behaviour).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly != typeof(MainMenu).Assembly) f.SetValue(c, Child(c.gameObject, f.Name).AddComponent(t));
+			else if (typeof(Behaviour).IsAssignableFrom(t) && !t.IsAbstract && t.Assembly != typeof(MainMenu).Assembly)
+			{
+				Component part = Child(c.gameObject, f.Name).AddComponent(t);
+				if (part is UIButton) part.gameObject.AddComponent<UISprite>();	// a button shows its sprite
+				f.SetValue(c, part);
+			}
 		}
 		return c;
 	}

@@ -26,6 +26,7 @@ public class FriendsTests
 			bea = Home.FacebookLogin(game, "20000000000001:Bea");	// a new login the same day: no second wing to her
 			MainMenu.Instance.FacebookButton();
 			row = Home.Row<RankItem>(game, r => r.m_FriendInfo._strSubID == bea.m_strID);
+			Assert.False(row.m_uiOilButton.isEnabled);
 			int dialogs = Title.Dialogs();
 			row.SendGift();
 			EngineHost.RunSeconds(1f);
