@@ -66,7 +66,10 @@ public static class SceneTable
 		else if (scene == "Scene_game")
 			ArrangeRace(UnityEngine.Object.FindObjectOfType<GameManager>(), UnityEngine.Object.FindObjectOfType<PauseButton>());
 		else if (scene == "Scene_Shop")
+		{
 			ArrangeShop(UnityEngine.Object.FindObjectOfType<MyEquipList>());
+			NotEnough(Root<CashManager>());
+		}
 		else if (scene == "Scene_Tan")
 		{
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
@@ -162,11 +165,13 @@ public static class SceneTable
 			Make<MyItemShopInfo>(race.RaceModePop, "Item" + i)._ID = i;
 
 		CashManager cash = Root<CashManager>();
-		foreach (GameObject lack in new[] { cash.m_objPopCoin, cash.m_objPopDiamond, cash.m_objPopEnchant })
-			lack.GetComponent<PopupAction>();	// the not-enough popups' buttons
+		NotEnough(cash);
 		cash.m_objPopCashShop.transform.parent = s_Prefabs.transform;
 		foreach (InAppInfo product in LoginManager.Instance.m_InAppList)
 			Make<InAppSelect>(cash.m_objPopCashShop, product._Name)._Code = product._ItemCode;
+		TicketButton freeWing = Make<TicketButton>(cash.m_objPopCashShop, "FreeWing");	// the ticket tab's free-ad wing button
+		freeWing.m_nFreeAD = 1;
+		freeWing.m_nPrice = 0;
 
 		RobotManager robots = Root<RobotManager>();
 		robots.m_objRobots = new GameObject("Robot");
@@ -179,6 +184,13 @@ public static class SceneTable
 		coin.m_Animation = model;
 		coin.m_Clip = "Touch";
 		coin.m_Message = "GetCoin";
+	}
+
+	// The not-enough popups' buttons (PopupAction), each closing its own popup.
+	static void NotEnough(CashManager cash)
+	{
+		foreach (GameObject lack in new[] { cash.m_objPopCoin, cash.m_objPopDiamond, cash.m_objPopEnchant })
+			lack.GetComponent<PopupAction>().m_objRootWindow = lack;
 	}
 
 	// The package offer's reward buttons, one per reward; the offer starts hidden.

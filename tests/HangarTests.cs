@@ -88,8 +88,8 @@ public class HangarTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			TicketButton button = Home.Root<TicketButton>();
-			button.m_nFreeAD = 1; button.m_nPurchaseCount = 1; button.m_nPrice = 0;
+			CashManager.Instance.ShowTicketShop(0f);
+			TicketButton button = Object.FindObjectsOfType<TicketButton>().Single(b => b.m_nFreeAD == 1);	// the cash shop's ticket tab
 			PlayerPrefs.SetInt("ShowAdMob", 1);
 			button.SendMessage("OnClick");
 			Assert.Equal(0, PlayerPrefs.GetInt("ShowAdMob"));	// the ad was shown and closed

@@ -124,6 +124,11 @@ public class HomeTests
 			button.m_nFreeAD = 0; button.m_nPrice = 50;
 			button.SendMessage("OnClick");
 			Assert.Null(Home.Dialog());
+			PopupAction lack = Home.Opened<PopupAction>(CashManager.Instance.m_objAnchorCenter);
+			lack.CancelButton();
+			EngineHost.RunFrame();
+			Assert.True(lack == null, "the not-enough popup closes");
+			button.SendMessage("OnClick");
 			Home.Opened<PopupAction>(CashManager.Instance.m_objAnchorCenter).DiamondShopButton();
 			EngineHost.RunFrame();
 			Assert.NotNull(Object.FindObjectOfType<CashPopup>());

@@ -26,6 +26,15 @@ public class ShopTests
 			EngineHost.RunFrame();
 			Assert.Null(Home.Dialog());
 			Assert.Single(body);
+			PopupAction lack = Home.Opened<PopupAction>(CashManager.Instance.m_objAnchorCenter);
+			lack.CancelButton();
+			EngineHost.RunFrame();
+			Assert.True(lack == null, "the not-enough popup closes");
+			CashManager.GameCoin = 1000;
+			row.Purchase();
+			EngineHost.RunFrame();
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => body.Count == 2));
 		}
 	}
 
