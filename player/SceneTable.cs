@@ -110,8 +110,13 @@ public static class SceneTable
 		missions.m_DailyList = MissionManager.Instance.m_listDaily.Select(m => Make<MissionItem>(missions.gameObject, "Daily")).ToList();
 		missions.m_WeeklyList = MissionManager.Instance.m_listWeekly.Select(m => Make<MissionItem>(missions.gameObject, "Weekly")).ToList();
 
+		// The menu's profile box, hidden until the profile button opens it and closed by the panel's buttons, refreshes its own
+		// labels; the panel (ProfilePanel.Instance, waking after the box) holds the pilot and country popups.
 		ProfilePanel profile = Root<ProfilePanel>();
-		menu.m_objProfilePanel = profile.gameObject;
+		ProfilePanel box = Make<ProfilePanel>(profile.gameObject, "ProfileBox");
+		box.enabled = false;	// it never starts: the pilot's changes go to the panel (MyCharacterManager.m_ProfilePanel)
+		box.gameObject.SetActive(false);
+		menu.m_objProfilePanel = box.gameObject;
 		profile.m_objPopCharacter = Pilots().gameObject;
 		profile.m_objPopCountry = Pilots().gameObject;
 

@@ -184,7 +184,9 @@ public class FriendsTests
 			game.GuestLogin();
 			MainMenu.Instance.ProfileButton();
 			ProfilePanel.Instance.CountryButton();
-			ProfilePanel.Instance.GetComponentInChildren<ProfileSubmit>(true).CountrySubmit();
+			ProfileSubmit flags = ProfilePanel.Instance.GetComponentInChildren<ProfileSubmit>(true);
+			Assert.True(flags.gameObject.activeInHierarchy, "the flag popup shows");
+			flags.CountrySubmit();
 			EngineHost.RunFrame();
 			Assert.Null(ProfilePanel.Instance.GetComponentInChildren<ProfileSubmit>(true));
 			Assert.Equal(MainMenu.ePanel.Main, MainMenu.Instance.getShowPanel);
