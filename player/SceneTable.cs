@@ -129,6 +129,7 @@ public static class SceneTable
 			MyLottery draw = Make<MyLottery>(s_Prefabs, "Draw");
 			draw.m_CateIndex = cate;
 			draw.m_bFree = true;
+			draw.isAutoEquip = true;	// the drawn parts are worn
 			TweenScale spin = Make<TweenScale>(draw.gameObject, "Animation");	// the draw's animation, ending in Complete
 			spin.enabled = false;
 			spin.eventReceiver = draw.gameObject;

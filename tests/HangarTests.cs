@@ -39,6 +39,9 @@ public class HangarTests
 				Assert.True(game.RunUntil(() => drawn.Count == 1 && Home.Account(game).m_strInven[cate] == drawn[0].GetItemCode() + ";", 3f), "draw not saved");
 			}
 			Assert.True(game.RunUntil(() => Object.FindObjectOfType<CouponEvent>() != null, 2f), "no coupon event");
+			game.Restart();
+			game.GuestLogin();
+			Assert.False(LoginManager.isFirst, "the drawn parts are worn: no free draws at the next login");
 		}
 	}
 
