@@ -51,7 +51,9 @@ public static class SceneTable
 			CamControl cam = UnityEngine.Object.FindObjectOfType<CamControl>();
 			cam.tag = "MainCamera";
 			cam.gameObject.AddComponent<Camera>();
-			cam.transform.parent = new GameObject("CameraPivot").AddComponent<ObjectRotator>().transform;
+			ObjectRotator pivot = new GameObject("CameraPivot").AddComponent<ObjectRotator>();
+			pivot.m_eAxis = ObjectRotator.eRotateAxis.Y;	// the hangar turns around the vertical axis
+			cam.transform.parent = pivot.transform;
 			GameObject fighter = new GameObject("Fighter");
 			fighter.tag = "Player";
 			fighter.AddComponent<StartEngine>();

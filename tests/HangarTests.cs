@@ -54,11 +54,13 @@ public class HangarTests
 			CamControl cam = Camera.main.GetComponent<CamControl>();
 			Transform pivot = cam.transform.parent;
 			ObjectRotator spin = pivot.GetComponent<ObjectRotator>();
+			Assert.Equal(0f, pivot.eulerAngles.x, 1);	// the idle turn keeps the camera level
 			GameObject panel = new GameObject("ControlPanel") { tag = "ControlPanel" };
 			UICamera.lastHit = new RaycastHit { collider = panel.AddComponent<BoxCollider>() };	// the touch lands on the control panel
+			float start = pivot.eulerAngles.y;
 			Hangar.Touch(new Vector2(300, 100), TouchPhase.Began);
-			Hangar.Touch(new Vector2(200, 100), TouchPhase.Moved);	// 100 px to the left: 100 degrees
-			Assert.Equal(260f, pivot.eulerAngles.y, 1);
+			Hangar.Touch(new Vector2(200, 100), TouchPhase.Moved);	// 100 px to the left: 100 degrees (less the idle turn's)
+			Assert.InRange(Mathf.DeltaAngle(start, pivot.eulerAngles.y), -100f, -99f);
 			Hangar.Touch(new Vector2(200, 100), TouchPhase.Ended);
 			Assert.True(spin.rotationSpeed < 0, "the hangar keeps turning the way it was dragged");
 			Hangar.Touch();
