@@ -84,10 +84,11 @@ public static class SceneTable
 
 	// Scene_home's content beside its roots, in its plainest working form: the popups start hidden; the friends popup holds
 	// the friends ranking, the total ranking and find-friends lists, the mail popup the mail list, the mission popup a row per
-	// daily and weekly mission, each list with its own row prefab; the profile is the menu's profile panel, with its pilot
-	// and country popups; the start popups (first login's free draws, the coupon event); the leaderboard button and the
-	// preset view arrows; a map button per map, whose lock shakes and shows the locked map's popup; a booster row per item
-	// in the race popup; the not-enough popups' buttons and a row per in-app product in the cash shop; the robot with its own clips, the touch clip's coin event.
+	// daily and weekly mission, each list with its own row prefab; the profile panel with its pilot and country popups and
+	// the menu's profile box; the start popups (first login's free draws, the coupon event); the options in their popup; the
+	// leaderboard button and the preset view arrows; a map button per map, whose lock shakes and shows the locked map's popup;
+	// a booster row per item in the race popup; the not-enough popups' buttons, a row per in-app product and the free-ad wing
+	// button in the cash shop; the robot with its own clips, the touch clip's coin event.
 	static void ArrangeHome()
 	{
 		s_Prefabs = new GameObject("Prefabs");
@@ -140,7 +141,21 @@ public static class SceneTable
 		}).ToArray();
 		CouponEvent coupon = Make<CouponEvent>(s_Prefabs, "Coupon");
 		coupon.objPopupParent = start.m_objPopupParent;
+		foreach (MyErrorPopupInfo error in coupon.ErrorPopup) error.Popup = s_Dialog;
 		start.m_objStartPopups = new[] { draws.gameObject, coupon.gameObject };
+
+		// The options inside the menu's option popup (hidden until opened), the tutorial's pages (shown by its replay), the coupon
+		// button that opens the coupon screen.
+		OptionManager option = Root<OptionManager>();
+		option.transform.parent = menu.m_objOptionPopup.transform;
+		menu.m_objOptionPopup.SetActive(false);
+		option.m_myTutorial.m_objPages = new[] { Child(option.m_myTutorial.gameObject, "Page1"), Child(option.m_myTutorial.gameObject, "Page2") };
+		option.m_myTutorial.gameObject.SetActive(false);
+		option.m_objCoupon = Child(option.gameObject, "CouponButton");
+		option.m_objCoupon.AddComponent<UIButtonMessage>().functionName = "Show";
+		SceneWire couponWire = option.m_objCoupon.AddComponent<SceneWire>();
+		couponWire.m_Popup = coupon.gameObject;
+		couponWire.m_Parent = start.m_objPopupParent;
 
 		Make<SocialButton>(menu.m_objMainPanel, "SocialButton");
 		Make<ViewChanger>(menu.m_objViewArrow, "Left").m_nChangeValue = -1;

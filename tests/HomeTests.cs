@@ -142,7 +142,7 @@ public class HomeTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			OptionManager options = Home.Root<OptionManager>();
+			OptionManager options = Options.Open();
 			options.SendMessage("BGSoundButton");
 			options.SendMessage("SFXButton");
 			Assert.True(SoundManager.Instance.m_bBGSoundMute && SoundManager.Instance.m_bEffectSoundMute);
@@ -235,27 +235,31 @@ public class HomeTests
 		}
 	}
 
-	// The coupon event is a start popup (the server runs the event); the first login's draws come before it.
+	// The coupon screen of the options' coupon button (also a start popup while the server runs the event).
 	[Fact]
-	public void CouponIsAcceptedOnceAndRejectedWhenEmptyOrReused()
+	public void CouponIsAcceptedOnceAndRejectedWhenEmptyWrongOrReused()
 	{
 		using (Game game = new Game())
 		{
-			game.Setting("GAME_SERVER_COUPON_EVENT", "1");
 			game.GuestLogin();
-			LoginManager.isFirst = false;
-			StartManager.Instance.CheckPopup("Lottery");
+			Options.Open().m_objCoupon.SendMessage("OnClick");
 			CouponEvent coupon = Object.FindObjectOfType<CouponEvent>();
 			coupon.couponInput.value = "  ";
 			coupon.Submit();
 			Assert.True(coupon.SubmitButton.isEnabled);	// nothing sent
+			coupon.couponInput.value = "WRONG1";
+			MyPopupDialog wrong = Home.NewDialog(game, coupon.Submit, coupon.objPopupParent);
+			Assert.Equal("INVALID", wrong.m_uiDescription.text);
+			wrong.OK();
+			Assert.True(coupon.SubmitButton.isEnabled);
 			coupon.couponInput.value = "WELCOME1";
 			coupon.Submit();
 			Assert.True(game.RunUntil(() => CashManager.GameDiamond == 20));
+			Assert.Equal("COUPON_SUCCESS", Home.Dialog(coupon.objPopupParent).m_uiDescription.text);
 			Home.Dialog(coupon.objPopupParent).OK();
+			EngineHost.RunFrame();
 			coupon.couponInput.value = "WELCOME1";
-			coupon.Submit();
-			EngineHost.RunSeconds(1f);
+			Assert.Equal("USED", Home.NewDialog(game, coupon.Submit, coupon.objPopupParent).m_uiDescription.text);
 			Assert.Equal(20, CashManager.GameDiamond);
 			Assert.Single(Home.Account(game).m_Coupons);
 			Assert.Equal(20, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));

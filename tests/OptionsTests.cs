@@ -20,7 +20,7 @@ public class OptionsTests : IDisposable
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			OptionManager options = Home.Root<OptionManager>();
+			OptionManager options = Options.Open();
 			Assert.True(LoginManager.Instance.GetNotificationState());
 			options.SetNotification();
 			Title.Dialog("SET_PUSH_OFF").OK();
@@ -50,7 +50,7 @@ public class OptionsTests : IDisposable
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			OptionManager options = Home.Root<OptionManager>();
+			OptionManager options = Options.Open();
 			List<string> urls = Options.Watch("Application.OpenURL: ");
 			using (QaHost host = new QaHost())
 			{
@@ -75,7 +75,7 @@ public class OptionsTests : IDisposable
 		{
 			game.GuestLogin();
 			List<string> java = Options.Watch("[Java] ");
-			Home.Root<OptionManager>().CopyID();
+			Options.Open().CopyID();
 			Assert.Contains("android.content.ClipData.newPlainText simple text, " + LoginManager.Instance.m_strMyId, java);
 			Assert.Contains(java, line => line.EndsWith(".setPrimaryClip"));
 			Assert.NotNull(Title.Dialog("ID has been copied to clipboard."));
@@ -88,15 +88,19 @@ public class OptionsTests : IDisposable
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			OptionManager options = Home.Root<OptionManager>();
+			OptionManager options = Options.Open();
 			List<string> urls = Options.Watch("Application.OpenURL: ");
 			options.SendMessage("ShowCredit");
 			Assert.True(options.m_objCredit.activeSelf && !options.m_objOption.activeSelf && !options.m_objHowToPlay.activeSelf);
 			options.SendMessage("ShowHowToPlay");
 			Assert.True(options.m_objHowToPlay.activeSelf && !options.m_objCredit.activeSelf && !options.m_objOption.activeSelf);
+			MainMenu.Instance.BackButton();
+			Options.Open();
+			Assert.True(options.m_objOption.activeSelf && !options.m_objHowToPlay.activeSelf, "reopened on the main page");
 			Assert.False(options.m_myTutorial.gameObject.activeSelf);
 			options.ReviewTutorial();
-			Assert.True(options.m_myTutorial.gameObject.activeSelf);
+			EngineHost.RunFrame();
+			Assert.True(options.m_myTutorial.m_objPages[0].activeInHierarchy && MyTutorial.isTutorial);
 			Assert.False(PlayerPrefs.HasKey(options.m_myTutorial.m_strTutorialName));
 
 			options.SendMessage("ShowNotice");
@@ -119,7 +123,7 @@ public class OptionsTests : IDisposable
 			FB.Logout();
 			game.GuestLogin();
 			string me = LoginManager.Instance.m_strMyId;
-			Home.Root<OptionManager>().SendMessage("Logout");
+			Options.Open().SendMessage("Logout");
 			Assert.True(game.RunUntil(() => Title.Dialog("LINK_SNS_COMPLETE") != null, 5f));
 			Assert.Equal(me, Options.FacebookLinks(game)[FB.UserId]);
 			Title.Dialog("LINK_SNS_COMPLETE").OK();
@@ -127,7 +131,7 @@ public class OptionsTests : IDisposable
 			Assert.False(LoginManager.isLogin);
 
 			game.GuestLogin();
-			Home.Root<OptionManager>().SendMessage("Logout");
+			Options.Open().SendMessage("Logout");
 			Title.Dialog("LINK_SNS_LOGOUT").OK();
 			Assert.False(FB.IsLoggedIn);
 			Assert.False(PlayerPrefs.HasKey("MyUID"));
@@ -147,8 +151,8 @@ public class OptionsTests : IDisposable
 			form.SignUp();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_home"));
 			EngineHost.RunSeconds(1f);
-			Home.Root<OptionManager>().SendMessage("Logout");
-			Home.Dialog(LoginManager.Instance.m_objCenter).OK();
+			Options.Open().SendMessage("Logout");
+			Title.Dialog("LOGOUT").OK();
 			Assert.True(game.RunUntil(() => Application.loadedLevelName == "Scene_title"));
 			Assert.False(LoginManager.isLogin || LoginManager.isAccount);
 		});
@@ -162,9 +166,9 @@ public class OptionsTests : IDisposable
 			game.GuestLogin();
 			string me = LoginManager.Instance.m_strMyId;
 			PlayerPrefs.SetInt("titleTutor", 1);
-			OptionManager options = Home.Root<OptionManager>();
+			OptionManager options = Options.Open();
 			options.SendMessage("Unregister");
-			Home.Dialog(LoginManager.Instance.m_objCenter).Cancel();
+			Title.Dialog("UNREGISTER").Cancel();
 			EngineHost.RunSeconds(1f);
 			Assert.True(Friend.Accounts(game).ContainsKey(me));
 			options.SendMessage("Unregister");
@@ -253,6 +257,13 @@ public class OptionsTests : IDisposable
 // Helpers of the option tests: log lines the game writes (opened URLs, Java calls), the server's Facebook links, the QA web host.
 static class Options
 {
+	// The options as the menu's option button opens them.
+	public static OptionManager Open()
+	{
+		MainMenu.Instance.OptionButton();
+		return Object.FindObjectOfType<OptionManager>();
+	}
+
 	// The log lines that start with a prefix, from now to the end of the test (the prefix removed).
 	public static List<string> Watch(string prefix)
 	{
