@@ -126,6 +126,7 @@ public class ShopTests
 			Shop.Show(game, 1);
 			int slots = DataManager.Instance.CheckInvenCount(0);
 			list.ExpandRequest();
+			Assert.Equal("EXPAND_INVEN", Home.Dialog(list.m_objCenter).m_uiDescription.text);
 			Home.Dialog(list.m_objCenter).OK();
 			EngineHost.RunSeconds(1f);
 			Assert.Equal(slots, DataManager.Instance.CheckInvenCount(0));
