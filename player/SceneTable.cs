@@ -36,7 +36,7 @@ public static class SceneTable
 	// What the scenes hold beside their root scripts, where the code relies on it: the home camera
 	// (CamControl on the main camera, turned by a pivot), the fighter whose engine starts at launch and
 	// the dungeon's hidden popups, the friends list kept across scenes; the result's hidden boast popup;
-	// the shop's rows, popups and panels; the dungeon's pause button and stage.
+	// the shop's rows, popups and panels; the dungeon's pause button and stage; the friend hangar's name label.
 	static void Arrange(string scene)
 	{
 		if (scene == "Scene_title")
@@ -44,6 +44,7 @@ public static class SceneTable
 			LoginManager lm = UnityEngine.Object.FindObjectsOfType<LoginManager>().Last();	// the scene's own, not one that a logout is destroying
 			ArrangeTitle(lm);
 			ArrangePackage(lm.m_Reward_01);
+			ArrangePackage(lm.m_Reward_02);
 		}
 		else if (scene == "Scene_home")
 		{
@@ -76,6 +77,12 @@ public static class SceneTable
 		{
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
 			ArrangeStage(UnityEngine.Object.FindObjectOfType<NewGameManager>());
+		}
+		else if (scene == "Scene_Friends")
+		{
+			UILabel name = Child(Root<FriendHangar>().gameObject, "PlayerName").AddComponent<UILabel>();
+			name.text = "{0}";	// the key of the format that the friend's name goes into
+			Root<FriendHangar>().m_uiPlayerName = new[] { name };
 		}
 	}
 
@@ -142,6 +149,7 @@ public static class SceneTable
 		CouponEvent coupon = Make<CouponEvent>(s_Prefabs, "Coupon");
 		coupon.objPopupParent = start.m_objPopupParent;
 		foreach (MyErrorPopupInfo error in coupon.ErrorPopup) error.Popup = s_Dialog;
+		coupon.DontShowToggle.onChange.Add(new EventDelegate(coupon, "DontShowPopup"));
 		start.m_objStartPopups = new[] { draws.gameObject, coupon.gameObject };
 
 		// The options inside the menu's option popup (hidden until opened), the tutorial's pages (shown by its replay), the coupon
@@ -216,7 +224,7 @@ public static class SceneTable
 			lack.GetComponent<PopupAction>().m_objRootWindow = lack;
 	}
 
-	// The package offer's reward buttons, one per reward; the offer starts hidden.
+	// A package offer's reward buttons, one per reward; the offer starts hidden.
 	static void ArrangePackage(InAppRewards package)
 	{
 		package.gameObject.SetActive(false);
@@ -295,6 +303,7 @@ public static class SceneTable
 		lm.m_MyNoticeWebview.gameObject.SetActive(false);
 		Child(lm.objLoginButtons, "SingleButton").AddComponent<LoginButton>().m_bGuest = true;
 		UnityEngine.Object.FindObjectOfType<LoginButton>().transform.parent = lm.objLoginButtons.transform;
+		foreach (LoginButton button in lm.objLoginButtons.GetComponentsInChildren<LoginButton>(true)) button.gameObject.AddComponent<UIButton>();
 		MyAgreements terms = UnityEngine.Object.FindObjectOfType<MyAgreements>();
 		terms.buttons = new[] { Toggle(terms, "AgreementFirst"), Toggle(terms, "AgreementSecond") };
 		UnityEngine.Object.FindObjectOfType<MyAndroidBackKey>().eType = MyAndroidBackKey.eActionType.Quit;
@@ -310,9 +319,11 @@ public static class SceneTable
 		account.gameObject.SetActive(Application.systemLanguage == SystemLanguage.Chinese);
 	}
 
-	// The home's free-ruby button on the main panel (its click: ShowAds), with its countdown labels.
+	// The home's free-ruby button on the main panel (its click: ShowAds), with its countdown labels; the hangar's control
+	// panel, whose drag turns the camera.
 	static void ArrangeHomeButtons(MainMenu menu)
 	{
+		Child(menu.m_objMainPanel, "ControlPanel").AddComponent<BoxCollider>().tag = "ControlPanel";
 		GameObject button = Child(menu.m_objMainPanel, "FreeRubyButton");
 		button.AddComponent<UIButton>();
 		UnityADsButton ads = button.AddComponent<UnityADsButton>();
@@ -334,8 +345,8 @@ public static class SceneTable
 	}
 
 	// Scene_Shop beside its list: the rows' prefab (a MyEquipListItem, pressed for its help text) made on the list's own grid,
-	// the enchant popup's prefab with its ability button and result, the lottery panel's draws and card buttons (one of each
-	// card kind), the merge panel joined to its menu and slots, the super-enchant panel holding its help; the panels hidden until shown.
+	// the enchant popup's prefab with its ability button and result, the lottery panel's card buttons (one of each
+	// card kind, each draw button opening a copy of its kind's draw), the merge panel joined to its menu and slots (its animation ending in the result), the super-enchant panel holding its help; the panels hidden until shown.
 	static void ArrangeShop(MyEquipList list)
 	{
 		GameObject prefabs = new GameObject("Prefabs");
@@ -357,7 +368,7 @@ public static class SceneTable
 		lottery.AddComponent<myLotteryMenu>();
 		for (int card = 0; card < 8; card++)
 		{
-			MyLottery draw = EngineHost.AddScript<MyLottery>(Child(lottery, "Lottery"));
+			MyLottery draw = EngineHost.AddScript<MyLottery>(Child(prefabs, "Lottery"));
 			draw.m_TypeIndex = card / 4;
 			draw.m_CateIndex = card % 4 - 1;
 			draw.isAllLottery = draw.m_CateIndex == -1;
@@ -368,9 +379,17 @@ public static class SceneTable
 			MyLotteryButton buy = Child(lottery, "Card").AddComponent<MyLotteryButton>();
 			buy.eType = (MyLotteryButton.eCardType)card;
 			buy.m_strCardName = buy.eType.ToString();
+			buy.uiLotteryButton = Child(buy.gameObject, "Draw").AddComponent<UIButton>();	// the card's draw button opens a copy of its draw
+			SceneWire open = buy.uiLotteryButton.gameObject.AddComponent<SceneWire>();
+			open.m_Popup = draw.gameObject;
+			open.m_Parent = lottery;
 		}
 		MyUnion union = list.m_MyUnion;	// the merge panel that its menu and its two slots work on
 		list.m_UnionMenu.mUnion = union.MainUnionSlot.Union = union.SubUnionSlot.Union = union;
+		TweenScale merge = Child(union.gameObject, "Animation").AddComponent<TweenScale>();	// the merge's animation, ending in its result
+		merge.enabled = false;
+		merge.eventReceiver = union.gameObject;
+		merge.callWhenFinished = "ShowResultPopup";
 		MySuperEnchant superEnchant = list.m_objSuperEnchant;
 		superEnchant.Tutorial.mSuperEnchant = superEnchant;
 		superEnchant.Tutorial.transform.parent = superEnchant.transform;
@@ -427,11 +446,11 @@ public static class SceneTable
 		offer.ButtonAD = Child(gm.m_objAssassineButton, "AD").AddComponent<UnityADsButton>();
 		offer.ButtonItemTan = gm.uiRevivalPopup;	// the scene's revive popup is the offer's diamond button
 		gm.uiRevivalPopup.transform.parent = gm.m_objAssassineButton.transform;
-		NewResultManager result = gm.m_objResult.AddComponent<NewResultManager>();
+		NewResultManager result = EngineHost.AddScript<NewResultManager>(gm.m_objResult);	// with its labels and buttons
 		// The clear popup draws its rewards from the skip popup's tables.
 		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(EngineHost.SceneDataPath, "TanMapSkipResult.json")), result);
 		result._objRandItem = Child(gm.m_objResult, "RandItem");
-		gm.m_objFailed.AddComponent<NewFailedResult>();
+		EngineHost.AddScript<NewFailedResult>(gm.m_objFailed);
 		for (int i = 0; i < 3; i++)
 		{
 			GameObject c = Child(gm._PauseButton.m_objCounter, "Count" + (3 - i));

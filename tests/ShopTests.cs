@@ -188,8 +188,12 @@ public class ShopTests
 
 			list.ChangeCategoryWithName("Hangar");
 			Assert.True(game.RunUntil(() => Shop.Names()[0] == "HANGAR_1"));
+			EngineHost.RunSeconds(1f);
+			Program.Command("drag MyEquipListItem#1 300 100 300 900 1");	// the list scrolls to its last rows
+			Assert.True(game.RunUntil(() => Shop.Names().Contains("HANGAR_12")), string.Join(",", Shop.Names()));
 			Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_8").Preview();
 			Assert.True(list.m_Robot.gameObject.activeSelf);
+			Assert.True(game.RunUntil(() => list.m_Robot.m_objRobots.GetComponents<iTween>().Any(t => t.isRunning), 5f), "the robot stands");
 			Assert.False(list.m_Airplane.gameObject.activeSelf);
 			Assert.Equal(1, list.m_Robot.m_RobotInfo.m_nSelected);
 		}
@@ -302,8 +306,8 @@ public class ShopTests
 			Assert.Equal(BaseEquipment.EquipGrade.C, merged.eEquipGrade);
 			Assert.Equal(0, CashManager.GameCoin);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0] == merged.GetItemCode() + ";" && Home.Account(game).m_nGold == 0));
-
-			union.CancelButton();
+			Home.NewDialog(game, () => { }, union.m_objCenter).OK();	// the merge's animation ends in its result
+			Assert.False(union.gameObject.activeSelf);
 			DataManager.Instance.SetMyInven("Wing", Shop.Code("WING_1", BaseEquipment.EquipGrade.D, 1) + ";" + Shop.Code("WING_2", BaseEquipment.EquipGrade.D, 1) + ";");
 			list.ChangeCategoryWithIndex(1);
 			list.ShowUnionSelector(2);
@@ -331,10 +335,12 @@ public class ShopTests
 			Shop.Row(0).GoLottery();
 			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Lottery && list.m_objLottery.activeSelf));
 			List<BaseEquipment> body = DataManager.Instance.MyEquipInventory[0].Equipments;
-			MyLottery lottery = list.m_objLottery.GetComponentsInChildren<MyLottery>()[1];
+			MyLotteryButton card = list.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[1];
+			Func<MyLottery> open = () => { card.uiLotteryButton.SendMessage("Show"); return list.m_objLottery.GetComponentInChildren<MyLottery>(); };	// the card's draw button
+			MyLottery lottery = open();
 			lottery.StartLottery();
 			Assert.Empty(body);
-			list.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[1].SendMessage("OnClick");
+			card.SendMessage("OnClick");
 			Home.Dialog().OK();
 			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));
 			Assert.Equal(5, CashManager.GameDiamond);
@@ -347,6 +353,12 @@ public class ShopTests
 			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 3f));
 			lottery.GetComponentInChildren<MyPopupDialog>().OK();
 			Assert.True(game.RunUntil(() => lottery == null));
+			card.SendMessage("OnClick");	// a second card of the kind, drawn without leaving the shop
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));
+			open().StartLottery();
+			Assert.Equal(2, body.Count);
+			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0].Split(';').Length == 3 && Home.Account(game).m_sCards[1] == 0));
 		}
 	}
 }
@@ -380,10 +392,10 @@ static class Shop
 		return MyEquipList.Instance.m_InfiniteItem.getList.OfType<MyEquipListItem>().Where(r => r.gameObject.activeSelf).ToList();
 	}
 
-	// The names of the items the list's rows show.
+	// The names the list's rows show.
 	public static List<string> Names()
 	{
-		return Rows().Where(r => r.m_EquipInfo != null).Select(r => r.m_EquipInfo._Name).ToList();
+		return Rows().Where(r => r.m_EquipInfo != null).Select(r => r.m_uiNameLabel.text).ToList();
 	}
 
 	// The item code the server keeps for a catalogue item of this grade and level.
