@@ -52,7 +52,9 @@ public static class SceneTable
 			CamControl cam = UnityEngine.Object.FindObjectOfType<CamControl>();
 			cam.tag = "MainCamera";
 			cam.gameObject.AddComponent<Camera>();
-			cam.transform.parent = new GameObject("CameraPivot").AddComponent<ObjectRotator>().transform;
+			ObjectRotator pivot = new GameObject("CameraPivot").AddComponent<ObjectRotator>();
+			pivot.m_eAxis = ObjectRotator.eRotateAxis.Y;	// the hangar turns around the vertical axis
+			cam.transform.parent = pivot.transform;
 			GameObject fighter = new GameObject("Fighter");
 			fighter.tag = "Player";
 			fighter.AddComponent<StartEngine>();
@@ -67,7 +69,10 @@ public static class SceneTable
 		else if (scene == "Scene_game")
 			ArrangeRace(UnityEngine.Object.FindObjectOfType<GameManager>(), UnityEngine.Object.FindObjectOfType<PauseButton>());
 		else if (scene == "Scene_Shop")
+		{
 			ArrangeShop(UnityEngine.Object.FindObjectOfType<MyEquipList>());
+			NotEnough(Root<CashManager>());
+		}
 		else if (scene == "Scene_Tan")
 		{
 			UnityEngine.Object.FindObjectOfType<PauseButton>().isShmup = true;
@@ -86,10 +91,11 @@ public static class SceneTable
 
 	// Scene_home's content beside its roots, in its plainest working form: the popups start hidden; the friends popup holds
 	// the friends ranking, the total ranking and find-friends lists, the mail popup the mail list, the mission popup a row per
-	// daily and weekly mission, each list with its own row prefab; the profile is the menu's profile panel, with its pilot
-	// and country popups; the start popups (first login's free draws, the coupon event); the leaderboard button and the
-	// preset view arrows; a map button per map, whose lock shakes and shows the locked map's popup; a booster row per item
-	// in the race popup; the not-enough popups' buttons and a row per in-app product in the cash shop; the robot with its own clips, the touch clip's coin event.
+	// daily and weekly mission, each list with its own row prefab; the profile panel with its pilot and country popups and
+	// the menu's profile box; the start popups (first login's free draws, the coupon event); the options in their popup; the
+	// leaderboard button and the preset view arrows; a map button per map, whose lock shakes and shows the locked map's popup;
+	// a booster row per item in the race popup; the not-enough popups' buttons, a row per in-app product and the free-ad wing
+	// button in the cash shop; the robot with its own clips, the touch clip's coin event.
 	static void ArrangeHome()
 	{
 		s_Prefabs = new GameObject("Prefabs");
@@ -114,8 +120,13 @@ public static class SceneTable
 		missions.m_DailyList = MissionManager.Instance.m_listDaily.Select(m => Make<MissionItem>(missions.gameObject, "Daily")).ToList();
 		missions.m_WeeklyList = MissionManager.Instance.m_listWeekly.Select(m => Make<MissionItem>(missions.gameObject, "Weekly")).ToList();
 
+		// The menu's profile box, hidden until the profile button opens it and closed by the panel's buttons, refreshes its own
+		// labels; the panel (ProfilePanel.Instance, waking after the box) holds the pilot and country popups.
 		ProfilePanel profile = Root<ProfilePanel>();
-		menu.m_objProfilePanel = profile.gameObject;
+		ProfilePanel box = Make<ProfilePanel>(profile.gameObject, "ProfileBox");
+		box.enabled = false;	// it never starts: the pilot's changes go to the panel (MyCharacterManager.m_ProfilePanel)
+		box.gameObject.SetActive(false);
+		menu.m_objProfilePanel = box.gameObject;
 		profile.m_objPopCharacter = Pilots().gameObject;
 		profile.m_objPopCountry = Pilots().gameObject;
 
@@ -128,6 +139,7 @@ public static class SceneTable
 			MyLottery draw = Make<MyLottery>(s_Prefabs, "Draw");
 			draw.m_CateIndex = cate;
 			draw.m_bFree = true;
+			draw.isAutoEquip = true;	// the drawn parts are worn
 			TweenScale spin = Make<TweenScale>(draw.gameObject, "Animation");	// the draw's animation, ending in Complete
 			spin.enabled = false;
 			spin.eventReceiver = draw.gameObject;
@@ -136,8 +148,22 @@ public static class SceneTable
 		}).ToArray();
 		CouponEvent coupon = Make<CouponEvent>(s_Prefabs, "Coupon");
 		coupon.objPopupParent = start.m_objPopupParent;
+		foreach (MyErrorPopupInfo error in coupon.ErrorPopup) error.Popup = s_Dialog;
 		coupon.DontShowToggle.onChange.Add(new EventDelegate(coupon, "DontShowPopup"));
 		start.m_objStartPopups = new[] { draws.gameObject, coupon.gameObject };
+
+		// The options inside the menu's option popup (hidden until opened), the tutorial's pages (shown by its replay), the coupon
+		// button that opens the coupon screen.
+		OptionManager option = Root<OptionManager>();
+		option.transform.parent = menu.m_objOptionPopup.transform;
+		menu.m_objOptionPopup.SetActive(false);
+		option.m_myTutorial.m_objPages = new[] { Child(option.m_myTutorial.gameObject, "Page1"), Child(option.m_myTutorial.gameObject, "Page2") };
+		option.m_myTutorial.gameObject.SetActive(false);
+		option.m_objCoupon = Child(option.gameObject, "CouponButton");
+		option.m_objCoupon.AddComponent<UIButtonMessage>().functionName = "Show";
+		SceneWire couponWire = option.m_objCoupon.AddComponent<SceneWire>();
+		couponWire.m_Popup = coupon.gameObject;
+		couponWire.m_Parent = start.m_objPopupParent;
 
 		Make<SocialButton>(menu.m_objMainPanel, "SocialButton");
 		Make<ViewChanger>(menu.m_objViewArrow, "Left").m_nChangeValue = -1;
@@ -170,11 +196,13 @@ public static class SceneTable
 			Make<MyItemShopInfo>(race.RaceModePop, "Item" + i)._ID = i;
 
 		CashManager cash = Root<CashManager>();
-		foreach (GameObject lack in new[] { cash.m_objPopCoin, cash.m_objPopDiamond, cash.m_objPopEnchant })
-			lack.GetComponent<PopupAction>();	// the not-enough popups' buttons
+		NotEnough(cash);
 		cash.m_objPopCashShop.transform.parent = s_Prefabs.transform;
 		foreach (InAppInfo product in LoginManager.Instance.m_InAppList)
 			Make<InAppSelect>(cash.m_objPopCashShop, product._Name)._Code = product._ItemCode;
+		TicketButton freeWing = Make<TicketButton>(cash.m_objPopCashShop, "FreeWing");	// the ticket tab's free-ad wing button
+		freeWing.m_nFreeAD = 1;
+		freeWing.m_nPrice = 0;
 
 		RobotManager robots = Root<RobotManager>();
 		robots.m_objRobots = new GameObject("Robot");
@@ -187,6 +215,13 @@ public static class SceneTable
 		coin.m_Animation = model;
 		coin.m_Clip = "Touch";
 		coin.m_Message = "GetCoin";
+	}
+
+	// The not-enough popups' buttons (PopupAction), each closing its own popup.
+	static void NotEnough(CashManager cash)
+	{
+		foreach (GameObject lack in new[] { cash.m_objPopCoin, cash.m_objPopDiamond, cash.m_objPopEnchant })
+			lack.GetComponent<PopupAction>().m_objRootWindow = lack;
 	}
 
 	// A package offer's reward buttons, one per reward; the offer starts hidden.

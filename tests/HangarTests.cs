@@ -40,6 +40,9 @@ public class HangarTests
 			Assert.True(game.RunUntil(() => Object.FindObjectOfType<CouponEvent>() != null, 2f), "no coupon event");
 			Program.Command("UIToggle.OnClick");	// don't show today
 			Assert.Equal(1, PlayerPrefs.GetInt("CouponPopup", 0));
+			game.Restart();
+			game.GuestLogin();
+			Assert.False(LoginManager.isFirst, "the drawn parts are worn: no free draws at the next login");
 		}
 	}
 
@@ -52,10 +55,13 @@ public class HangarTests
 			CamControl cam = Camera.main.GetComponent<CamControl>();
 			Transform pivot = cam.transform.parent;
 			ObjectRotator spin = pivot.GetComponent<ObjectRotator>();
+			Assert.Equal(0f, pivot.eulerAngles.x, 1);	// the idle turn keeps the camera level
+			spin.ChangeState(false);	// held, to measure the drags alone
+			float start = pivot.eulerAngles.y;
 			Program.Command("drag 300 100 200 100");	// not on the control panel: the camera stays
-			Assert.Equal(0f, pivot.eulerAngles.y, 1);
+			Assert.Equal(start, pivot.eulerAngles.y, 1);
 			Program.Command("drag ControlPanel 300 100 200 100");	// 100 px to the left: 100 degrees
-			Assert.InRange(pivot.eulerAngles.y, 259f, 262f);
+			Assert.InRange(Mathf.DeltaAngle(start, pivot.eulerAngles.y), -101f, -98f);
 			Assert.True(spin.rotationSpeed < 0, "the hangar keeps turning the way it was dragged");
 			float zoom = cam.transform.localPosition.z;
 			Program.Command("pinch 200 100");
@@ -83,8 +89,8 @@ public class HangarTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			TicketButton button = Home.Root<TicketButton>();
-			button.m_nFreeAD = 1; button.m_nPurchaseCount = 1; button.m_nPrice = 0;
+			CashManager.Instance.ShowTicketShop(0f);
+			TicketButton button = Object.FindObjectsOfType<TicketButton>().Single(b => b.m_nFreeAD == 1);	// the cash shop's ticket tab
 			PlayerPrefs.SetInt("ShowAdMob", 1);
 			button.SendMessage("OnClick");
 			Assert.Equal(0, PlayerPrefs.GetInt("ShowAdMob"));	// the ad was shown and closed

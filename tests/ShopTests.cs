@@ -26,6 +26,15 @@ public class ShopTests
 			EngineHost.RunFrame();
 			Assert.Null(Home.Dialog());
 			Assert.Single(body);
+			PopupAction lack = Home.Opened<PopupAction>(CashManager.Instance.m_objAnchorCenter);
+			lack.CancelButton();
+			EngineHost.RunFrame();
+			Assert.True(lack == null, "the not-enough popup closes");
+			CashManager.GameCoin = 1000;
+			row.Purchase();
+			EngineHost.RunFrame();
+			Home.Dialog().OK();
+			Assert.True(game.RunUntil(() => body.Count == 2));
 		}
 	}
 
@@ -117,6 +126,7 @@ public class ShopTests
 			Shop.Show(game, 1);
 			int slots = DataManager.Instance.CheckInvenCount(0);
 			list.ExpandRequest();
+			Assert.Equal("EXPAND_INVEN", Home.Dialog(list.m_objCenter).m_uiDescription.text);
 			Home.Dialog(list.m_objCenter).OK();
 			EngineHost.RunSeconds(1f);
 			Assert.Equal(slots, DataManager.Instance.CheckInvenCount(0));
