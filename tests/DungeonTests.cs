@@ -175,7 +175,7 @@ public class DungeonTests
 			Assert.False(info.gameObject.activeSelf);	// the skip result replaces it
 			Assert.Equal(3, TicketCheck.getTicket);
 			Assert.Equal(1, map.PlayCount);
-			Assert.Equal((uint)CashManager.GameCoin, LoginManager.Instance.getGoldCount(me.m_nGold));
+			Assert.True(game.RunUntil(() => (uint)CashManager.GameCoin == LoginManager.Instance.getGoldCount(me.m_nGold), 5f), "coins not saved");	// each reward is sent in turn
 			Assert.True(CashManager.GameEnchant >= enchant + map.EnchantCount);
 			Assert.True(CashManager.GameCoin >= 500);
 		}
