@@ -184,7 +184,7 @@ public static class Program
 	static void Drag(GameObject on, float[] p, float seconds)
 	{
 		Vector2 from = new Vector2(p[0], p[1]), to = new Vector2(p[2], p[3]);
-		if (on != null) UICamera.lastHit = new RaycastHit { collider = on.GetComponent<Collider>() ?? on.AddComponent<BoxCollider>(), point = on.transform.position };
+		if (on != null) UICamera.lastHit = new RaycastHit { collider = ColliderOf(on), point = on.transform.position };
 		UICamera.currentTouch = new UICamera.MouseOrTouch();
 		try
 		{
@@ -200,12 +200,15 @@ public static class Program
 		finally { UICamera.lastHit = default(RaycastHit); UICamera.currentTouch = null; }
 	}
 
+	// The object's collider, a box where it has none: what a touch, a ray or a meeting hits.
+	static Collider ColliderOf(GameObject go) { return go.GetComponent<Collider>() ?? go.AddComponent<BoxCollider>(); }
+
 	// A tap on an object: the mouse button goes down at its place for a frame and up in the next; rays hit its collider meanwhile.
 	static void Tap(GameObject on)
 	{
 		Camera cam = Camera.main;
 		Input.Tap(cam != null ? cam.WorldToScreenPoint(on.transform.position) : new Vector3(Screen.width / 2f, Screen.height / 2f, 0f));
-		Physics.PointerHit = on.GetComponent<Collider>() ?? on.AddComponent<BoxCollider>();
+		Physics.PointerHit = ColliderOf(on);
 		try { EngineHost.RunFrames(2); }
 		finally { Physics.PointerHit = null; }
 	}
@@ -260,7 +263,7 @@ public static class Program
 		Component target = (Component)Shown(FindType(TypeName(name, out n)), n);
 		GameObject ship = GameObject.FindGameObjectsWithTag("Player").LastOrDefault(g => g.activeInHierarchy);
 		if (ship == null) throw new ArgumentException("no ship (tag Player) in the scene");
-		Collider a = ship.GetComponent<Collider>() ?? ship.AddComponent<BoxCollider>(), b = target.GetComponent<Collider>() ?? target.gameObject.AddComponent<BoxCollider>();
+		Collider a = ColliderOf(ship), b = ColliderOf(target.gameObject);
 		target.SendMessage("OnTriggerEnter", a, SendMessageOptions.DontRequireReceiver);
 		target.SendMessage("OnCollisionEnter", new Collision(b, a), SendMessageOptions.DontRequireReceiver);
 		ship.SendMessage("OnTriggerEnter", b, SendMessageOptions.DontRequireReceiver);

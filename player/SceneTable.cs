@@ -80,9 +80,10 @@ public static class SceneTable
 		}
 		else if (scene == "Scene_Friends")
 		{
-			UILabel name = Child(Root<FriendHangar>().gameObject, "PlayerName").AddComponent<UILabel>();
+			FriendHangar hangar = Root<FriendHangar>();
+			UILabel name = Child(hangar.gameObject, "PlayerName").AddComponent<UILabel>();
 			name.text = "{0}";	// the key of the format that the friend's name goes into
-			Root<FriendHangar>().m_uiPlayerName = new[] { name };
+			hangar.m_uiPlayerName = new[] { name };
 		}
 	}
 

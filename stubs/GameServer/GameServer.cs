@@ -579,7 +579,10 @@ public class GameServer
 	{
 		Account account = Find(_strID);
 		if (account == null)
-			m_Accounts[AccountID(_strID)] = account = new Account(AccountID(_strID));
+		{
+			string id = AccountID(_strID);
+			m_Accounts[id] = account = new Account(id);
+		}
 		return account;
 	}
 
