@@ -331,7 +331,7 @@ public class PauseButton : MonoBehaviour {
 	{
 		if (pauseStatus)
 		{
-			Debug.LogError ("m_bAdMode=" + GameManager.Instance.m_bAdMode+"isShmup:"+isShmup);
+			Debug.LogError ("m_bAdMode=" + (isShmup ? NewGameManager.Instance.m_bAdMode : GameManager.Instance.m_bAdMode)+"isShmup:"+isShmup);
 			if (!isShmup) {
 				// Backgrounding the app auto-pauses, except in a tutorial or while ad mode is set.
 				if (!MyTutorial.isTutorial && GameManager.Instance.m_bAdMode == false) {

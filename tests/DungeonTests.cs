@@ -122,11 +122,12 @@ public class DungeonTests
 	{
 		using (Game game = new Game())
 		{
-			Tan.Enter(game);
+			Tan.Enter(game);	// no race has run since the start
 			PauseButton pause = Object.FindObjectOfType<PauseButton>();
-			pause.GamePause();
+			Program.Command("EngineHost.SendMessageToAll OnApplicationPause true");	// the app goes to the background
 			EngineHost.RunFrames(3);
 			Assert.Equal(0f, Time.timeScale);
+			Assert.True(pause.isPause);
 			pause.GameResume();
 			Assert.True(game.RunUntil(() => Time.timeScale == 1f, 4f), "the count never ended");
 			pause.GamePause();

@@ -32,6 +32,7 @@ public class Game : IDisposable
 		StartManager.g_bReady = StartManager.g_bOpenFacebook = StartManager.g_bOpenTanMap = StartManager.g_bCouponEvent = false;
 		FB.Logout();
 		typeof(MyAndroidBackKey).GetField("isBackKey", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, false);
+		typeof(GameManager).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);	// no race has run
 		SceneTable.Register();
 		SceneTable.PointAtThisMachine(Server.Port);
 		Application.LoadLevel(0);
