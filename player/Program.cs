@@ -2,7 +2,8 @@
 // server and push settings at this machine, loads scene 0 and runs frames at a steady rate.
 // Each line on standard input is done between frames:
 //   Type.Method [args]   calls that method, public or not, on the newest shown object of that type (a click);
-//                        Type#N.Method on the N-th shown one in the order they were made (a row of a list)
+//                        Type#N.Method on the N-th shown one in the order they were made (a row of a list);
+//                        Type.field.Method a click on the button that field of the shown object holds
 //   type Type.field text typed text in that UIInput field of the object
 //   drag [TARGET] X1 Y1 X2 Y2 [SECONDS], pinch D1 D2 [SECONDS]   one finger (started on a shown object: Type, Type#N or a tag), two fingers
 //   tap TARGET           the mouse goes down and up on a shown object (Type, Type#N or a tag): rays from there hit it
@@ -99,21 +100,35 @@ public static class Program
 	{
 		int dot = target.LastIndexOf('.');
 		int n;
-		Type type = FindType(TypeName(target.Substring(0, dot), out n));
 		string name = target.Substring(dot + 1);
+		if (target.IndexOf('.') < dot)	// Type.field.Method: a click on the button that a field of the shown object holds
+		{
+			object held = Evaluate(target.Substring(0, dot));
+			GameObject button = held as GameObject ?? ((Component)held).gameObject;
+			if (!Disabled(button, target)) button.SendMessage(name);
+			return;
+		}
+		Type type = FindType(TypeName(target.Substring(0, dot), out n));
 		MethodInfo method = null;
 		for (Type t = type; t != null && method == null; t = t.BaseType)
 			method = t.GetMethods(BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance | BindingFlags.Static | BindingFlags.DeclaredOnly)
 				.FirstOrDefault(m => m.Name == name && m.GetParameters().Length == args.Length);
 		if (method == null) throw new ArgumentException("no " + name + " with " + args.Length + " arguments on " + type.Name);
 		object obj = method.IsStatic ? null : Shown(type, n);
-		// NGUI sends no click to an object whose button is disabled.
-		if (obj is Component && ((Component)obj).GetComponents<UIButton>().Any(b => !b.isEnabled)) { Console.WriteLine(target + ": the button is disabled"); return; }
+		if (obj is Component && Disabled(((Component)obj).gameObject, target)) return;
 		ParameterInfo[] ps = method.GetParameters();
 		object[] values = new object[args.Length];
 		for (int i = 0; i < args.Length; i++) values[i] = Value(args[i], ps[i].ParameterType);
 		object result = method.Invoke(obj, values);
 		if (result is IEnumerator && obj is MonoBehaviour) ((MonoBehaviour)obj).StartCoroutine((IEnumerator)result);
+	}
+
+	// NGUI sends no click to an object whose button is disabled.
+	static bool Disabled(GameObject button, string target)
+	{
+		if (!button.GetComponents<UIButton>().Any(b => !b.isEnabled)) return false;
+		Console.WriteLine(target + ": the button is disabled");
+		return true;
 	}
 
 	// "Type#N": the N-th shown object of the type; plain "Type": the newest (N = 0).

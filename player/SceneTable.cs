@@ -147,24 +147,19 @@ public static class SceneTable
 			spin.callWhenFinished = "Complete";
 			return draw;
 		}).ToArray();
-		CouponEvent coupon = Make<CouponEvent>(s_Prefabs, "Coupon");
-		coupon.objPopupParent = start.m_objPopupParent;
-		foreach (MyErrorPopupInfo error in coupon.ErrorPopup) error.Popup = s_Dialog;
-		coupon.DontShowToggle.onChange.Add(new EventDelegate(coupon, "DontShowPopup"));
-		start.m_objStartPopups = new[] { draws.gameObject, coupon.gameObject };
+		start.m_objStartPopups = new[] { draws.gameObject, Coupon(s_Prefabs, start).gameObject };
 
 		// The options inside the menu's option popup (hidden until opened), the tutorial's pages (shown by its replay), the coupon
-		// button that opens the coupon screen.
+		// button that shows the home's coupon screen (hidden until shown).
 		OptionManager option = Root<OptionManager>();
 		option.transform.parent = menu.m_objOptionPopup.transform;
 		menu.m_objOptionPopup.SetActive(false);
 		option.m_myTutorial.m_objPages = new[] { Child(option.m_myTutorial.gameObject, "Page1"), Child(option.m_myTutorial.gameObject, "Page2") };
 		option.m_myTutorial.gameObject.SetActive(false);
 		option.m_objCoupon = Child(option.gameObject, "CouponButton");
-		option.m_objCoupon.AddComponent<UIButtonMessage>().functionName = "Show";
-		SceneWire couponWire = option.m_objCoupon.AddComponent<SceneWire>();
-		couponWire.m_Popup = coupon.gameObject;
-		couponWire.m_Parent = start.m_objPopupParent;
+		CouponEvent screen = Coupon(start.m_objPopupParent, start);
+		screen.gameObject.SetActive(false);
+		option.m_objCoupon.AddComponent<UIButton>().onClick.Add(new EventDelegate(screen, "Show"));
 
 		Make<SocialButton>(menu.m_objMainPanel, "SocialButton");
 		Make<ViewChanger>(menu.m_objViewArrow, "Left").m_nChangeValue = -1;
@@ -224,6 +219,16 @@ public static class SceneTable
 		foreach (GameObject lack in new[] { cash.m_objPopCoin, cash.m_objPopDiamond, cash.m_objPopEnchant })
 			lack.GetComponent<PopupAction>().m_objRootWindow = lack;
 	}
+	// The coupon event's popup: its code field, its error popups and its "don't show today" toggle.
+	static CouponEvent Coupon(GameObject parent, StartManager start)
+	{
+		CouponEvent coupon = Make<CouponEvent>(parent, "Coupon");
+		coupon.objPopupParent = start.m_objPopupParent;
+		foreach (MyErrorPopupInfo error in coupon.ErrorPopup) error.Popup = s_Dialog;
+		coupon.DontShowToggle.onChange.Add(new EventDelegate(coupon, "DontShowPopup"));
+		return coupon;
+	}
+
 
 	// A package offer's reward buttons, one per reward; the offer starts hidden.
 	static void ArrangePackage(InAppRewards package)

@@ -242,8 +242,14 @@ public class HomeTests
 		using (Game game = new Game())
 		{
 			game.GuestLogin();
-			Options.Open().m_objCoupon.SendMessage("OnClick");
+			Options.Open();
+			Program.Command("OptionManager.m_objCoupon.OnClick");
 			CouponEvent coupon = Object.FindObjectOfType<CouponEvent>();
+			Program.Command("UIToggle.OnClick");	// don't show today
+			coupon.Hide();
+			Program.Command("OptionManager.m_objCoupon.OnClick");
+			Assert.Same(coupon, Object.FindObjectOfType<CouponEvent>());	// the one coupon screen, shown again
+			Assert.True(coupon.DontShowToggle.value);
 			coupon.couponInput.value = "  ";
 			coupon.Submit();
 			Assert.True(coupon.SubmitButton.isEnabled);	// nothing sent

@@ -1,4 +1,5 @@
-// Replacement for NGUI's EventDelegate, written from its callers in src/: a callback, or a method name sent to a target, run by Execute.
+// Replacement for NGUI's EventDelegate, written from its callers in src/: a callback, or a target's public method by its name, run by Execute.
+using System;
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -18,7 +19,7 @@ public class EventDelegate
 	public void Execute()
 	{
 		if (mCallback != null) mCallback();
-		else if (mTarget != null && !string.IsNullOrEmpty(mMethodName)) mTarget.SendMessage(mMethodName, SendMessageOptions.DontRequireReceiver);
+		else if (mTarget != null && !string.IsNullOrEmpty(mMethodName)) mTarget.GetType().GetMethod(mMethodName, Type.EmptyTypes).Invoke(mTarget, null);	// called on its target, shown or hidden
 	}
 
 	public static void Execute(List<EventDelegate> list)

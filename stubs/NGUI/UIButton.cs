@@ -1,4 +1,5 @@
-// Replacement for NGUI's UIButton, written from its callers in src/: enabled state (and its collider) and the colours of its target widget.
+// Replacement for NGUI's UIButton, written from its callers in src/: enabled state (and its collider), the colours of its target widget and the listeners its click calls.
+using System.Collections.Generic;
 using UnityEngine;
 
 public class UIButton : MonoBehaviour
@@ -6,6 +7,7 @@ public class UIButton : MonoBehaviour
 	public Color hover = new Color(0.88f, 0.88f, 0.88f, 1f);
 	public Color pressed = new Color(0.72f, 0.72f, 0.72f, 1f);
 	public Color disabledColor = Color.grey;
+	public List<EventDelegate> onClick = new List<EventDelegate>();
 
 	GameObject mTweenTarget;
 	Color mDefaultColor;
@@ -44,4 +46,6 @@ public class UIButton : MonoBehaviour
 	}
 
 	void Awake() { mDefaultColor = defaultColor; }
+
+	void OnClick() { if (isEnabled) EventDelegate.Execute(onClick); }
 }
