@@ -107,7 +107,7 @@ public class OptionsTests : IDisposable
 			options.SendMessage("ShowReview");
 			MainMenu.Instance.MoveFanpage();
 			MainMenu.Instance.AdbollButton();
-			Assert.Equal(new[] { "https://www.facebook.com/examplegamepage", "market://details?id=" + LoginManager.Instance.m_strPackageName,
+			Assert.Equal(new[] { "https://www.facebook.com/examplegamepage", "market://details?id=com.example.loh",
 				"https://fanpage.example/game/", "https://play.google.com/store/apps/details?id=com.example.brickbreaker" }, urls);
 			options.SendMessage("ShowCrossBanner", 0);
 			Assert.True(game.RunUntil(() => urls.Count == 5, 5f));
