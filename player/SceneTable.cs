@@ -71,6 +71,7 @@ public static class SceneTable
 		else if (scene == "Scene_Shop")
 		{
 			ArrangeShop(UnityEngine.Object.FindObjectOfType<MyEquipList>());
+			ArrangeRobot(Root<RobotManager>());
 			NotEnough(Root<CashManager>());
 		}
 		else if (scene == "Scene_Tan")
@@ -200,7 +201,12 @@ public static class SceneTable
 		freeWing.m_nFreeAD = 1;
 		freeWing.m_nPrice = 0;
 
-		RobotManager robots = Root<RobotManager>();
+		ArrangeRobot(Root<RobotManager>());
+	}
+
+	// The robot (home's and the shop's preview): its object with its own clips, the touch clip's coin event.
+	static void ArrangeRobot(RobotManager robots)
+	{
 		robots.m_objRobots = new GameObject("Robot");
 		robots.m_RobotInfo.transform.parent = robots.m_objRobots.transform;
 		Animation model = robots.m_RobotInfo.gameObject.AddComponent<Animation>();
@@ -213,11 +219,24 @@ public static class SceneTable
 		coin.m_Message = "GetCoin";
 	}
 
+	// The coupon event's popup: its code field, its error popups and its "don't show today" toggle.
+	static CouponEvent Coupon(GameObject parent, StartManager start)
+	{
+		CouponEvent coupon = Make<CouponEvent>(parent, "Coupon");
+		coupon.objPopupParent = start.m_objPopupParent;
+		foreach (MyErrorPopupInfo error in coupon.ErrorPopup) error.Popup = s_Dialog;
+		coupon.DontShowToggle.onChange.Add(new EventDelegate(coupon, "DontShowPopup"));
+		return coupon;
+	}
+
 	// The not-enough popups' buttons (PopupAction), each closing its own popup.
 	static void NotEnough(CashManager cash)
 	{
 		foreach (GameObject lack in new[] { cash.m_objPopCoin, cash.m_objPopDiamond, cash.m_objPopEnchant })
+		{
 			lack.GetComponent<PopupAction>().m_objRootWindow = lack;
+			lack.SetActive(false);	// a template: its copies are the popups shown
+		}
 	}
 	// The coupon event's popup: its code field, its error popups and its "don't show today" toggle.
 	static CouponEvent Coupon(GameObject parent, StartManager start)
@@ -387,11 +406,10 @@ public static class SceneTable
 			spin.enabled = false;
 			spin.eventReceiver = draw.gameObject;
 			spin.callWhenFinished = "Complete";
-			MyLotteryButton buy = Child(lottery, "Card").AddComponent<MyLotteryButton>();
+			MyLotteryButton buy = Make<MyLotteryButton>(lottery, "Card");	// with its count label and buttons
 			buy.eType = (MyLotteryButton.eCardType)card;
 			buy.m_strCardName = buy.eType.ToString();
-			buy.uiLotteryButton = Child(buy.gameObject, "Draw").AddComponent<UIButton>();	// the card's draw button opens a copy of its draw
-			SceneWire open = buy.uiLotteryButton.gameObject.AddComponent<SceneWire>();
+			SceneWire open = buy.uiLotteryButton.gameObject.AddComponent<SceneWire>();	// the card's draw button opens a copy of its draw
 			open.m_Popup = draw.gameObject;
 			open.m_Parent = lottery;
 		}
@@ -408,7 +426,7 @@ public static class SceneTable
 		list.m_HelpWindow.gameObject.SetActive(false);
 		// Hidden until shown too: the merge and super-enchant panels, the item views of the draws, the popups and the merge slots
 		// (the shown ones are the rows), and the blank copies that the panels' fields were given before they were joined above.
-		foreach (Type hidden in new[] { typeof(MyEquipListItem), typeof(EnchantPopup), typeof(MyUnion), typeof(MySuperEnchant), typeof(MySuperEnchantHelp) })
+		foreach (Type hidden in new[] { typeof(MyEquipListItem), typeof(EnchantPopup), typeof(MyUnion), typeof(MyUnionMenu), typeof(MySuperEnchant), typeof(MySuperEnchantHelp) })
 			foreach (Component c in UnityEngine.Object.FindObjectsOfType(hidden)) c.gameObject.SetActive(false);
 	}
 

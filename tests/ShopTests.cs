@@ -14,6 +14,7 @@ public class ShopTests
 		using (Game game = new Game())
 		{
 			Shop.Open(game);
+			Program.Command("key Escape");	// the not-enough popups' templates don't answer it
 			MyEquipListItem row = Shop.Row(0);
 			row.Purchase();
 			EngineHost.RunFrame();
@@ -27,8 +28,7 @@ public class ShopTests
 			Assert.Null(Home.Dialog());
 			Assert.Single(body);
 			PopupAction lack = Home.Opened<PopupAction>(CashManager.Instance.m_objAnchorCenter);
-			lack.CancelButton();
-			EngineHost.RunFrame();
+			Program.Command("key Escape");
 			Assert.True(lack == null, "the not-enough popup closes");
 			CashManager.GameCoin = 1000;
 			row.Purchase();
@@ -194,6 +194,8 @@ public class ShopTests
 			Shop.Rows().First(r => r.m_EquipInfo._Name == "HANGAR_8").Preview();
 			Assert.True(list.m_Robot.gameObject.activeSelf);
 			Assert.True(game.RunUntil(() => list.m_Robot.m_objRobots.GetComponents<iTween>().Any(t => t.isRunning), 5f), "the robot stands");
+			object leg = Program.Evaluate("RobotManager.m_nSelectIndex");
+			Assert.True(game.RunUntil(() => !Program.Evaluate("RobotManager.m_nSelectIndex").Equals(leg), 10f), "the robot stops after its first leg");
 			Assert.False(list.m_Airplane.gameObject.activeSelf);
 			Assert.Equal(1, list.m_Robot.m_RobotInfo.m_nSelected);
 		}
@@ -310,6 +312,7 @@ public class ShopTests
 			Assert.False(union.gameObject.activeSelf);
 			DataManager.Instance.SetMyInven("Wing", Shop.Code("WING_1", BaseEquipment.EquipGrade.D, 1) + ";" + Shop.Code("WING_2", BaseEquipment.EquipGrade.D, 1) + ";");
 			list.ChangeCategoryWithIndex(1);
+			Assert.False(list.m_UnionMenu.gameObject.activeSelf, "the wing merge's menu is hidden until it is chosen");
 			list.ShowUnionSelector(2);
 			Assert.True(list.m_UnionMenu.gameObject.activeSelf);
 			list.m_UnionMenu.CollaborUnion();
@@ -336,23 +339,25 @@ public class ShopTests
 			Assert.True(game.RunUntil(() => list.m_eShopState == MyEquipList.eShopListType.Lottery && list.m_objLottery.activeSelf));
 			List<BaseEquipment> body = DataManager.Instance.MyEquipInventory[0].Equipments;
 			MyLotteryButton card = list.m_objLottery.GetComponentsInChildren<MyLotteryButton>()[1];
-			Func<MyLottery> open = () => { card.uiLotteryButton.SendMessage("Show"); return list.m_objLottery.GetComponentInChildren<MyLottery>(); };	// the card's draw button
-			MyLottery lottery = open();
-			lottery.StartLottery();
-			Assert.Empty(body);
+			Func<MyLottery> open = () => { Program.Command("MyLotteryButton#2.uiLotteryButton.Show"); return list.m_objLottery.GetComponentInChildren<MyLottery>(); };	// the card's draw button
+			Assert.Equal("10", card.uiCountLabel.text);	// no card: the server's price
+			Assert.False(card.uiLotteryButton.isEnabled, "no card to draw");
 			card.SendMessage("OnClick");
 			Home.Dialog().OK();
 			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));
-			Assert.Equal(5, CashManager.GameDiamond);
+			Assert.Equal(0, CashManager.GameDiamond);
+			Assert.Equal("1", card.uiCountLabel.text);
+			MyLottery lottery = open();
 			lottery.StartLottery();
 			BaseEquipment drawn = body.Single();
 			Assert.InRange(drawn.eEquipGrade, BaseEquipment.EquipGrade.D, BaseEquipment.EquipGrade.S);
 			Assert.Equal(0, CashManager.BodyCard);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0] == drawn.GetItemCode() + ";" && Home.Account(game).m_sCards[1] == 0));
-			Assert.Equal(5, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
+			Assert.Equal(0, LoginManager.Instance.getRubyCount(Home.Account(game).m_sRuby));
 			Assert.True(game.RunUntil(() => lottery.GetComponentInChildren<MyPopupDialog>() != null, 3f));
 			lottery.GetComponentInChildren<MyPopupDialog>().OK();
 			Assert.True(game.RunUntil(() => lottery == null));
+			CashManager.GameDiamond = 10;
 			card.SendMessage("OnClick");	// a second card of the kind, drawn without leaving the shop
 			Home.Dialog().OK();
 			Assert.True(game.RunUntil(() => CashManager.BodyCard == 1));

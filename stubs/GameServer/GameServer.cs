@@ -537,7 +537,8 @@ public class GameServer
 		case PROTOCOL.REQ_CHECK_ROOT: w.Write((short)0); return eProtocol.PID_CHECK_ROOTING_ACK;
 		case PROTOCOL.REQ_GET_MISSION: w.Write(me.m_Mission); return eProtocol.PID_GET_TOTAL_MISSION_ACK;
 		case PROTOCOL.REQ_OPTION:
-			foreach (short value in new short[] { 10, 10, 10, 10, 30, 30, 30, 30, 1 }) w.Write(value);
+			foreach (ushort price in new ushort[] { 10, 10, 10, 10, 30, 30, 30, 30 }) w.Write((short)Account.Code(price, ProtocolConst.RUBY_KEY));	// the card prices, coded as rubies
+			w.Write((short)1);
 			foreach (ushort value in new ushort[] { 3, 10, 5, 5 }) w.Write((short)Account.Code(value, ProtocolConst.RUBY_KEY));
 			return eProtocol.PID_GET_TOTAL_OPTION2_ACK3;
 		case PROTOCOL.REQ_BANNER: w.Write(g_bBanner); return eProtocol.PID_GET_BANNER_ACK;
