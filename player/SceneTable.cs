@@ -109,6 +109,9 @@ public static class SceneTable
 		RankList rank = Root<RankList>();
 		rank.transform.parent = menu.m_objFacebookPopup.transform;
 		rank.m_InfiniteItem = List<RankItem>(rank.gameObject, "Ranking");
+		MyPopupInfo invite = rank.m_InfiniteItem.m_Templete.GetComponent<RankItem>().m_InvitePopup;	// the invite's own dialog: a row reads its text from it
+		invite.Popup = Make<MyPopupDialog>(s_Prefabs, "InviteDialog");
+		invite.Popup.m_uiDescription.text = invite.Decription;
 		TotalRankList total = Child(menu.m_objFacebookPopup, "TotalRanking").AddComponent<TotalRankList>();
 		total.m_InfiniteItem = List<TotalRankItem>(total.gameObject, "TotalRanking");
 		MakeFriends make = Make<MakeFriends>(menu.m_objFacebookPopup, "FindFriends");
@@ -261,6 +264,9 @@ public static class SceneTable
 	{
 		MyInfiniteList list = Child(parent, name).AddComponent<MyInfiniteList>();
 		list.isTest = false;
+		JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(EngineHost.SceneDataPath, "MyInfiniteList.json")), list);	// its error popups, shown on its own target
+		foreach (MyErrorPopupInfo error in list.m_popupList) error.Popup = s_Dialog;
+		list.m_objPopupTarget = Child(list.gameObject, "PopupTarget");
 		list.m_DragPanel = Make<UIDraggablePanel>(list.gameObject, "Panel");
 		list.m_DragPanel.gameObject.AddComponent<UIPanel>().clipRange = new Vector4(0, 0, 600, 800);
 		list.m_Grid = Make<UIGrid>(list.m_DragPanel.gameObject, "Grid");

@@ -36,6 +36,8 @@ public class FriendHangarTests
 			MyPopupDialog popup = null;	// shown when the server has saved the reward
 			Assert.True(game.RunUntil(() => (popup = Object.FindObjectsOfType<MyPopupDialog>().FirstOrDefault(d => d.transform.parent == center)) != null, 5f), "no result popup");
 			Assert.True(Friend.Wealth() > wealth, "no reward");
+			Assert.Equal("GIFT_BOX_REWARD", popup.m_uiTitle.text);
+			Assert.StartsWith("GIFT_BOX_REWARD GIFT_", popup.m_uiDescription.text);	// the reward's name and count
 			Assert.Equal(gifts + 1, MissionManager.Instance._DailyManager.GiftBox);
 			popup.OK();
 			EngineHost.RunFrames(2);

@@ -17,11 +17,14 @@ public class FriendsTests
 			Assert.Equal("500", row.m_uiScoreLabel.text);
 			int sent = MissionManager.Instance._DailyManager.SendWing;
 			MyPopupDialog ask = Home.NewDialog(game, () => row.SendGift());
+			Assert.Equal("BeaSEND_GIFT", ask.m_uiDescription.text);
 			Home.NewDialog(game, () => ask.OK()).OK();	// sent
 			Assert.True(game.RunUntil(() => bea.m_Gifts.Count == 1), "no gift on the server");
 			Assert.Equal(LoginManager.Instance.m_strMyId, bea.m_Gifts[0].m_strFriendID);
 			Assert.Equal(sent + 1, MissionManager.Instance._DailyManager.SendWing);
 			Assert.False(row.m_uiOilButton.isEnabled);
+			bea.m_Gifts[0].m_strFriendID = bea.m_strID;	// the same wing from her to me
+			Home.Account(game).m_Gifts.Add(bea.m_Gifts[0]);
 			game.Restart();
 			bea = Home.FacebookLogin(game, "20000000000001:Bea");	// a new login the same day: no second wing to her
 			MainMenu.Instance.FacebookButton();
@@ -31,6 +34,10 @@ public class FriendsTests
 			row.SendGift();
 			EngineHost.RunSeconds(1f);
 			Assert.Equal(dialogs, Title.Dialogs());
+			MainMenu.Instance.MailButton();
+			GiftListItem wing = Home.Row<GiftListItem>(game, r => true);
+			Assert.Equal("GIFT_TITLE Bea", wing.m_uiTitle.text);
+			Assert.Equal("GIFT_DESCRIPTION GIFT_WING 1", wing.m_uiDecription.text);
 		}
 	}
 
@@ -66,6 +73,7 @@ public class FriendsTests
 			RankItem row = Home.Row<RankItem>(game, r => r.m_FriendInfo._strName == "Cid");
 			int invites = InviteManager.m_nInviteCount;
 			MyPopupDialog ask = Home.NewDialog(game, () => row.Invite());
+			Assert.Equal("CidINVITE", ask.m_uiDescription.text);
 			MyPopupDialog sent = Home.NewDialog(game, () => ask.OK());
 			Assert.Contains("20000000000002", Home.Account(game).m_Invites);
 			Assert.False(row.m_uiInviteButton.isEnabled);
@@ -84,7 +92,9 @@ public class FriendsTests
 			Account ace = Home.GameFriend(game, "friend1", "Ace", 4321);
 			ace.m_GameFriends.Add(LoginManager.Instance.m_strMyId);
 			MainMenu.Instance.FacebookButton();
-			Home.NewDialog(game, () => Home.Row<RankItem>(game, r => r.m_FriendInfo._strID.StartsWith("friend1")).Delete(), Object.FindObjectOfType<RankList>().m_objCenter).OK();
+			MyPopupDialog ask = Home.NewDialog(game, () => Home.Row<RankItem>(game, r => r.m_FriendInfo._strID.StartsWith("friend1")).Delete(), Object.FindObjectOfType<RankList>().m_objCenter);
+			Assert.Equal("DELETE_FRIEND Ace", ask.m_uiDescription.text);
+			ask.OK();
 			Assert.True(game.RunUntil(() => Home.Rows<RankItem>().Count == 1), "row stays");
 			Assert.Empty(Home.Account(game).m_GameFriends);
 			Assert.Empty(ace.m_GameFriends);
@@ -104,14 +114,21 @@ public class FriendsTests
 			MainMenu.Instance.FacebookButton();
 			GameObject center = Object.FindObjectOfType<MakeFriends>().m_objCenterTarget;
 			RecommendFriend rec = Home.Row<RecommendFriend>(game, r => true);
-			Home.NewDialog(game, () => rec.Request(), center).OK();
+			string nick = rec.m_uiNickName.text;
+			MyPopupDialog ask = Home.NewDialog(game, () => rec.Request(), center);
+			Assert.Equal("REQUEST_FRIEND " + nick, ask.m_uiDescription.text);
+			Assert.Equal("REQUEST_RESULT " + nick, Home.NewDialog(game, () => ask.OK(), center).m_uiDescription.text);
 			Assert.True(game.RunUntil(() => Home.Accounts(game).Values.Count(a => a.m_Requests.Contains(me)) == 1), "no request sent");
 			Assert.Equal(2, Home.Rows<RequestedFriend>().Count);
-			Home.NewDialog(game, () => Home.Rows<RequestedFriend>()[0].Reject(), center).OK();
+			Assert.Equal("REJECT_FRIEND", Home.NewDialog(game, () => Home.Rows<RequestedFriend>()[0].Reject(), center).m_uiTitle.text);
+			Home.Dialog(center).OK();
 			Assert.True(game.RunUntil(() => Home.Account(game).m_Requests.Count == 1 && Home.Rows<RequestedFriend>().Count == 1), "request stays");
-			Home.NewDialog(game, () => Home.Rows<RequestedFriend>()[0].Accept(), center).OK();
+			Assert.Equal("ACCEPT_FRIEND", Home.NewDialog(game, () => Home.Rows<RequestedFriend>()[0].Accept(), center).m_uiTitle.text);
+			Home.Dialog(center).OK();
 			Assert.True(game.RunUntil(() => Home.Account(game).m_Requests.Count == 0 && cid.m_GameFriends.Contains(me)), "not accepted");
 			Assert.Empty(bob.m_GameFriends);
+			FriendManager.Instance.m_sRequestFriendCount = 50;	// the requests sent at their limit: the list's error popup
+			Assert.Equal("MAX_REQUEST", Home.NewDialog(game, () => Home.Row<RecommendFriend>(game, r => true).Request(), Object.FindObjectOfType<MakeFriends>().RecommentList.m_objPopupTarget).m_uiTitle.text);
 		}
 	}
 
@@ -174,6 +191,7 @@ public class FriendsTests
 
 			CashManager.GameDiamond = 60;
 			pick.CharacterSubmit();
+			Assert.Equal("PURCHASE_CHARACTER", Home.Dialog(MyCharacterManager.Instance.m_objCenter).m_uiTitle.text);
 			Home.Dialog(MyCharacterManager.Instance.m_objCenter).OK();
 			Account me = Home.Account(game);
 			Assert.True(game.RunUntil(() => MyCharacterManager.Instance.m_nID == 1 && me.m_sCurChar == 1));
