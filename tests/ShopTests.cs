@@ -306,7 +306,9 @@ public class ShopTests
 			Assert.Equal(BaseEquipment.EquipGrade.C, merged.eEquipGrade);
 			Assert.Equal(0, CashManager.GameCoin);
 			Assert.True(game.RunUntil(() => Home.Account(game).m_strInven[0] == merged.GetItemCode() + ";" && Home.Account(game).m_nGold == 0));
-			Home.NewDialog(game, () => { }, union.m_objCenter).OK();	// the merge's animation ends in its result
+			MyPopupDialog result = Home.NewDialog(game, () => { }, union.m_objCenter);	// the merge's animation ends in its result
+			Assert.Equal("UNION_SUCCESS", result.m_uiTitle.text);
+			result.OK();
 			Assert.False(union.gameObject.activeSelf);
 			DataManager.Instance.SetMyInven("Wing", Shop.Code("WING_1", BaseEquipment.EquipGrade.D, 1) + ";" + Shop.Code("WING_2", BaseEquipment.EquipGrade.D, 1) + ";");
 			list.ChangeCategoryWithIndex(1);
