@@ -241,16 +241,6 @@ public static class SceneTable
 			lack.SetActive(false);	// a template: its copies are the popups shown
 		}
 	}
-	// The coupon event's popup: its code field, its error popups and its "don't show today" toggle.
-	static CouponEvent Coupon(GameObject parent, StartManager start)
-	{
-		CouponEvent coupon = Make<CouponEvent>(parent, "Coupon");
-		coupon.objPopupParent = start.m_objPopupParent;
-		foreach (MyErrorPopupInfo error in coupon.ErrorPopup) error.Popup = s_Dialog;
-		coupon.DontShowToggle.onChange.Add(new EventDelegate(coupon, "DontShowPopup"));
-		return coupon;
-	}
-
 
 	// A package offer's reward buttons, one per reward; the offer starts hidden.
 	static void ArrangePackage(InAppRewards package)
