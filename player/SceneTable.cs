@@ -278,7 +278,7 @@ public static class SceneTable
 	{
 		MyInfiniteList list = Child(parent, name).AddComponent<MyInfiniteList>();
 		list.isTest = false;
-		JsonUtility.FromJsonOverwrite(File.ReadAllText(Path.Combine(EngineHost.SceneDataPath, "MyInfiniteList.json")), list);	// its error popups, shown on its own target
+		Inspector(list, "MyInfiniteList");	// its error popups, shown on its own target
 		foreach (MyErrorPopupInfo error in list.m_popupList) error.Popup = s_Dialog;
 		list.m_objPopupTarget = Child(list.gameObject, "PopupTarget");
 		list.m_DragPanel = Make<UIDraggablePanel>(list.gameObject, "Panel");
@@ -293,8 +293,7 @@ public static class SceneTable
 	static T Make<T>(GameObject parent, string name) where T : Component
 	{
 		T c = Child(parent, name).AddComponent<T>();
-		string data = Path.Combine(EngineHost.SceneDataPath ?? "", typeof(T).Name + ".json");
-		if (File.Exists(data)) JsonUtility.FromJsonOverwrite(File.ReadAllText(data), c);
+		Inspector(c, typeof(T).Name);
 		foreach (FieldInfo f in typeof(T).GetFields(BindingFlags.Public | BindingFlags.Instance).Where(f => f.DeclaringType.Assembly != typeof(Component).Assembly))
 		{
 			Type t = f.FieldType;
@@ -314,6 +313,13 @@ public static class SceneTable
 			}
 		}
 		return c;
+	}
+
+	// A type's inspector data (src/Data/<type>.json), where it has any, applied to a script.
+	static void Inspector(Component c, string type)
+	{
+		string data = Path.Combine(EngineHost.SceneDataPath ?? "", type + ".json");
+		if (File.Exists(data)) JsonUtility.FromJsonOverwrite(File.ReadAllText(data), c);
 	}
 
 	// The title: the opening's panels hidden but the first, the login buttons (Facebook, the guest's single
@@ -473,7 +479,7 @@ public static class SceneTable
 		gm.uiRevivalPopup.transform.parent = gm.m_objAssassineButton.transform;
 		NewResultManager result = EngineHost.AddScript<NewResultManager>(gm.m_objResult);	// with its labels and buttons
 		// The clear popup draws its rewards from the skip popup's tables.
-		JsonUtility.FromJsonOverwrite(System.IO.File.ReadAllText(System.IO.Path.Combine(EngineHost.SceneDataPath, "TanMapSkipResult.json")), result);
+		Inspector(result, "TanMapSkipResult");
 		result._objRandItem = Child(gm.m_objResult, "RandItem");
 		EngineHost.AddScript<NewFailedResult>(gm.m_objFailed);
 		for (int i = 0; i < 3; i++)
