@@ -50,13 +50,13 @@ public class SpecialSkillInfo
 			// position. An empty m_vMovePath fails on index 0.
 			if(m_vMovePath.Length > 1)
 			{
-				// The "oncomplete" message StopSpecialSkill goes to _target with no argument,
-				// while Ani_Player.StopSpecialSkill takes a delay parameter.
-				iTween.MoveTo(_target, iTween.Hash("path", m_vMovePath, "movetopath", false, "islocal", true, "time", m_dwMoveDuration, "delay", m_dwMoveDelay, "easetype", m_eMoveEase, "oncomplete", "StopSpecialSkill", "oncompletetarget", _target));
+				// The "oncomplete" message StopSpecialSkillDelay goes to _target with a zero delay,
+				// matching the delay parameter it takes.
+				iTween.MoveTo(_target, iTween.Hash("path", m_vMovePath, "movetopath", false, "islocal", true, "time", m_dwMoveDuration, "delay", m_dwMoveDelay, "easetype", m_eMoveEase, "oncomplete", "StopSpecialSkillDelay", "oncompleteparams", 0f, "oncompletetarget", _target));
 			}
 			else
 			{
-				iTween.MoveTo(_target, iTween.Hash("position", m_vMovePath[0], "movetopath", false, "islocal", true, "time", m_dwMoveDuration, "delay", m_dwMoveDelay, "easetype", m_eMoveEase, "oncomplete", "StopSpecialSkill", "oncompletetarget", _target));
+				iTween.MoveTo(_target, iTween.Hash("position", m_vMovePath[0], "movetopath", false, "islocal", true, "time", m_dwMoveDuration, "delay", m_dwMoveDelay, "easetype", m_eMoveEase, "oncomplete", "StopSpecialSkillDelay", "oncompleteparams", 0f, "oncompletetarget", _target));
 			}
 		}
 		else
@@ -305,11 +305,19 @@ public class Ani_Player : MonoBehaviour
 			
 			if(m_objNitroEffect != null)
 			{
+				if(m_objNitroEffectTemp != null)
+				{
+					Destroy(m_objNitroEffectTemp);
+				}
 				m_objNitroEffectTemp = Instantiate(m_objNitroEffect) as GameObject;
 			}
 			
 			if(m_objNitroEffect_2 != null)
 			{
+				if(m_objNitroEffectTemp2 != null)
+				{
+					Destroy(m_objNitroEffectTemp2);
+				}
 				m_objNitroEffectTemp2 = Instantiate(m_objNitroEffect_2, transform.position, transform.rotation) as GameObject;
 				m_objNitroEffectTemp2.transform.parent = transform;
 			}
@@ -449,6 +457,16 @@ public class Ani_Player : MonoBehaviour
 			yield return null;
 		}
 		
+		if(m_objNitroEffectTemp2 != null)
+		{
+			Destroy(m_objNitroEffectTemp2);
+		}
+		
+		if(GameManager.Instance.m_objSuperNitroItemInfo[_NitroIndex] != null)
+		{
+			GameManager.Instance.m_objSuperNitroItemInfo[_NitroIndex].SetActive(false);
+		}
+		
 		// Cleared before NeverDieModeOff so invincibility can actually end.
 		m_bSuperNitroJet = false;
 		NeverDieModeOff();
@@ -529,7 +547,7 @@ public class Ani_Player : MonoBehaviour
 	{
 		m_bNeverDie = true;
 		
-		if(m_objNeverDieMode != null)
+		if(m_objNeverDieMode != null && m_objNeverDieTemp == null)
 		{
 			m_objNeverDieTemp = Instantiate(m_objNeverDieMode, transform.position, m_objNeverDieMode.transform.rotation) as GameObject;
 			m_objNeverDieTemp.transform.parent = transform;
