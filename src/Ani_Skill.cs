@@ -13,6 +13,7 @@ public class Ani_Skill : MonoBehaviour
 	/// SpeedChange is ignored until SpeedRepair runs.
 	/// </summary>
 	private static bool m_bChangTimeSclae = false;
+	private static Ani_Skill m_TimeScaleOwner = null;
 	private float m_dwOriginTimeScale = 1.0f;
 	
 	public Vector3 m_vCameraShakeSize;
@@ -23,6 +24,7 @@ public class Ani_Skill : MonoBehaviour
 		if(m_bChangTimeSclae == false)
 		{
 			m_bChangTimeSclae = true;
+			m_TimeScaleOwner = this;
 			// Stores the scale from before the change; for example, 1.0 plus 0.5 gives 1.5, and
 			// SpeedRepair puts it back to 1.0.
 			m_dwOriginTimeScale = Time.timeScale;
@@ -37,6 +39,14 @@ public class Ani_Skill : MonoBehaviour
 		{
 			m_bChangTimeSclae = false;
 			Time.timeScale = m_dwOriginTimeScale;
+		}
+	}
+	
+	void OnDestroy()
+	{
+		if(m_bChangTimeSclae == true && m_TimeScaleOwner == this)
+		{
+			SpeedRepair();
 		}
 	}
 	
