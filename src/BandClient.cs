@@ -188,6 +188,8 @@ public class BandClient : MonoBehaviour
 		BandManager.didFailToCheckProfileEvent += didFailToCheckProfileEvent;
 		BandManager.didGetMyProfileEvent += didGetMyProfileEvent;
 		BandManager.didFailToGetMyProfileEvent += didFailToGetMyProfileEvent;
+		BandManager.didGetProfileEvent += didGetProfileEvent;
+		BandManager.didFailToGetProfileEvent += didFailToGetProfileEvent;
 		BandManager.didGetQuotaEvent += didGetQuotaEvent;
 		BandManager.didFailToGetQuotaEvent += didFailToGetQuotaEvent;
 
@@ -227,9 +229,14 @@ public class BandClient : MonoBehaviour
 		BandManager.didFailToCheckProfileEvent -= didFailToCheckProfileEvent;
 		BandManager.didGetMyProfileEvent -= didGetMyProfileEvent;
 		BandManager.didFailToGetMyProfileEvent -= didFailToGetMyProfileEvent;
+		BandManager.didGetProfileEvent -= didGetProfileEvent;
+		BandManager.didFailToGetProfileEvent -= didFailToGetProfileEvent;
 		BandManager.didGetQuotaEvent -= didGetQuotaEvent;
 		BandManager.didFailToGetQuotaEvent -= didFailToGetQuotaEvent;
 		
+		BandManager.didListBandsEvent -= didListBandsEvent;
+		BandManager.didFailToListBandsEvent -= didFailToListBandsEvent;
+
 		BandManager.didListBandMembersEvent -= didListBandMembersEvent;
 		BandManager.didFailToListBandMembersEvent -= didFailToListBandMembersEvent;
 		

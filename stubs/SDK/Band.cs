@@ -23,7 +23,7 @@ namespace BandSDK
 
 		public static event Action didLoginEvent, didLogoutEvent;
 		public static event Action<string> didFailToLogoutEvent, didDisconnectEvent, didFailToDisconnectEvent, didFailToCheckProfileEvent,
-			didGetMyProfileEvent, didFailToGetMyProfileEvent, didGetQuotaEvent, didFailToGetQuotaEvent, didListBandsEvent, didFailToListBandsEvent,
+			didGetMyProfileEvent, didFailToGetMyProfileEvent, didGetProfileEvent, didFailToGetProfileEvent, didGetQuotaEvent, didFailToGetQuotaEvent, didListBandsEvent, didFailToListBandsEvent,
 			didListBandMembersEvent, didFailToListBandMembersEvent, didSendMessageEvent, didFailToSendMessageEvent, didSendInvitationEvent,
 			didFailToSendInvitationEvent, didWritePostEvent, didFailToWritePostEvent, didCheckIsFanBandMemberEvent, didFailToCheckIsFanBandMemberEvent,
 			didJoinFanBandEvent, didFailToJoinFanBandEvent;
