@@ -157,6 +157,7 @@ public class BaseEquipCategory
         Temp.Name = Name;
         Temp.EquipAtlas = EquipAtlas;
         Temp.isHangar = isHangar;
+        Temp.MaxCount = MaxCount;
 
         foreach(BaseEquipment Equip in Equipments)
         {
