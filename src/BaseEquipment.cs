@@ -161,6 +161,7 @@ public class BaseEquipment
         Equip._ITEMCODE         = this._ITEMCODE;
         Equip.eEquipState       = this.eEquipState;
         Equip.eEquipGrade       = this.eEquipGrade;
+        Equip._PayType          = this._PayType;
         Equip._Price		    = this._Price;
         Equip._EnchantPrice     = this._EnchantPrice;
 		Equip._ColorIndex		= this._ColorIndex;
