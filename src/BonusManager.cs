@@ -82,7 +82,9 @@ public class BonusManager : MonoBehaviour
 		String[] result;
 
 		// Every line is decoded and the last matching "BonusInfo" line wins. A line that is not
-		// Base64, or that has no ':', throws before the reader is closed.
+		// Base64, or that has no ':', throws; the reader is closed all the same.
+		try
+		{
 		while( sr.EndOfStream == false )
 		{
 			strRawData = sr.ReadLine();
@@ -94,7 +96,11 @@ public class BonusManager : MonoBehaviour
 				g_nBonusBox = int.Parse( result[1] );
 
 		}
-		sr.Close();
+		}
+		finally
+		{
+			sr.Close();
+		}
 		
 		Debug.Log( strPath + " : Loaded." );
 		return true;
@@ -371,7 +377,7 @@ public class BonusManager : MonoBehaviour
 			
 			// The server report is skipped when LoginManager is missing, and the mission callback
 			// is then never passed, so the daily count does not advance. The card branches below
-			// use LoginManager.Instance without this check.
+			// apply the same check.
 			if(LoginManager.Instance != null)
 			{
 				// The report always sends five slots. Slots beyond ItemManager.items stay 0, and
@@ -396,42 +402,50 @@ public class BonusManager : MonoBehaviour
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.NormalRandomCard)
 		{
 			CashManager.Instance.EarnCard(0, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 0, MyUtils.ChangeSHORT(CashManager.RandomCard), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 0, MyUtils.ChangeSHORT(CashManager.RandomCard), SaveBonusMissionCount);
 		}
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.NormalBodyCard)
 		{
 			CashManager.Instance.EarnCard(1, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 1, MyUtils.ChangeSHORT(CashManager.BodyCard), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 1, MyUtils.ChangeSHORT(CashManager.BodyCard), SaveBonusMissionCount);
 		}
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.NormalWingsCard)
 		{
 			CashManager.Instance.EarnCard(2, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 2, MyUtils.ChangeSHORT(CashManager.WingCard), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 2, MyUtils.ChangeSHORT(CashManager.WingCard), SaveBonusMissionCount);
 		}
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.NormalOptionCard)
 		{
 			CashManager.Instance.EarnCard(3, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 3, MyUtils.ChangeSHORT(CashManager.OptionCard), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 3, MyUtils.ChangeSHORT(CashManager.OptionCard), SaveBonusMissionCount);
 		}
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.AdvanceRandomCard)
 		{
 			CashManager.Instance.EarnCard(4, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 4, MyUtils.ChangeSHORT(CashManager.RandomCardA), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 4, MyUtils.ChangeSHORT(CashManager.RandomCardA), SaveBonusMissionCount);
 		}
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.AdvanceBodyCard)
 		{
 			CashManager.Instance.EarnCard(5, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 5, MyUtils.ChangeSHORT(CashManager.BodyCardA), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 5, MyUtils.ChangeSHORT(CashManager.BodyCardA), SaveBonusMissionCount);
 		}
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.AdvanceWingsCard)
 		{
 			CashManager.Instance.EarnCard(6, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 6, MyUtils.ChangeSHORT(CashManager.WingCardA), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 6, MyUtils.ChangeSHORT(CashManager.WingCardA), SaveBonusMissionCount);
 		}
 		else if(m_Bonus[_Bonus]._Reward._type == eBonusRewardType.AdvanceOptionCard)
 		{
 			CashManager.Instance.EarnCard(7, m_Bonus[_Bonus]._Reward._value);
-			LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 7, MyUtils.ChangeSHORT(CashManager.OptionCardA), SaveBonusMissionCount);
+			if(LoginManager.Instance != null)
+				LoginManager.Instance.SaveDiceCardReward(MyUtils.ChangeSHORT(BonusCount), 7, MyUtils.ChangeSHORT(CashManager.OptionCardA), SaveBonusMissionCount);
 		}
 		
 		return m_Bonus[_Bonus];
@@ -451,12 +465,13 @@ public class BonusManager : MonoBehaviour
 	}
 	
 	/// <summary>
-	/// This clears the static reference unconditionally. A duplicate destroyed in Awake also runs
-	/// OnDestroy and so clears the surviving instance.
+	/// This clears the static reference only when it points to this object. A duplicate destroyed
+	/// in Awake leaves the surviving instance in place.
 	/// </summary>
 	void OnDestroy()
 	{
-		instance = null;
+		if( instance == this )
+			instance = null;
 	}
 }
 
