@@ -320,6 +320,9 @@ public class BossAttack : MonoBehaviour
 	            }
 
                 Destroy(m_objReadyClone);
+                m_objReadyClone = null;
+                if (m_objShootClone != null)
+                    goto case eShootStep.Shoot;
                 break;
 
             case eShootStep.Shoot:                
@@ -358,7 +361,7 @@ public class BossAttack : MonoBehaviour
                 break;
 
             case eShootStep.End:
-                break;
+                goto case eShootStep.Shoot;
 
             default:
                 break;
@@ -382,7 +385,7 @@ public class BossAttack : MonoBehaviour
                     // 보스 원래대로..
                     m_bUsedSpecialSkill = false;
                     Debug.LogError("Boss : Stop Special Skill -> Restart Shoot");
-                    yield return StartCoroutine("StartReadyAnimation");
+                    StartCoroutine("StartReadyAnimation");
                     break;
                 }
                 else if (!m_bUsedSpecialSkill && Ani_Player.Instance.GetSpecialSkillState())
