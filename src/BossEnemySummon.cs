@@ -78,11 +78,13 @@ public class BossEnemySummon : MonoBehaviour
 
     public IEnumerator StartSummon()
     {
-        yield return new WaitForSeconds(m_dwSummonDelay);
-        Summon();
-        // Each wave starts the next, so summoning continues until coroutines are stopped or the
+        // Waves repeat in a loop, so summoning continues until coroutines are stopped or the
         // object is destroyed.
-        yield return StartCoroutine("StartSummon");
+        while (true)
+        {
+            yield return new WaitForSeconds(m_dwSummonDelay);
+            Summon();
+        }
 	}
 
 	void OnDestory()
