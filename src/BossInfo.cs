@@ -183,6 +183,8 @@ public class BossInfo : MonoBehaviour
 	
 	IEnumerator MoveStart(float _delay)
 	{		
+		yield return new WaitForSeconds(_delay);
+		
 		// The intro clip plays fully before the boss can be hit (m_bInit) and before attacks
 		// start. With no start clips, the coroutine skips all of this, so the boss never moves,
 		// never attacks and ignores collisions.
@@ -340,13 +342,14 @@ public class BossInfo : MonoBehaviour
 	public void MoveStop()
 	{
 		// Setting the limit to the current count keeps any later RandomMove from chaining further.
-		// Pointing the live tween's callback at MoveEnd sends the current move straight into the
+		// Stopping the live tween and calling MoveEnd sends the boss straight into the
 		// exit path.
 		m_nRandCount = m_nMoveCount;
 		
 		if (this.GetComponent<iTween>() != null)
 		{
-			this.GetComponent<iTween>().method = "MoveEnd";
+			iTween.Stop(this.gameObject);
+			MoveEnd();
 		}
 	}
 	
@@ -667,6 +670,10 @@ public class BossInfo : MonoBehaviour
 			}
 		}
 		
+		if (_mat != null)
+		{
+			Destroy(_mat);
+		}
 		_mat = null;
 	}
 }
