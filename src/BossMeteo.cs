@@ -123,6 +123,9 @@ public class BossMeteo : MeteoInfo
 			}
 		}
 		
+		m_dwTmp = 0.0f;
+		m_dwPlayTime = 0.0f;
+		
 		m_bStart = true;
 	}
 	
