@@ -287,8 +287,8 @@ public class CamControl : MonoBehaviour {
 		// reaches RotateOn.
 		if(m_cameraBackup != null)
 		{
-			iTween.RotateTo(transform.parent.gameObject, iTween.Hash("rotation", m_cameraBackup._Rotation, "isLocal", true, "time", 2.0f));
-			iTween.MoveTo(transform.parent.gameObject, iTween.Hash("position", m_cameraBackup._Position, "isLocal", true, "time", 2.0f));
+			iTween.RotateTo(transform.parent.gameObject, iTween.Hash("rotation", m_cameraBackup._Rotation, "isLocal", false, "time", 2.0f));
+			iTween.MoveTo(transform.parent.gameObject, iTween.Hash("position", m_cameraBackup._Position, "isLocal", false, "time", 2.0f));
 			iTween.MoveTo(gameObject, iTween.Hash("position", Vector3.forward * m_cameraBackup._Zoom, "isLocal", true, "time", 2.0f));
 
 			m_cameraBackup = null;
