@@ -262,7 +262,7 @@ public class Controller : MonoBehaviour
             if (Input.touchCount > 0)
             {
                 // 인풋한곳을 처리하는 부분
-                m_vTempPosition = MainCamera.ScreenPointToRay(Input.GetTouch(0).position).GetPoint(MainCamera.transform.position.y + m_trsControlTarget.position.y);
+                m_vTempPosition = MainCamera.ScreenPointToRay(Input.GetTouch(0).position).GetPoint(MainCamera.transform.position.y - m_trsControlTarget.position.y);
 
                 // Touch Check Limit
                 if (Input.GetTouch(0).position.y <= m_dwHeight * m_dwTouchLimit)
@@ -555,15 +555,15 @@ public class Controller : MonoBehaviour
         }
     }
     /// <summary>
-    /// Called by iTween when the roll rotation completes; it hands control back to dragging and
-    /// snaps y to the height saved before the roll, undoing any leftover lift.
+    /// Called by iTween when the roll rotation completes; input is taken again from the next press,
+    /// and y snaps to the height saved before the roll, undoing any leftover lift.
     /// </summary>
     void TurnEnd(GameObject _target)
     {
         _isMoveTurn = false;
-        // Setting _isPlayerMove true lets MovePlayer resume MoveTowards at once, toward the
-        // post-roll position stored just below.
-        _isPlayerMove = true;
+        // Clearing _isPlayerMove keeps MovePlayer from moving until a new press; the post-roll
+        // position is stored just below.
+        _isPlayerMove = false;
         _bTurnStart = false;
         _nDirect = 0;
 
