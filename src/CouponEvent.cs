@@ -111,9 +111,8 @@ public class CouponEvent : MonoBehaviour
 		if(www.error == null)
 		{
 			textureURL = www.text;
-
-			www.Dispose();
 		}
+		www.Dispose();
 
 		// If the first request fails or returns an empty body, the banner texture is left
 		// unchanged.
@@ -127,6 +126,7 @@ public class CouponEvent : MonoBehaviour
 				{
 					webTexture = www.texture;
 				}
+				www.Dispose();
                 if(webTexture != null)
                     Debug.Log(webTexture.ToString());
 			}
