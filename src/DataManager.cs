@@ -596,6 +596,8 @@ public class DataManager : MonoBehaviour {
 		BaseEquipment _equip = null;
 
 		Debug.Log("-------------- Load Equipment --------------");
+		try
+		{
 		while(!sr.EndOfStream)
 		{
 			_strData	= sr.ReadLine(); 
@@ -675,10 +677,9 @@ public class DataManager : MonoBehaviour {
 				// 성장능력 데이터 입력. 
 				if(_equip._ExtendAbility.Count > 0)
 				{
-					// The ability code here is 4 chars, so at i == 2 Substring(4, 2) runs past the
-					// end and throws when both earlier slots were non-zero; only slots 0 and 1
-					// ever apply steps.
-					for(int i = 0; i < 3; i++)
+					// The ability code here is 4 chars, so only slots 0 and 1 are read and can
+					// apply steps.
+					for(int i = 0; i < 2; i++)
 					{
 						// 감성능력 코드
 						int nType = int.Parse(nAbilityCode.Substring(2 * i, 2));
@@ -691,6 +692,10 @@ public class DataManager : MonoBehaviour {
 								{
 									if((int)_ability._type == nType)
 									{
+										if(nStepCode.Length < 2 * i + 2)
+										{
+											break;
+										}
 										// 감성능력 강화 단계
 										int nStep = int.Parse(nStepCode.Substring(2 * i, 2));
 										_ability._Step = nStep - _ability._DefaultStep;
@@ -709,9 +714,13 @@ public class DataManager : MonoBehaviour {
 			}
 			Debug.Log("--------------------------------------------");
 		}
-		// The reader is closed only on the normal path; an exception from parsing leaves it open.
+		}
+		finally
+		{
+		// The reader is closed on every path, including an exception from parsing.
 		sr.Close();
 		sr.Dispose();
+		}
 		
 		return true;
 	}
@@ -1044,18 +1053,17 @@ public class DataManager : MonoBehaviour {
 
 				_info.m_nEquipGrade = (int)_Equip.eEquipGrade;
 
-				// The bounds check uses _ColorIndex, but the textures are always taken from entry
-				// 0.
+				// The textures are taken from the entry at _ColorIndex.
 				if(_Equip._Color != null && _Equip._Color.Count > _Equip._ColorIndex && _info != null)
 				{
-					if(_info.m_matHigh != null && _Equip._Color[0]._Texture != null)
+					if(_info.m_matHigh != null && _Equip._Color[_Equip._ColorIndex]._Texture != null)
 					{
-						_info.m_matHigh.SetTexture("_MainTex", _Equip._Color[0]._Texture);
+						_info.m_matHigh.SetTexture("_MainTex", _Equip._Color[_Equip._ColorIndex]._Texture);
 					}
 					
-					if(_info.m_matLow != null && _Equip._Color[0]._TextureLow != null)
+					if(_info.m_matLow != null && _Equip._Color[_Equip._ColorIndex]._TextureLow != null)
 					{
-						_info.m_matLow.SetTexture("_MainTex", _Equip._Color[0]._TextureLow);
+						_info.m_matLow.SetTexture("_MainTex", _Equip._Color[_Equip._ColorIndex]._TextureLow);
 					}
 				}
 				_info.EquipToSlot(_isTween);
