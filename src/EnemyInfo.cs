@@ -79,6 +79,7 @@ public class EnemyInfo : MonoBehaviour
 			}
 			MyCharacterManager.Instance.m_recordInfo.UpdateEnemyKill(1);
 			DestroySelf(true);
+			enabled = false;
 		}
 	}
 
@@ -205,13 +206,13 @@ public class EnemyInfo : MonoBehaviour
 	/// </summary>
 	void OnCollisionExit(Collision other) 
 	{
-		foreach(ContactPoint contact in other.contacts) 
+		foreach(Collider otherCollider in new Collider[] { other.collider }) 
 		{
-			if(contact.otherCollider != null)
+			if(otherCollider != null)
 			{
-				if(contact.otherCollider.tag.Equals("Bullet"))
+				if(otherCollider.tag.Equals("Bullet"))
 				{
-					_infoBullet = contact.otherCollider.GetComponent(typeof(BaseBullet)) as BaseBullet;
+					_infoBullet = otherCollider.GetComponent(typeof(BaseBullet)) as BaseBullet;
 					
 					if(_infoBullet.m_eType == eBulletType.Laser)
 					{
@@ -222,9 +223,9 @@ public class EnemyInfo : MonoBehaviour
 					}	
 					break;
 				}
-				else if(contact.otherCollider.tag.Equals("PowerShot"))
+				else if(otherCollider.tag.Equals("PowerShot"))
 				{
-					PowershotInfo _infoPower = contact.otherCollider.GetComponent(typeof(PowershotInfo)) as PowershotInfo;
+					PowershotInfo _infoPower = otherCollider.GetComponent(typeof(PowershotInfo)) as PowershotInfo;
 					
 					if(_infoPower != null && m_bHPDecrease)
 					{
