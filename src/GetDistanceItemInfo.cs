@@ -59,6 +59,7 @@ public class GetDistanceItemInfo : MonoBehaviour {
 		// divides by zero or a negative span.
 		m_dwMaxDistance = _max - m_dwDistance;
 		gameObject.SetActive (true);
+		m_bBlink = false;
 		m_bUsed = true;
 	}
 }
