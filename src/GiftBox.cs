@@ -210,7 +210,7 @@ public class GiftBox : MonoBehaviour
                 {
                     if (i >= m_GiftItems.Count -1)
                     {
-                        selectedItem = 0;
+                        selectedItem = i;
                         break;
                     }
 
