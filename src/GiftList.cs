@@ -124,11 +124,10 @@ public class GiftList : MonoBehaviour {
                     _gift.m_sGiftType == 1039 || _gift.m_sGiftType == 1040 )
                     continue;
 
-                isReceive = true;
+                isReceive = LoginManager.Instance != null;
 
-                // If the type has no case in ReceiveItemCallback, or LoginManager is missing, the
-                // callback never runs and the loop below waits forever with isAllProccess left
-                // true.
+                // A type with no case in ReceiveItemCallback calls back at once; without
+                // LoginManager no reply comes, so the loop below does not wait.
                 ReceiveItemCallback(_gift, delegate() {
                     isReceive = false;
                 });
@@ -256,6 +255,10 @@ public class GiftList : MonoBehaviour {
                     CashManager.Instance.EarnCard(7, m_GiftInfo.m_sGiftNum);
                 if (LoginManager.Instance != null)
                     LoginManager.Instance.SetRGWC(m_GiftInfo.m_sGiftType, MyUtils.ChangeSHORT(CashManager.OptionCardA), _callback);
+                break;
+            default:
+                if (_callback != null)
+                    _callback();
                 break;
         }
     }
