@@ -76,6 +76,7 @@ public class GiftListItem : MyInfiniteItem {
 
 	public void InitInfo() {
 		if(m_GiftInfo != null) {
+			StopCoroutine("GetPicture");
 
 			// 타이틀
 			if(m_uiTitle != null) {
@@ -364,7 +365,7 @@ public class GiftListItem : MyInfiniteItem {
 	/// <summary>
 	/// Applies the gift locally, then reports the new total through SetRGWC, which invokes
 	/// _callback when finished. isProccess is raised first because the caller waits on it. A code
-	/// with no case here never invokes _callback.
+	/// with no case here invokes _callback at once.
 	/// </summary>
 	private void ReceiveItemCallback(LoginManager.ReceiveCallback _callback) {
 		isProccess = true;
@@ -843,6 +844,9 @@ public class GiftListItem : MyInfiniteItem {
 					isReceive = false;
 				}
 			});
+			break;
+		default:
+			if(_callback != null) _callback();
 			break;
 		}
 	}
