@@ -43,8 +43,8 @@ public class ItemCreator : MonoBehaviour
 			//합 구하기
 			float _dwSum = 0f;
 			
-			// Holds each weight's share of the total, although the total includes the bonus
-			// multipliers and the shares do not.
+			// Holds each weight's share of the total, with the bonus multipliers applied to
+			// both the weights and the total.
 			float[] _dwMaxRateSort = new float[m_dwMaxRate.Length];
 
 			for(int i = 0;i < m_dwMaxRate.Length;i ++)
@@ -66,10 +66,12 @@ public class ItemCreator : MonoBehaviour
 						break;
 					}
 
-					_dwSum += (m_dwMaxRate[i] + (_addedDropRate * m_dwMaxRate[i]));
+					_dwMaxRateSort[i] = m_dwMaxRate[i] + (_addedDropRate * m_dwMaxRate[i]);
+					_dwSum += _dwMaxRateSort[i];
 				}
 				else
 				{
+					_dwMaxRateSort[i] = m_dwMaxRate[i];
 					_dwSum += m_dwMaxRate[i];
 				}
 			}
@@ -77,7 +79,7 @@ public class ItemCreator : MonoBehaviour
 			// 생성 확률/합 비율 계산
 			for(int j = 0;j < m_dwMaxRate.Length;j ++)
 			{
-				_dwMaxRateSort[j] = m_dwMaxRate[j] / _dwSum;
+				_dwMaxRateSort[j] = _dwMaxRateSort[j] / _dwSum;
 			}
 
 			// Walks cumulative bands of width share * m_dwMaxRandom, and the first band that holds
@@ -98,25 +100,25 @@ public class ItemCreator : MonoBehaviour
 							// a weighted pick.
 							if(Ani_Player.Instance.GetSuperNitroState || BossManager.g_bShowBoss)
 							{
-								_objItem = Instantiate(m_objItems[0],transform.position,Quaternion.identity) as GameObject;
+								_objItem = Instantiate(m_objItems[0],position,Quaternion.identity) as GameObject;
 							}
 							else if(!Ani_Player.Instance.GetSuperNitroState && !BossManager.g_bShowBoss)
 							{
 								if((_dwItemRandom > _dwCompRate) && (_dwItemRandom <= _dwCompRate + (_dwMaxRateSort[i]* m_dwMaxRandom)))
 								{
-									_objItem = Instantiate(m_objItems[i],transform.position,Quaternion.identity) as GameObject;
+									_objItem = Instantiate(m_objItems[i],position,Quaternion.identity) as GameObject;
 								}
 							}
 							else
 							{
-								_objItem = Instantiate(m_objItems[0],transform.position,Quaternion.identity) as GameObject;
+								_objItem = Instantiate(m_objItems[0],position,Quaternion.identity) as GameObject;
 							}
 						}
 						else
 						{
 							if((_dwItemRandom > _dwCompRate) && (_dwItemRandom <= _dwCompRate + (_dwMaxRateSort[i]* m_dwMaxRandom)))
 							{
-								_objItem = Instantiate(m_objItems[i],transform.position,Quaternion.identity) as GameObject;
+								_objItem = Instantiate(m_objItems[i],position,Quaternion.identity) as GameObject;
 							}
 						}
 					}
@@ -124,7 +126,7 @@ public class ItemCreator : MonoBehaviour
 					{
 						if((_dwItemRandom > _dwCompRate) && (_dwItemRandom <= _dwCompRate + (_dwMaxRateSort[i]* m_dwMaxRandom)))
 						{
-							_objItem = Instantiate(m_objItems[i],transform.position,Quaternion.identity) as GameObject;
+							_objItem = Instantiate(m_objItems[i],position,Quaternion.identity) as GameObject;
 						}
 					}
 
