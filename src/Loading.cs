@@ -21,6 +21,7 @@ public class Loading : MonoBehaviour
 	public void StartLoading(string sSceneName)
 	{
 		this.strSceneName = sSceneName;
+		base.StartCoroutine(this.Load());
 	}
 
 	/// <summary>
