@@ -607,6 +607,8 @@ public partial class LoginManager : MonoBehaviour
 		List<string> data = new List<string>();
 
 		StreamReader sr = new StreamReader(filePath);
+		try
+		{
 
 		string readline = "";
 
@@ -624,8 +626,12 @@ public partial class LoginManager : MonoBehaviour
 			}
 		}
 		Debug.Log("--------------------------------------------");
+		}
+		finally
+		{
 		sr.Close();
 		sr.Dispose();
+		}
 		return data;
 	}
 
@@ -719,6 +725,8 @@ public partial class LoginManager : MonoBehaviour
 		List<string> data = new List<string>();
 
 		StreamReader sr = new StreamReader(filePath);
+		try
+		{
 
 		string readline = "";
 
@@ -739,8 +747,12 @@ public partial class LoginManager : MonoBehaviour
 			data.Add(Encoding.UTF8.GetString(bytes));
 		}
 		Debug.Log("--------------------------------------------");
+		}
+		finally
+		{
 		sr.Close();
 		sr.Dispose();
+		}
 
 		return data;
 	}
@@ -768,13 +780,20 @@ public partial class LoginManager : MonoBehaviour
 			return null;
 		}
 		StreamReader sr = new StreamReader(filePath);
+		string data = null;
+		try
+		{
 
 		string readline = "";
 		readline = sr.ReadLine();
 		byte[] bytes = System.Convert.FromBase64String(readline);
-		string data = MyUtils.ConvertEncoding(bytes);
+		data = MyUtils.ConvertEncoding(bytes);
+		}
+		finally
+		{
 		sr.Close();
 		sr.Dispose();
+		}
 
 		return new ProfileData(data);
 	}
@@ -814,6 +833,8 @@ public partial class LoginManager : MonoBehaviour
 		string readline = "";
 
 		StreamReader sr = new StreamReader(filePath);
+		try
+		{
 
 		readline = sr.ReadLine();
 		byte[] bytes = System.Convert.FromBase64String(readline);
@@ -843,8 +864,12 @@ public partial class LoginManager : MonoBehaviour
 			FriendManager.Instance.m_listTopRank.Add(info);
 			info = null;
 		}
+		}
+		finally
+		{
 		sr.Close();
 		sr.Dispose();
+		}
 		return result;
 	}
 
