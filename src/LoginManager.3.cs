@@ -522,6 +522,8 @@ public partial class LoginManager : MonoBehaviour
 	// Daily Time Set.
 	if (!PlayerPrefs.HasKey("Week")) {
 	    isDaily = true;
+	    PlayerPrefs.SetInt("Week", (int)System.DateTime.Today.DayOfWeek);
+	    PlayerPrefs.Save();
 	}
 	else {
 	    DateTime date = System.DateTime.Today;
@@ -581,10 +583,13 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_InfoTable.HasRows) 
 	    {
 		Debug.Log("User info is empty. -> insert default data.");
+		_InfoTable.Close();
 		_InfoTable = DBManager.InsertInto(DB_USER_INFO_TABLE, userTableData);
 	    }
 
 	    yield return _InfoTable;
+	    if (_InfoTable != null)
+		_InfoTable.Close();
 
 	    // Local DB Table Create or Read.
 	    SqliteDataReader _recordTable = null;
@@ -612,6 +617,7 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_recordTable.HasRows) 
 	    {
 		Debug.Log("Record info is empty. -> insert default data.");
+		_recordTable.Close();
 		_recordTable = DBManager.InsertInto(DB_RECORD_INFO_TABLE, recordTableData);
 	    }
 	    else 
@@ -630,12 +636,20 @@ public partial class LoginManager : MonoBehaviour
 			    " DEFAULT " + recordTableData[i];
 		    }
 		    if (!string.IsNullOrEmpty(_fieldTmp)) {
-			_recordTable = DBManager.ExecuteQuery("ALTER TABLE " + DB_RECORD_INFO_TABLE + " ADD (" + _fieldTmp + ")");
+			int _fieldCount = _recordTable.FieldCount;
+			for (int j = _fieldCount; j < recordTable.Length; j++) {
+			    if (_recordTable != null)
+				_recordTable.Close();
+			    _recordTable = DBManager.ExecuteQuery("ALTER TABLE " + DB_RECORD_INFO_TABLE + " ADD COLUMN " + recordTable[j] + " " + recordTableType[j] +
+				" DEFAULT " + recordTableData[j]);
+			}
 		    }
 		}
 	    }
 
 	    yield return _recordTable;
+	    if (_recordTable != null)
+		_recordTable.Close();
 
 	    // Character Table Create or Read.
 	    SqliteDataReader _charTable = null;
@@ -665,10 +679,13 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_charTable.HasRows) 
 	    {
 		Debug.Log("Character info is empty. -> insert default data.");
+		_charTable.Close();
 		_charTable = DBManager.InsertInto(DB_CHARACTER_INFO_TABLE, charTableData);
 	    }
 
 	    yield return _charTable;
+	    if (_charTable != null)
+		_charTable.Close();
 
 	    // Equip Table Create or Read.
 	    SqliteDataReader _equipTable = null;
@@ -698,10 +715,13 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_equipTable.HasRows) 
 	    {
 		Debug.Log("Equip info is empty. -> insert default data.");
+		_equipTable.Close();
 		_equipTable = DBManager.InsertInto(DB_EQUIP_INFO_TABLE, equipTableData);
 	    }
 
 	    yield return _equipTable;
+	    if (_equipTable != null)
+		_equipTable.Close();
 
 	    // Character Cargo Table Create or Read.
 	    SqliteDataReader _cargoTable = null;
@@ -731,10 +751,13 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_cargoTable.HasRows) 
 	    {
 		Debug.Log("Cargo info is empty. -> insert default data.");
+		_cargoTable.Close();
 		_cargoTable = DBManager.InsertInto(DB_CARGO_INFO_TABLE, cargoTableData);
 	    }
 
 	    yield return _cargoTable;
+	    if (_cargoTable != null)
+		_cargoTable.Close();
 
 	    // Character Item Table Create or Read.
 	    SqliteDataReader _itemTable = null;
@@ -764,10 +787,13 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_itemTable.HasRows) 
 	    {
 		Debug.Log("Item info is empty. -> insert default data.");
+		_itemTable.Close();
 		_itemTable = DBManager.InsertInto(DB_ITEM_INFO_TABLE, itemTableData);
 	    }
 
 	    yield return _itemTable;
+	    if (_itemTable != null)
+		_itemTable.Close();
 
 	    // Character Map Finished Information.
 	    SqliteDataReader _mapTable = null;
@@ -797,10 +823,13 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_mapTable.HasRows) 
 	    {
 		Debug.Log("Map info is empty. -> insert default data.");
+		_mapTable.Close();
 		_mapTable = DBManager.InsertInto(DB_MAP_INFO_TABLE, mapTableData);
 	    }
 
 	    yield return _mapTable;
+	    if (_mapTable != null)
+		_mapTable.Close();
 
 	    // Character MapShmup Finished Information.
 	    SqliteDataReader _mapShmupTable = null;
@@ -828,6 +857,7 @@ public partial class LoginManager : MonoBehaviour
 
 	    // On a new day the shmup progress is wiped and then refilled with the defaults below.
 	    if (isDaily && _mapShmupTable.HasRows) {
+		_mapShmupTable.Close();
 		_mapShmupTable = DBManager.DeleteContents(DB_SHMUP_INFO_TABLE);
 	    }
 
@@ -835,10 +865,13 @@ public partial class LoginManager : MonoBehaviour
 	    if (!_mapShmupTable.HasRows) 
 	    {
 		Debug.Log("Map info is empty. -> insert default data.");
+		_mapShmupTable.Close();
 		_mapShmupTable = DBManager.InsertInto(DB_SHMUP_INFO_TABLE, mapShmupTableData);
 	    }
 
 	    yield return _mapShmupTable;
+	    if (_mapShmupTable != null)
+		_mapShmupTable.Close();
 
 	    if(m_uiLoginInfo != null)
 	        m_uiLoginInfo.text = Localization.instance.Get(m_strLoginMessage[4]);
