@@ -1908,11 +1908,11 @@ public partial class LoginManager : MonoBehaviour {
 								Debug.Log(tmpStr);
 								arrStr = tmpStr.Split(';');
 								
-								if(arrStr != null)
+								if(arrStr != null && arrStr.Length >= 3)
 								{
-									_refTRI._strNickName = arrStr[0];
-									_refTRI._strImageURL = arrStr[1];
-									_refTRI._sShow = Int16.Parse(arrStr[2]);
+									_refTRI._strNickName = string.Join(";", arrStr, 0, arrStr.Length - 2);
+									_refTRI._strImageURL = arrStr[arrStr.Length - 2];
+									_refTRI._sShow = Int16.Parse(arrStr[arrStr.Length - 1]);
 								}
 								FriendManager.Instance.m_listTopRank.Add(_refTRI);
 								tmpBytes = null;
@@ -1938,15 +1938,21 @@ public partial class LoginManager : MonoBehaviour {
 									Debug.Log(tmpStr);
 									arrStr = tmpStr.Split(';');
 									
-									if(arrStr != null)
+									if(arrStr != null && arrStr.Length >= 3)
 									{
-										_refTRI._strNickName = arrStr[0];
-										_refTRI._strImageURL = arrStr[1];
-										_refTRI._sShow = Int16.Parse(arrStr[2]);
+										_refTRI._strNickName = string.Join(";", arrStr, 0, arrStr.Length - 2);
+										_refTRI._strImageURL = arrStr[arrStr.Length - 2];
+										_refTRI._sShow = Int16.Parse(arrStr[arrStr.Length - 1]);
 									}
 									tmpBytes = null;
 									tmpStr = string.Empty;
 									arrStr = null;
+								}
+								else
+								{
+									br.ReadUInt32();
+									tmpShort = br.ReadInt16();
+									br.ReadChars(tmpShort);
 								}
 								_refTRI = null;
 							}
@@ -1998,11 +2004,11 @@ public partial class LoginManager : MonoBehaviour {
 							tmpStr = MyUtils.ConvertEncoding(tmpByte);
 							Debug.Log(tmpStr);
 							arrStr = tmpStr.Split(';');
-							if(arrStr != null)
+							if(arrStr != null && arrStr.Length >= 3)
 							{
-								_refTRI._strNickName = arrStr[0];
-								_refTRI._strImageURL = arrStr[1];
-								_refTRI._sShow = Int16.Parse(arrStr[2]);
+								_refTRI._strNickName = string.Join(";", arrStr, 0, arrStr.Length - 2);
+								_refTRI._strImageURL = arrStr[arrStr.Length - 2];
+								_refTRI._sShow = Int16.Parse(arrStr[arrStr.Length - 1]);
 							}
 							
 							FriendManager.Instance.m_listTopRank.Add(_refTRI);
