@@ -240,11 +240,11 @@ public class Magnetic : MonoBehaviour
 		else
 		{
 			this.m_bGetItem = false;
-			if (!this.m_bAddedMagnet)
+			if (this.m_bShowEffect && !this.m_bAddedMagnet)
 			{
 				this.HideMagnet(true, this.m_dwScaleSpeed);
 			}
-			else
+			else if (this.m_bShowEffect)
 			{
 				float num3 = (DataManager.Instance.getAbility(BaseAbility.eBaseAbilityType.Magnet) + MyCharacterManager.getAbilities[2]) / this.m_dwMaxScaleRate;
 				if (num3 > 1f)
@@ -289,9 +289,9 @@ public class Magnetic : MonoBehaviour
 					{
 						return;
 					}
-					// With a player set, items are pulled to the player after 0.1 s. Without one,
+					// With a player set, items are pulled to the player after m_dwDelay. Without one,
 					// they go to the magnet itself at once, and a crashed player pulls nothing.
-					this._info.setMagnetic(this.m_objPlayer, this.m_dwSpeed, 0.1f);
+					this._info.setMagnetic(this.m_objPlayer, this.m_dwSpeed, this.m_dwDelay);
 				}
 				else
 				{
