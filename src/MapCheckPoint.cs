@@ -28,8 +28,10 @@ public class MapCheckPoint : MonoBehaviour {
 			if(MissionManager.Instance != null){	
 				_mission = MissionManager.Instance.m_listTotal.Find(mission => mission._index == m_nMapId && mission._type == MissionType.Map);
 								
-				if(_mission == null)
+				if(_mission == null){
+					m_bCheck = true;
 					return ;
+				}
 				
 				// The mission's value is the required pass count, and AddCount already ran above,
 				// so this pass counts toward it.
