@@ -57,6 +57,8 @@ public class MeteoController : MonoBehaviour
 	{
 		isCreate = true;
 
+		while (true)
+		{
 		if (isReset)
 		{
 			isReset = false;
@@ -75,7 +77,7 @@ public class MeteoController : MonoBehaviour
 
 		//일정 딜레이 이후 다시 실행 또는 탈출
 		yield return new WaitForSeconds(m_dwDelay);
-		yield return StartCoroutine(StartEvent());
+		}
 	}
 
 	/// <summary>
