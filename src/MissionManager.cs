@@ -233,6 +233,8 @@ public class MissionManager : MonoBehaviour
         string sLine = string.Empty;
 
         StreamReader _reader = new StreamReader(_strFullName);
+        try
+        {
         while (_reader.EndOfStream == false)
         {
             sLine = _reader.ReadLine();
@@ -278,7 +280,11 @@ public class MissionManager : MonoBehaviour
             }
         }
 
-        _reader.Close();
+        }
+        finally
+        {
+            _reader.Close();
+        }
         Debug.Log(_strFullName + " : " + "Loaded.");
 
         return true;
@@ -978,6 +984,8 @@ public class MissionManager : MonoBehaviour
 		
 		string sLine = string.Empty;
 		StreamReader _reader = new StreamReader(_strFullName);
+		try
+		{
 		while (_reader.EndOfStream == false)
 		{
 			sLine = _reader.ReadLine();
@@ -996,8 +1004,11 @@ public class MissionManager : MonoBehaviour
 				m_listDaily[_nIndex]._bGetReward = _nGet == 1 ? true : false;
 			}
 		}
-	
-		_reader.Close();
+		}
+		finally
+		{
+			_reader.Close();
+		}
 		Debug.Log(_strFullName + " : " + "Loaded.");
 		
 		return true;
@@ -1014,6 +1025,8 @@ public class MissionManager : MonoBehaviour
 		
 		string sLine = string.Empty;
 		StreamReader _reader = new StreamReader(_strFullName);
+		try
+		{
 		while (_reader.EndOfStream == false)
 		{
 			sLine = _reader.ReadLine();
@@ -1031,8 +1044,11 @@ public class MissionManager : MonoBehaviour
 				m_listWeekly[_nIndex]._bGetReward = _nGet == 1 ? true : false;
 			}
 		}
-	
-		_reader.Close();
+		}
+		finally
+		{
+			_reader.Close();
+		}
 		Debug.Log(_strFullName + " : " + "Loaded.");
 		
 		return true;
