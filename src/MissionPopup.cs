@@ -118,7 +118,7 @@ public class MissionPopup : MonoBehaviour
         }
         m_bClose = true;
 
-        for(int _nRewardCount = 0; _nRewardCount < m_Mission._reward.Length; _nRewardCount++)
+        for(int _nRewardCount = 0; m_Mission._reward != null && _nRewardCount < m_Mission._reward.Length; _nRewardCount++)
         {
             if (m_Mission._reward[_nRewardCount]._type == RewardType.Coin)
             {
