@@ -93,6 +93,8 @@ public class MyAndroidBackKey : MonoBehaviour {
 			// Each call creates a new popup under the login center object; the flag is cleared
 			// only by the OK or Cancel callback.
 			QuitPopup.SetInfo(LoginManager.Instance.m_objCenter, QuitOK, QuitCancel);
+		}else{
+			isBackKey = false;
 		}
 	}
 		
