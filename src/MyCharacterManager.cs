@@ -176,14 +176,13 @@ public class MyCharacterManager : MonoBehaviour{
 	}
 	
 	/// <summary>
-	/// ExpToLevel starts from m_nThisLevel, so a character can be given a level no lower than the
-	/// selected one's level.
+	/// LevelCheck starts from 0, so each character's level depends only on its own experience.
 	/// </summary>
 	public void CharacterUpdate()
 	{
 		for(int i=0; i<m_Characters.Length; i++)
 		{
-			m_Characters[i]._level = ExpToLevel(m_Characters[i]._exp);
+			m_Characters[i]._level = LevelCheck(m_Characters[i]._exp);
 		}
 	}
 	
