@@ -211,9 +211,11 @@ public class MyColorList : MonoBehaviour
 	{
 		// Diamonds are deducted locally only when the server callback arrives; if SpendDiamond
 		// fails, the list is not refreshed.
-		if (CashManager.Instance != null && CashManager.Instance.SpendDiamond(this.m_EquipInfo._Color[this._indexPreview]._Cost))
+		int index = this.m_EquipInfo._ColorIndex;
+		if (CashManager.Instance != null && CashManager.Instance.SpendDiamond(this.m_EquipInfo._Color[index]._Cost))
 		{
-			this.m_EquipInfo._ColorIndex = this._indexPreview;
+			this._indexOrigin = index;
+			this.PreviewColor(this._indexPreview);
 			if (this.m_EquipList != null)
 			{
 				this.m_EquipList.Refresh(true);
