@@ -304,6 +304,22 @@ public class MyEquipList : MonoBehaviour
     {
         eShopListType _type = eShopListType.Shop;
 
+        // Merge is refused before any preview model or saved state is changed.
+        if (_typeIndex.Equals(2))
+        {
+            var _mixCate = DataManager.Instance.MyEquipInventory.Find(a => a.Name.Equals(m_strCateName));
+            if (_mixCate != null && m_strCateName.Equals("Hangar"))
+            {
+                ShowErrorMessage("HANGAR_NOT_UNION");
+                return;
+            }
+            if (_mixCate != null && _mixCate.Equipments.Count <= 1)
+            {
+                ShowErrorMessage("WING_TWO_MORE");
+                return;
+            }
+        }
+
         // Remembers the state being left, so ChangeTypeWithIndex() with no arguments can return to
         // it. When the same state is reselected, m_ePrevState is left unchanged, so a repeat tap
         // does not overwrite it.
@@ -463,6 +479,7 @@ public class MyEquipList : MonoBehaviour
                 }
 
 
+                if (m_objCateGroup != null)
                 if (_curCate.Name.Equals("Body"))
                 {
                     m_objCateGroup.ShowButton(0);
