@@ -401,7 +401,7 @@ public class MyEquipListItem : MyInfiniteItem
 
 						// A hangar item the player already owns is locked: touch is blocked and
 						// both buttons are disabled.
-						if (ecate.Equipments.Find(a => a._ID.Equals(m_EquipInfo._ID)) != null)
+						if (ecate != null && ecate.Equipments.Find(a => a._ID.Equals(m_EquipInfo._ID)) != null)
 						{
 							if (m_objTouchLock != null) m_objTouchLock.SetActive(true);
 							if (m_objPrevButton != null) m_objPrevButton.isEnabled = false;
@@ -863,8 +863,8 @@ public class MyEquipListItem : MyInfiniteItem
 
 	/// <summary>
 	/// Name, grade and enchant count are captured before BreakEquipment runs, so the message uses
-	/// the values from before the break. Enchant points are credited before the break call and do
-	/// not depend on its result.
+	/// the values from before the break. Enchant points are credited before the break call, which
+	/// sends the new balance to the server, and taken back when the break fails.
 	/// </summary>
 	public void BreakOK()
 	{
@@ -887,6 +887,10 @@ public class MyEquipListItem : MyInfiniteItem
 										   new MyPopupDialog.delegateDialogResult(DeleteOK),
 										   new MyPopupDialog.delegateDialogResult(DeleteOK));
 			}
+		}
+		else if (CashManager.Instance != null)
+		{
+			CashManager.Instance.EarnEnchant(-ecnt);
 		}
 	}
 
