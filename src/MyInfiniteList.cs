@@ -28,6 +28,7 @@ public class MyInfiniteList : MonoBehaviour {
 	private Vector3 DragPanelPosition;
 	private Vector4 ClipRange;
 	private int nFlag;
+	private object[] mObjects;
 
 	public bool isTest = true;
 	public int TestCount = 100;
@@ -123,6 +124,7 @@ public class MyInfiniteList : MonoBehaviour {
 
 		ResetItem(isReposition);
 		mList = new List<MyInfiniteItem>();
+		mObjects = _object;
 
 		// 리스트 초기화
 		nMaxCount = nCount;
@@ -137,8 +139,8 @@ public class MyInfiniteList : MonoBehaviour {
 		} else {
 			Debug.Log("[ixsavan][1]Item Count : " + nItemCount + "_startIndex : " + _startIndex);
 			// Caps the start so rows past the end are not bound.
-			if (_startIndex > (nMaxCount - 6)) {
-				_startIndex = nMaxCount - 6;
+			if (_startIndex > (nMaxCount - nItemCount)) {
+				_startIndex = nMaxCount - nItemCount;
 			}
 		}
 
@@ -234,7 +236,7 @@ public class MyInfiniteList : MonoBehaviour {
 				if ((m_DragPanel.transform.localPosition.y - DragPanelPosition.y) > (m_Grid.cellHeight * (mList[0].NextIndex + 1))) {
 
 					FirstItem = mList[0];
-					mList[0].SetIndex(mList[nItemCount - 1].NextIndex, nMaxCount);
+					mList[0].SetIndex(mList[nItemCount - 1].NextIndex, nMaxCount, mObjects);
 					SetPosition(mList[0]);
 
 					mList.Remove(FirstItem);
@@ -253,7 +255,7 @@ public class MyInfiniteList : MonoBehaviour {
 				if ((m_DragPanel.transform.localPosition.y - (DragPanelPosition.y + m_Grid.cellHeight)) < (m_DragPanel.panel.clipRange.w / 2f + (m_Grid.cellHeight * (mList[0].PrevIndex) - 1f))) {
 					
 					LastItem = mList[nItemCount - 1];
-					mList[nItemCount - 1].SetIndex(mList[0].PrevIndex, nMaxCount);
+					mList[nItemCount - 1].SetIndex(mList[0].PrevIndex, nMaxCount, mObjects);
 					SetPosition(mList[nItemCount - 1]);
 					
 					mList.Remove(LastItem);
