@@ -50,6 +50,7 @@ public class MyItemShopInfo : MonoBehaviour
 							if( ItemManager.Instance.items[_ID].value - 1 > 0)
 							{
 								CountLabel.text = (ItemManager.Instance.items[_ID].value-1).ToString();
+								CountLabel.gameObject.SetActive(true);
 							}
 							else
 							{
