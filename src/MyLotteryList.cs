@@ -36,7 +36,7 @@ public class MyLotteryList : MonoBehaviour
 				if ( DataManager.Instance.MyEquipInventory[m_LotteryIndex].Equipments.Count > 0 ) 
 					m_LotteryIndex ++;
 
-				if ( m_LotteryIndex >= m_Lottery.Length ) return;
+				if ( m_LotteryIndex >= m_Lottery.Length ) { Close(); return; }
 			}
 
 			GameObject obj = NGUITools.AddChild( m_Parent, m_Lottery[m_LotteryIndex].gameObject ) ;
