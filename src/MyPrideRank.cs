@@ -74,7 +74,7 @@ public class MyPrideRank : MonoBehaviour {
 				if (!string.IsNullOrEmpty(www.error))
 				{
 					Debug.Log("Error attempting to load profile image: " + www.error);
-					
+					www.Dispose();
 				}
 				else
 				{
