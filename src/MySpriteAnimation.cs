@@ -76,6 +76,8 @@ public class MySpriteAnimation : MonoBehaviour
             {
                 mPrefix = value;
                 RebuildSpriteList();
+                if (mIndex >= mSpriteNames.Count)
+                    mIndex = mSpriteNames.Count - 1;
             }
         }
     }
@@ -142,8 +144,8 @@ public class MySpriteAnimation : MonoBehaviour
                 }
                 else
                 {
-                    // Uses <= 0 so frame 0 is not shown again before the wrap.
-                    if (--mIndex <= 0)
+                    // Uses < 0 so frame 0 is shown before the wrap.
+                    if (--mIndex < 0)
                     {
                         mActive = (++mCount < mPlayCount || mPlayCount == 0);
 
