@@ -374,11 +374,11 @@ public class MyTweenAlpha2 : MonoBehaviour
         // Apply the sampled value
         if (animationCurve != null)
         {
-            this.alpha = animationCurve.Evaluate(val);
+            this.alpha = Mathf.Lerp(from, to, animationCurve.Evaluate(val));
         }
         else
         {
-            this.alpha = val;
+            this.alpha = Mathf.Lerp(from, to, val);
         }
     }
 
@@ -388,7 +388,7 @@ public class MyTweenAlpha2 : MonoBehaviour
         // higher value that approaches 1.
         if (val < 0.363636f) // 0.363636 = (1/ 2.75)
         {
-            val = 7.5685f * val * val;
+            val = 7.5625f * val * val;
         }
         else if (val < 0.727272f) // 0.727272 = (2 / 2.75)
         {
