@@ -64,6 +64,7 @@ public class MyUIButton : MonoBehaviour
 	/// </summary>
 	private float _dwDelay = 0.1f;
 	private static float _dwTime = 0.0f;
+	private static int _nFrame = -1;
 
 	/// <summary>
 	/// Mirrors the collider's enabled flag, so with no collider it reads false and the setter does
@@ -169,7 +170,7 @@ public class MyUIButton : MonoBehaviour
 					switch( m_Option )
 					{
 					case eEventOption._string: 	eventReciever.SendMessage( eventName, eventOptionName ); break;
-					case eEventOption._float: 	eventReciever.SendMessage( eventName, float.Parse( eventOptionName ) ); break;
+					case eEventOption._float: 	eventReciever.SendMessage( eventName, float.Parse( eventOptionName, System.Globalization.CultureInfo.InvariantCulture ) ); break;
 					case eEventOption._int: 	eventReciever.SendMessage( eventName, int.Parse( eventOptionName ) ); break;
 					default: 					eventReciever.SendMessage( eventName ); break;
 					}
@@ -187,7 +188,11 @@ public class MyUIButton : MonoBehaviour
 	{
 		if( isActive )
 		{
-			_dwTime += Time.deltaTime;
+			if( _nFrame != Time.frameCount )
+			{
+				_nFrame = Time.frameCount;
+				_dwTime += Time.deltaTime;
+			}
 			if( _dwTime > _dwDelay )
 			{
 				_dwTime = 0.0f;
