@@ -149,7 +149,7 @@ public class MyUIScrollView : UIDraggablePanel
         mCallback = callback;
 
         mFirstPosition = mStartPosition;
-        mPrevPosition = mStartPosition;
+        mPrevPosition = mFirstPosition - mTrans.localPosition;
 
         ItemCount = count;
 
@@ -393,12 +393,13 @@ public class MyUIScrollView : UIDraggablePanel
 
         mList.Remove(item);
         ItemCount--;
+        SetTemplate(ItemCount);
 
         if (ItemCount < mMinMakeCount)
         {
             GameObject.DestroyImmediate(item.Target);
         }
-        else if (item == oldTail || Tail.Index >= (ItemCount - 1) )
+        else if (Head.Index > 0 && (item == oldTail || Tail.Index >= (ItemCount - 1)) )
         {
             Head.Prev = item;
             item.Next = Head;
