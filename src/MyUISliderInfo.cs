@@ -19,7 +19,7 @@ public class MyUISliderInfo : MonoBehaviour
 
     private int _Count;
     private float _SliderValue = 0.1f;
-    private float _CeilValue;
+    private float _CeilValue = -1;
 
     void Start()
     {
@@ -46,6 +46,7 @@ public class MyUISliderInfo : MonoBehaviour
                     fValue = 0;
                 }
                 _SliderValue = fValue / _Count;
+                _CeilValue = fValue;
                 mSlider.value = _SliderValue;
 
                 float realValue = MinValue + fValue / 10.0f;
