@@ -1819,7 +1819,7 @@ public class MyUnion : MonoBehaviour
                 m_SelectedEquip = UnionItem(MainUnionSlot.getEquipment, SubUnionSlot.getEquipment);
             }
 
-            while (!isProccess)
+            while (isProccess)
             {
                 yield return null;
             }
