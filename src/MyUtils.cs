@@ -50,14 +50,12 @@ public class MyUtils
 			if(i + _Min != _Remove)
 				Remaining.Add(i + _Min);
 
-		// With Remove negative it is assumed to lie outside the range, so all nCount entries are
-		// pickable; otherwise one entry is assumed to be missing and the range shrinks to
-		// nCount-1.
+		// Either way the pick is drawn from the entries actually left in Remaining.
 		if(_Remove < 0){
-			return Remaining[UnityEngine.Random.Range(0, nCount)];
+			return Remaining[UnityEngine.Random.Range(0, Remaining.Count)];
 		}
 		else{
-			return Remaining[UnityEngine.Random.Range(0, nCount-1)];
+			return Remaining[UnityEngine.Random.Range(0, Remaining.Count)];
 		}
 	}
 
@@ -162,15 +160,15 @@ public class MyUtils
 	}
 
 	/// <summary>
-	/// The array is shuffled in place and the same instance is returned. Each slot swaps with any
-	/// slot in the whole range, so orderings are not equally likely.
+	/// The array is shuffled in place and the same instance is returned. Each slot swaps with a
+	/// slot at or after it, so orderings are equally likely.
 	/// </summary>
 	public static int[] ShufflingNumbers(int[] _numbers)
 	{
 		int _cnt = _numbers.Length;
 		for(int i = 0; i < _cnt; ++i)
 		{
-			int ind = UnityEngine.Random.Range(0, _cnt);
+			int ind = UnityEngine.Random.Range(i, _cnt);
 			int temp = _numbers[i];
 			
 			_numbers[i] = _numbers[ind];
@@ -265,12 +263,12 @@ public class MyUtils
 	}
 
 	public static ushort ChangeSHORT(int _value){
-		// Casting to ushort keeps only the low 16 bits, so a negative or large int wraps before
-		// clamping; -1 becomes 65535 and then 32767.
-		return ChangeSHORT ((ushort)_value);
+		// The value is limited to the ushort range before casting, so negatives become 0 and
+		// large values are clamped to 32767.
+		return ChangeSHORT ((ushort)Math.Max(0, Math.Min(_value, ushort.MaxValue)));
 	}
 	public static ushort ChangeSHORT(uint _value){
-		return ChangeSHORT ((ushort)_value);
+		return ChangeSHORT ((ushort)Math.Min(_value, ushort.MaxValue));
 	}
 	public static ushort ChangeSHORT(short _value){
 		return ChangeSHORT ((ushort)_value);
@@ -296,9 +294,8 @@ public class MyUtils
 		return ChangeINT ((uint)_value);
 	}
 	public static uint ChangeINT(int _value){
-		// Casting to uint wraps negatives, e.g. -1 becomes 4294967295, which the clamp below turns
-		// into int.MaxValue.
-		return ChangeINT ((uint)_value);
+		// Negatives are raised to 0 before casting to uint, so they do not wrap.
+		return ChangeINT ((uint)Math.Max(0, _value));
 	}
 	public static uint ChangeINT(uint _value){
 		if(_value < 0){
