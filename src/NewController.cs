@@ -342,10 +342,13 @@ public class NewController : MonoBehaviour
 	{
 		if (CheckSkill())
 		{
-			// Stopping the coroutine skips the line that clears isNeverDie, so the ship may stay
-			// invulnerable after an early removal.
+			// Stopping the coroutine skips the line that clears isNeverDie, so it is cleared here.
 			StopCoroutine("PlayerSkill");
 			Destroy(_skillObject);
+			if (_clonePlayer != null)
+			{
+				_clonePlayer.isNeverDie = false;
+			}
 		}
 	}
 	
@@ -618,6 +621,7 @@ public class NewController : MonoBehaviour
 		
 		_isMoveTurn = _bStart;
 		_nDirect = _nDir;
+		_dwTurnTime = 0.0f;
 		
 		m_vStartPosition =  _target.transform.position;
 		m_vMovePosition = m_vStartPosition;	
