@@ -106,7 +106,7 @@ public class NewEnemyInfo : NewHealthInfo {
                 _dwBonus -= _nBonus * (Time.fixedDeltaTime / m_dwBonusTime);
                 // Rounding up keeps the shown bonus at 1 or more until the float value is no
                 // longer positive.
-                m_nBonus = Mathf.CeilToInt(_dwBonus);
+                m_nBonus = Mathf.Max(0, Mathf.CeilToInt(_dwBonus));
             }
         }
     }
@@ -438,28 +438,27 @@ public class NewEnemyInfo : NewHealthInfo {
     }
 
     void OnCollisionExit(Collision other) {
-        foreach (var contact in other.contacts) {
+        Collider otherCollider = other.collider;
+        {
             // The other collider may already be destroyed when contact ends, so it is checked
             // before reading its tag.
-            if (contact.otherCollider != null) {
-                if (contact.otherCollider.tag.Equals("Bullet"))
+            if (otherCollider != null) {
+                if (otherCollider.tag.Equals("Bullet"))
                 {
-                    _baseBullet = contact.otherCollider.GetComponent(typeof(BaseBullet)) as BaseBullet;
+                    _baseBullet = otherCollider.GetComponent(typeof(BaseBullet)) as BaseBullet;
                     if (_baseBullet != null && _baseBullet.m_eType == eBulletType.Laser) {
                         // The drain ends when a laser or power shot leaves; for a boss no drain
                         // was started.
                         if (isBoss == false)
                             StopDecrease();
                     }
-                    break;
-                } else if (contact.otherCollider.tag.Equals("PowerShot"))
+                } else if (otherCollider.tag.Equals("PowerShot"))
                 {
-                    PowershotInfo _bullet = contact.otherCollider.GetComponent(typeof(PowershotInfo)) as PowershotInfo;
+                    PowershotInfo _bullet = otherCollider.GetComponent(typeof(PowershotInfo)) as PowershotInfo;
                     if (_bullet != null) {
                         if (isBoss == false)
                             StopDecrease();
                     }
-                    break;
                 }
             }
         }
