@@ -257,10 +257,13 @@ public class NewGameManager : MonoBehaviour {
 			}
 		}
 
-		// Turns on every revival icon; CheckRevivalCount later hides them one at a time from the
-		// last.
-		if(nRevival > 0)
+		// Turns on one revival icon per stored revival; CheckRevivalCount later hides them one at a
+		// time from the last.
+		if(nRevival > 0) {
 			ShowRevivalCount();
+			for (int i = nRevival; m_objRevivalSprite != null && i < m_objRevivalSprite.Length; i++)
+				m_objRevivalSprite[i].SetActive(false);
+		}
 
 		ShowLog(string.Format("Revival Count : {0}", nRevival));
 		
@@ -481,8 +484,8 @@ public class NewGameManager : MonoBehaviour {
 	/// </summary>
 	private IEnumerator	RevivalPopupCheck()
 	{
-		AssassinSelectPopup Popup = m_objAssassineButton.GetComponent<AssassinSelectPopup>();
-		NewRevivalPopup _btnAssassine = Popup.ButtonItemTan.GetComponent<NewRevivalPopup>();
+		AssassinSelectPopup Popup = m_objAssassineButton != null ? m_objAssassineButton.GetComponent<AssassinSelectPopup>() : null;
+		NewRevivalPopup _btnAssassine = Popup != null ? Popup.ButtonItemTan.GetComponent<NewRevivalPopup>() : null;
 		
 		if(!isPayRevival  && m_objAssassineButton !=null 
 			&& nTmpssassineCountInGame < m_AssassineCountInGame) {
@@ -491,7 +494,7 @@ public class NewGameManager : MonoBehaviour {
 			int nTmpAssaianCost;
 			if(m_AssassianCost.Length <=0){
 				nTmpAssaianCost = m_nAssassianCost;
-			}else if ( nTmpssassineCountInGame >= 0 && nTmpssassineCountInGame < m_AssassineCountInGame){
+			}else if ( nTmpssassineCountInGame >= 0 && nTmpssassineCountInGame < m_AssassianCost.Length){
 				nTmpAssaianCost = m_AssassianCost[nTmpssassineCountInGame];
 				Debug.LogError("m_AssassianCost[nTmpssassineCountInGame]:" + nTmpAssaianCost);
 			}else{
@@ -724,7 +727,8 @@ public class NewGameManager : MonoBehaviour {
 			nStarCount = 1;
 		}
 		// Saves the stars under a per-stage key, e.g. stage 4 uses "shmup_star_4".
-		GetMapInfo.SetLevel(nStarCount, string.Format("shmup_star_{0}", m_nStageNum));
+		if(GetMapInfo != null)
+			GetMapInfo.SetLevel(nStarCount, string.Format("shmup_star_{0}", m_nStageNum));
 
 		ShowCompletePopup();
 		
