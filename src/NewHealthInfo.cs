@@ -54,6 +54,8 @@ public class NewHealthInfo : MonoBehaviour
 
     private bool addScore;
 
+    private bool isExploded;
+
     private UICamera uiCamera;
 
     /// <summary>
@@ -63,6 +65,7 @@ public class NewHealthInfo : MonoBehaviour
     public void HealthInit()
     {
         m_dwHealthMax = m_dwHealth;
+        m_dwHealthTmp = m_dwHealth;
         ColorInit();
     }
 
@@ -135,11 +138,14 @@ public class NewHealthInfo : MonoBehaviour
         else
         {
             StopCoroutine("StartDieAnimation");
-            ShowExplosion();
+            if (!isExploded)
+            {
+                ShowExplosion();
+            }
 
             if (isPlayer)
             {
-                if (NewController.Instance != null)
+                if (NewController.Instance != null && !isExploded)
                 {
                     NewController.Instance.RemovePlayer();
                 }
@@ -303,6 +309,8 @@ public class NewHealthInfo : MonoBehaviour
             }
         }
 
+        isExploded = true;
+
         // The one-frame wait comes after the explosion, items and score, and before the bar and
         // the object are destroyed.
         yield return null;
@@ -311,12 +319,23 @@ public class NewHealthInfo : MonoBehaviour
         {
             StopCoroutine("CheckHealthBar");
 
-            Destroy(HealthBar.gameObject);
+            if (!isBoss)
+            {
+                Destroy(HealthBar.gameObject);
+            }
 
             HealthBar = null;
         }
 
         Destroy(gameObject);
+    }
+
+    private void OnDestroy()
+    {
+        if (_mat != null)
+        {
+            Destroy(_mat);
+        }
     }
 
     public void ShowExplosion()
