@@ -7,6 +7,7 @@ public class NewResultManager : MonoBehaviour
 {
     public static int[] rndValue = null; 
     public static int _selectIndex;
+    protected static int _rndTableKey = -1;
 
     public static int[] PartsReward;
     public static int _partsRewardIndex;
@@ -176,6 +177,8 @@ public class NewResultManager : MonoBehaviour
                                 {
                                     // Moves partsRate weight from the first entry to the last, so
                                     // the total weight stays the same.
+                                    _Result.SpecialPartsRate[0] += _Result.SpecialPartsRate[_Result.SpecialPartsRate.Count - 1];
+                                    _Result.SpecialPartsRate[_Result.SpecialPartsRate.Count - 1] = 0;
                                     _Result.SpecialPartsRate[0] -= _partsChangeRate;
                                     _Result.SpecialPartsRate[_Result.SpecialPartsRate.Count - 1] += _partsChangeRate;
                                 }
@@ -328,7 +331,7 @@ public class NewResultManager : MonoBehaviour
         if (_ButtonRandItem != null)
         {
             _ButtonRandItem.isEnabled = isRandomItem;
-            _ButtonRandItem.UpdateColor(_ButtonOK.isEnabled, !_ButtonOK.isEnabled);
+            _ButtonRandItem.UpdateColor(_ButtonRandItem.isEnabled, !_ButtonRandItem.isEnabled);
         }
 
         // The format uses %d, which string.Format does not expand, so this prints the literal
@@ -407,12 +410,13 @@ public class NewResultManager : MonoBehaviour
         if (_ButtonRandItem != null)
         {
             _ButtonRandItem.isEnabled = false;
-            _ButtonRandItem.UpdateColor(_ButtonOK.isEnabled, !_ButtonOK.isEnabled);
+            _ButtonRandItem.UpdateColor(_ButtonRandItem.isEnabled, !_ButtonRandItem.isEnabled);
         }
 
         // The static sequence outlives this screen, so consecutive results consume one shared
-        // pre-drawn list and redraw only when it is missing or used up.
-        if (NewResultManager.rndValue == null)
+        // pre-drawn list and redraw only when it is missing, used up or drawn for another table.
+        int nTableKey = (NewGameManager.Instance.m_nStageNum < 28 ? 0 : 2) + (isFinal ? 1 : 0);
+        if (NewResultManager.rndValue == null || NewResultManager._rndTableKey != nTableKey)
         {
             // Stages 28 and above use the second reward tables. NewGameManager.Instance is
             // dereferenced here without a null check.
@@ -422,6 +426,7 @@ public class NewResultManager : MonoBehaviour
                 SelectRandomItem(isFinal ? FinalBossReward2 : MidBossReward2);
 
             NewResultManager._selectIndex = 0;
+            NewResultManager._rndTableKey = nTableKey;
         }
         else if (NewResultManager._selectIndex > NewResultManager.rndValue.Length - 1)
         {        
