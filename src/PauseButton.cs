@@ -3,9 +3,9 @@
  * sets Time.timeScale to 0. GameResume hides the panel and plays the countdown tweens under
  * m_objCounter. CountEnd then restores the time scale and rewinds those tweens for the next use.
  * isShmup chooses between two game managers: the GameManager path saves and restores the previous
- * time scale, while the shmup path always resumes at 1. GoMainMenu updates the ad counters in
- * PlayerPrefs, reports the give-up through LoginManager, and loads the home scene in that call's
- * callback.
+ * time scale, while the shmup path resumes at 1 unless the panel was opened again during the
+ * countdown. GoMainMenu updates the ad counters in PlayerPrefs, reports the give-up through
+ * LoginManager, and loads the home scene in that call's callback.
  */
 using UnityEngine;
 
@@ -303,7 +303,7 @@ public class PauseButton : MonoBehaviour {
 				GameManager.Instance.Pause = false;
 				Debug.Log ("Pause! Time Scale : 0 -> " + m_dwOriginTime);
 			}
-		} else {
+		} else if (!isPause) {
 			Time.timeScale = 1;
 		}
 
