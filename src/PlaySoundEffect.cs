@@ -57,6 +57,7 @@ public class PlaySoundEffect : MonoBehaviour {
 		}
 		else
 		{
+			StopCoroutine("PlaySoundDelay");
 			AudioSource audioSource = this.GetComponent<AudioSource>();
 			
 			if(audioSource == null)
