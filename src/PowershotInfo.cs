@@ -84,15 +84,15 @@ public class PowershotInfo : BaseBullet {
 	{
 		if(m_bCutScale)
 		{
-			foreach(ContactPoint contact in other.contacts)
+			if(other.collider != null)
 			{
-				if(contact.otherCollider.tag.Equals("Wall"))				
+				if(other.collider.tag.Equals("Wall"))				
 				{
 					if(m_bScaleChange == true)
 					{
 						// Only leaving the tracked wall clears the state; leaving any other wall
 						// is ignored.
-						if(m_objTmpTarget != null && m_objTmpTarget.Equals(contact.otherCollider.gameObject) == true )
+						if(m_objTmpTarget != null && m_objTmpTarget.Equals(other.collider.gameObject) == true )
 						{
 							m_objTmpTarget = null;
 							m_bScaleChange = false;
