@@ -78,9 +78,9 @@ public class ProfileLabel : MonoBehaviour
 				_strTmp = MyCharacterManager.Instance.m_recordInfo._nGetLaserItem.ToString();
 				break;
 			case eProfileType.UsedCash:
-				// The whole format string is a custom numeric format, so the braces and dollar
-				// sign are emitted as literal text around the number.
-				_strTmp = MyCharacterManager.Instance.m_recordInfo._dwUsedCash.ToString("{0.00}$");
+				// The whole format string is a custom numeric format, so the dollar sign is
+				// emitted as literal text after the number.
+				_strTmp = MyCharacterManager.Instance.m_recordInfo._dwUsedCash.ToString("0.00$");
 				break;
 			// None and Name leave the text empty for the player.
 			default:
