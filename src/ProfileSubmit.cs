@@ -31,8 +31,8 @@ public class ProfileSubmit : MonoBehaviour
 	void Start()
 	{
 		m_nSelectNumber = MyCharacterManager.Instance.m_nID;
-		// With a single pilot index 0 is also the last, and this branch still shows the right
-		// arrow.
+		// With a single pilot index 0 is also the last, so this branch shows the right
+		// arrow only when another pilot follows.
 		if(m_nSelectNumber == 0)
 		{
 			if(m_objLeftButton != null)
@@ -41,7 +41,7 @@ public class ProfileSubmit : MonoBehaviour
 			}
 			if(m_objRightButton != null)
 			{
-				m_objRightButton.SetActive(true);
+				m_objRightButton.SetActive(m_nSelectNumber < MyCharacterManager.Instance.m_Characters.Length-1);
 			}
 		}
 		else if(m_nSelectNumber == MyCharacterManager.Instance.m_Characters.Length-1)
