@@ -755,6 +755,7 @@ public class RankItem : MyInfiniteItem
 			if (!string.IsNullOrEmpty(www.error))
 	        {
 				Debug.Log("Error attempting to load profile image: " + www.error);
+				www.Dispose();
 	        }
 	        else
 	        {
