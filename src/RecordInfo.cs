@@ -316,6 +316,8 @@ public class RecordInfo
         }
 
         _reader = new StreamReader(_strPath);
+        try
+        {
 
         // Each line is Base64 of UTF-8 text; a line that is not valid Base64 or has a non-numeric
         // value throws and stops the load.
@@ -391,8 +393,12 @@ public class RecordInfo
             }
         }
 
-        _reader.Close();
-        _reader.Dispose();
+        }
+        finally
+        {
+            _reader.Close();
+            _reader.Dispose();
+        }
 
         Debug.Log(_strPath + " : Loaded.");
 
