@@ -480,13 +480,12 @@ public class ResultManager : MonoBehaviour {
 
 			if (m_uiScoreLabel != null) {
 				while (!m_bNext) {
-					if (NumberCounter (g_nScore)) {
+					if (NumberCounter (g_nScore - _score)) {
 						m_bNext = true;
 						m_uiScoreLabel.text = g_nScore.ToString ("{#,##0}");
 					}
 					else {
-						_score = _score + (int)m_dwCountScore;
-						m_uiScoreLabel.text = _score.ToString ("{#,##0}");
+						m_uiScoreLabel.text = (_score + (int)m_dwCountScore).ToString ("{#,##0}");
 					}
 					
 					// Waiting one frame's duration per step keeps the counting speed tied to the
@@ -1148,6 +1147,8 @@ public class ResultManager : MonoBehaviour {
 		MyCharacterManager.Instance.m_objCenter = m_objPrevCenter;
 		MyCharacterManager.Instance.m_uiExpLabel = null;
 		MissionManager.Instance.m_objParentUI = null; //현재 진행중인 미션리스트 창 변경
-		instance = null;
+		if (instance == this) {
+			instance = null;
+		}
    }
 }
