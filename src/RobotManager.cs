@@ -62,9 +62,9 @@ public class RobotManager : MonoBehaviour
 					
 					if (_robot != null)
 					{
-						// FindIndex returns -1 when no mesh entry has that name; MeshChange clamps
-						// only the upper end.
-						m_RobotInfo.m_nSelected = m_RobotInfo.m_MeshList.FindIndex(a => a._Name.Equals(_robot._Name));
+						// FindIndex returns -1 when no mesh entry has that name; that robot shows
+						// as the first one.
+						m_RobotInfo.m_nSelected = Mathf.Max(0, m_RobotInfo.m_MeshList.FindIndex(a => a._Name.Equals(_robot._Name)));
 					}
 					else
 					{
@@ -114,13 +114,13 @@ public class RobotManager : MonoBehaviour
 	{
 		if (m_RobotInfo != null)
 		{
-			m_RobotInfo.m_nSelected = m_RobotInfo.m_MeshList.FindIndex(a => a._Name.Equals(robotName));
+			m_RobotInfo.m_nSelected = Mathf.Max(0, m_RobotInfo.m_MeshList.FindIndex(a => a._Name.Equals(robotName)));
+			m_nSelected = m_RobotInfo.m_nSelected;
 		}
 		else
 		{
-			m_RobotInfo.m_nSelected = 0;
+			m_nSelected = 0;
 		}
-		m_nSelected = m_RobotInfo.m_nSelected;
 
 		ChangeBot(m_nSelected);
 		PlayAnimation();
