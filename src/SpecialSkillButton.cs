@@ -81,7 +81,7 @@ public class SpecialSkillButton : MonoBehaviour {
 		else if (m_uiSkillCounter != null && m_SpecialSkillItem != null) {
 
 			m_uiSkillCounter.text = m_SpecialSkillItem._value.ToString ();
-		} else {
+		} else if (m_uiSkillCounter != null) {
 			m_uiSkillCounter.text = "0";
 		}
 	}
