@@ -116,6 +116,10 @@ public class TanMapButton : MonoBehaviour
                 // Index 4 formats as stage 3 with an empty suffix, and index 5 as stage 3 with
                 // "_2".
                 uiMainSprite.spriteName = string.Format( strStageSpriteFormat, Index / 2 + 1, Index % 2 == 0 ? string.Empty : "_2" );
+                if (Index >= MapManager.Instance.m_SpecialMaps.Count)
+                {
+                    return;
+                }
 
                 // With no remaining plays, the sprite and all button states go grey and stay grey;
                 // white is never put back on the button.
@@ -138,6 +142,10 @@ public class TanMapButton : MonoBehaviour
             else
             {
                 uiMainSprite.spriteName = string.Format(strStageSpriteFormat, Index / 2 + 1, Index % 2 == 0 ? string.Empty : "_2");
+                if (Index >= MapManager.Instance.m_SpecialMaps.Count)
+                {
+                    return;
+                }
 
                 if (MapManager.Instance.m_SpecialMaps[Index].LimitCount - MapManager.Instance.m_SpecialMaps[Index].PlayCount > 0)
                 {
