@@ -64,6 +64,7 @@ public class TanMapLockPopup : MonoBehaviour
 		if ( Input.GetKeyDown(KeyCode.Escape) )
 		{
 			Close();
+			Input.ResetInputAxes();
 		}
 	}
 

@@ -43,6 +43,8 @@ namespace UnityEngine
 		public static bool GetKeyUp(KeyCode key) { return false; }
 		// EngineHost.Reset: frames count from 0 again, so a key pressed before must not come back.
 		internal static void Reset() { s_key = KeyCode.None; s_keyFrame = -1; s_tapFrame = -2; s_touches = new Touch[0]; }
+		// The pressed key reads as not pressed for the rest of the frame.
+		public static void ResetInputAxes() { s_key = KeyCode.None; }
 		public static float GetAxis(string name) { return 0f; }
 	}
 
