@@ -52,7 +52,7 @@ public class TanMapSelectPopup : MonoBehaviour
 		isEnable = true;
 		
 		// Pauses the shared Android back-key handling while this popup has its own Escape handler.
-		// MoveScene resets it.
+		// Close resets it, or the info popup's MoveScene where that popup takes over.
 		MyAndroidBackKey.isInactive = true;
 
 		MainMenu.Instance.CheckPopup(true);
@@ -65,7 +65,8 @@ public class TanMapSelectPopup : MonoBehaviour
 
 	private void Update()
 	{
-		if ( Input.GetKeyDown(KeyCode.Escape) )
+		// While the lock popup is shown over this one, the back key is the lock popup's.
+		if ( Input.GetKeyDown(KeyCode.Escape) && ( LockPopup == null || !LockPopup.isEnabled ) )
 		{
 			Close();
 		}
@@ -75,7 +76,10 @@ public class TanMapSelectPopup : MonoBehaviour
 	{
 		// Keeps the menu marked as busy when this popup hands off to an open info popup.
 		if ( !this.InfoPopup.isEnabled )
+		{
 			MainMenu.Instance.CheckPopup(false);
+			MyAndroidBackKey.isInactive = false;
+		}
 
 		this.gameObject.SetActive(false);
 		
@@ -116,9 +120,10 @@ public class TanMapSelectPopup : MonoBehaviour
 				}
 			}
 
-			// m_SpecialMaps needs Index*2+1 entries, or this throws for the last maps.
-			midCount = MapManager.Instance.m_SpecialMaps[Index * 2].getRemainCount;
-			finCount = MapManager.Instance.m_SpecialMaps[Index * 2 + 1].getRemainCount;
+			// Stages past the end of m_SpecialMaps count as having no remaining entries.
+			int specialCount = MapManager.Instance.m_SpecialMaps.Count;
+			midCount = Index * 2 < specialCount ? MapManager.Instance.m_SpecialMaps[Index * 2].getRemainCount : 0;
+			finCount = Index * 2 + 1 < specialCount ? MapManager.Instance.m_SpecialMaps[Index * 2 + 1].getRemainCount : 0;
 
 			ChangeIcon ();
 			ChangeLabel ();
