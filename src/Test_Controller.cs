@@ -200,7 +200,7 @@ public class Test_Controller : MonoBehaviour {
 			}
 		} else {
 			// 카메라 안에서 라이에 부딪치게 되는 위치를 구합니다
-			m_vTempPosition = MainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, MainCamera.pixelHeight - Input.mousePosition.y, MainCamera.transform.position.z));
+			m_vTempPosition = MainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, MainCamera.transform.position.z));
 
 			if(Input.mousePosition.y <= m_dwHeight * m_dwTouchLimit) {
 				if(Input.GetMouseButtonDown (0) == true) {
@@ -307,6 +307,7 @@ public class Test_Controller : MonoBehaviour {
 	private void TurnSetting(GameObject _target, bool _bStart, int _nDir) {
 		_isMoveTurn = _bStart;
 		_nDirect = _nDir;
+		_dwTurnTime = 0.0f;
 
 		m_vStartPosition = _target.transform.position;
 		m_vMovePosition = m_vStartPosition;
