@@ -232,6 +232,7 @@ public class TotalRankItem : MyInfiniteItem
                 if ( !string.IsNullOrEmpty ( www.error ) )
                 {
                     Debug.Log("Error attempting to load profile image: " + www.error);
+                    www.Dispose();
                 }
                 /* 이미지 정보가 있는 경우 */
                 else
