@@ -127,6 +127,7 @@ public class UnityADsButton : MonoBehaviour {
 				Debug.LogError( "정지한다." );
 			}
 
+			isShow = true;
 			Debug.LogError( "유니티 광고를 본다." );
 
 			LoginManager.Instance.ShowADwithReward( "rewardedVideoZone" , (resultCode) =>
@@ -173,6 +174,18 @@ public class UnityADsButton : MonoBehaviour {
 
 						}
 						
+						if( !_flag )
+						{
+							// Audio Play
+							if( nType == 2 )
+							{
+								GameManager.Instance.SetPause( false );
+							}else{
+								NewGameManager.Instance.SetPause( false );
+							}
+							MyAndroidBackKey.isInactive = false;
+						}
+
 						// isShow is reset even when the server refuses, so the button can be
 						// pressed again.
 						isShow = false;
@@ -208,10 +221,11 @@ public class UnityADsButton : MonoBehaviour {
 				Debug.LogError( "Game 정지한다.(Shoot)" );
 			}
 			
+			isShow = true;
 			Debug.LogError(  "Admob(Mediation) 광고를 본다."  );
 
-            // In this branch the game is unpaused only for nType 2; a revive relies on Revival
-            // itself.
+            // In this branch a reward unpauses the game only for nType 2; a revive relies on
+            // Revival itself.
             LoginManager.Instance.ShowAD( 2 , () =>
             {
                 // 광고 끝난 후 처리	
@@ -245,6 +259,18 @@ public class UnityADsButton : MonoBehaviour {
 						}
 					}
 						
+					if( !_flag )
+					{
+						// Audio Play
+						if( nType == 2 )
+						{
+							GameManager.Instance.SetPause( false );
+						}else{
+							NewGameManager.Instance.SetPause( false );
+						}
+						MyAndroidBackKey.isInactive = false;
+					}
+
                     isShow = false;
                 });
             });				            
@@ -258,7 +284,8 @@ public class UnityADsButton : MonoBehaviour {
 		if( isAvailable == false || isShow == true )
 			return;
 		
-		MyAndroidBackKey.isInactive = false;
+		isShow = true;
+		MyAndroidBackKey.isInactive = true;
 		LoginManager.Instance.ShowADwithReward( "rewardedVideoZone" , (resultCode) =>
 		{			
             // Only result code 2 leads to a reward here; -1 is treated as a failure.
@@ -278,14 +305,14 @@ public class UnityADsButton : MonoBehaviour {
 																	   // closing the popup either way pays out once.
 																	   CashManager.Instance.EarnDiamond(rewardValue);
                                                                        MainMenu.Instance.CheckPopup(false);
-                                                                       MyAndroidBackKey.isInactive = true;
+                                                                       MyAndroidBackKey.isInactive = false;
 
 
                                                                    }), new MyPopupDialog.delegateDialogResult(() =>
                                                                    {
 																	   CashManager.Instance.EarnDiamond(rewardValue);
                                                                        MainMenu.Instance.CheckPopup(false);
-                                                                       MyAndroidBackKey.isInactive = true;
+                                                                       MyAndroidBackKey.isInactive = false;
 
                                                                    })
                                                                );
@@ -297,6 +324,8 @@ public class UnityADsButton : MonoBehaviour {
 
 						isAvailable = false;
 						ButtonUpdate();
+					}else{
+						MyAndroidBackKey.isInactive = false;
 					}
 					
 					isShow = false;
@@ -306,7 +335,7 @@ public class UnityADsButton : MonoBehaviour {
             else
             {
                 isShow = false;
-                MyAndroidBackKey.isInactive = true;
+                MyAndroidBackKey.isInactive = false;
             }            
 		});
 	}	
