@@ -88,8 +88,8 @@ public class WebTest : MonoBehaviour
         {
             _bConnecting = true;
 
-            // Dictionary.Add throws on a duplicate key, so a second field_name here raises an
-            // exception once the list holds more than one field.
+            // The dictionary holds one field_name at a time, so each field goes in its own
+            // request; the last field is sent below.
             _Dic.Clear();
             _Dic.Add("action_name", "SAVE");
             _Dic.Add("table_name", m_strTableName);
@@ -97,8 +97,10 @@ public class WebTest : MonoBehaviour
 
             for (int i = 0; i < m_Fields.Count; i++)
             {
-                _Dic.Add("field_name", m_Fields[i]._FieldName);
-                _Dic.Add("field_value", m_Fields[i]._Value);
+                if (i > 0)
+                    yield return _wwwTmp = POST(m_strURL, _Dic);
+                _Dic["field_name"] = m_Fields[i]._FieldName;
+                _Dic["field_value"] = m_Fields[i]._Value;
             }
         }
 
