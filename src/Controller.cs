@@ -339,9 +339,7 @@ public class Controller : MonoBehaviour
         #region Computer Check
         else
         {
-            // Mouse y is flipped against pixelHeight before conversion, while the touch limit
-            // below still uses the unflipped mouse y.
-            m_vTempPosition = MainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, MainCamera.pixelHeight - Input.mousePosition.y, MainCamera.transform.position.z));
+            m_vTempPosition = MainCamera.ScreenToWorldPoint(new Vector3(Input.mousePosition.x, Input.mousePosition.y, MainCamera.transform.position.z));
 
             // Touch Check Limit
             if ((Input.mousePosition.y <= m_dwHeight * m_dwTouchLimit) && Input.GetMouseButtonDown(0))
@@ -491,6 +489,7 @@ public class Controller : MonoBehaviour
     {
         _isMoveTurn = _bStart;
         _nDirect = _nDir;
+        _dwTurnTime = 0;
         m_vStartPosition = _target.transform.position;
         m_vMovePosition = m_vStartPosition;
     }
