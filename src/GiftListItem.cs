@@ -887,6 +887,7 @@ public class GiftListItem : MyInfiniteItem {
 			yield return www;
 			if(!string.IsNullOrEmpty(www.error)) {
 				Debug.Log("Error attempting to load profile image: " + www.error);
+				www.Dispose();
 			} else {
 				if(www.texture != null) {
 					_info._texProfile = www.texture;
@@ -894,7 +895,6 @@ public class GiftListItem : MyInfiniteItem {
 				else if(m_uiTexture != null && m_texDefaultFace != null) {
 					m_uiTexture.mainTexture = m_texDefaultFace;
 				}
-				// Dispose is only reached on success. A failed request is left to be collected.
 				www.Dispose();
 			}
 		}
