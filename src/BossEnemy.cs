@@ -108,6 +108,8 @@ public class BossEnemy : EnemyInfo
                     break;
             }
         }
+        m_dwTmp = 0;
+        m_dwPlayTime = 0;
         m_bStart = true;
     }
     
