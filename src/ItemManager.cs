@@ -76,6 +76,8 @@ public class ItemManager : MonoBehaviour
 		string strReadText = string.Empty;
 
 		var reader = new System.IO.StreamReader(strFilePath);
+		try
+		{
 		while (!reader.EndOfStream)
 		{
 			strReadText = reader.ReadLine();
@@ -111,7 +113,11 @@ public class ItemManager : MonoBehaviour
 				}
 			}
 		}
-		reader.Close();
+		}
+		finally
+		{
+			reader.Close();
+		}
 		Debug.Log(strFilePath + " : Loaded.");
 
 		return true;

@@ -90,6 +90,8 @@ public class MapManager : MonoBehaviour
 		}
 
 		System.IO.StreamReader sr = new System.IO.StreamReader(strPath);
+		try
+		{
 		while (!sr.EndOfStream)
 		{
 			string[] result = System.Text.Encoding.UTF8.GetString(System.Convert.FromBase64String(sr.ReadLine())).Split(':');
@@ -120,7 +122,11 @@ public class MapManager : MonoBehaviour
 					instance.m_SpecialMaps[_index].HighScore = int.Parse(result[2]);
 			}
 		}
-		sr.Close();
+		}
+		finally
+		{
+			sr.Close();
+		}
 		Debug.Log(strPath + " : Loaded.");
 
 		return true;
