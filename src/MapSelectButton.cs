@@ -191,6 +191,7 @@ public class MapSelectButton : MonoBehaviour {
 			} else {
 				_info._texProfile = www.texture;
 			}
+			www.Dispose();
 		} else {
 			yield return null;
 		}

@@ -280,6 +280,7 @@ public class OptionManager : MonoBehaviour
 			// opened and the player's id and device are not passed on.
 			Application.OpenURL("http://www.notice-host.example/game/cs/loh/index.php");
 		}
+		getURL.Dispose();
 	}
 
 	public void BugReport()
