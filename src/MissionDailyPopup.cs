@@ -63,7 +63,7 @@ public class MissionDailyPopup : MonoBehaviour {
 
 	public void GetReward()
 	{
-		for(int i = 0; i < m_Mission._reward.Length; i++)
+		for(int i = 0; m_Mission._reward != null && i < m_Mission._reward.Length; i++)
 		{
 			if(m_Mission._reward[i]._type == RewardType.Money)
 			{
