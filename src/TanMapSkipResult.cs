@@ -102,13 +102,15 @@ public class TanMapSkipResult : NewResultManager
             rewardInfo._EffectObject.SetActive(false);
         }
 
-        if (rndValue == null) {
+        int nTableKey = (Index < 28 ? 0 : 2) + (isFinal ? 1 : 0);
+        if (rndValue == null || _rndTableKey != nTableKey) {
             if(Index < 28) {                
                 SelectRandomItem ((isFinal ? FinalBossReward : MidBossReward));
             } else {                
                 SelectRandomItem ((isFinal ? FinalBossReward2 : MidBossReward2));
             }   
             _selectIndex = 0;
+            _rndTableKey = nTableKey;
         } else if(_selectIndex > rndValue.Length - 1) {
             if(Index < 28) {
                 SelectRandomItem ((isFinal ? FinalBossReward : MidBossReward));
