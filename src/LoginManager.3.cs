@@ -94,6 +94,7 @@ public partial class LoginManager : MonoBehaviour
 	    {
 		MyDebug(_www.error);
 	    }
+	    _www.Dispose();
 	}
 		
 	yield return null;
