@@ -55,14 +55,15 @@ public class RaceTests
 		{
 			Race.Start(game);
 			Assert.True(game.RunUntil(() => Object.FindObjectOfType<EnemyInfo>() != null && Object.FindObjectOfType<MeteoInfo>() != null, 10f), "no patterns");
+			Time.fixedDeltaTime = 0.01f;	// several physics steps a frame
 			Program.Command("hit EnemyInfo");
 			MeteoInfo meteo = Object.FindObjectOfType<MeteoInfo>();
 			Race.Shoot(meteo, "Bullet");
 			Assert.True(meteo.collider.enabled, "a plain shot breaks a meteor");
 			Race.Shoot(meteo, "PowerShot");
 			EngineHost.RunFrames(2);
-			Assert.InRange(MyCharacterManager.Instance.m_recordInfo._nEnemyKill, 1, 2);	// a kill pays in each physics step until its destroy
-			Assert.Equal(10 * MyCharacterManager.Instance.m_recordInfo._nEnemyKill, GameManager.GetScore);
+			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nEnemyKill);
+			Assert.Equal(10, GameManager.GetScore);
 			Assert.Equal(1, MyCharacterManager.Instance.m_recordInfo._nExplosionMeteo);
 			Assert.True(Object.FindObjectsOfType<ItemInfo>().Count(i => i.name.StartsWith("Coin(Clone)")) >= 2, "no drops");
 		}
