@@ -18,6 +18,7 @@ public class DungeonTests
 				Assert.True(Tan.CollectCoins() > 0, "no coin from wave " + wave);
 				Assert.True(gm.GetGold > gold);
 			}
+			Assert.True(gm.m_objBossHPBar != null, "the bosses' shared health bar is gone");
 			Assert.True(game.RunUntil(() => gm.m_objResult.activeSelf, 10f), "no clear result");
 			Assert.Equal(3, PlayerPrefs.GetInt("shmup_star_0", 0));
 			int coin = CashManager.GameCoin + gm.GetGold;
@@ -48,6 +49,7 @@ public class DungeonTests
 			Assert.True(game.RunUntil(() => offer.ButtonItemTan.isEnabled, 2f), "no revive offer");
 			Assert.True(offer.ButtonAD.enabled);	// the first offer costs one diamond: an ad pays it
 			offer.ButtonAD.ShowAdsAssassin(3, 0);
+			offer.ButtonAD.ShowAdsAssassin(3, 0);	// pressed again before the server's answer
 			Assert.True(game.RunUntil(() => NewPlayer.Instance != null && NewPlayer.Instance != first, 5f), "not revived by the ad");
 			Assert.Equal(10, CashManager.GameDiamond);
 			NewPlayer second = Tan.Crash(game);
@@ -128,6 +130,10 @@ public class DungeonTests
 			EngineHost.RunFrames(3);
 			Assert.Equal(0f, Time.timeScale);
 			Assert.True(pause.isPause);
+			pause.GameResume();
+			pause.GamePause();	// paused again while the count runs: its end keeps the stage paused
+			Assert.True(game.RunUntil(() => !pause.m_objCounter.activeSelf, 4f), "the count never ended");
+			Assert.Equal(0f, Time.timeScale);
 			pause.GameResume();
 			Assert.True(game.RunUntil(() => Time.timeScale == 1f, 4f), "the count never ended");
 			pause.GamePause();
