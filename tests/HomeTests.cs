@@ -73,6 +73,10 @@ public class HomeTests
 			booster.PurchaseItem();
 			EngineHost.RunSeconds(1f);
 			Assert.Equal(1, ItemManager.Instance.items[0].value);
+			CashManager.GameCoin = 1000;
+			booster.PurchaseItem();
+			Assert.True(booster.CountLabel.gameObject.activeSelf, "the spare booster's count is hidden");
+			Assert.Equal("1", booster.CountLabel.text);
 			booster.ReplaceItem();
 			Assert.False(ItemManager.Instance.SelectedCheck(0));
 		}
@@ -166,7 +170,10 @@ public class HomeTests
 			Assert.True(locked.isEnabled);
 			Assert.Equal("1 map MAP_1 clear", locked.DescriptionLabel.text);
 			Assert.False(info.isEnabled);
-			locked.Close();
+			Input.PressKey(KeyCode.Escape);	// the back key closes the lock popup alone
+			EngineHost.RunFrame();
+			Assert.False(locked.isEnabled);
+			Assert.True(select.isEnabled);
 			MapManager.Instance.m_Maps[0]._bBossClear = true;
 			select.MiddlePopup();
 			Assert.True(info.isEnabled);
