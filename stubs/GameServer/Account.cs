@@ -1,5 +1,5 @@
 // Stands in for the game server: one player's state, kept in memory. Currency values are kept
-// XOR-coded, as the client sends them (src/LoginManager.4.cs); the race result comes raw.
+// XOR-coded, as the client sends them (src/LoginManager.Requests.cs); the race result comes raw.
 using System;
 using System.Collections.Generic;
 
