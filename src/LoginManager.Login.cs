@@ -628,22 +628,12 @@ public partial class LoginManager : MonoBehaviour
 		// end of the arrays. For example, 10 stored fields and 12 defined ones add columns 10 and
 		// 11.
 		if (_recordTable.FieldCount < recordTable.Length) {
-		    string _fieldTmp = string.Empty;
-
-		    _fieldTmp = recordTable[_recordTable.FieldCount] + " " + recordTableType[_recordTable.FieldCount] +
-			" DEFAULT " + recordTableData[_recordTable.FieldCount];
-		    for (int i = _recordTable.FieldCount+1; i < recordTable.Length; i++) {
-			_fieldTmp += ", " + recordTable[i] + " " + recordTableType[i] + 
-			    " DEFAULT " + recordTableData[i];
-		    }
-		    if (!string.IsNullOrEmpty(_fieldTmp)) {
-			int _fieldCount = _recordTable.FieldCount;
-			for (int j = _fieldCount; j < recordTable.Length; j++) {
-			    if (_recordTable != null)
-				_recordTable.Close();
-			    _recordTable = DBManager.ExecuteQuery("ALTER TABLE " + DB_RECORD_INFO_TABLE + " ADD COLUMN " + recordTable[j] + " " + recordTableType[j] +
-				" DEFAULT " + recordTableData[j]);
-			}
+		    int _fieldCount = _recordTable.FieldCount;
+		    for (int i = _fieldCount; i < recordTable.Length; i++) {
+			if (_recordTable != null)
+			    _recordTable.Close();
+			_recordTable = DBManager.ExecuteQuery("ALTER TABLE " + DB_RECORD_INFO_TABLE + " ADD COLUMN " + recordTable[i] + " " + recordTableType[i] +
+			    " DEFAULT " + recordTableData[i]);
 		    }
 		}
 	    }
