@@ -201,40 +201,35 @@ public class EnemyInfo : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Stops continuous laser or power-shot damage once the beam leaves. Only the first matching
-	/// contact is handled.
+	/// Stops continuous laser or power-shot damage once the beam leaves.
 	/// </summary>
 	void OnCollisionExit(Collision other) 
 	{
-		foreach(Collider otherCollider in new Collider[] { other.collider }) 
+		Collider otherCollider = other.collider;
+		if(otherCollider != null)
 		{
-			if(otherCollider != null)
+			if(otherCollider.tag.Equals("Bullet"))
 			{
-				if(otherCollider.tag.Equals("Bullet"))
+				_infoBullet = otherCollider.GetComponent(typeof(BaseBullet)) as BaseBullet;
+				
+				if(_infoBullet.m_eType == eBulletType.Laser)
 				{
-					_infoBullet = otherCollider.GetComponent(typeof(BaseBullet)) as BaseBullet;
-					
-					if(_infoBullet.m_eType == eBulletType.Laser)
+					if(_infoBullet != null && m_bHPDecrease)
 					{
-						if(_infoBullet != null && m_bHPDecrease)
-						{
-							PowerShotDamage(false, _infoBullet.m_dwPower,_infoBullet.m_objParticle);
-						}
-					}	
-					break;
-				}
-				else if(otherCollider.tag.Equals("PowerShot"))
-				{
-					PowershotInfo _infoPower = otherCollider.GetComponent(typeof(PowershotInfo)) as PowershotInfo;
-					
-					if(_infoPower != null && m_bHPDecrease)
-					{
-						PowerShotDamage(false, _infoPower.m_dwPower,_infoPower.m_objParticle);
+						PowerShotDamage(false, _infoBullet.m_dwPower,_infoBullet.m_objParticle);
 					}
-					break;
+				}	
+			}
+			else if(otherCollider.tag.Equals("PowerShot"))
+			{
+				PowershotInfo _infoPower = otherCollider.GetComponent(typeof(PowershotInfo)) as PowershotInfo;
+				
+				if(_infoPower != null && m_bHPDecrease)
+				{
+					PowerShotDamage(false, _infoPower.m_dwPower,_infoPower.m_objParticle);
 				}
-			}	
-		}
+			}
+		}	
 	}
 
 	void ResetColor()
