@@ -177,7 +177,7 @@ public class BandClient : MonoBehaviour
 	void OnEnable()
 	{
 		BandManager.didLoginEvent += didLoginEvent;
-		BandManager.didFailToGetMyProfileEvent += didFailToLoginEvent;
+		BandManager.didFailToLoginEvent += didFailToLoginEvent;
 
 		BandManager.didLogoutEvent += didLogoutEvent;
 		BandManager.didFailToLogoutEvent += didFailToLogoutEvent;
@@ -218,7 +218,7 @@ public class BandClient : MonoBehaviour
 	void OnDisable()
     {
 		BandManager.didLoginEvent -= didLoginEvent;
-        BandManager.didFailToGetMyProfileEvent -= didFailToLoginEvent;
+        BandManager.didFailToLoginEvent -= didFailToLoginEvent;
 		
 		BandManager.didLogoutEvent -= didLogoutEvent;
 		BandManager.didFailToLogoutEvent -= didFailToLogoutEvent;

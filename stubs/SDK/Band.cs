@@ -22,7 +22,7 @@ namespace BandSDK
 		public bool isInit;
 
 		public static event Action didLoginEvent, didLogoutEvent;
-		public static event Action<string> didFailToLogoutEvent, didDisconnectEvent, didFailToDisconnectEvent, didFailToCheckProfileEvent,
+		public static event Action<string> didFailToLoginEvent, didFailToLogoutEvent, didDisconnectEvent, didFailToDisconnectEvent, didFailToCheckProfileEvent,
 			didGetMyProfileEvent, didFailToGetMyProfileEvent, didGetProfileEvent, didFailToGetProfileEvent, didGetQuotaEvent, didFailToGetQuotaEvent, didListBandsEvent, didFailToListBandsEvent,
 			didListBandMembersEvent, didFailToListBandMembersEvent, didSendMessageEvent, didFailToSendMessageEvent, didSendInvitationEvent,
 			didFailToSendInvitationEvent, didWritePostEvent, didFailToWritePostEvent, didCheckIsFanBandMemberEvent, didFailToCheckIsFanBandMemberEvent,
