@@ -386,6 +386,9 @@ public static class SceneTable
 		list.m_InfiniteItem.m_Grid = list.gameObject.AddComponent<UIGrid>();	// a row's parent holds the list (MyEquipListItem.GetList)
 		MyEquipListItem row = EngineHost.AddScript<MyEquipListItem>(Child(prefabs, "Row"));
 		row.gameObject.AddComponent<ShowHelpWindow>()._listItem = row;
+		row.m_uiLevelLabel = Child(row.gameObject, "Level").AddComponent<MyExpansionUILabel>();	// the row's level, its text the format
+		row.m_uiLevelLabel.Label = row.m_uiLevelLabel.gameObject.AddComponent<UILabel>();
+		row.m_uiLevelLabel.text = "{0}/{1}";
 		list.m_InfiniteItem.m_Templete = row.gameObject;
 		EnchantPopup enchant = EngineHost.AddScript<EnchantPopup>(Child(prefabs, "EnchantPopup"));
 		EnchantButton step = Child(enchant.gameObject, "Step").AddComponent<EnchantButton>();

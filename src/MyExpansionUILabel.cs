@@ -174,14 +174,6 @@ public class MyExpansionUILabel : MonoBehaviour
                 Label.text = text;
             }
         }
-
-        // After this, text holds the displayed string (the translated or formatted result). A
-        // later Change() with localisation on would use that result as the lookup key, not the
-        // original key.
-        if (text != Label.text)
-        {
-            text = Label.text;
-        }
     }
 
     public void ChangeColor()

@@ -93,6 +93,11 @@ public class ShopTests
 			Assert.False(popup.isStartEnchant);
 			popup.SendMessage("CloseButton");
 			Assert.True(game.RunUntil(() => popup == null));
+			DataManager.Instance.SetMyInven("Body", string.Concat(Enumerable.Range(1, 9).Select(level => Shop.Code("BODY_1", BaseEquipment.EquipGrade.S, level) + ";")));
+			Shop.Show(game, 1);
+			Program.Command("drag MyEquipListItem#1 300 100 300 900 1");	// the rows scrolled out show the last items
+			Assert.True(game.RunUntil(() => Shop.Rows().Any(r => r.m_EquipInfo.GetTotalStep() == 9)));
+			Assert.All(Shop.Rows(), r => Assert.Equal(r.m_EquipInfo.GetTotalStep() + "/" + r.m_EquipInfo.GetMaxStep(), r.m_uiLevelLabel.Label.text));
 		}
 	}
 
