@@ -128,17 +128,6 @@ public class MyLottery : MonoBehaviour
 		// Guards against a second tap spending a second card.
 		if ( _isStart ) return;
 
-		if ( m_objBack != null ) m_objBack.SetActive( false );
-
-		if ( m_objStartHide != null ) {
-			int i ;
-
-			for ( i = 0 ; i < m_objStartHide.Length ; i++ )
-				m_objStartHide[i].SetActive( false );
-		}
-
-		
-
 		if ( isAllLottery ) {
 
 			if ( !m_bFree && CashManager.Instance != null ) {
@@ -169,6 +158,15 @@ public class MyLottery : MonoBehaviour
 
 			if ( m_CateIndex != -1 ) _equip = Lottery( m_CateIndex );
 
+		}
+
+		if ( m_objBack != null ) m_objBack.SetActive( false );
+
+		if ( m_objStartHide != null ) {
+			int i ;
+
+			for ( i = 0 ; i < m_objStartHide.Length ; i++ )
+				m_objStartHide[i].SetActive( false );
 		}
 
 		if ( m_MyEquipInfo != null && _equip != null ) {
