@@ -186,8 +186,7 @@ public class BossInfo : MonoBehaviour
 		yield return new WaitForSeconds(_delay);
 		
 		// The intro clip plays fully before the boss can be hit (m_bInit) and before attacks
-		// start. With no start clips, the coroutine skips all of this, so the boss never moves,
-		// never attacks and ignores collisions.
+		// start. With no start clips, the boss starts at once.
 		if (m_aniStartClips != null && m_aniStartClips.Count > 0)
 		{
 			int _nRandIndex = Random.Range(0, m_aniStartClips.Count);
@@ -210,67 +209,67 @@ public class BossInfo : MonoBehaviour
 			{
 				yield return null;
 			}
-			
-			m_bInit = true;
-			
-			if (m_objWithObjects != null)
-			{
-				foreach (GameObject _objTmp in m_objWithObjects)
-				{
-					Destroy(_objTmp);
-				}
-				
-				m_objWithObjects.Clear();
-				m_objWithObjects = null;
-			}
-			
-			if (GameManager.Instance.m_objBossUI != null)
-			{
-				// Each allowed random move counts for five seconds on the boss timer.
-				GameManager.Instance.m_objBossUI.StartBossTime(m_nRandCount * 5.0f);
-			}
-			
-			if (isEvent == false && MyCharacterManager.Instance != null)
-			{
-				if (m_BossAtaack != null)		m_BossAtaack.StartAttack();
-				if (m_BossSummon != null)		m_BossSummon.RandomSummon();
-				if (m_BossAttacks != null)
-				{
-					for (int i = 0; i < m_BossAttacks.Length; i++)
-					{
-						m_BossAttacks[i].StartAttack();
-					}
-				}
-				if (m_BossSummons != null)
-				{
-					for (int i = 0; i < m_BossSummons.Length; i++)
-					{
-						m_BossSummons[i].RandomSummon();
-					}
-				}				
-			}
-			else
-			{
-				if (m_BossAtaack != null)		m_BossAtaack.StartAttack();
-				if (m_BossSummon != null)		m_BossSummon.RandomSummon();
-				if (m_BossAttacks != null)
-				{
-					for (int i = 0; i < m_BossAttacks.Length; i++)
-					{
-						m_BossAttacks[i].StartAttack();
-					}
-				}
-				if (m_BossSummons != null)
-				{
-					for (int i = 0; i < m_BossSummons.Length; i++)
-					{
-						m_BossSummons[i].RandomSummon();
-					}
-				}
-			}
-			
-			RandomMove();
 		}
+		
+		m_bInit = true;
+		
+		if (m_objWithObjects != null)
+		{
+			foreach (GameObject _objTmp in m_objWithObjects)
+			{
+				Destroy(_objTmp);
+			}
+			
+			m_objWithObjects.Clear();
+			m_objWithObjects = null;
+		}
+		
+		if (GameManager.Instance.m_objBossUI != null)
+		{
+			// Each allowed random move counts for five seconds on the boss timer.
+			GameManager.Instance.m_objBossUI.StartBossTime(m_nRandCount * 5.0f);
+		}
+		
+		if (isEvent == false && MyCharacterManager.Instance != null)
+		{
+			if (m_BossAtaack != null)		m_BossAtaack.StartAttack();
+			if (m_BossSummon != null)		m_BossSummon.RandomSummon();
+			if (m_BossAttacks != null)
+			{
+				for (int i = 0; i < m_BossAttacks.Length; i++)
+				{
+					m_BossAttacks[i].StartAttack();
+				}
+			}
+			if (m_BossSummons != null)
+			{
+				for (int i = 0; i < m_BossSummons.Length; i++)
+				{
+					m_BossSummons[i].RandomSummon();
+				}
+			}				
+		}
+		else
+		{
+			if (m_BossAtaack != null)		m_BossAtaack.StartAttack();
+			if (m_BossSummon != null)		m_BossSummon.RandomSummon();
+			if (m_BossAttacks != null)
+			{
+				for (int i = 0; i < m_BossAttacks.Length; i++)
+				{
+					m_BossAttacks[i].StartAttack();
+				}
+			}
+			if (m_BossSummons != null)
+			{
+				for (int i = 0; i < m_BossSummons.Length; i++)
+				{
+					m_BossSummons[i].RandomSummon();
+				}
+			}
+		}
+		
+		RandomMove();
 		
 		yield return null;
 	}
