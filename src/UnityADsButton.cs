@@ -172,10 +172,7 @@ public class UnityADsButton : MonoBehaviour {
 
 							ButtonUpdate();
 
-						}
-						
-						if( !_flag )
-						{
+						}else{
 							// Audio Play
 							if( nType == 2 )
 							{
@@ -257,10 +254,7 @@ public class UnityADsButton : MonoBehaviour {
 						{
 							NewGameManager.Instance.Revival();
 						}
-					}
-						
-					if( !_flag )
-					{
+					}else{
 						// Audio Play
 						if( nType == 2 )
 						{
